@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Swaps the hover trail texture to match the active costume.
+/// </summary>
+public class ArcherTrailParticule : MonoBehaviour
+{
+    [SerializeField]
+    private Texture2D[] particulesTextures;
+
+    public void updateVanity()
+    {
+        brasatia.model.DLCHeroData hero = SdkManager.GetHeroDLC();
+        int skin = UserManager.currentUser.GetActiveSkin(hero.id);
+
+        // The skin number indexes the texture array directly, so every skin needs an entry.
+        GetComponent<ParticleRenderer>().material.mainTexture = particulesTextures[skin];
+    }
+}

@@ -1,0 +1,7 @@
+using brasatia.donjon.objectives;
+
+public class CoveredDistanceObjective : DonjonChallengeObjective {
+    public float getValue() {
+        return CoveredDistanceComputer.a;
+    }
+}

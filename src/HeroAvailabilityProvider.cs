@@ -1,0 +1,27 @@
+using brasatia.model;
+using brasatia.statistics.mission;
+
+/// <summary>
+/// Answers hero ownership and price questions for mission selection.
+/// </summary>
+public class HeroAvailabilityProvider : GlobalGameInfoProvider {
+    public bool hasSeveralCharacters()
+    {
+        // Having more than one character means owning the wizard or the archer besides the
+        // default.
+        return isHeroAvailable(HeroType.WIZARD) || isHeroAvailable(HeroType.ARCHER);
+    }
+
+    public bool isHeroAvailable(HeroType hero) {
+        // The dictionary indexer throws if the hero has no registry entry.
+        HeroData heroData = HeroRegistry.Instance.HeroDataByType[hero];
+        return heroData.IsBought;
+    }
+
+    public bool canBuyHero(HeroType hero)
+    {
+        int total = GameManager.localPlayer.coinManager.amount;
+        HeroData heroData = HeroRegistry.Instance.HeroDataByType[hero];
+        return heroData.IsUnlockableAt(total);
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Panel for a hero that is not owned: description with either price or level requirement.
+/// </summary>
+public class MShopHeroesDescription : MonoBehaviour
+{
+	public TweenPosition tweenPosition;
+
+	[SerializeField]
+	private UILabel m_labelDescription;
+
+	[SerializeField]
+	private UILabel m_labelPrice;
+
+	[SerializeField]
+	private UISprite m_spriteCoin;
+
+	[SerializeField]
+	private UILabel m_labelLevelLocked;
+
+	[SerializeField]
+	private UISprite m_spritePadlock;
+
+	public void updateDescription(HeroData iCharacterRunner)
+	{
+		// Locked while the player's level is below the hero's required level; equal level unlocks.
+		bool flag = GameManager.localPlayer.experience.level < iCharacterRunner.RequiredLevel;
+		m_labelLevelLocked.SetLocalizedAndSizedText(Localizer.Get("shop.hero.level", iCharacterRunner.RequiredLevel), true);
+		// Groups digits by three with spaces; e.g. 12500 prints as "12 500", and 0 prints as empty
+		// text.
+		m_labelPrice.text = string.Format("{0:### ### ###}", iCharacterRunner.Price);
+		// Padlock and level text show only when locked, price and coin only when unlocked.
+		ObjectHelper.SetActive(m_labelLevelLocked.gameObject, flag);
+		ObjectHelper.SetActive(m_spritePadlock.gameObject, flag);
+		ObjectHelper.SetActive(m_labelPrice.gameObject, !flag);
+		ObjectHelper.SetActive(m_spriteCoin.gameObject, !flag);
+		m_labelDescription.text = iCharacterRunner.Description;
+	}
+}

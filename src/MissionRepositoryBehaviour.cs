@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("BrasaTia/Missions/Mission Repository")]
+public class MissionRepositoryBehaviour : MonoBehaviour {
+    public MissionCatalog missionRepository = new MissionCatalog();
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using brasatia.managers.platform;
+
+public static class PlatformModulesProvider
+{
+	public static readonly PlatformModulesFactory Current;
+
+	static PlatformModulesProvider()
+	{
+		if (BuildInfo.abm == BuildInfo.AndroidStoreTarget.AMAZON_APP_STORE)
+		{
+            Current = new AmazonPlatformModulesFactory();
+        }
+		else
+		{
+            Current = new GooglePlayPlatformModulesFactory();
+        }
+	}
+}

@@ -1,0 +1,104 @@
+/// <summary>
+/// Sound event names passed to the audio system. Changing a value breaks the link to the matching
+/// event. GameConfig and RequestSender name score-count-stop and quest-slidehit events despite
+/// their field names. The fields are mutable statics, not constants, so any code can reassign them
+/// at runtime.
+/// </summary>
+public static class SoundEventNames
+{
+    public static string MusicHome = "skcr_music_home";
+    public static string MusicGameplay = "skcr_music_gameplay";
+    public static string MusicMinigame = "skcr_music_minigame";
+    public static string MusicShop = "skcr_music_shop";
+    public static string UiLoadingUpDown = "skcr_ui_loading_upndown";
+    public static string MinigameCashIn = "skcr_minigame_cashin";
+    public static string MinigameLoseMalus = "skcr_minigame_lose_malus";
+    public static string MinigameLoseNothing = "skcr_minigame_lose_nothing";
+    public static string MinigameSpinLoop = "skcr_minigame_spin_loop";
+    public static string MinigameSpinStop = "skcr_minigame_spin_stop";
+    public static string MinigameSpinStopButton = "skcr_minigame_spin_stop_button";
+    public static string MinigameWinCoins = "skcr_minigame_win_coins";
+    public static string MinigameWinItems = "skcr_minigame_win_items";
+    public static string UiShopCoinsDown = "skcr_ui_shop_coins_down";
+    public static string UiShopCoinsUp = "skcr_ui_shop_coins_up";
+    public static string UiShopHeroesDown = "skcr_ui_shop_heroes_down";
+    public static string UiShopHeroesUp = "skcr_ui_shop_heroes_up";
+    public static string UiShopInventoryDown = "skcr_ui_shop_inventory_down";
+    public static string UiShopInventoryUp = "skcr_ui_shop_inventory_up";
+    public static string UiShopHeroWindowDown = "skcr_ui_shop_hero_window_down";
+    public static string UiShopHeroWindowUp = "skcr_ui_shop_hero_window_up";
+    public static string UiShopHeroesChoose = "skcr_ui_shop_heroes_choose";
+    public static string UiShopBuyButton = "skcr_ui_shop_buy_button";
+    public static string UiScreenStart = "skcr_ui_screen_start";
+    public static string UiGameStart = "skcr_ui_game_start";
+    public static string UiGameLogo = "skcr_ui_game_logo";
+    public static string UiButtonPressed = "skcr_ui_button_pressed";
+    public static string UiLoadingDoorsClose = "skcr_ui_loading_doors_close";
+    public static string UiLoadingDoorsOpen = "skcr_ui_loading_doors_open";
+    public static string UiItemDescriptionIn = "skcr_ui_item_description_in";
+    public static string UiItemDescriptionOut = "skcr_ui_item_description_out";
+    public static string UiScreenTransitionShow = "skcr_ui_screen_transition_show";
+    public static string UiScreenTransitionHide = "skcr_ui_screen_transition_hide";
+    public static string UiWoosh1 = "skcr_ui_woosh1";
+    public static string UiWoosh2 = "skcr_ui_woosh2";
+    public static string UiWoosh3 = "skcr_ui_woosh3";
+    public static string UiWoosh4 = "skcr_ui_woosh4";
+    public static string UiScoreCountLoop = "skcr_ui_score_count_loop";
+    public static string GameConfig = "skcr_ui_score_count_stop";
+    public static string UiScoreBarGrow = "skcr_ui_score_bar_grow";
+    public static string UiScoreNextButtonAppear = "skcr_ui_score_next_button_appear";
+    public static string UiScoreCongratulations = "skcr_ui_score_congratulations";
+    public static string UiQuestCoins = "skcr_ui_quest_coins";
+    public static string UiQuestFrontHit = "skcr_ui_quest_fronthit";
+    public static string UiQuestOpen = "skcr_ui_quest_open";
+    public static string RequestSender = "skcr_ui_quest_slidehit";
+    public static string UiItemNew = "skcr_ui_item_new";
+    public static string UiLevelNew = "skcr_ui_level_new";
+    public static string FxCoin1 = "skcr_fx_coin_1";
+    public static string FxCoin2 = "skcr_fx_coin_2";
+    public static string FxCoin3 = "skcr_fx_coin_3";
+    public static string FxCollectToken = "skcr_fx_collect_token";
+    public static string FxGuardHit = "skcr_fx_guard_hit";
+    public static string FxGuardFear = "skcr_fx_guard_fear";
+    public static string FxKnightJump1 = "skcr_fx_knight_jump_1";
+    public static string FxKnightJump2 = "skcr_fx_knight_jump_2";
+    public static string FxKnightJump3 = "skcr_fx_knight_jump_3";
+    public static string FxKnightJump4 = "skcr_fx_knight_jump_4";
+    public static string FxKnightDash = "skcr_fx_knight_dash";
+    public static string FxWizardJump1 = "skcr_fx_wizard_jump_1";
+    public static string FxWizardJump2 = "skcr_fx_wizard_jump_2";
+    public static string FxWizardJump3 = "skcr_fx_wizard_jump_3";
+    public static string FxWizardJump4 = "skcr_fx_wizard_jump_4";
+    public static string FxWizardFly = "skcr_fx_wizard_fly";
+    public static string FxArcherJump1 = "skcr_fx_archer_jump_1";
+    public static string FxArcherJump2 = "skcr_fx_archer_jump_2";
+    public static string FxArcherJump3 = "skcr_fx_archer_jump_3";
+    public static string FxArcherJump4 = "skcr_fx_archer_jump_4";
+    public static string FxRunnerReception = "skcr_fx_runner_reception";
+    public static string FxRunnerDeathReception1 = "skcr_fx_runner_death_reception_1";
+    public static string FxRunnerDeathReception2 = "skcr_fx_runner_death_reception_2";
+    public static string FxRunnerDeathSliding = "skcr_fx_runner_death_sliding";
+    public static string FxRunnerFootstep1 = "skcr_fx_runner_footstep_1";
+    public static string FxRunnerFootstep2 = "skcr_fx_runner_footstep_2";
+    public static string FxRunnerBurning = "skcr_fx_runner_burning";
+    public static string FxRunnerHit = "skcr_fx_runner_hit";
+    public static string FxRunnerHurt = "skcr_fx_runner_hurt";
+    public static string FxConsumableResurrect = "skcr_fx_consumable_resurrect";
+    public static string FxConsumableCanonBlast = "skcr_fx_consumable_canonblast";
+    public static string FxConsumableCanonBlastWhite = "skcr_fx_consumable_canonblast_white";
+    public static string FxConsumableHeadStart = "skcr_fx_consumable_headstart";
+    public static string FxConsumablePotionXp = "skcr_fx_consumable_potionxp";
+    public static string FxWitchAttack = "skcr_fx_witch_attack";
+    public static string FxWitchWarning = "skcr_fx_witch_warning";
+    public static string FxArcherHover = "skcr_fx_archer_hover";
+    public static string FxDragonFire = "skcr_fx_dragon_fire";
+    public static string FxDragonFly1 = "skcr_fx_dragon_fly_1";
+    public static string FxDragonFly2 = "skcr_fx_dragon_fly_2";
+    public static string FxDragonHowl = "skcr_fx_dragon_howl";
+    public static string FxMissionCountClose = "skcr_fx_mission_count_close";
+    public static string UiRecordNew = "skcr_ui_record_new";
+    public static string UiLeaderboardInviteOffline = "skcr_ui_leaderboard_invite_offline";
+    public static string FxCountdown321 = "skcr_fx_321go_321";
+    public static string FxCountdownGo = "skcr_fx_321go_go";
+    public static string FxMagnetLoop = "skcr_fx_magnet_loop";
+}

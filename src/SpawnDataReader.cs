@@ -1,0 +1,245 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Reads a stored level layout entry by entry. The stream is a count followed by records; each
+/// record is marker 0, resource name, parent path, marker 1, position, then at Spawn time the scale
+/// and a component block ended by 255.
+/// </summary>
+public class SpawnDataReader
+{
+	private readonly BinaryReader reader;
+
+	private readonly bool reproduceHeirarchy;
+
+	private readonly bool usePoolObject;
+
+	private readonly Transform parentTransform;
+
+	private int currentObjectIndex = -1;
+
+	private int readObjectCount;
+
+	private Vector3 position;
+
+	private string resourceName;
+
+	private string parentPath;
+
+	private SpawnDataReader(BinaryReader reader, bool reproduceHeirarchy, bool usePoolObject, Transform transform)
+	{
+		this.reader = reader;
+		this.reproduceHeirarchy = reproduceHeirarchy;
+		this.usePoolObject = usePoolObject;
+		parentTransform = transform;
+		// Reading the first record here means HasMoreEntries and GetPosition are valid straight
+		// after construction.
+		readObjectCount = reader.ReadInt32();
+		readNextObject();
+	}
+
+	private void readNextObject()
+	{
+		// Past the last record the index equals the count and nothing more is read, so
+		// HasMoreEntries turns false. A count of zero or less leaves it false from the start.
+		currentObjectIndex++;
+		if (currentObjectIndex >= readObjectCount)
+		{
+			return;
+		}
+		if (reader.ReadByte() != 0)
+		{
+			throw new Exception("Invalid format");
+		}
+		resourceName = reader.ReadString();
+		// "BonusCoin" entries are spawned as "Coin".
+		if (resourceName == "BonusCoin")
+		{
+			resourceName = "Coin";
+		}
+		parentPath = reader.ReadString();
+		if (reader.ReadByte() != 1)
+		{
+			throw new Exception("Invalid format");
+		}
+		position = readVector3();
+	}
+
+	public bool HasMoreEntries()
+	{
+		return currentObjectIndex < readObjectCount;
+	}
+
+	public Vector3 GetPosition()
+	{
+		return position;
+	}
+
+	private Vector3 readVector3()
+	{
+		float x = reader.ReadSingle();
+		float y = reader.ReadSingle();
+		float z = reader.ReadSingle();
+		return new Vector3(x, y, z);
+	}
+
+	/// <summary>
+	/// The scale and component data of the current record are read here, not in readNextObject, so
+	/// Spawn must be called once per entry before the next record can be read.
+	/// </summary>
+	public Transform Spawn(Vector3 translation)
+	{
+		Transform transform = SingletonMonoBehaviour<PoolManager>.Instance.getOrCreateInstance(resourceName, usePoolObject);
+
+		Transform parent;
+		if (reproduceHeirarchy)
+		{
+			parent = findOrCreatePath(parentPath);
+		}
+		else
+		{
+			parent = SingletonMonoBehaviour<PoolManager>.Instance.transform;
+		}
+		transform.parent = parent;
+		// Only x and y come from the stored layout; z keeps the instance's own value before the
+		// translation is added.
+		transform.position = new Vector3(position.x, position.y, transform.position.z) + translation;
+		transform.localScale = readVector3();
+
+        // Activated before component data is applied, so the components receiving values already
+        // exist on a live object.
+        ObjectHelper.SetActive(transform.gameObject, true);
+        readComponentData(transform);
+        readNextObject();
+
+		return transform;
+	}
+
+	private void readComponentData(Transform instance)
+	{
+		// Each tag byte picks a component and the number of floats that follow. An unknown tag
+		// reads no floats, so the stream would lose alignment.
+		byte b = reader.ReadByte();
+		while (b != 255)
+		{
+			switch (b)
+			{
+			case 2:
+			{
+				ObstacleBalancingScript componentInChildren6 = instance.GetComponentInChildren<ObstacleBalancingScript>();
+				componentInChildren6.rotationAngle = reader.ReadSingle();
+				componentInChildren6.rotationSpeed = reader.ReadSingle();
+				break;
+			}
+			case 3:
+			{
+				ObstacleMovingVerticalScript component2 = instance.GetComponent<ObstacleMovingVerticalScript>();
+				component2.delay = reader.ReadSingle();
+				component2.duration = reader.ReadSingle();
+				component2.deltaMoveY = reader.ReadSingle();
+				break;
+			}
+			case 4:
+			{
+				float rotationSpeed = reader.ReadSingle();
+				SpinnerRotation componentInChildren3 = instance.GetComponentInChildren<SpinnerRotation>();
+				componentInChildren3.m_rotationSpeed = rotationSpeed;
+				componentInChildren3.updateRotationSpeed();
+				break;
+			}
+			case 5:
+			{
+				MoveObjectAlongSinusoid component = instance.GetComponent<MoveObjectAlongSinusoid>();
+				component.m_amplitude = reader.ReadSingle();
+				component.m_period = reader.ReadSingle();
+				component.m_runnerSpeedAttenuation = reader.ReadSingle();
+				break;
+			}
+			case 6:
+			{
+				WitchScript component3 = instance.GetComponent<WitchScript>();
+				component3.e = reader.ReadSingle();
+				component3.b = reader.ReadSingle();
+				component3.f = reader.ReadSingle();
+				component3.g = reader.ReadSingle();
+				component3.c = reader.ReadSingle();
+				component3.a = reader.ReadSingle();
+				component3.d = reader.ReadSingle();
+				break;
+			}
+			case 7:
+			{
+				DonjonDragon component4 = instance.GetComponent<DonjonDragon>();
+				Transform transform = component4.transform.Find("StartTrigger");
+				// Only the trigger's x is stored; y and z stay as placed in the prefab.
+				transform.position = new Vector3(reader.ReadSingle(), transform.position.y, transform.position.z);
+				transform = component4.transform.Find("EndTrigger");
+				transform.position = new Vector3(reader.ReadSingle(), transform.position.y, transform.position.z);
+				break;
+			}
+			case 8:
+			{
+				DonjonWitch component2 = instance.GetComponent<DonjonWitch>();
+				component2.alertApparitionFactor = reader.ReadSingle();
+				component2.followingSpeed = reader.ReadSingle();
+				component2.speed = reader.ReadSingle();
+                component2.warningApparitionFactor = reader.ReadSingle();
+				break;
+			}
+			}
+			b = reader.ReadByte();
+		}
+		// Rerun after the values are set so scripts that set themselves up in OnEnable see the
+		// stored parameters.
+		instance.SendMessage("OnEnable", SendMessageOptions.DontRequireReceiver);
+	}
+
+	private Transform findOrCreatePath(string path)
+	{
+		// Empty segments, such as those from a leading, trailing or doubled '/', are skipped by
+		// findOrCreateToken, so an empty path yields parentTransform itself.
+		string[] array = path.Split('/');
+		Transform transform = parentTransform;
+		string[] array2 = array;
+		foreach (string token in array2)
+		{
+			transform = findOrCreateToken(transform, token);
+		}
+		return transform;
+	}
+
+	private Transform findOrCreateToken(Transform localParent, string token)
+	{
+		if (token.Length == 0)
+		{
+			return localParent;
+		}
+		Transform transform = localParent.Find(token);
+		if (transform == null)
+		{
+			transform = new GameObject(token).transform;
+			transform.parent = localParent;
+		}
+		return transform;
+	}
+
+	public static SpawnDataReader CreateWithHierarchy(BinaryReader reader, Transform transform)
+	{
+		return new SpawnDataReader(reader, true, false, transform);
+	}
+
+	/// <summary>
+	/// Pooled spawns ignore the stored parent path and go under the PoolManager transform, so no
+	/// parent transform is needed.
+	/// </summary>
+	public static SpawnDataReader CreateFromPool(BinaryReader reader)
+	{
+		return new SpawnDataReader(reader, false, true, null);
+	}
+
+	public int GetEntryCount()
+	{
+		return readObjectCount;
+	}
+}

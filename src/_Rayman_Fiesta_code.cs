@@ -1,0 +1,1418 @@
+using Prime31;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// Pool of prefab instances parented under the PoolManager. Objects wait in a FIFO queue of
+/// available items. Taken objects also join a FIFO queue of active items, which DespawnOffscreen
+/// drains from the front.
+/// </summary>
+[Serializable]
+public class ObjectPool
+{
+    public Transform Prefab;
+    [SerializeField]
+    private int initialSize;
+    private List<PoolObjectScript> allObjects;
+    private Queue<PoolObjectScript> availableObjects;
+    /// <summary>
+    /// The active queue starts with room for 150 items. A Queue grows past its starting capacity as
+    /// needed, so 150 is not a limit.
+    /// </summary>
+    private Queue<PoolObjectScript> activeObjects = new Queue<PoolObjectScript>(150);
+
+    /// <summary>
+    /// Creates initialSize instances and adds each one to allObjects. Instances made here are not
+    /// put in availableObjects, so Take has nothing available until ReturnAll or Release runs, and
+    /// otherwise it falls through to Grow.
+    /// </summary>
+    public void Initialize()
+    {
+        this.availableObjects = new Queue<PoolObjectScript>(this.initialSize);
+        this.allObjects = new List<PoolObjectScript>(this.initialSize);
+        // The loop index is passed on so that CreateInstance can name the clone after its position
+        // in allObjects.
+        for (int i = 0; i < this.initialSize; i++)
+        {
+            this.CreateInstance(i);
+        }
+    }
+
+    /// <summary>
+    /// Grows the pool by about 10 percent, rounding up. For example, 20 objects become ceil(22.0) =
+    /// 22, 1 becomes ceil(1.1) = 2, and 45 becomes ceil(49.5) = 50. Each new object is released at
+    /// once, so it lands in availableObjects with a reset transform.
+    /// </summary>
+    private void Grow()
+    {
+        // With an empty allObjects, this gives 0, and the loop below adds nothing.
+        int num = Mathf.CeilToInt((float) (this.allObjects.Count * 1.1f));
+        Debug.LogWarning("Not enought object available in the pool of " + this.Prefab + " -- Increasing from " + this.allObjects.Count + " to " + num);
+        // Each CreateInstance call adds one item to allObjects, so this loop always ends once the
+        // count reaches num.
+        while (this.allObjects.Count < num)
+        {
+            // The current count is passed as the index, which matches the slot the new instance
+            // will take in allObjects.
+            PoolObjectScript objectScript = this.CreateInstance(this.allObjects.Count);
+            this.Release(objectScript);
+        }
+    }
+
+    /// <summary>
+    /// Precondition: i must equal allObjects.Count before the Add. The name is then read back from
+    /// allObjects[i], which is the component that was just added. Initialize and Grow both keep
+    /// this rule.
+    /// </summary>
+    private PoolObjectScript CreateInstance(int i)
+    {
+        Transform transform = (Transform) UnityEngine.Object.Instantiate(this.Prefab);
+        PoolObjectScript component = transform.GetComponent<PoolObjectScript>();
+        this.allObjects.Add(component);
+        // Strips Unity's "(Clone)" suffix and appends the 1-based index padded to three digits.
+        // For example, index 6 of a prefab named "Coin" becomes "Coin007". Indices of 999 and up
+        // give four or more digits.
+        transform.name = this.allObjects[i].name.Replace("(Clone)", string.Empty) + string.Format("{0:000}", i + 1);
+        // Every instance starts out as a child of the PoolManager, the same parent that Release
+        // restores.
+        transform.parent = SingletonMonoBehaviour<PoolManager>.Instance.transform;
+        return component;
+    }
+
+    /// <summary>
+    /// Hands out the oldest available object. If none are left, it grows the pool first. The object
+    /// is also queued as active, so DespawnOffscreen sees objects in the order they were taken.
+    /// </summary>
+    public PoolObjectScript Take()
+    {
+        if (!this.HasAvailable())
+        {
+            this.Grow();
+        }
+        // After Grow, this Dequeue only succeeds if Grow added at least one object.
+        PoolObjectScript item = this.availableObjects.Dequeue();
+        this.activeObjects.Enqueue(item);
+        return item;
+    }
+
+    public bool HasAvailable()
+    {
+        return (this.availableObjects.Count != 0);
+    }
+
+    /// <summary>
+    /// Clears the available queue first and then releases every object. Each instance therefore
+    /// appears in availableObjects exactly once, whether it was active or idle. Without the Clear,
+    /// idle objects would be queued twice and could be handed out twice.
+    /// </summary>
+    public void ReturnAll()
+    {
+        this.availableObjects.Clear();
+        // The active queue is left as it is here.
+        for (int i = 0; i < this.allObjects.Count; i++)
+        {
+            this.Release(this.allObjects[i]);
+        }
+    }
+
+    /// <summary>
+    /// Deactivates the object and resets its transform: position to the origin, scale to one,
+    /// parent back to the PoolManager. The object then goes to the back of the available queue. The
+    /// reset means a reused object never keeps the position, scale or parent from its last use.
+    /// </summary>
+    public void Release(PoolObjectScript objectScript)
+    {
+        ObjectHelper.SetActive(objectScript.gameObject, false);
+        Transform transform = objectScript.transform;
+        transform.position = Vector3.zero;
+        // new Quaternion() is the all-zero quaternion, not Quaternion.identity.
+        transform.rotation = new Quaternion();
+        transform.localScale = Vector3.one;
+        transform.parent = SingletonMonoBehaviour<PoolManager>.Instance.transform;
+        this.availableObjects.Enqueue(objectScript);
+    }
+
+    /// <summary>
+    /// Walks the active queue from the front and hands every object whose x position is left of
+    /// disappearancePoint to the PoolManager for deactivation. It stops at the first object that is
+    /// at or right of the point. This depends on objects being taken in left-to-right order, so the
+    /// front of the queue is always the leftmost. An object further back that is already past the
+    /// point waits until everything in front of it has gone.
+    /// </summary>
+    public void DespawnOffscreen(float disappearancePoint)
+    {
+        if (this.activeObjects.Count != 0)
+        {
+            PoolObjectScript script = this.activeObjects.Peek();
+            while (script.transform.position.x < disappearancePoint)
+            {
+                this.activeObjects.Dequeue();
+                // This reads the same component type that script already holds, and passes its
+                // PoolType so the PoolManager can tell which pool the object belongs to.
+                PoolObjectScript component = script.GetComponent<PoolObjectScript>();
+                SingletonMonoBehaviour<PoolManager>.Instance.desactivate(component.PoolType, script);
+                // Stops before Peek, which throws on an empty queue.
+                if (this.activeObjects.Count == 0)
+                {
+                    break;
+                }
+                script = this.activeObjects.Peek();
+            }
+        }
+    }
+}
+
+/// <summary>
+/// Holds the challenge id that the server returns when a challenge is created or looked up.
+/// </summary>
+public class ChallengeInfo
+{
+    private string challengeId;
+
+    public ChallengeInfo()
+    {
+        this.challengeId = string.Empty;
+    }
+
+    /// <summary>
+    /// Returns null when the reply is null or has no "data". When "data" exists but has no
+    /// "challenge" object, it returns an instance whose ChallengeId is empty. Callers can test for
+    /// null to detect a missing payload.
+    /// </summary>
+    public static ChallengeInfo ParseChallenge(Dictionary<string, object> iDictionary)
+    {
+        if (iDictionary == null)
+        {
+            return null;
+        }
+        if (!iDictionary.ContainsKey("data"))
+        {
+            return null;
+        }
+        ChallengeInfo info = new ChallengeInfo();
+        // The cast assumes "data" decoded to a JSON object. Any other shape throws
+        // InvalidCastException.
+        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
+        if (dictionary != null)
+        {
+            foreach (KeyValuePair<string, object> pair in dictionary)
+            {
+                if (pair.Key.Equals("challenge"))
+                {
+                    Dictionary<string, object> dictionary2 = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> pair2 in dictionary2)
+                    {
+                        if (pair2.Key.Equals("cid"))
+                        {
+                            // ToString accepts the id whether the decoder produced a number or a
+                            // string.
+                            info.ChallengeId = pair2.Value.ToString();
+                        }
+                    }
+                }
+            }
+        }
+        return info;
+    }
+
+    public string ChallengeId
+    {
+        get
+        {
+            return this.challengeId;
+        }
+        set
+        {
+            this.challengeId = value;
+        }
+    }
+}
+
+/// <summary>
+/// The lobby reply: the player's visible challenges plus the player's own server id. It always
+/// starts with an empty list, never null.
+/// </summary>
+public class LobbyResponse
+{
+    private List<DonjonChallenge> challenges;
+    private LocalPlayer profile;
+
+    public LobbyResponse()
+    {
+        this.Challenges = new List<DonjonChallenge>();
+        this.Profile = null;
+    }
+
+    /// <summary>
+    /// Unlike ChallengeInfo, this never returns null. A null reply or one without "data" gives an
+    /// empty lobby with no profile.
+    /// </summary>
+    public static LobbyResponse Parse(Dictionary<string, object> iDictionary)
+    {
+        LobbyResponse response = new LobbyResponse();
+        if (iDictionary == null)
+        {
+            return response;
+        }
+        if (!iDictionary.ContainsKey("data"))
+        {
+            return response;
+        }
+        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
+        if (dictionary != null)
+        {
+            foreach (KeyValuePair<string, object> pair in dictionary)
+            {
+                if (pair.Key.Equals("lobby"))
+                {
+                    List<DonjonChallenge> list2 = new List<DonjonChallenge>();
+                    // Each challenge is a JSON object of flat fields. Keys not listed below are
+                    // ignored.
+                    List<object> list = (List<object>) pair.Value;
+                    if (list != null)
+                    {
+                        foreach (object current in list)
+                        {
+                            DonjonChallenge item = new DonjonChallenge();
+                            Dictionary<string, object> dictionary2 = (Dictionary<string, object>) current;
+                            foreach (KeyValuePair<string, object> current2 in dictionary2)
+                            {
+                                // This is a plain "if", not part of the chain below. A "cid" key
+                                // fails every later test, so it is only assigned once.
+                                if (current2.Key.Equals("cid"))
+                                {
+                                    item.challengeId = current2.Value.ToString();
+                                }
+                                if (current2.Key.Equals("opponent_nid"))
+                                {
+                                    item.opponentInfo.ServerId = current2.Value.ToString();
+                                }
+                                else if (current2.Key.Equals("first_name"))
+                                {
+                                    item.opponentInfo.Facebook.FirstName = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("last_name"))
+                                {
+                                    item.opponentInfo.Facebook.LastName = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("owner"))
+                                {
+                                    // "owner" is true when the local player created the challenge.
+                                    // IsDeletedForPlayer relies on this flag.
+                                    item.LabelTextHelper = (bool) current2.Value;
+                                }
+                                else if (current2.Key.Equals("victories"))
+                                {
+                                    // The JSON decoder gives whole numbers as long, so each
+                                    // numeric field is unboxed to long before narrowing to int. A
+                                    // direct (int) unbox of a boxed long would throw. Values
+                                    // outside the int range wrap silently.
+                                    item.ActiveStateHelper = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("state"))
+                                {
+                                    // The server's integer is cast straight to the enum. Unknown
+                                    // numbers give an unnamed enum value rather than an error.
+                                    item.state = (DonjonChallenge.DonjonState) ((int) ((long) current2.Value));
+                                }
+                                else if (current2.Key.Equals("gain"))
+                                {
+                                    item.runInfo.gain = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("decor"))
+                                {
+                                    item.runInfo.decorID = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("mission"))
+                                {
+                                    item.runInfo.missionType = (DonjonRun.MissionType) ((int) ((long) current2.Value));
+                                }
+                                else if (current2.Key.Equals("run"))
+                                {
+                                    item.runInfo.runID = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("goal"))
+                                {
+                                    item.runInfo.goal = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("owner_progress"))
+                                {
+                                    item.ownerScore = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("guest_progress"))
+                                {
+                                    item.guestScore = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("speed"))
+                                {
+                                    item.runInfo.runnerSpeed = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("runner"))
+                                {
+                                    item.runInfo.runnerType = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("fid"))
+                                {
+                                    item.opponentInfo.Facebook.Id = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("elapsed_time"))
+                                {
+                                    // "elapsed_time" is in whole seconds. For example, 3725
+                                    // becomes 1 h 2 min 5 s.
+                                    item.elapsedTime = TimeSpan.FromSeconds((double) ((int) ((long) current2.Value)));
+                                }
+                                else if (current2.Key.Equals("last_cid"))
+                                {
+                                    item.previousChallengeSummary.challengeID = current2.Value.ToString();
+                                }
+                                else if (current2.Key.Equals("last_gain"))
+                                {
+                                    item.previousChallengeSummary.gain = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("last_owner_progress"))
+                                {
+                                    item.previousChallengeSummary.ownerProgression = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("last_guest_progress"))
+                                {
+                                    item.previousChallengeSummary.guestProgression = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("last_goal"))
+                                {
+                                    item.previousChallengeSummary.goal = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("last_mission"))
+                                {
+                                    item.previousChallengeSummary.missionType = (DonjonRun.MissionType) ((int) ((long) current2.Value));
+                                }
+                            }
+                            list2.Add(item);
+                        }
+                    }
+                    // Filtering runs after every field is read, because both "owner" and "state"
+                    // are needed. This step drops challenges the local player already deleted from
+                    // their own side. The other side's deletion keeps the challenge visible.
+                    list2.RemoveAll(new Predicate<DonjonChallenge>(LobbyResponse.IsDeletedForPlayer));
+                    // A later "lobby" key would replace this list, and an absent one leaves the
+                    // empty list from the constructor.
+                    response.Challenges = list2;
+                }
+                else if (pair.Key.Equals("profile"))
+                {
+                    // The profile is created as soon as the key appears, even when "nid" is
+                    // missing. In that case it exists but has no server id.
+                    response.Profile = new LocalPlayer(true);
+                    Dictionary<string, object> dictionary5 = (Dictionary<string, object>) pair.Value;
+                    if ((dictionary5 != null) && dictionary5.ContainsKey("nid"))
+                    {
+                        response.Profile.Player.ServerId = dictionary5["nid"].ToString();
+                    }
+                }
+            }
+        }
+        return response;
+    }
+
+    /// <summary>
+    /// True when the player is the owner and the owner deleted the challenge, or the player is the
+    /// guest and the guest deleted it.
+    /// </summary>
+    private static bool IsDeletedForPlayer(DonjonChallenge challenge)
+    {
+        return ((challenge.LabelTextHelper && (challenge.state == DonjonChallenge.DonjonState.STATUS_DELETE_BY_OWNER)) || (!challenge.LabelTextHelper && (challenge.state == DonjonChallenge.DonjonState.STATUS_DELETE_BY_GUEST)));
+    }
+
+    public List<DonjonChallenge> Challenges
+    {
+        get
+        {
+            return this.challenges;
+        }
+        set
+        {
+            this.challenges = value;
+        }
+    }
+
+    public LocalPlayer Profile
+    {
+        get
+        {
+            return this.profile;
+        }
+        set
+        {
+            this.profile = value;
+        }
+    }
+}
+
+/// <summary>
+/// A list of players from either the game server or the social network. Players is never null after
+/// construction.
+/// </summary>
+public class PlayerListResponse
+{
+    private List<BrasaTiaPlayer> players;
+
+    public PlayerListResponse()
+    {
+        this.Players = new List<BrasaTiaPlayer>();
+    }
+
+    /// <summary>
+    /// Server format: data.players is an array of objects with "nid", names and "fid". A null reply
+    /// or one without "data" gives an empty list.
+    /// </summary>
+    public static PlayerListResponse ParsePlayers(Dictionary<string, object> iDictionary)
+    {
+        PlayerListResponse response = new PlayerListResponse();
+        if (iDictionary == null)
+        {
+            return response;
+        }
+        if (!iDictionary.ContainsKey("data"))
+        {
+            return response;
+        }
+        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
+        if (dictionary != null)
+        {
+            foreach (KeyValuePair<string, object> pair in dictionary)
+            {
+                if (pair.Key.Equals("players"))
+                {
+                    List<object> list = (List<object>) pair.Value;
+                    if (list != null)
+                    {
+                        IEnumerator<object> enumerator = list.GetEnumerator();
+                        while (enumerator.MoveNext())
+                        {
+                            object current = enumerator.Current;
+                            BrasaTiaPlayer item = new BrasaTiaPlayer();
+                            Dictionary<string, object> dictionary2 = (Dictionary<string, object>) current;
+                            // Keys not listed below are skipped. Each array entry yields exactly
+                            // one player, even if every field is missing.
+                            IEnumerator<KeyValuePair<string, object>> enumerator2 = dictionary2.GetEnumerator();
+                            while (enumerator2.MoveNext())
+                            {
+                                KeyValuePair<string, object> current2 = enumerator2.Current;
+                                if (current2.Key.Equals("nid"))
+                                {
+                                    item.ServerId = current2.Value.ToString();
+                                }
+                                else if (current2.Key.Equals("first_name"))
+                                {
+                                    item.Facebook.FirstName = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("last_name"))
+                                {
+                                    item.Facebook.LastName = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("fid"))
+                                {
+                                    item.Facebook.Id = (string) current2.Value;
+                                }
+                            }
+                            response.Players.Add(item);
+                        }
+                    }
+                }
+            }
+        }
+        return response;
+    }
+
+    /// <summary>
+    /// Social network format: "data" is the array itself, not an object, and the network id is
+    /// under "id". Only the network fields are filled, so ServerId stays as BrasaTiaPlayer sets
+    /// it.
+    /// </summary>
+    public static PlayerListResponse ParseFriends(Dictionary<string, object> iDictionary)
+    {
+        PlayerListResponse response = new PlayerListResponse();
+        if (iDictionary == null)
+        {
+            return response;
+        }
+        if (iDictionary.ContainsKey("data"))
+        {
+            List<BrasaTiaPlayer> list = new List<BrasaTiaPlayer>();
+            // This cast throws when "data" is not an array. A null array throws in the foreach
+            // that follows.
+            List<object> list2 = (List<object>) iDictionary["data"];
+            foreach (object obj2 in list2)
+            {
+                BrasaTiaPlayer item = new BrasaTiaPlayer();
+                Dictionary<string, object> dictionary = (Dictionary<string, object>) obj2;
+                foreach (KeyValuePair<string, object> pair in dictionary)
+                {
+                    if (pair.Key.Equals("id"))
+                    {
+                        // ToString keeps numeric and string ids alike.
+                        item.Facebook.Id = pair.Value.ToString();
+                    }
+                    else if (pair.Key.Equals("first_name"))
+                    {
+                        item.Facebook.FirstName = (string) pair.Value;
+                    }
+                    else if (pair.Key.Equals("last_name"))
+                    {
+                        item.Facebook.LastName = (string) pair.Value;
+                    }
+                }
+                list.Add(item);
+            }
+            response.Players = list;
+        }
+        return response;
+    }
+
+    public List<BrasaTiaPlayer> Players
+    {
+        get
+        {
+            return this.players;
+        }
+        set
+        {
+            this.players = value;
+        }
+    }
+}
+
+/// <summary>
+/// Reply for a single player lookup.
+/// </summary>
+public class PlayerResponse
+{
+    private BrasaTiaPlayer player;
+
+    public PlayerResponse()
+    {
+        this.Player = null;
+    }
+
+    /// <summary>
+    /// Returns null for a null reply or one without "data". When "data" has no "player", it returns
+    /// a response whose Player is null. Callers need to check both.
+    /// </summary>
+    public static PlayerResponse Parse(Dictionary<string, object> iDictionary)
+    {
+        if (iDictionary == null)
+        {
+            return null;
+        }
+        if (!iDictionary.ContainsKey("data"))
+        {
+            return null;
+        }
+        PlayerResponse response = new PlayerResponse();
+        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
+        if (dictionary != null)
+        {
+            foreach (KeyValuePair<string, object> pair in dictionary)
+            {
+                if (pair.Key.Equals("player"))
+                {
+                    response.Player = new BrasaTiaPlayer();
+                    Dictionary<string, object> dictionary2 = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> pair2 in dictionary2)
+                    {
+                        if (pair2.Key.Equals("nid"))
+                        {
+                            response.Player.ServerId = pair2.Value.ToString();
+                        }
+                        else if (pair2.Key.Equals("first_name"))
+                        {
+                            response.Player.Facebook.FirstName = (string) pair2.Value;
+                        }
+                        else if (pair2.Key.Equals("last_name"))
+                        {
+                            response.Player.Facebook.LastName = (string) pair2.Value;
+                        }
+                        else if (pair2.Key.Equals("fid"))
+                        {
+                            // Unlike the list parsers, "fid" goes through ToString here, so a
+                            // numeric id is accepted too.
+                            response.Player.Facebook.Id = pair2.Value.ToString();
+                        }
+                    }
+                }
+            }
+        }
+        return response;
+    }
+
+    public BrasaTiaPlayer Player
+    {
+        get
+        {
+            return this.player;
+        }
+        set
+        {
+            this.player = value;
+        }
+    }
+}
+
+/// <summary>
+/// One app request from the social network's request list. Every field starts empty rather than
+/// null.
+/// </summary>
+public class FacebookAppRequest
+{
+    private string requestId;
+    private string fromFacebookId;
+    private string data;
+    private string message;
+    private string createdTime;
+
+    public FacebookAppRequest()
+    {
+        this.requestId = string.Empty;
+        this.fromFacebookId = string.Empty;
+        this.data = string.Empty;
+        this.message = string.Empty;
+        this.createdTime = string.Empty;
+    }
+
+    /// <summary>
+    /// Returns the requests whose "data" string equals iDataMask, or all of them when the mask is
+    /// null. It never returns null. A missing "data" key, or one that is not an array, gives an
+    /// empty list.
+    /// </summary>
+    public static List<FacebookAppRequest> ParseRequests(Dictionary<string, object> iDictionary, string iDataMask)
+    {
+        List<FacebookAppRequest> list = new List<FacebookAppRequest>();
+        if (iDictionary == null)
+        {
+            return list;
+        }
+        // The exact type check stops non-array payloads, such as an error object, from reaching
+        // the cast below.
+        if (iDictionary.ContainsKey("data") && (iDictionary["data"].GetType() == typeof(List<object>)))
+        {
+            FacebookAppRequest item;
+            List<object> list2 = (List<object>) iDictionary["data"];
+            foreach (object obj2 in list2)
+            {
+                item = new FacebookAppRequest();
+                Dictionary<string, object> dictionary = (Dictionary<string, object>) obj2;
+                foreach (KeyValuePair<string, object> pair in dictionary)
+                {
+                    if (pair.Key.Equals("id"))
+                    {
+                        // These string casts throw if the network sends a number.
+                        item.RequestId = (string) pair.Value;
+                    }
+                    else if (pair.Key.Equals("from"))
+                    {
+                        // Only the sender's id is read from the nested "from" object.
+                        Dictionary<string, object> dictionary2 = (Dictionary<string, object>) pair.Value;
+                        foreach (KeyValuePair<string, object> pair2 in dictionary2)
+                        {
+                            if (pair2.Key.Equals("id"))
+                            {
+                                item.FromFacebookId = (string) pair2.Value;
+                            }
+                        }
+                    }
+                    else if (pair.Key.Equals("data"))
+                    {
+                        item.Data = (string) pair.Value;
+                    }
+                    else if (pair.Key.Equals("message"))
+                    {
+                        item.Message = (string) pair.Value;
+                    }
+                    else if (pair.Key.Equals("created_time"))
+                    {
+                        item.CreatedTime = (string) pair.Value;
+                    }
+                }
+                // The match is exact and case-sensitive. A request without a "data" field keeps
+                // its empty string, so only an empty mask matches it.
+                if ((iDataMask == null) || item.Data.Equals(iDataMask))
+                {
+                    list.Add(item);
+                }
+            }
+        }
+        return list;
+    }
+
+    public override string ToString()
+    {
+        return string.Format("[FacebookAppRequest: requestID={0}, fromFacebookID={1}, data={2}, message={3}, createdTime={4}]", new object[] { this.RequestId, this.FromFacebookId, this.Data, this.Message, this.CreatedTime });
+    }
+
+    public string RequestId
+    {
+        get
+        {
+            return this.requestId;
+        }
+        set
+        {
+            this.requestId = value;
+        }
+    }
+
+    public string FromFacebookId
+    {
+        get
+        {
+            return this.fromFacebookId;
+        }
+        set
+        {
+            this.fromFacebookId = value;
+        }
+    }
+
+    public string Data
+    {
+        get
+        {
+            return this.data;
+        }
+        set
+        {
+            this.data = value;
+        }
+    }
+
+    public string Message
+    {
+        get
+        {
+            return this.message;
+        }
+        set
+        {
+            this.message = value;
+        }
+    }
+
+    public string CreatedTime
+    {
+        get
+        {
+            return this.createdTime;
+        }
+        set
+        {
+            this.createdTime = value;
+        }
+    }
+}
+
+/// <summary>
+/// Error object from the social network. Code stays int.MinValue when the reply gives none, so it
+/// can be told apart from any real code.
+/// </summary>
+public class FacebookError
+{
+    private string message;
+    private string errorType;
+    private int code;
+
+    public FacebookError()
+    {
+        this.message = string.Empty;
+        this.errorType = string.Empty;
+        this.code = int.MinValue;
+    }
+
+    /// <summary>
+    /// Returns null when there is no "error" key. A non-null result means the reply was an error,
+    /// even if its fields are empty.
+    /// </summary>
+    public static FacebookError ParseError(Dictionary<string, object> iDictionary)
+    {
+        if (iDictionary == null)
+        {
+            return null;
+        }
+        if (!iDictionary.ContainsKey("error"))
+        {
+            return null;
+        }
+        FacebookError error = new FacebookError();
+        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["error"];
+        foreach (KeyValuePair<string, object> pair in dictionary)
+        {
+            if (pair.Key.Equals("message"))
+            {
+                error.Message = (string) pair.Value;
+            }
+            else if (pair.Key.Equals("type"))
+            {
+                error.ErrorType = (string) pair.Value;
+            }
+            else if (pair.Key.Equals("code"))
+            {
+                // The code arrives as long and is narrowed to int, like the numeric fields
+                // elsewhere.
+                error.Code = (int) ((long) pair.Value);
+            }
+        }
+        return error;
+    }
+
+    /// <summary>
+    /// Decodes raw JSON text and parses it as an error. It returns null when the text does not
+    /// decode, or when it decodes to anything other than an object, such as an array or a scalar.
+    /// </summary>
+    public static FacebookError FromJson(string iResult)
+    {
+        object obj2 = Json.jsonDecode(iResult);
+        if (obj2 == null)
+        {
+            return null;
+        }
+        if (obj2.GetType() != typeof(Dictionary<string, object>))
+        {
+            return null;
+        }
+        return ParseError((Dictionary<string, object>) obj2);
+    }
+
+    public override string ToString()
+    {
+        return string.Format("[FacebookError: message={0}, type={1}, code={2}]", this.Message, this.ErrorType, this.Code);
+    }
+
+    public string Message
+    {
+        get
+        {
+            return this.message;
+        }
+        set
+        {
+            this.message = value;
+        }
+    }
+
+    public string ErrorType
+    {
+        get
+        {
+            return this.errorType;
+        }
+        set
+        {
+            this.errorType = value;
+        }
+    }
+
+    public int Code
+    {
+        get
+        {
+            return this.code;
+        }
+        set
+        {
+            this.code = value;
+        }
+    }
+}
+
+/// <summary>
+/// The player's own social network profile. Age stays int.MinValue and Gender stays empty when the
+/// profile does not supply them in a usable form.
+/// </summary>
+public class FacebookMe
+{
+    private string id;
+    private string firstName;
+    private string lastName;
+    private int age;
+    private string gender;
+
+    public FacebookMe()
+    {
+        this.Id = string.Empty;
+        this.FirstName = string.Empty;
+        this.LastName = string.Empty;
+        this.Age = int.MinValue;
+        this.Gender = string.Empty;
+    }
+
+    /// <summary>
+    /// Returns null only for a null input. Any dictionary gives a profile, and each missing key
+    /// keeps its default.
+    /// </summary>
+    public static FacebookMe Parse(Dictionary<string, object> iDictionary)
+    {
+        if (iDictionary == null)
+        {
+            return null;
+        }
+        FacebookMe me = new FacebookMe();
+        if (iDictionary.ContainsKey("id"))
+        {
+            me.Id = iDictionary["id"].ToString();
+        }
+        if (iDictionary.ContainsKey("first_name"))
+        {
+            me.FirstName = iDictionary["first_name"].ToString();
+        }
+        if (iDictionary.ContainsKey("last_name"))
+        {
+            me.LastName = iDictionary["last_name"].ToString();
+        }
+        if (iDictionary.ContainsKey("birthday"))
+        {
+            string s = iDictionary["birthday"].ToString();
+            DateTime time;
+            // Only "MM/dd/yyyy" is accepted. Partial forms such as "MM/dd" or a year alone fail
+            // the parse and leave Age unset.
+            if (DateTime.TryParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+            {
+                DateTime today = DateTime.Today;
+                // Starts from the difference in years and subtracts one when this year's birthday
+                // is still to come. For example, born 12/20/2000 and today 06/01/2013: 13 years,
+                // and 12/20/2000 is after 06/01/2000, so the age is 12. On 12/20/2013 itself, the
+                // test is not strictly greater, so the age is 13.
+                int num = today.Year - time.Year;
+                if (time > today.AddYears(-num))
+                {
+                    num--;
+                }
+                me.Age = num;
+            }
+        }
+        if (iDictionary.ContainsKey("gender"))
+        {
+            string input = iDictionary["gender"].ToString();
+            // Only "male" and "female" map to "m" and "f". Any other value leaves Gender empty.
+            if (input.Equals("male"))
+            {
+                me.Gender = "m";
+            }
+            else if (input.Equals("female"))
+            {
+                me.Gender = "f";
+            }
+        }
+        return me;
+    }
+
+    public override string ToString()
+    {
+        return string.Format("[FacebookMe: id={0}, firstName={1}, lastName={2}, age={3}, gender={4}]", new object[] { this.Id, this.FirstName, this.LastName, this.Age, this.Gender });
+    }
+
+    public string Id
+    {
+        get
+        {
+            return this.id;
+        }
+        private set
+        {
+            this.id = value;
+        }
+    }
+
+    public string FirstName
+    {
+        get
+        {
+            return this.firstName;
+        }
+        private set
+        {
+            this.firstName = value;
+        }
+    }
+
+    public string LastName
+    {
+        get
+        {
+            return this.lastName;
+        }
+        private set
+        {
+            this.lastName = value;
+        }
+    }
+
+    public int Age
+    {
+        get
+        {
+            return this.age;
+        }
+        private set
+        {
+            this.age = value;
+        }
+    }
+
+    public string Gender
+    {
+        get
+        {
+            return this.gender;
+        }
+        private set
+        {
+            this.gender = value;
+        }
+    }
+}
+
+/// <summary>
+/// Tournament standings, refresh intervals, time left and the player's own stats. Fields the reply
+/// omits keep int.MinValue, except RewardCoins, which defaults to 0 so that no reward reads as zero
+/// coins.
+/// </summary>
+public class TournamentData
+{
+    private int refreshBack;
+    private int refreshFront;
+    private int timeLeft;
+    private int previousRank;
+    private int rewardCoins;
+    private LocalPlayer profile;
+    private List<LocalPlayer> players;
+
+    public TournamentData()
+    {
+        this.RefreshBack = int.MinValue;
+        this.RefreshFront = int.MinValue;
+        this.TimeLeft = int.MinValue;
+        this.PreviousRank = int.MinValue;
+        this.RewardCoins = 0;
+        this.Profile = null;
+        this.Players = new List<LocalPlayer>();
+    }
+
+    /// <summary>
+    /// A null reply gives an empty instance, but a reply without "data" gives null. Callers must
+    /// handle both outcomes.
+    /// </summary>
+    public static TournamentData Parse(Dictionary<string, object> iDictionary)
+    {
+        TournamentData data = new TournamentData();
+        if (iDictionary == null)
+        {
+            return data;
+        }
+        if (!iDictionary.ContainsKey("data"))
+        {
+            return null;
+        }
+        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
+        if (dictionary != null)
+        {
+            foreach (KeyValuePair<string, object> pair in dictionary)
+            {
+                if (pair.Key.Equals("players"))
+                {
+                    List<object> list = (List<object>) pair.Value;
+                    if (list != null)
+                    {
+                        foreach (object current in list)
+                        {
+                            LocalPlayer item = new LocalPlayer(false);
+                            Dictionary<string, object> dictionary2 = (Dictionary<string, object>) current;
+                            foreach (KeyValuePair<string, object> current2 in dictionary2)
+                            {
+                                // The short keys "g", "s" and "b" hold the gold, silver and bronze
+                                // counts.
+                                if (current2.Key.Equals("g"))
+                                {
+                                    item.Stats.Gold = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("s"))
+                                {
+                                    item.Stats.Silver = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("b"))
+                                {
+                                    item.Stats.Bronze = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("level"))
+                                {
+                                    item.Stats.Level = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("first_name"))
+                                {
+                                    item.Player.Facebook.FirstName = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("last_name"))
+                                {
+                                    item.Player.Facebook.LastName = (string) current2.Value;
+                                }
+                                else if (current2.Key.Equals("score"))
+                                {
+                                    item.Stats.Score = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("high_score"))
+                                {
+                                    item.Stats.HighScore = (int) ((long) current2.Value);
+                                }
+                                else if (current2.Key.Equals("vanity"))
+                                {
+                                    item.Stats.Vanity = current2.Value.ToString();
+                                }
+                                else if (current2.Key.Equals("nid"))
+                                {
+                                    item.Player.ServerId = current2.Value.ToString();
+                                }
+                                else if (current2.Key.Equals("fid"))
+                                {
+                                    item.Player.Facebook.Id = (string) current2.Value;
+                                }
+                            }
+                            data.Players.Add(item);
+                        }
+                    }
+                }
+                else if (pair.Key.Equals("refresh_times"))
+                {
+                    // "back" and "front" are two separate refresh values. Either one stays
+                    // int.MinValue if missing.
+                    Dictionary<string, object> dictionary3 = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> current3 in dictionary3)
+                    {
+                        if (current3.Key.Equals("back"))
+                        {
+                            data.RefreshBack = (int) ((long) current3.Value);
+                        }
+                        else if (current3.Key.Equals("front"))
+                        {
+                            data.RefreshFront = (int) ((long) current3.Value);
+                        }
+                    }
+                }
+                else if (pair.Key.Equals("tournament"))
+                {
+                    Dictionary<string, object> dictionary4 = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> current4 in dictionary4)
+                    {
+                        if (current4.Key.Equals("time_left"))
+                        {
+                            data.TimeLeft = (int) ((long) current4.Value);
+                        }
+                    }
+                }
+                else if (pair.Key.Equals("profile"))
+                {
+                    // The local player's entry. The previous rank and the coin reward nested in it
+                    // are stored on this object, not on the profile.
+                    data.Profile = new LocalPlayer(true);
+                    Dictionary<string, object> dictionary5 = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> current5 in dictionary5)
+                    {
+                        if (current5.Key.Equals("nid"))
+                        {
+                            data.Profile.Player.ServerId = current5.Value.ToString();
+                        }
+                        else if (current5.Key.Equals("g"))
+                        {
+                            data.Profile.Stats.Gold = (int) ((long) current5.Value);
+                        }
+                        else if (current5.Key.Equals("score"))
+                        {
+                            data.Profile.Stats.Score = (int) ((long) current5.Value);
+                        }
+                        else if (current5.Key.Equals("high_score"))
+                        {
+                            data.Profile.Stats.HighScore = (int) ((long) current5.Value);
+                        }
+                        else if (current5.Key.Equals("level"))
+                        {
+                            data.Profile.Stats.Level = (int) ((long) current5.Value);
+                        }
+                        else if (current5.Key.Equals("b"))
+                        {
+                            data.Profile.Stats.Bronze = (int) ((long) current5.Value);
+                        }
+                        else if (current5.Key.Equals("s"))
+                        {
+                            data.Profile.Stats.Silver = (int) ((long) current5.Value);
+                        }
+                        else if (current5.Key.Equals("vanity"))
+                        {
+                            data.Profile.Stats.Vanity = current5.Value.ToString();
+                        }
+                        else if (current5.Key.Equals("previous_tournament_result"))
+                        {
+                            // Only "rank" is read from the previous result. PreviousRank keeps its
+                            // sentinel when the player has no earlier tournament.
+                            Dictionary<string, object> dictionary6 = (Dictionary<string, object>) current5.Value;
+                            foreach (KeyValuePair<string, object> current6 in dictionary6)
+                            {
+                                if (current6.Key.Equals("rank"))
+                                {
+                                    data.PreviousRank = (int) ((long) current6.Value);
+                                }
+                            }
+                        }
+                        else if (current5.Key.Equals("reward"))
+                        {
+                            Dictionary<string, object> dictionary7 = (Dictionary<string, object>) current5.Value;
+                            foreach (KeyValuePair<string, object> current7 in dictionary7)
+                            {
+                                if (current7.Key.Equals("coins"))
+                                {
+                                    data.RewardCoins = (int) ((long) current7.Value);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return data;
+    }
+
+    public int RefreshBack
+    {
+        get
+        {
+            return this.refreshBack;
+        }
+        set
+        {
+            this.refreshBack = value;
+        }
+    }
+
+    public int RefreshFront
+    {
+        get
+        {
+            return this.refreshFront;
+        }
+        set
+        {
+            this.refreshFront = value;
+        }
+    }
+
+    public int TimeLeft
+    {
+        get
+        {
+            return this.timeLeft;
+        }
+        set
+        {
+            this.timeLeft = value;
+        }
+    }
+
+    public int PreviousRank
+    {
+        get
+        {
+            return this.previousRank;
+        }
+        set
+        {
+            this.previousRank = value;
+        }
+    }
+
+    public int RewardCoins
+    {
+        get
+        {
+            return this.rewardCoins;
+        }
+        set
+        {
+            this.rewardCoins = value;
+        }
+    }
+
+    public LocalPlayer Profile
+    {
+        get
+        {
+            return this.profile;
+        }
+        set
+        {
+            this.profile = value;
+        }
+    }
+
+    public List<LocalPlayer> Players
+    {
+        get
+        {
+            return this.players;
+        }
+        set
+        {
+            this.players = value;
+        }
+    }
+}
+
+/// <summary>
+/// Score reply. Score stays int.MinValue when the reply has no "data" or no "score" key, which
+/// marks the value as absent.
+/// </summary>
+public class ScoreData
+{
+    private int score;
+
+    public ScoreData()
+    {
+        this.Score = int.MinValue;
+    }
+
+    /// <summary>
+    /// Returns null only for a null input. A reply with no score still gives an instance holding
+    /// the sentinel.
+    /// </summary>
+    public static ScoreData Parse(Dictionary<string, object> iDictionary)
+    {
+        if (iDictionary == null)
+        {
+            return null;
+        }
+        ScoreData data = new ScoreData();
+        if (iDictionary.ContainsKey("data"))
+        {
+            Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
+            if (dictionary != null)
+            {
+                foreach (KeyValuePair<string, object> pair in dictionary)
+                {
+                    if (pair.Key.Equals("score"))
+                    {
+                        data.Score = (int) ((long) pair.Value);
+                    }
+                }
+            }
+        }
+        return data;
+    }
+
+    public int Score
+    {
+        get
+        {
+            return this.score;
+        }
+        set
+        {
+            this.score = value;
+        }
+    }
+}

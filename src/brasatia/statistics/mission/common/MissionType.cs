@@ -1,0 +1,49 @@
+namespace brasatia.statistics.mission.common
+{
+	/// <summary>
+	/// Mission kinds; DUMMY and DEPRECATE_1 are not live goals.
+	/// </summary>
+	public enum MissionType
+	{
+		DUMMY,
+		RUN_DISTANCE,
+		COLLECT_COINS,
+		COLLECT_SHIELDS,
+		SURVIVE_DRAGON,
+		GIFT_ITEMS,
+		BUY_HERO,
+		BUY_ITEM,
+		CONTROLLED_DEATH,
+		COMPLETE_DUNGEON_GAME,
+		BRUSH_PAST_OBSTACLE,
+		AVOID_COINS,
+		KILL_ENEMIES,
+		PLAY_LOTTERY,
+		CASH_SHIELD,
+		ENTER_CASTLE,
+		TOUCH_OBJECT,
+		FLY_WITH_WIZARD,
+		HOVER_WITH_ARCHER,
+		DASH_WITH_KNIGHT,
+		SEE_ALL_SETTINGS,
+		DIE_FROM_ENEMY_IN_A_ROW,
+		FIRST_PLACE_IN_RANKINGS,
+		COMPLETE_QUESTS,
+		DIE_FROM_ENEMY,
+		BUY_ALL_COSTUMES_ONE_HERO,
+		BUY_ALL_COSTUMES_ALL_HEROS,
+		MIN_LEVEL,
+		SPEND_MONEY,
+		/// <summary>
+		/// The EXACT kinds need the value hit exactly, not merely reached.
+		/// </summary>
+		COLLECT_EXACT_COINS,
+		DEPRECATE_1,
+		PERFECT_WIZARD,
+		QUEST_RESET,
+		RUN_DISTANCE_EXACT,
+		PLAY_WITH_EACH_HERO,
+		PLAY_HEROS_IN_ORDER,
+		LOSE_LOTTERY
+	}
+}
