@@ -24,7 +24,7 @@ internal class AmazonStoreProxy : InAppProxy
 		m_listener = listener;
 		UnityEngine.GameObject iapManagerObject = new UnityEngine.GameObject("AmazonIAPManager");
 		iapManagerObject.AddComponent<AmazonIAPManager>();
-		s_skuPrefix = BuildInfo.a.bundleIdentifier + ".";
+		s_skuPrefix = BuildInfo.Current.bundleIdentifier + ".";
 	}
 
 	public void loadIAPCoinList(string[] productIdentifiers)

@@ -15,7 +15,7 @@ internal class AndroidLocalNotifications
 	{
 		s_onNotificationReceived = onNotificationReceived;
 		StringSplitter splitter = new StringSplitter(";");
-		string storedIds = PlayerPrefsStore.e("AndroidScheduledNotifications", string.Empty);
+		string storedIds = PlayerPrefsStore.GetString("AndroidScheduledNotifications", string.Empty);
 		if (!string.IsNullOrEmpty(storedIds))
 		{
 			s_notificationIds = splitter.split<int>(storedIds, (string x) => int.Parse(x)).ToList<int>();
@@ -57,7 +57,7 @@ internal class AndroidLocalNotifications
 	{
 		Joiner joiner = new Joiner(";");
 		string storedIds = joiner.join<int>(s_notificationIds);
-		PlayerPrefsStore.a("AndroidScheduledNotifications", storedIds);
+		PlayerPrefsStore.SetString("AndroidScheduledNotifications", storedIds);
 		PlayerPrefs.Save();
 	}
 

@@ -68,7 +68,7 @@ public class BadgeCounter
 			Hashtable hashtable2 = new Hashtable();
 			hashtable2.Add("nid", GameManager.localPlayer.a.a);
 			// The key is the player id with the build version code appended.
-			hashtable2.Add("key", GameManager.localPlayer.a.a + BuildInfo.a.versionCode);
+			hashtable2.Add("key", GameManager.localPlayer.a.a + BuildInfo.Current.versionCode);
 			ServerRequest.DoServerRequest(iRequestExecutor, "api/get/donjon/lobby", hashtable2, GetChallengeCallback);
 		}
 	}

@@ -121,13 +121,13 @@ public class LocalCacheGameServerAdapter : GameServerAdapter
     {
         var joiner = new Joiner("|");
         string save = joiner.join(_validatedRewards);
-        PlayerPrefsStore.Save(KEY_PREF_VALIDATED_REWARDS, save);
+        PlayerPrefsStore.SetString(KEY_PREF_VALIDATED_REWARDS, save);
     }
 
     private void loadAndSplitValidatedRewards()
     {
         var splitter = new StringSplitter("\\|");
-        var save = PlayerPrefsStore.Load(KEY_PREF_VALIDATED_REWARDS, null);
+        var save = PlayerPrefsStore.GetString(KEY_PREF_VALIDATED_REWARDS, null);
         IEnumerable<string> progresses = splitter.split(save, x => x);
         _validatedRewards.AddRange(progresses);
     }
@@ -136,13 +136,13 @@ public class LocalCacheGameServerAdapter : GameServerAdapter
     {
         var joiner = new Joiner("|");
         string save = joiner.join(_progress);
-        PlayerPrefsStore.Save(KEY_PREF_DONJON_RUN, save);
+        PlayerPrefsStore.SetString(KEY_PREF_DONJON_RUN, save);
     }
 
     private void loadAndSplit()
     {
         var splitter = new StringSplitter("\\|");
-        var save = PlayerPrefsStore.Load(KEY_PREF_DONJON_RUN, null);
+        var save = PlayerPrefsStore.GetString(KEY_PREF_DONJON_RUN, null);
         IEnumerable<LocalRunScore> progresses = splitter.split(
             save,
             x => LocalRunScore.Parse(x)

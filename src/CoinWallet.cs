@@ -20,7 +20,7 @@ public class CoinWallet
 		set
 		{
 			this._isMegaDoubleEnabled = value;
-			PlayerPrefsStore.WriteFieldAsBool("PREF_PLAYER_DOUBLE_COINS", value);
+			PlayerPrefsStore.SetBool("PREF_PLAYER_DOUBLE_COINS", value);
 		}
 	}
 
@@ -54,14 +54,14 @@ public class CoinWallet
 
 	public void LoadCoins()
 	{
-		this._coins.SetValue(PlayerPrefsStore.ReadField("PREF_PLAYER_TOTAL_COINS", 0));
-		this._isMegaDoubleEnabled = PlayerPrefsStore.ReadFieldAsBool("PREF_PLAYER_DOUBLE_COINS", false);
+		this._coins.SetValue(PlayerPrefsStore.GetInt("PREF_PLAYER_TOTAL_COINS", 0));
+		this._isMegaDoubleEnabled = PlayerPrefsStore.GetBool("PREF_PLAYER_DOUBLE_COINS", false);
 	}
 
 	public void AddCoins(int iAmount)
 	{
 		this._coins = CoinTally.Add(this._coins, iAmount);
-		PlayerPrefsStore.WriteField("PREF_PLAYER_TOTAL_COINS", this._coins.GetValue());
+		PlayerPrefsStore.SetInt("PREF_PLAYER_TOTAL_COINS", this._coins.GetValue());
 		this.coinBalancedChangedHandlers();
 	}
 
@@ -74,7 +74,7 @@ public class CoinWallet
 	public void SpendCoins(int iPrice)
 	{
 		this._coins = CoinTally.Subtract(this._coins, iPrice);
-		PlayerPrefsStore.WriteField("PREF_PLAYER_TOTAL_COINS", this._coins.GetValue());
+		PlayerPrefsStore.SetInt("PREF_PLAYER_TOTAL_COINS", this._coins.GetValue());
 		SingletonMonoBehaviour<StatisticsEventHookBehaviour>.Instance.dispatchEvent(brasatia.statistics.core.StatisticsEventType.COINS_SPENT, iPrice);
 		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.COINS_SPENT, (object)iPrice);
 		this.coinBalancedChangedHandlers();

@@ -140,7 +140,7 @@ public class DeathTutorial : MonoBehaviour
 
     public void destroyTutorial()
     {
-        PlayerPrefsStore.d(m_firstDeathPrefKey, false);
+        PlayerPrefsStore.SetBool(m_firstDeathPrefKey, false);
         Resources.UnloadAsset(m_fingerMaterial.mainTexture);
         Resources.UnloadAsset(m_fingerBurstMaterial.mainTexture);
         UnityEngine.Object.Destroy(base.gameObject, 0.25f);
@@ -163,7 +163,7 @@ public class DeathTutorial : MonoBehaviour
         }
         if (!string.IsNullOrEmpty(text))
         {
-            return PlayerPrefsStore.h(text, true);
+            return PlayerPrefsStore.GetBool(text, true);
         }
         Debug.LogError("This first death is not managed");
         return false;

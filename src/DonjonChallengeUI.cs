@@ -76,7 +76,7 @@ public class MDonjonChallenger : MonoBehaviour
 
     private void setupAvatarAndName(DonjonChallenger challenger)
     {
-        LabelUtility.setLabelTextFixedURW(this.mName, challenger.getDisplayName(), true);
+        LabelUtility.SetText(this.mName, challenger.getDisplayName(), true);
 
         MenuInterfaceManager.avatarCache.setAvatarTexture(challenger.facebookProfile.PictureUrl, this.mAvatarTexture, this.mDefaultAvatar);
     }

@@ -68,7 +68,7 @@ public static class FacebookShare
 		// this friend.
 		Dictionary<string, string> wData = new Dictionary<string, string>()
 		{
-			{"title", BuildInfo.Params.appName},
+			{"title", BuildInfo.Current.appName},
 			{"to", iFBFriendID},
 			{"message", iMessage},
 			{"frictionless", "1"},
@@ -82,7 +82,7 @@ public static class FacebookShare
 	{
 		Dictionary<string, string> params_ = new Dictionary<string, string> () {
 			{"link", "https://www.facebook.com/appcenter/brasatia"},
-			{"picture", BuildInfo.Params.backOfficePrefix + imageOpenGraphPrefix + iImageName},
+			{"picture", BuildInfo.Current.backOfficePrefix + imageOpenGraphPrefix + iImageName},
 			{"name", iName},
 			{"caption", iCaption},
 			{"description", Localizer.Get ("common.game.description", new object[0])},
@@ -97,7 +97,7 @@ public static class FacebookShare
 		Dictionary<string, string> params_ = new Dictionary<string, string> () {
 			{"to", iFriendFacebookID},
 			{"link", "https://www.facebook.com/appcenter/brasatia"},
-			{"picture", BuildInfo.Params.backOfficePrefix + imageOpenGraphPrefix + iImageName},
+			{"picture", BuildInfo.Current.backOfficePrefix + imageOpenGraphPrefix + iImageName},
 			{"name", iName},
 			{"caption", iCaption},
 			{"description", Localizer.Get ("common.game.description", new object[0])},
@@ -179,14 +179,14 @@ public static class FacebookShare
 		}
 		
 		//ici image des objects
-		string imageName = BuildInfo.Params.backOfficePrefix + imageOpenGraphPrefix + iAction +"_" + iObject;
+		string imageName = BuildInfo.Current.backOfficePrefix + imageOpenGraphPrefix + iAction +"_" + iObject;
 		if (!string.IsNullOrEmpty (iRef)) {
 			imageName += "_" + iRef;
 		}
 		imageName += ".jpg";
 		
 		// Title and description are put into the URL without URL encoding.
-		string url = BuildInfo.Params.backOfficePrefix + "facebook/object?title=" + iTitle + "&description=" + iDescription + "&image=" + imageName + "&type=" + iObject;
+		string url = BuildInfo.Current.backOfficePrefix + "facebook/object?title=" + iTitle + "&description=" + iDescription + "&image=" + imageName + "&type=" + iObject;
 		
 		Hashtable hash = new Hashtable ();
 		hash.Add (iObject, url);
@@ -212,7 +212,7 @@ public static class FacebookShare
 			return ;
 		
 		// Open Graph posts are only sent from RELEASE builds.
-		if (BuildInfo.Params.versionType != BuildInfo.VersionType.RELEASE)
+		if (BuildInfo.Current.versionType != BuildInfo.VersionType.RELEASE)
 			return ;
 		
 		// These keys are added to the caller's table, so passing a table that already holds them

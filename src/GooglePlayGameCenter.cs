@@ -96,7 +96,7 @@ internal class GooglePlayGameCenter : GameCenterWrapper
 	{
 		Debug.Log("authenticationSucceededEvent: " + param);
 		
-		PlayerPrefsStore.SaveBool("isGPGConnectedInPast", true);
+		PlayerPrefsStore.SetBool("isGPGConnectedInPast", true);
 	}
 	
 	void OnAuthenticationFailedEvent(string error)

@@ -29,7 +29,7 @@ internal class GoogleStoreProxy : InAppProxy
 	{
 		m_listener = listener;
 		GoogleIAB.setAutoVerifySignatures(true);
-		GoogleIAB.init(BuildInfo.a.googlePlayLicenseKey);
+		GoogleIAB.init(BuildInfo.Current.googlePlayLicenseKey);
 	}
 
 	public void loadIAPCoinList(string[] productIdentifiers)

@@ -52,7 +52,7 @@ public static class LifecycleHooks
 
 	static void SendDeviceInfo()
 	{
-		if (!PlayerPrefsStore.LoadBool("PREF_HAS_SENT_KONTAGENT_DEVICE_INFO", false))
+		if (!PlayerPrefsStore.GetBool("PREF_HAS_SENT_KONTAGENT_DEVICE_INFO", false))
 		{
 			Dictionary<string, string> optionalParams = new Dictionary<string, string>();
 
@@ -66,11 +66,11 @@ public static class LifecycleHooks
 				optionalParams.Add ("fid", GameManager.localPlayer.User.PublisherAccount.FacebookUserID);
 			}
 					
-			optionalParams.Add("v_maj", BuildInfo.APP_VERSION);
+			optionalParams.Add("v_maj", BuildInfo.Current.versionString);
 			
 			KontagentBinding.sendDeviceInformation(optionalParams);
 			
-			PlayerPrefsStore.SaveBool ("PREF_HAS_SENT_KONTAGENT_DEVICE_INFO", true);
+			PlayerPrefsStore.SetBool ("PREF_HAS_SENT_KONTAGENT_DEVICE_INFO", true);
 		}
 	}
 }

@@ -56,11 +56,11 @@ public static class LocalNotifications
 
 	private static void ScheduleComeBackLocalNotifications()
 	{
-		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(3, 10), Localizer.Get("notification.local.comeback3days", new object[0]), BuildInfo.Instance.appName, string.Empty);
-		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(6, 18), Localizer.Get("notification.local.comeback6days", new object[0]), BuildInfo.Instance.appName, string.Empty);
-		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(9, 9), Localizer.Get("notification.local.comeback9days", new object[0]), BuildInfo.Instance.appName, string.Empty);
-		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(15, 19), Localizer.Get("notification.local.comeback15days", new object[0]), BuildInfo.Instance.appName, string.Empty);
-		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(30, 20), Localizer.Get("notification.local.comeback30days", new object[0]), BuildInfo.Instance.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(3, 10), Localizer.Get("notification.local.comeback3days", new object[0]), BuildInfo.Current.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(6, 18), Localizer.Get("notification.local.comeback6days", new object[0]), BuildInfo.Current.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(9, 9), Localizer.Get("notification.local.comeback9days", new object[0]), BuildInfo.Current.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(15, 19), Localizer.Get("notification.local.comeback15days", new object[0]), BuildInfo.Current.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(LocalNotifications.GetSecondsInFutureDays(30, 20), Localizer.Get("notification.local.comeback30days", new object[0]), BuildInfo.Current.appName, string.Empty);
 	}
 
 	private static void ScheduleTournamentLocalNotifications()
@@ -71,7 +71,7 @@ public static class LocalNotifications
 		}
 		int ticks = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeBeforeTheEndOfTheTournament;
 		ticks = ticks + 120;
-		AndroidLocalNotifications.ScheduleNotification(ticks, Localizer.Get("notification.local.tournament.end", new object[0]), BuildInfo.Instance.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(ticks, Localizer.Get("notification.local.tournament.end", new object[0]), BuildInfo.Current.appName, string.Empty);
 		DateTime dateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 10, 0, 0);
 		if (DateTime.Now.DayOfWeek == DayOfWeek.Thursday && DateTime.Now > dateTime)
 		{
@@ -82,7 +82,7 @@ public static class LocalNotifications
 			dateTime = dateTime.AddDays(1);
 		}
 		ticks = (int)(dateTime - DateTime.Now).TotalSeconds;
-		AndroidLocalNotifications.ScheduleNotification(ticks, Localizer.Get("notification.local.tournament.reminder", new object[0]), BuildInfo.Instance.appName, string.Empty);
+		AndroidLocalNotifications.ScheduleNotification(ticks, Localizer.Get("notification.local.tournament.reminder", new object[0]), BuildInfo.Current.appName, string.Empty);
 	}
 
 	private static int GetSecondsInFutureDays(int iAddDays, int iHourTrigger)

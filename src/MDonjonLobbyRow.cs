@@ -65,7 +65,7 @@ public class MDonjonLobbyRow : MonoBehaviour
         PlayerInfo = iPlayerInfo;
         m_challenge = iDonjonChallenge;
         m_donjonLobby = donjonLobby;
-        LabelUtility.SetValueAsName(m_labelName, PlayerInfo.Facebook.GetUsernameString(), true);
+        LabelUtility.SetText(m_labelName, PlayerInfo.Facebook.GetUsernameString(), true);
         m_labelVictories.text = Localizer.Get("donjon.victories", new object[] { m_challenge.ActiveStateHelper });
         ObjectHelper.SetActive(m_labelVictories.gameObject, true);
         DonjonChallenge.DonjonState challengeState = m_challenge.state;

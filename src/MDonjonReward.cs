@@ -54,8 +54,8 @@ public class MDonjonReward : MonoBehaviour
 		
         // Gold font only when the guest has played and the combined score met the goal.
         this.mTitleLabel.font = (challenge.hasGuestPlayed() && challenge.isSuccessful()) ? this.m_fontGold : this.m_fontWhite;
-		LabelUtility.setLabelTextFixedURW(this.mTitleLabel, Localizer.Get(this.getTitleKey(challenge)), true);
-		LabelUtility.setLabelTextFixedURW(this.mNextButtonLabel, Localizer.Get(this.getButtonLabel(challenge.hasGuestPlayed())), true);
+		LabelUtility.SetText(this.mTitleLabel, Localizer.Get(this.getTitleKey(challenge)), true);
+		LabelUtility.SetText(this.mNextButtonLabel, Localizer.Get(this.getButtonLabel(challenge.hasGuestPlayed())), true);
 
         this.mRewardAmount.text = challenge.getRewardAmount().ToString();
 

@@ -79,7 +79,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             // portrait.
             string spriteKey = (m_itemUnlocked as HeroData).SelectedVanity.BigIconName;
 
-            LabelUtility.a(m_labelTitle, Localizer.Get("gameover.congratulations"));
+            LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.congratulations"));
             // Only hero names are upper-cased for display. The share below uses a title-cased
             // copy.
             setItemNameAndTitle(itemName.ToUpper(), itemTitle);
@@ -102,7 +102,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             string itemName  = (m_itemUnlocked as CostumeItem).DisplayName;
             string spriteKey = (m_itemUnlocked as CostumeItem).BigIconName;
 
-            LabelUtility.a(m_labelTitle, Localizer.Get("gameover.congratulations"));
+            LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.congratulations"));
             setItemNameAndTitle(itemName, itemTitle);
 
             m_spriteOtherItem.d = spriteKey;
@@ -121,7 +121,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             string itemName  = Localizer.Get("gameover.unlock.inventoryItem.message");
             string spriteKey = "hint_screen_shop";
 
-            LabelUtility.a(m_labelTitle, Localizer.Get("gameover.congratulations"));
+            LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.congratulations"));
             setItemNameAndTitle(itemName, itemTitle);
 
             m_spriteVanityItem.d = spriteKey;
@@ -148,7 +148,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
 
             this.m_hint = m_itemUnlocked as GameOverHint;
 
-            LabelUtility.a(m_labelTitle, Localizer.Get("gameover.new.hint"));
+            LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.new.hint"));
 
             m_labelHintDescription.d = this.m_hint.GetDescription();
 
@@ -159,7 +159,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             // "home.<id>". onNextButtonClicked then routes to that menu.
             if (this.m_hint.Id.Equals(GameOverHint.ShopHintId) || this.m_hint.Id.Equals(GameOverHint.QuestsHintId) || this.m_hint.Id.Equals(GameOverHint.DonjonHintId))
             {
-                LabelUtility.a(m_labelHintNextButton, Localizer.Get("home." + this.m_hint.Id));
+                LabelUtility.SetText(m_labelHintNextButton, Localizer.Get("home." + this.m_hint.Id));
 
                 ObjectHelper.SetActive(m_buttonHintNext.gameObject, false);
                 ObjectHelper.SetActive(m_buttonHintSpecial.gameObject, true);
@@ -182,7 +182,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
 
     private void setItemNameAndTitle(string iName, string iTitle)
     {
-        LabelUtility.a(m_labelItemTitle, iTitle);
+        LabelUtility.SetText(m_labelItemTitle, iTitle);
 
         m_labelItemName.d = iName;
 

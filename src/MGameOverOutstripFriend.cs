@@ -104,7 +104,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
         m_labelRankDown.d = friendRank.ToString();
         m_labelLevelDown.d = m_friend.Stats.c.ToString();
         m_labelScoreDown.d = m_friend.Stats.b.ToString();
-        LabelUtility.a(m_labelNameDown, m_friend.Player.awa.h().ToString(), true);
+        LabelUtility.SetText(m_labelNameDown, m_friend.Player.awa.h().ToString(), true);
         MenuInterfaceManager.avatarCache.g(m_friend.Player.awa.d, m_textureProfilPictureDown, m_spriteProfilSpinnerDown);
 
         // User
@@ -119,7 +119,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
         m_labelRankUp.d = userRank.ToString();
         m_labelLevelUp.d = GameManager.localPlayer.Stats.c.ToString();
         m_labelScoreUp.d = GameManager.localPlayer.Stats.b.ToString();
-        LabelUtility.a(m_labelNameUp, GameManager.localPlayer.Player.awa.h().ToString(), true);
+        LabelUtility.SetText(m_labelNameUp, GameManager.localPlayer.Player.awa.h().ToString(), true);
         MenuInterfaceManager.avatarCache.g(GameManager.localPlayer.Player.awa.d, m_textureProfilPictureUp, m_spriteProfilSpinnerUp);
 
         // The beat share is posted every time the screen opens, before any tap on publish.

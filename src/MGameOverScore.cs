@@ -91,7 +91,7 @@ public class MGameOverScore : MGameOverInterface
 		
 		string lDetails = (GameManager.localPlayer.aim.a) ? "2 x " + runResult.b : runResult.b.ToString();
 		
-		LabelUtility.a(
+		LabelUtility.SetText(
 			this.m_labelDetails, 
 			Localizer.Get("gameover.score", new object[] { lDetails, runResult.c }),
 			true

@@ -30,13 +30,13 @@ public class MGameOverTournamentEnd : MInterface
 	
 	public static void Init()
 	{
-		MGameOverTournamentEnd.LastTournamentRank = PlayerPrefsStore.g(MGameOverTournamentEnd.PREF_TOURNAMENT_ENDED_RANK, -1);
+		MGameOverTournamentEnd.LastTournamentRank = PlayerPrefsStore.GetInt(MGameOverTournamentEnd.PREF_TOURNAMENT_ENDED_RANK, -1);
 	}
 	
 	public static void SetLastTournamentRank(int iRank)
 	{
 		MGameOverTournamentEnd.LastTournamentRank = iRank;
-		PlayerPrefsStore.c(MGameOverTournamentEnd.PREF_TOURNAMENT_ENDED_RANK, MGameOverTournamentEnd.LastTournamentRank);
+		PlayerPrefsStore.SetInt(MGameOverTournamentEnd.PREF_TOURNAMENT_ENDED_RANK, MGameOverTournamentEnd.LastTournamentRank);
 	}
 	
 	public void checkAndDisplayLastTournamentRank()
@@ -72,7 +72,7 @@ public class MGameOverTournamentEnd : MInterface
 		this.m_lastTournamentRank = iRank;
 		this.showInterface();
 		
-		LabelUtility.a(
+		LabelUtility.SetText(
 			this.m_labelCongratulation,
 			Localizer.Get("gameover.tournament.congratulations", new object[] {iRank}),
 			true
@@ -103,7 +103,7 @@ public class MGameOverTournamentEnd : MInterface
 		GameManager.localPlayer.aim.g(removableXP);
 		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(brasatia.analytics.CoinsGainedSource.TOURNAMENT, removableXP));
 
-		LabelUtility.a(this.m_labelReward, Localizer.Get("gameover.tournament.reward", new object[] {removableXP}), true);
+		LabelUtility.SetText(this.m_labelReward, Localizer.Get("gameover.tournament.reward", new object[] {removableXP}), true);
 		
 		ObjectHelper.SetActiveSelf (SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.gameObject, true);
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.Reset();

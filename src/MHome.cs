@@ -70,13 +70,13 @@ public class MHome : MInterface
 	{
 		m_labelVersionNumber.text = BuildInfo.VersionNumber + BuildInfo.VersionIndex;
 		
-		if( BuildInfo.Settings.versionType == BuildInfo.VersionType.RELEASE )
+		if( BuildInfo.Current.versionType == BuildInfo.VersionType.RELEASE )
 		{
 			Object.Destroy(m_labelVersionType.gameObject);
 		}
 		else
 		{
-			m_labelVersionType.text = BuildInfo.Settings.appName;
+			m_labelVersionType.text = BuildInfo.Current.appName;
 		}
 	}
 	
@@ -177,7 +177,7 @@ public class MHome : MInterface
 	private void Start()
 	{
 		// Notifications default to on when no preference has been stored.
-		bool notificationEnabled = PlayerPrefsStore.GetValue("PREF_NOTIFICATIONS_ENABLED", true);
+		bool notificationEnabled = PlayerPrefsStore.GetBool("PREF_NOTIFICATIONS_ENABLED", true);
 		setNotificationEnabled(notificationEnabled);
 		
 		m_sliderMusic.sliderValue = SingletonMonoBehaviour<AudioManager>.Instance.MusicVolume;
@@ -191,7 +191,7 @@ public class MHome : MInterface
 		//
 		if( GCManager.IsUsingGooglePlayGames )
 		{
-			bool isGPGConnected = PlayerPrefsStore.GetValue("isGPGConnectedInPast", false);
+			bool isGPGConnected = PlayerPrefsStore.GetBool("isGPGConnectedInPast", false);
 			
 			if( isGPGConnected == true )
 			{
@@ -302,7 +302,7 @@ public class MHome : MInterface
 	{
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showMenu(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceQuest, true);
 		
-		if( BuildInfo.Settings.versionType == BuildInfo.VersionType.DEBUG )
+		if( BuildInfo.Current.versionType == BuildInfo.VersionType.DEBUG )
 		{
 			DiagnosticsHelper.ShowIntenseTextureUsage();
 		}
@@ -378,11 +378,11 @@ public class MHome : MInterface
 	{
 		// Reads the stored value and writes the inverse, so the switch and the preference stay in
 		// step.
-		bool notificationEnabled = PlayerPrefsStore.GetValue("PREF_NOTIFICATIONS_ENABLED", true);
+		bool notificationEnabled = PlayerPrefsStore.GetBool("PREF_NOTIFICATIONS_ENABLED", true);
 
 		setNotificationEnabled(!notificationEnabled);
 		
-		PlayerPrefsStore.SetValue("PREF_NOTIFICATIONS_ENABLED", !notificationEnabled);
+		PlayerPrefsStore.SetBool("PREF_NOTIFICATIONS_ENABLED", !notificationEnabled);
 	}
 
 	private void setNotificationEnabled(bool iEnabled)

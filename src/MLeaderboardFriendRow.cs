@@ -204,7 +204,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 
 	private static int getGiftDelay()
 	{
-		return (BuildInfo.ConfigTweaks.versionType == ConfigTweaks.ConfigVersion.DEV ? 4 : SEND_GIFT_SECONDS_TO_WAIT);
+		return (BuildInfo.Current.versionType == BuildInfo.VersionType.DEV ? 4 : SEND_GIFT_SECONDS_TO_WAIT);
 	}
 
 

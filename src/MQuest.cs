@@ -89,7 +89,7 @@ public class MQuest : MInterface
         // zero gives NaN or infinity here.
         this.m_globalProgressionBar.Value = progression.Completed/(float)progression.Total;
         string txt = Localizer.Get("quest.globalProgression", new object[]{progression.Completed, progression.Total});
-        LabelUtility.SetLabel(this.m_globalProgressionLabel, txt, true);
+        LabelUtility.SetText(this.m_globalProgressionLabel, txt, true);
     }
 
     /// <summary>

@@ -53,8 +53,8 @@ public class MShopArmoryRow : MonoBehaviour
 		// equipping refreshes every sibling row through it.
 		m_uiTable = this.gameObject.transform.parent.GetComponent<UITable>();
 		m_armoryItem = iArmoryItem;
-		m_labelName.setLocalizedText( m_armoryItem.DisplayName, true);
-		m_labelLevelLock.setLocalizedText( Localizer.Get("shop.hero.costume.locked", m_armoryItem.RequiredLevel), true);
+		m_labelName.SetText( m_armoryItem.DisplayName, true);
+		m_labelLevelLock.SetText( Localizer.Get("shop.hero.costume.locked", m_armoryItem.RequiredLevel), true);
 		m_labelDescription.text = m_armoryItem.Description;
 		m_spriteIcon.spriteName = m_armoryItem.IconName;
 		m_spriteIcon.MakePixelPerfect();
@@ -211,7 +211,7 @@ public class MShopArmoryRow : MonoBehaviour
 		{
 			ObjectHelper.SetActive(m_labelSelect.gameObject, true);
 			ObjectHelper.SetActive(m_imageButtonEquip.gameObject, true);
-			m_labelSelect.setLocalizedText(Localizer.Get("shop.hero.costume.bought"), true);
+			m_labelSelect.SetText(Localizer.Get("shop.hero.costume.bought"), true);
 
 			ObjectHelper.SetActive(m_spriteCheck.gameObject, false);
 			ObjectHelper.SetActive(m_labelPrice.gameObject, false);

@@ -41,7 +41,7 @@ public class MShopBonusRow : MonoBehaviour
 	public void initRow(BoostItem iInventoryItem)
 	{
 		m_bonusItem = iInventoryItem;
-		m_labelName.setLocalizedText( m_bonusItem.Name, true);
+		m_labelName.SetText( m_bonusItem.Name, true);
 		m_labelDescription.text = m_bonusItem.Description;
 		m_spriteIcon.spriteName = m_bonusItem.IconName;
 

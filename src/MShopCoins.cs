@@ -123,7 +123,7 @@ public class MShopCoins : MShopInterface, brasatia.managers.inApp.InAppManagerLi
 		string text = Localizer.Get("shop.coins.purchase.failed");
 		MenuInterfaceManager.PopupButton buttons = MenuInterfaceManager.PopupButton.NONE;
 		// Non-release builds add the raw store error and an OK button so testers can read it.
-		if (BuildInfo.Instance.versionType != BuildInfo.VersionType.RELEASE)
+		if (BuildInfo.Current.versionType != BuildInfo.VersionType.RELEASE)
 		{
 			text = text + "\n" + error;
 			buttons = MenuInterfaceManager.PopupButton.BUTTON_OK;
@@ -134,7 +134,7 @@ public class MShopCoins : MShopInterface, brasatia.managers.inApp.InAppManagerLi
 	public void purchaseCancelled(string error)
 	{
 		MenuInterfaceManager.PopupButton buttons = MenuInterfaceManager.PopupButton.NONE;
-		if (BuildInfo.Instance.versionType != BuildInfo.VersionType.RELEASE)
+		if (BuildInfo.Current.versionType != BuildInfo.VersionType.RELEASE)
 		{
 			buttons = MenuInterfaceManager.PopupButton.BUTTON_OK;
 		}

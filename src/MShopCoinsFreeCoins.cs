@@ -42,11 +42,11 @@ public class MShopCoinsFreeCoins : MonoBehaviour
 
 	private void initSocialGetCoinsPanel()
 	{
-		bool flag = PlayerPrefsStore.LoadBool(MShopCoinsFreeCoins.PREF_FACEBOOK_PAGE_LIKED, false);
+		bool flag = PlayerPrefsStore.GetBool(MShopCoinsFreeCoins.PREF_FACEBOOK_PAGE_LIKED, false);
 		this.m_labelFacebookDescription.text = ((!flag) ? Localizer.Get("shop.coins.like.facebook.description") : Localizer.Get("shop.coins.like.facebook.done.description"));
 		ObjectHelper.SetActive(this.m_spriteFacebookCheck.gameObject, flag);
 		ObjectHelper.SetActive(this.m_labelFacebookFree.gameObject, !flag);
-		bool flag2 = PlayerPrefsStore.LoadBool(MShopCoinsFreeCoins.PREF_TWITTER_FOLLOWED, false);
+		bool flag2 = PlayerPrefsStore.GetBool(MShopCoinsFreeCoins.PREF_TWITTER_FOLLOWED, false);
 		this.m_labelTwitterDescription.text = ((!flag2) ? Localizer.Get("shop.coins.follow.twitter.description") : Localizer.Get("shop.coins.follow.twitter.done.description"));
 		ObjectHelper.SetActive(this.m_spriteTwitterCheck.gameObject, flag2);
 		ObjectHelper.SetActive(this.m_labelTwitterFree.gameObject, !flag2);
@@ -68,13 +68,13 @@ public class MShopCoinsFreeCoins : MonoBehaviour
 	private void startVisitingWebPage(string iURL, string iPreferenceKey, brasatia.analytics.CoinsGainedSource gainedSource)
 	{
 		EtceteraAndroid.showWebView(iURL);
-		bool flag = PlayerPrefsStore.LoadBool(iPreferenceKey, false);
+		bool flag = PlayerPrefsStore.GetBool(iPreferenceKey, false);
 		if (!flag)
 		{
 			base.StartCoroutine(this.waitAndGiveCoinsCoroutine(1000, gainedSource));
 			// The flag is saved before the coroutine runs, so leaving the page within the
 			// one-second wait still blocks a second reward but loses the coins.
-			PlayerPrefsStore.SaveBool(iPreferenceKey, true);
+			PlayerPrefsStore.SetBool(iPreferenceKey, true);
 		}
 	}
 

@@ -145,7 +145,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 		if (flag)
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, false);
-			m_labelChooseButton.SetLocalizedAndSizedText(Localizer.Get("shop.hero.selectButton.selected"), true);
+			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.selected"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(true);
 			m_spriteButtonChooseCharacter.alpha = 1f;
 			// The selected branch can skip the sub tab refresh; the owned branch always refreshes.
@@ -160,7 +160,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 		else if (flag3)
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, true);
-			m_labelChooseButton.SetLocalizedAndSizedText(Localizer.Get("shop.hero.selectButton.choose"), true);
+			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.choose"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(false);
 			m_shopInterfaceHeroes.updateHeroesSubTabsArmory(characterRunner);
 			m_shopInterfaceHeroes.updateHeroesSubTabsSkill(characterRunner);
@@ -170,7 +170,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 		else if (flag2)
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, false);
-			m_labelChooseButton.SetLocalizedAndSizedText(Localizer.Get("shop.hero.selectButton.locked"), true);
+			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.locked"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(true);
 			// Dimmed to 0.6 while level-locked; the selected state sets it back to 1.
 			m_spriteButtonChooseCharacter.alpha = 0.6f;
@@ -181,7 +181,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 		else
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, true);
-			m_labelChooseButton.SetLocalizedAndSizedText(Localizer.Get("shop.hero.selectButton.buy"), true);
+			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.buy"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(false);
 			m_shopInterfaceHeroes.updateHeroesDescription(characterRunner);
 			m_shopInterfaceHeroes.showInterfaceHeroesDescription();

@@ -42,7 +42,7 @@ public class MShopInventoryRow : MonoBehaviour
 	public void initRow(ConsumableOffer iInventoryItem)
 	{
 		m_inventoryItem = iInventoryItem;
-		m_labelName.setLocalizedText( m_inventoryItem.DisplayName, true);
+		m_labelName.SetText( m_inventoryItem.DisplayName, true);
 		m_labelDescription.text = m_inventoryItem.Description;
 		m_spriteIcon.spriteName = m_inventoryItem.IconName;
 
@@ -134,7 +134,7 @@ public class MShopInventoryRow : MonoBehaviour
 		{
 			ObjectHelper.SetActive(m_spritePadlock.gameObject, true);
 			ObjectHelper.SetActive(m_labelLevelLock.gameObject, true);
-			m_labelLevelLock.setLocalizedText(Localizer.Get("shop.inventory.minLevel", m_inventoryItem.RequiredLevel), true);
+			m_labelLevelLock.SetText(Localizer.Get("shop.inventory.minLevel", m_inventoryItem.RequiredLevel), true);
 
 			ObjectHelper.SetActive(m_labelPrice.gameObject, false);
 			ObjectHelper.SetActive(m_spriteCoin.gameObject, false);

@@ -159,7 +159,7 @@ class EncryptedPrefsMigration : MigrationStep
 	{
 		// Reads with the recovered key and writes back with the store's current key.
 		var selectedAccessor = new EncryptedPrefs(new PlayerPrefsAccessor(), encodingKey);
-		var decipheredAccessor = new EncryptedPrefs(new PlayerPrefsAccessor(), PlayerPrefsStore.blk);
+		var decipheredAccessor = new EncryptedPrefs(new PlayerPrefsAccessor(), PlayerPrefsStore.EncodingKey);
 		foreach (var keyBase64 in actualKeysBase64)
 		{
 			var decodedKey = selectedAccessor.c(keyBase64);
@@ -253,7 +253,7 @@ public class MigrationRunner
 
 	public static void RunMigrations()
 	{
-		string curVersion = BuildInfo.c;
+		string curVersion = BuildInfo.Current.versionString;
 
 		// With no stored version, the default is 0.4.4. Steps introduced at 0.4.4 are not newer
 		// than that, so they do not run on a fresh install.
@@ -309,11 +309,11 @@ class CharacterPrefsMigration : MigrationStep
 	public void migrate()
 	{
 		// The knight starts unlocked
-		PlayerPrefsStore.d("PREF_CHARACTER_BOUGHT_" + HeroType.KNIGHT.ToString().ToUpper (), true);
+		PlayerPrefsStore.SetBool("PREF_CHARACTER_BOUGHT_" + HeroType.KNIGHT.ToString().ToUpper (), true);
 
 		if (!PlayerPrefsStore.HasKey("PREF_CHARACTER_SELECTED"))
 		{
-			PlayerPrefsStore.c("PREF_CHARACTER_SELECTED", 0);
+			PlayerPrefsStore.SetInt("PREF_CHARACTER_SELECTED", 0);
 		}
 	}
 }

@@ -11,7 +11,7 @@ public static class PendingRewards
 
     public static void Init()
     {
-        pendingCoins = PlayerPrefsStore.g(PendingCoinsKey, 0);
+        pendingCoins = PlayerPrefsStore.GetInt(PendingCoinsKey, 0);
     }
 
     /// <summary>
@@ -20,7 +20,7 @@ public static class PendingRewards
     public static void UpdatePendingRewards(int iAmount)
     {
         pendingCoins += iAmount;
-        PlayerPrefsStore.c(PendingCoinsKey, pendingCoins);
+        PlayerPrefsStore.SetInt(PendingCoinsKey, pendingCoins);
     }
 
     public static void CheckAndDisplayPendingRewards()

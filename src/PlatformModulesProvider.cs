@@ -8,7 +8,7 @@ public static class PlatformModulesProvider
 
 	static PlatformModulesProvider()
 	{
-		if (BuildInfo.abm == BuildInfo.AndroidStoreTarget.AMAZON_APP_STORE)
+		if (BuildInfo.Current.storeTarget == BuildInfo.AndroidStoreTarget.AMAZON_APP_STORE)
 		{
             Current = new AmazonPlatformModulesFactory();
         }

@@ -15,8 +15,8 @@ public class PopupReward : MonoBehaviour {
         
         mCoinAmount = iCoinAmount;
         
-        LabelUtility.setTextAndComputeLocalization(m_labelTitle, iTitle, true);
-        LabelUtility.setTextAndComputeLocalization(m_labelCoinAmount, Localizer.Get("shop.coins.reward", mCoinAmount), true);
+        LabelUtility.SetText(m_labelTitle, iTitle, true);
+        LabelUtility.SetText(m_labelCoinAmount, Localizer.Get("shop.coins.reward", mCoinAmount), true);
         m_labelDescription.text = iDescription;
     }
     

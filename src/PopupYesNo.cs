@@ -20,7 +20,7 @@ public class PopupYesNo : MonoBehaviour
 		mOnNoClicked = iOnNoClicked;
 		mOnClosed = iOnClosed;
 		
-		LabelUtility.setTextAndComputeLocalization(m_labelTitle, iTitle, true);
+		LabelUtility.SetText(m_labelTitle, iTitle, true);
 		m_labelDescription.text = iDescription;
 	}
 	

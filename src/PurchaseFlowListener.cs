@@ -76,7 +76,7 @@ class PurchaseFlowListener : InAppManagerListener
 		_processTransactionPopup.SetActive(false);
 		if (!error.ToLower().Contains("cancel"))
 		{
-			if (BuildInfo.a.versionType == BuildInfo.VersionType.RELEASE)
+			if (BuildInfo.Current.versionType == BuildInfo.VersionType.RELEASE)
 			{
                 MenuInterfaceManager.Instance.showPopup(Localizer.Get("common.error"));
 			}

@@ -24,7 +24,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
 
         var query = new Hashtable();
         query.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
-        query.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.app.versionCode);
+        query.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.Current.versionCode);
         ServerRequest.DoServerRequest(_executor, "api/get/donjon/lobby", query, x => jsonAnalyser(x, listener));
     }
 
@@ -50,7 +50,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
         query.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
         query.Add("cid", challenge.getChallengeId());
         query.Add("progress", challenge.getLocalPlayerScore());
-        query.Add("key", challenge.getLocalPlayerScore() + BuildInfo.app.bundleIdentifier + challenge.getChallengeId());
+        query.Add("key", challenge.getLocalPlayerScore() + BuildInfo.Current.bundleIdentifier + challenge.getChallengeId());
 
         ServerRequest.DoServerRequest(_executor, "api/update/donjon/progress", query, result => jsonHandler(result, challenge, listener));
     }
@@ -90,7 +90,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
         {
             hashtable.Add("guest", playerInfo.ServerId);
         }
-        hashtable.Add("key", runInfo.decorID + BuildInfo.app.bundleIdentifier + runInfo.goal);
+        hashtable.Add("key", runInfo.decorID + BuildInfo.Current.bundleIdentifier + runInfo.goal);
         ServerRequest.DoServerRequest(_executor, "api/create/donjon/challenge", hashtable, (x) => jsonHandler(x, listener, playerInfo, runInfo));
     }
 
@@ -109,7 +109,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
         var query = new Hashtable();
         query.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
         query.Add("cid", challenge.challengeId);
-        query.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.app.bundleIdentifier + challenge.challengeId);
+        query.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.Current.bundleIdentifier + challenge.challengeId);
         ServerRequest.DoServerRequest(_executor, "api/remove/donjon/challenge", query, (x) => deleteChallengeJsonHandler(x, listener));
     }
 
@@ -149,7 +149,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
         var hashtable = new Hashtable();
         hashtable.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
         hashtable.Add("cid", challenge.challengeId);
-        hashtable.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.app.bundleIdentifier + challenge.challengeId);
+        hashtable.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.Current.bundleIdentifier + challenge.challengeId);
         ServerRequest.DoServerRequest(_executor, "api/update/donjon/challenge/nudge", hashtable, x => jsonAnalyser(x, listener));
     }
 

@@ -116,7 +116,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		hashTable.Add ("nid", userID);
 		// The key here is the user ID followed directly by the version code, with no separator
 		// between them.
-		hashTable.Add ("key", userID.ToString() + BuildInfo.Instance.versionCode);
+		hashTable.Add ("key", userID.ToString() + BuildInfo.Current.versionCode);
 		ServerRequest.DoServerRequest(this, "api/get/donjon/lobby", hashTable, onRequestGetLobbyFinished);
 	}
 	
@@ -151,7 +151,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		hashtable.Add ("nid", userID);
 		// For this request the identifier comes before the user ID, the reverse of the lobby key's
 		// order.
-		hashtable.Add("key", BuildInfo.Instance.bundleIdentifier + userID);
+		hashtable.Add("key", BuildInfo.Current.bundleIdentifier + userID);
 		ServerRequest.DoServerRequest(this, "api/get/donjon/randomplayer", hashtable, onRequestGetRandomChallengeFinished);
 	}
 	
@@ -179,7 +179,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		hashTable.Add ("f_accesstoken", Facebook.instance.accessToken);
 		// Unlike the other keys, this one upper-cases the bundle identifier and appends the
 		// version code, with no user ID in it.
-		hashTable.Add("key", BuildInfo.Instance.bundleIdentifier.ToUpper() + BuildInfo.Instance.versionCode);
+		hashTable.Add("key", BuildInfo.Current.bundleIdentifier.ToUpper() + BuildInfo.Current.versionCode);
 		ServerRequest.DoServerRequest(this, "api/get/donjon/players", hashTable, onRequestGetPlayersFinished);
 	}
 	
@@ -251,7 +251,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		// The key is built by string concatenation, so decor and goal are placed around the bundle
 		// identifier as text. With decor 2 and goal 100 it reads "2" + identifier + "100".
 		// Changing either field also changes the key sent with it.
-		hashTable.Add("key", decor + BuildInfo.Instance.bundleIdentifier + goal);
+		hashTable.Add("key", decor + BuildInfo.Current.bundleIdentifier + goal);
 		// The guest is sent only when one is set. An empty guestID leaves the key out entirely
 		// rather than sending an empty value.
 		if(!string.IsNullOrEmpty(guestID))
@@ -300,7 +300,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		hashTable.Add ("progress", progress);
 		// Same pattern with progress first: progress 60 and challenge "260658" give "60" +
 		// identifier + "260658".
-		hashTable.Add("key", progress + BuildInfo.Instance.bundleIdentifier + challengeID);
+		hashTable.Add("key", progress + BuildInfo.Current.bundleIdentifier + challengeID);
 		ServerRequest.DoServerRequest(this, "api/update/donjon/progress", hashTable, onRequestUpdateProgressFinished);
 	}
 	
@@ -322,7 +322,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		Hashtable hashTable = new Hashtable();
 		hashTable.Add ("nid", userID);
 		hashTable.Add ("cid", challengeID);
-		hashTable.Add("key", userID + BuildInfo.Instance.bundleIdentifier + challengeID);
+		hashTable.Add("key", userID + BuildInfo.Current.bundleIdentifier + challengeID);
 		ServerRequest.DoServerRequest(this, "api/update/donjon/challenge/nudge", hashTable, onRequestNudgeChallengeFinished);
 	}
 	
@@ -344,7 +344,7 @@ public class RequestDonjonTest : MonoBehaviour , FBLoggerListener, AccountCreato
 		Hashtable hashTable = new Hashtable();
 		hashTable.Add ("nid", userID);
 		hashTable.Add ("cid", challengeID);
-		hashTable.Add("key", userID + BuildInfo.Instance.bundleIdentifier + challengeID);
+		hashTable.Add("key", userID + BuildInfo.Current.bundleIdentifier + challengeID);
 		ServerRequest.DoServerRequest(this, "api/remove/donjon/challenge", hashTable, onRequestRemoveChallengeFinished);
 	}
 	

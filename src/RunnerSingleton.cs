@@ -181,7 +181,7 @@ public class RunnerSingleton : SingletonMonoBehaviour<RunnerSingleton>
     {
         applyCurrentCharacter(type);
 
-        PlayerPrefsStore.saveInt("PREF_CHARACTER_SELECTED", (int)type);
+        PlayerPrefsStore.SetInt("PREF_CHARACTER_SELECTED", (int)type);
     }
 
     /// <summary>
@@ -259,7 +259,7 @@ public class RunnerSingleton : SingletonMonoBehaviour<RunnerSingleton>
 
 
         // When nothing has been saved, the default is whatever HeroType has the value 1.
-        HeroType type = (HeroType)PlayerPrefsStore.getInt("PREF_CHARACTER_SELECTED", 1);
+        HeroType type = (HeroType)PlayerPrefsStore.GetInt("PREF_CHARACTER_SELECTED", 1);
 
         applyCurrentCharacter(type);
 

@@ -95,7 +95,7 @@ namespace brasatia.managers.inApp
 
 		private static string patchProductId(string productId)
 		{
-			if (BuildInfo.Instance.versionType == BuildInfo.VersionType.RELEASE || Application.platform == RuntimePlatform.Android)
+			if (BuildInfo.Current.versionType == BuildInfo.VersionType.RELEASE || Application.platform == RuntimePlatform.Android)
 			{
 				return productId;
 			}

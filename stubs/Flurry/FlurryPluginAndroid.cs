@@ -1,0 +1,26 @@
+// Stand-in for the FlurryPluginAndroid analytics binding (not its code): no analytics service here; events are recorded.
+using System.Collections.Generic;
+using Prime31;
+
+public static class FlurryPluginAndroid
+{
+	/// <summary>Each logged event as "eventId key=value ...", with " (timed)" for a timed event.</summary>
+	public static readonly List<string> events = new List<string>();
+
+	public static bool sessionStarted;
+
+	public static void startSession()
+	{
+		sessionStarted = true;
+	}
+
+	public static void logEvent(string eventId, bool timed)
+	{
+		logEvent(eventId, null, timed);
+	}
+
+	public static void logEvent(string eventId, Dictionary<string, string> parameters, bool timed)
+	{
+		events.Add(PluginHost.Describe(eventId, parameters) + (timed ? " (timed)" : string.Empty));
+	}
+}

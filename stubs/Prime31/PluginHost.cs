@@ -1,0 +1,52 @@
+// Stand-in plumbing for the native side of the plug-ins (not Prime31's code): their callbacks arrive on a later frame.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Prime31
+{
+	/// <summary>
+	/// A native plug-in answers through a message the engine delivers on a later frame, so a caller may call
+	/// first and subscribe after; callbacks posted here run on the next Update, in order.
+	/// </summary>
+	internal static class PluginHost
+	{
+		private static readonly Queue<Action> s_pending = new Queue<Action>();
+		private static PluginHostRunner s_runner;
+
+		internal static void Post(Action callback)
+		{
+			s_pending.Enqueue(callback);
+			if (s_runner == null)
+			{
+				GameObject go = new GameObject("PluginCallbacks");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				s_runner = go.AddComponent<PluginHostRunner>();
+			}
+		}
+
+		internal static void RunPending()
+		{
+			// Callbacks posted while these run wait for the next frame.
+			for (int n = s_pending.Count; n > 0; n--)
+			{
+				s_pending.Dequeue()();
+			}
+		}
+
+		/// <summary>"name key=value key=value", the form the stand-ins record calls in.</summary>
+		internal static string Describe(string name, IEnumerable<KeyValuePair<string, string>> parameters)
+		{
+			return parameters == null ? name : name + string.Concat(parameters.Select(p => " " + p.Key + "=" + p.Value));
+		}
+	}
+
+	internal class PluginHostRunner : MonoBehaviour
+	{
+		private void Update()
+		{
+			PluginHost.RunPending();
+		}
+	}
+}

@@ -1,0 +1,74 @@
+// Stand-in for small UnityEngine types (not Unity's code): LayerMask, Screen, SystemInfo, QualitySettings, GUI, Android JNI.
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        // Unity's built-in layers, then the game's own ones.
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
+        {
+            ["Default"] = 0, ["TransparentFX"] = 1, ["Ignore Raycast"] = 2, ["Water"] = 4, ["UI"] = 5,
+            ["2D UI"] = 8, ["CoinTrigger"] = 9, ["IgnoreDecorBlocSize"] = 10, ["WheelArrow"] = 11,
+        };
+        public int value { get; set; }
+        public static int NameToLayer(string layerName) => layerName != null && layers.TryGetValue(layerName, out int l) ? l : -1;
+        public static implicit operator int(LayerMask mask) => mask.value;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
+    }
+
+    public static class Screen
+    {
+        // A portrait phone.
+        public static int width { get; internal set; } = 480;
+        public static int height { get; internal set; } = 800;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static bool fullScreen { get; set; }
+    }
+
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1, SystemSetting = -2;
+    }
+
+    public static class SystemInfo
+    {
+        public static int graphicsMemorySize => 512;
+        static string id;
+        // Fixed for this machine: a hash of its name.
+        public static string deviceUniqueIdentifier => id ?? (id = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant());
+    }
+
+    public static class QualitySettings
+    {
+        static int level = 3;
+        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
+    }
+
+    // Immediate-mode GUI draws nothing here, so no button is ever clicked.
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) => false;
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
+    }
+
+    // No Java VM here: every Java object is empty. Calls return the type's default value, or an empty
+    // object when an object is asked for (so a list's "size" is 0).
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => Empty<ReturnType>();
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Empty<ReturnType>();
+        static T Empty<T>() => typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
