@@ -162,11 +162,11 @@ class EncryptedPrefsMigration : MigrationStep
 		var decipheredAccessor = new EncryptedPrefs(new PlayerPrefsAccessor(), PlayerPrefsStore.EncodingKey);
 		foreach (var keyBase64 in actualKeysBase64)
 		{
-			var decodedKey = selectedAccessor.c(keyBase64);
+			var decodedKey = selectedAccessor.DecodeValue(keyBase64);
 			if (selectedAccessor.hasKey(decodedKey))
 			{
-				var encodedValue = selectedAccessor.b(decodedKey);
-				decipheredAccessor.a(decodedKey, encodedValue);
+				var encodedValue = selectedAccessor.LoadBytes(decodedKey);
+				decipheredAccessor.SaveBytes(decodedKey, encodedValue);
 			}
 		}
 	}
