@@ -50,13 +50,6 @@ namespace UnityEngine
         public Transform transform => collider == null ? null : collider.transform;
     }
 
-    public struct Ray
-    {
-        public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
-    }
 
     public class Rigidbody : Component
     {
@@ -84,7 +77,6 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = default;

@@ -23,19 +23,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        // Plain orthographic mapping; the camera's rotation is ignored.
-        float Scale => Screen.height / (2f * orthographicSize);
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 d = p - transform.position;
-            return new Vector3(d.x * Scale + Screen.width / 2f, d.y * Scale + Screen.height / 2f, d.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 s)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (s.x - Screen.width / 2f) / Scale, c.y + (s.y - Screen.height / 2f) / Scale, c.z + s.z);
-        }
-        public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), Vector3.forward);
     }
 
     public class Renderer : Component
