@@ -34,12 +34,12 @@ public class AccountCreator
 		gameServerListener.showLoading();
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("f_accesstoken", Facebook.instance.accessToken);
-		hashtable.Add("first_name", GameManager.localPlayer.Player.Facebook.FirstName);
-		hashtable.Add("last_name", GameManager.localPlayer.Player.Facebook.LastName);
-		hashtable.Add("fid", GameManager.localPlayer.Player.Facebook.FacebookId);
-		hashtable.Add("score", GameManager.localPlayer.Stats.Score);
-		hashtable.Add("highscore", GameManager.localPlayer.Stats.Highscore);
-		hashtable.Add("level", GameManager.localPlayer.Stats.Level);
+		hashtable.Add("first_name", GameManager.localPlayer.playerStatic.Facebook.FirstName);
+		hashtable.Add("last_name", GameManager.localPlayer.playerStatic.Facebook.LastName);
+		hashtable.Add("fid", GameManager.localPlayer.playerStatic.Facebook.FacebookId);
+		hashtable.Add("score", GameManager.localPlayer.playerStat.Score);
+		hashtable.Add("highscore", GameManager.localPlayer.playerStat.Highscore);
+		hashtable.Add("level", GameManager.localPlayer.playerStat.Level);
 		// Push fields are sent only when a device registration id exists; country and language go
 		// with them, so without a token no locale is sent.
 		if (!string.IsNullOrEmpty(PluginsManager.RegistrationId))
@@ -68,7 +68,7 @@ public class AccountCreator
 			// read ServerId.
 			SetPlayerBrasaTiaUIDFromResult(iServerResult);
 			gameServerListener.onServerAccountCreated(iServerResult);
-			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.LOGGED_ON_GAME_SERVER, GameManager.localPlayer.Player.ServerId);
+			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.LOGGED_ON_GAME_SERVER, GameManager.localPlayer.playerStatic.ServerId);
 		}
 	}
 
@@ -76,6 +76,6 @@ public class AccountCreator
 	{
 		// Parse returns null when the reply has no "data", and then reading ProfileId throws.
 		ProfileResponse profile = ProfileResponse.Parse(iServerResult.RawJson);
-		GameManager.localPlayer.setBrasatiaUID(profile.ProfileId);
+		GameManager.localPlayer.setLocalPlayerServerIDFromResult(profile.ProfileId);
 	}
 }

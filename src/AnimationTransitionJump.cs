@@ -94,6 +94,6 @@ public class AnimationTransitionJump : TransitionJumpElement {
         rb.velocity = Vector3.zero;
         rb.AddForce(iForce, ForceMode.Force);
         GameManager.Runner.GetComponent<BrasaTiaGravity>().enabled = true;
-        SingletonMonoBehaviour<RunnerSingleton>.Instance.ActiveRunner.e.g();
+        SingletonMonoBehaviour<RunnerSingleton>.Instance.ActiveRunner.AnimationController.PlayNextJumpSound();
     }
 }

@@ -6,18 +6,18 @@ using UnityEngine;
 public class AppRequestCleaner
 {
 	/// <summary>
-	/// Does nothing unless the j() check on the local player passes. Otherwise it fetches the
+	/// Does nothing unless the local player has a Facebook account. Otherwise it fetches the
 	/// player's pending app requests and deletes each one matching any given data value.
 	/// </summary>
 	public static void RemoveAppRequests(MonoBehaviour iExecutor, string[] iDataArray)
 	{
-		if (!GameManager.localPlayer.j())
+		if (!GameManager.localPlayer.hasFacebookAccount())
 		{
 			return;
 		}
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("access_token", Facebook.instance.accessToken);
-		ServerRequest.DoFacebookRequest(iExecutor, GameManager.localPlayer.a.awa.a + "/apprequests", hashtable, delegate(ServerResponse x)
+		ServerRequest.DoFacebookRequest(iExecutor, GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/apprequests", hashtable, delegate(ServerResponse x)
 		{
 			RemoveAppRequestsCallback(iExecutor, x, iDataArray);
 		});

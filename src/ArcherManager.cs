@@ -84,7 +84,7 @@ public class ArcherManager : BaseRunnerManager
     /// </summary>
     public override void updateVanity()
     {
-        int skin = HeroRegistry.Instance.ArcherData.PlayerProfile.ActiveSkin;
+        int skin = HeroRegistry.Instance.ArcherData.SelectedVanity.CostumeId;
         runningAnimation = "archer_costume" + skin +"_run_animation";
         m_archer_costume_jump_animation = "archer_costume"+skin+"_jump_animation";
         m_archer_costume_jump_max_animation = "archer_costume"+skin+"_jump_max_animation";
@@ -197,7 +197,7 @@ public class ArcherManager : BaseRunnerManager
     public override void Awake()
     {
         base.Awake();
-        AnimationController.setFootStepSounds(SoundEventNames.FxArcherJump1, 
+        AnimationController.SetJumpClips(SoundEventNames.FxArcherJump1, 
 			                                     SoundEventNames.FxArcherJump2, 
 			                                     SoundEventNames.FxArcherJump3, 
 			                                     SoundEventNames.FxArcherJump4);
@@ -221,7 +221,7 @@ public class ArcherManager : BaseRunnerManager
         runnerCommon.smokeParticleRun.startEmitting();
         // Captured after base.Start so the gravity set up by the base class is taken as the
         // baseline.
-        m_initialGravity = runnerGravity.gravity;
+        m_initialGravity = runnerGravity.Gravity;
 
         CircleShape circleShape = GetComponent<CircleShape>();
         // Fixed collider offset and radius for the archer sprite, in the same units as the
@@ -299,7 +299,7 @@ public class ArcherManager : BaseRunnerManager
                     runnerCommon.smokeParticleJump.startEmitting();
 
                     //notify
-                    AnimationController.notifyUserAction();
+                    AnimationController.PlayNextJumpSound();
                 }
 
                 AnimationController.playFootStepSound();
@@ -431,14 +431,14 @@ public class ArcherManager : BaseRunnerManager
     /// </summary>
     void startFlying()
     {
-        runnerGravity.gravity = m_gravityAttenuation * m_initialGravity;
+        runnerGravity.Gravity = m_gravityAttenuation * m_initialGravity;
         // Halving the velocity on entry damps the fall speed that came before the hover.
         runnerRigidbody.velocity = 0.5f * runnerRigidbody.velocity;
     }
 
     void stopFlying()
     {
-        runnerGravity.gravity = m_initialGravity;
+        runnerGravity.Gravity = m_initialGravity;
     }
 
     // -----------------------------------------------------------------------------------------
@@ -523,11 +523,11 @@ public class ArcherManager : BaseRunnerManager
         if (Mathf.Abs(restVelocity.y) > m_minimumVelocityForSmokeAtReception)
         {
             runnerCommon.smokeParticleReception.startEmitting(true);
-            AnimationController.playSound(SoundEventNames.FxRunnerReception);
+            AnimationController.PlaySound(SoundEventNames.FxRunnerReception);
         }
         else
         {
-            AnimationController.playSound(SoundEventNames.FxRunnerFootstep2);
+            AnimationController.PlaySound(SoundEventNames.FxRunnerFootstep2);
         }
     }
 
@@ -606,7 +606,7 @@ public class ArcherManager : BaseRunnerManager
         base.onRunnerDeath();
         
         // Gravity is restored directly, because dying mid-hover would otherwise leave it reduced.
-        runnerGravity.gravity = m_initialGravity;    
+        runnerGravity.Gravity = m_initialGravity;    
 
         currentState = ArcherState.STATE_DEAD;
 

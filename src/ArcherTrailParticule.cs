@@ -10,8 +10,7 @@ public class ArcherTrailParticule : MonoBehaviour
 
     public void updateVanity()
     {
-        brasatia.model.DLCHeroData hero = SdkManager.GetHeroDLC();
-        int skin = UserManager.currentUser.GetActiveSkin(hero.id);
+        int skin = HeroRegistry.Instance.ArcherData.SelectedVanity.CostumeId;
 
         // The skin number indexes the texture array directly, so every skin needs an entry.
         GetComponent<ParticleRenderer>().material.mainTexture = particulesTextures[skin];

@@ -49,7 +49,7 @@ public class BadgeCounter
 	/// </summary>
 	public static void Init(MonoBehaviour iRequestExecutor)
 	{
-		if (!GameManager.localPlayer.j())
+		if (!GameManager.localPlayer.hasFacebookAccount())
 		{
 			GiftBadgeCount = 0;
 		}
@@ -57,18 +57,18 @@ public class BadgeCounter
 		{
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("access_token", Facebook.instance.accessToken);
-			ServerRequest.DoFacebookRequest(iRequestExecutor, GameManager.localPlayer.a.awa.a + "/apprequests", hashtable, RequestAppRequestsCallback);
+			ServerRequest.DoFacebookRequest(iRequestExecutor, GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/apprequests", hashtable, RequestAppRequestsCallback);
 		}
-		if (!GameManager.localPlayer.i())
+		if (!GameManager.localPlayer.hasServerAccount())
 		{
 			ChallengeBadgeCount = 0;
 		}
 		else
 		{
 			Hashtable hashtable2 = new Hashtable();
-			hashtable2.Add("nid", GameManager.localPlayer.a.a);
+			hashtable2.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
 			// The key is the player id with the build version code appended.
-			hashtable2.Add("key", GameManager.localPlayer.a.a + BuildInfo.Current.versionCode);
+			hashtable2.Add("key", GameManager.localPlayer.playerStatic.ServerId + BuildInfo.Current.versionCode);
 			ServerRequest.DoServerRequest(iRequestExecutor, "api/get/donjon/lobby", hashtable2, GetChallengeCallback);
 		}
 	}
@@ -120,7 +120,7 @@ public class BadgeCounter
 			// waiting for the guest player on the other.
 			if (iChallenge.LabelTextHelper)
 			{
-				if (iChallenge.state == DonjonChallenge.DonjonState.STATUS_NEW)
+				if (iChallenge.state == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER)
 				{
                     num++;
 				}

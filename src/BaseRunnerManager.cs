@@ -754,7 +754,7 @@ public abstract partial class BaseRunnerManager : MonoBehaviour
 
 	public void startHeadstart()
 	{
-		float distance = BlocLayout.activeFloor.a;
+		float distance = BlocLayout.activeFloor.FloorWidth;
 		System.Action onFinish = () => {};
 		startHeadstartEffect(distance, onFinish, true);
 	}
@@ -901,6 +901,15 @@ public abstract partial class BaseRunnerManager : MonoBehaviour
 		}
 	}
 
+	void enableCoinMagnetEffect(BoostEffect boostEffect)
+	{
+		// Coins inside the magnet circle get the enter message and fly to the runner.
+		CoinMagnetEffect coinMagnetEffect = (CoinMagnetEffect) boostEffect;
+		Runner.coinMagnetCollider.radius = coinMagnetEffect.radius;
+		SingletonMonoBehaviour<RunnerCollisionDetector>.Instance.addCollidingEntity(Runner.coinMagnetCollider, "OnCoinMagnetTriggerEnter", "OnCoinMagnetTriggerExit");
+		Runner.coinMagnetAnim.setup(coinMagnetEffect.radius);
+	}
+
 	void disableCoinMagnetEffect(BoostEffect boostEffect, bool immediate)
 	{
 		SingletonMonoBehaviour<RunnerCollisionDetector>.Instance.removeCollidingEntity(Runner.coinMagnetCollider);
@@ -941,7 +950,7 @@ public abstract partial class BaseRunnerManager : MonoBehaviour
 	{
 		// Fever mode in the interval system turns on only from the animation's callback, not when
 		// the boost starts.
-		FeverModeAnim feverMode = FeverModeAnim.start(runnerCommon.feverModePrefab, GameManager.CameraFollow.a, () => {intervalSystem.enableFeverMode(true);});
+		FeverModeAnim feverMode = FeverModeAnim.start(runnerCommon.feverModePrefab, GameManager.CameraFollow.CameraTransform, () => {intervalSystem.enableFeverMode(true);});
 		feverModeAnim = feverMode;
 	}
 

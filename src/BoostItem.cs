@@ -75,13 +75,13 @@ public class BoostItem
 			switch (m_type)
 			{
 			case BoostType.COIN_MAGNET:
-				return GameManager.localPlayer.boosts.magnetCurrentLevel;
+				return GameManager.localPlayer.boostLevels.CoinMagnetLevel;
 			case BoostType.FAST_FORWARD:
-				return GameManager.localPlayer.boosts.fastForwardCurrentLevel;
+				return GameManager.localPlayer.boostLevels.FastForwardLevel;
 			case BoostType.FEVER_MODE:
-				return GameManager.localPlayer.boosts.feverModeCurrentLevel;
+				return GameManager.localPlayer.boostLevels.FeverModeLevel;
 			case BoostType.PROTECTION_SHIELD:
-				return GameManager.localPlayer.boosts.shieldCurrentLevel;
+				return GameManager.localPlayer.boostLevels.ProtectionLevel;
 			default:
 				throw new System.Exception("Unknown boost type : " + Kind);
 			}
@@ -90,6 +90,6 @@ public class BoostItem
 
 	public void Apply()
 	{
-		GameManager.localPlayer.boosts.upgradeBoost(m_type);
+		GameManager.localPlayer.boostLevels.Upgrade(m_type);
 	}
 }

@@ -176,28 +176,28 @@ public class BoostManager : SingletonMonoBehaviour<BoostManager>
 		{
 				// Level indices index straight into the serialized arrays, so each array needs an
 				// entry for every level.
-				int indexLogicLevel = GameManager.localPlayer.m_enhanceData.m_feverModeLevelIndex;
+				int indexLogicLevel = GameManager.localPlayer.boostLevels.FeverModeLevel;
 		
 				return new FeverModeEffect(_feverModeDuration[indexLogicLevel]);
 		}
 		
 		BoostEffect createFastForward()
 		{
-				int indexLogicLevel = GameManager.localPlayer.m_enhanceData.m_fastForwardLevelIndex;
+				int indexLogicLevel = GameManager.localPlayer.boostLevels.FastForwardLevel;
 				
 				return new FastForwardEffect(_fastForwardDistance[indexLogicLevel]);
 		}
 		
 		BoostEffect createProtectionShield()
 		{
-				int indexLogicLevel = GameManager.localPlayer.m_enhanceData.m_protectionShieldLevelIndex;
+				int indexLogicLevel = GameManager.localPlayer.boostLevels.ProtectionLevel;
 				
 				return new ShieldEffect(_shieldDuration[indexLogicLevel]);
 		}
 		
 		BoostEffect createCoinMagnet()
 		{
-				int indexLogicLevel = GameManager.localPlayer.m_enhanceData.m_coinMagnetLevelIndex;
+				int indexLogicLevel = GameManager.localPlayer.boostLevels.CoinMagnetLevel;
 				
 				return new CoinMagnetEffect(_coinMagnetRadius[indexLogicLevel], _coinMagnetDuration[indexLogicLevel]);
 		}

@@ -16,7 +16,7 @@ class DragonFlyInState : DragonState
 				// Side effects run in the constructor, so creating the state is entering it.
 				m_bossDragon.dispatchDragonAppearence();
 				m_bossDragon.GetComponent<exSprite>().enabled = true;
-				m_bossDragon.m_dragonAnimation.Play("dragon_fly_animation");
+				m_bossDragon.FlyingAnimation.Play("dragon_fly_animation");
 				SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.FxDragonHowl, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1.0f);
 		}
 
@@ -31,11 +31,11 @@ class DragonFlyInState : DragonState
 
 				// Slides from +deltaX to -deltaX over one second; for example, halfway gives 0,
 				// the right screen edge.
-				float xDelta = m_bossDragon.m_screenDeltaX * (m_remainingTime/FADE_OFF_TIME * 2 - 1);
+				float xDelta = m_bossDragon.EntryDistance * (m_remainingTime/FADE_OFF_TIME * 2 - 1);
 
 				Vector3 dragonPos = m_bossDragon.transform.position;
 
-				dragonPos = new Vector3(GameManager.CameraFollow.a.position.x + UIManager.VirtualScreenSize.x / 2 + xDelta
+				dragonPos = new Vector3(GameManager.CameraFollow.CameraTransform.position.x + UIManager.VirtualScreenSize.x / 2 + xDelta
 											, BlocLayout.BlocY - 100
 											, dragonPos.z);
 
@@ -69,7 +69,7 @@ class DragonHiddenState : DragonState
 		{
 				bool executionIsPlaying = RunnerStateManager.CurrentState == RunnerStates.Play;
 
-				if (m_bossDragon.m_isReadyToAppear && executionIsPlaying)
+				if (m_bossDragon.AppearanceAllowed && executionIsPlaying)
 				{
 						SingletonMonoBehaviour<ZaltevikTextureManager>.Instance.loadTextureRessourceArray(SingletonMonoBehaviour<ZaltevikTextureManager>.Instance.dragonAtlasArray);
 						
@@ -97,10 +97,10 @@ class DragonFlyOutState : DragonState
 				if (!m_hasStoppedFire)
 				{
 						// Waits for any shot in progress to finish before leaving.
-						if (!m_bossDragon.m_dragonAnimation.IsPlaying("dragon_fire_animation"))
+						if (!m_bossDragon.FlyingAnimation.IsPlaying("dragon_fire_animation"))
 						{
 								m_bossDragon.dispatchDragonDisappearence();
-								m_bossDragon.m_dragonAnimation.Play("dragon_fly_animation");
+								m_bossDragon.FlyingAnimation.Play("dragon_fly_animation");
 								m_hasStoppedFire = true;
 						}
 				}
@@ -114,10 +114,10 @@ class DragonFlyOutState : DragonState
 						}
 						
 						// Mirror of the fly-in: moves from -deltaX back out to +deltaX.
-						float xDelta = m_bossDragon.m_screenDeltaX * ((1 - m_remainingTime/FADE_OFF_TIME)*2 - 1);
+						float xDelta = m_bossDragon.EntryDistance * ((1 - m_remainingTime/FADE_OFF_TIME)*2 - 1);
 
 						Vector3 pos = m_bossDragon.transform.position;
-						pos.x = GameManager.CameraFollow.a.position.x + UIManager.VirtualScreenSize.x / 2 + xDelta;
+						pos.x = GameManager.CameraFollow.CameraTransform.position.x + UIManager.VirtualScreenSize.x / 2 + xDelta;
 
 						m_bossDragon.transform.position = pos;
 

@@ -17,7 +17,7 @@ public class CoinAttractionManager : SingletonMonoBehaviour<CoinAttractionManage
 		public void Update()
 		{
 				Vector3 dudePosition = SingletonMonoBehaviour<RunnerSingleton>.Instance.transform.position;
-				float attractionSpeed = SingletonMonoBehaviour<RunnerSingleton>.Instance.ActiveRunner.m_currentSpeed.getCurrentSpeed() * _attractionSpeedToRunnerSpeedRatio;
+				float attractionSpeed = SingletonMonoBehaviour<RunnerSingleton>.Instance.ActiveRunner.SpeedComputer.getCurrentSpeed() * _attractionSpeedToRunnerSpeedRatio;
 				float deltaTime = Time.deltaTime;
 				float deltaMove = attractionSpeed * deltaTime;
 

@@ -10,15 +10,11 @@ public class CoinPackProduct : ShopProduct
 
 	private StoreProductInfo storeData;
 
-	public string StoreProductId
+	public override string StoreProductId
 	{
 		get
 		{
 			return this.storeProductId;
-		}
-		private set
-		{
-			this.storeProductId = value;
 		}
 	}
 
@@ -34,7 +30,7 @@ public class CoinPackProduct : ShopProduct
 		}
 	}
 
-	public StoreProductInfo StoreData
+	public override StoreProductInfo StoreData
 	{
 		get
 		{
@@ -49,7 +45,7 @@ public class CoinPackProduct : ShopProduct
 	public CoinPackProduct(int amount, string productId, int dollarCents)
 	{
 		this.CoinAmount = amount;
-		this.StoreProductId = productId;
+		this.storeProductId = productId;
 		this.PriceCents = dollarCents;
 	}
 }

@@ -28,7 +28,7 @@ public class CoinWallet
 	{
 		get
 		{
-			return this._coins.GetValue();
+			return this._coins.Value();
 		}
 	}
 
@@ -61,20 +61,20 @@ public class CoinWallet
 	public void AddCoins(int iAmount)
 	{
 		this._coins = CoinTally.Add(this._coins, iAmount);
-		PlayerPrefsStore.SetInt("PREF_PLAYER_TOTAL_COINS", this._coins.GetValue());
+		PlayerPrefsStore.SetInt("PREF_PLAYER_TOTAL_COINS", this._coins.Value());
 		this.coinBalancedChangedHandlers();
 	}
 
 	public bool CanAfford(int iPrice)
 	{
-		bool flag = this._coins.GetValue() - iPrice >= 0;
+		bool flag = this._coins.Value() - iPrice >= 0;
 		return flag;
 	}
 
 	public void SpendCoins(int iPrice)
 	{
 		this._coins = CoinTally.Subtract(this._coins, iPrice);
-		PlayerPrefsStore.SetInt("PREF_PLAYER_TOTAL_COINS", this._coins.GetValue());
+		PlayerPrefsStore.SetInt("PREF_PLAYER_TOTAL_COINS", this._coins.Value());
 		SingletonMonoBehaviour<StatisticsEventHookBehaviour>.Instance.dispatchEvent(brasatia.statistics.core.StatisticsEventType.COINS_SPENT, iPrice);
 		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.COINS_SPENT, (object)iPrice);
 		this.coinBalancedChangedHandlers();

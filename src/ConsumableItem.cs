@@ -49,7 +49,7 @@ public class ConsumableItem
 	{
 		get
 		{
-			return m_itemCount.getCount();
+			return m_itemCount.Value();
 		}
 	}
 
@@ -67,14 +67,14 @@ public class ConsumableItem
 		// Key comes from the label registry; the pref key below depends on it.
 		Key = RewardLabelRegistry.ConsumableItemLabels[itemType];
 		ItemType = itemType;
-		m_itemCount.setCount(PlayerPrefsStore.GetInt("PREF_CHARACTER_INVENTORY_COUNT_" + Key, 0));
+		m_itemCount.SetValue(PlayerPrefsStore.GetInt("PREF_CHARACTER_INVENTORY_COUNT_" + Key, 0));
 	}
 
 	public void Add(int iValue)
 	{
-		// CoinTally.add returns a new tally that replaces the old one.
-		m_itemCount = CoinTally.add(m_itemCount, iValue);
-		PlayerPrefsStore.SetInt("PREF_CHARACTER_INVENTORY_COUNT_" + Key, m_itemCount.getCount());
+		// CoinTally.Add returns a new tally that replaces the old one.
+		m_itemCount = CoinTally.Add(m_itemCount, iValue);
+		PlayerPrefsStore.SetInt("PREF_CHARACTER_INVENTORY_COUNT_" + Key, m_itemCount.Value());
 		// Refreshes the shop inventory counts on every add.
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceShop.interfaceInventory.updateInventoryItemCount();
 	}
@@ -82,10 +82,10 @@ public class ConsumableItem
 	public void Consume()
 	{
 		// Consuming at zero does nothing and dispatches no event.
-		if (m_itemCount.getCount() > 0)
+		if (m_itemCount.Value() > 0)
 		{
-			m_itemCount = CoinTally.substract(m_itemCount, 1);
-			PlayerPrefsStore.SetInt("PREF_CHARACTER_INVENTORY_COUNT_" + Key, m_itemCount.getCount());
+			m_itemCount = CoinTally.Subtract(m_itemCount, 1);
+			PlayerPrefsStore.SetInt("PREF_CHARACTER_INVENTORY_COUNT_" + Key, m_itemCount.Value());
 			SingletonMonoBehaviour<StatisticsEventHookBehaviour>.Instance.dispatchEvent(StatisticsEventType.ITEM_USED, ItemType, 1);
 		}
 	}

@@ -2,6 +2,6 @@ using brasatia.donjon.objectives;
 
 public class CoveredDistanceObjective : DonjonChallengeObjective {
     public float getValue() {
-        return CoveredDistanceComputer.a;
+        return CoveredDistanceComputer.Distance;
     }
 }

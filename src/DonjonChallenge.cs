@@ -182,7 +182,9 @@ public class DonjonChallenge : DonjonChallengeResult
         STATUS_WAITING_GUEST_PLAYER = 1,
         STATUS_DELETE_BY_GUEST = 2,
         STATUS_DELETE_BY_OWNER = 3,
-        STATUS_COMPLETE = 4
+        STATUS_COMPLETE = 4,
+        // Not in the states the server is known to send; the lobby sorts it with completed ones.
+        STATUS_NO_EXECUTION = 5
     }
 
     public class RunInfo

@@ -23,7 +23,7 @@ public static class DonjonRewardService {
 	private static void addReward( DonjonChallengeResult donjonChallenge ) {
 		// Coins are given on every call, success or not; only the completion statistic needs
 		// isSuccessful.
-		GameManager.localPlayer.aim.giveCoin(donjonChallenge.getRewardAmount());
+		GameManager.localPlayer.wallet.AddCoins(donjonChallenge.getRewardAmount());
 		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent( brasatia.analytics.ApplicationAnalyticsEvent.COINS_GAINED , new CoinsGainedData( CoinsGainedSource.MISSION_COOP , donjonChallenge.getRewardAmount()));
 		if( donjonChallenge.isSuccessful() ){
 			StatisticsEventHookBehaviour.Instance.dispatchEvent( StatisticsEventType.DONJON_CHALLENGE_COMPLETE, 1 );

@@ -8,15 +8,11 @@ public class DoubleCoinsProduct : ShopProduct
 
 	private StoreProductInfo storeData;
 
-	public string StoreProductId
+	public override string StoreProductId
 	{
 		get
 		{
 			return this.storeProductId;
-		}
-		private set
-		{
-			this.storeProductId = value;
 		}
 	}
 
@@ -32,7 +28,7 @@ public class DoubleCoinsProduct : ShopProduct
 		}
 	}
 
-	public StoreProductInfo StoreData
+	public override StoreProductInfo StoreData
 	{
 		get
 		{
@@ -46,7 +42,7 @@ public class DoubleCoinsProduct : ShopProduct
 
 	public DoubleCoinsProduct(string productId, int dollarCents)
 	{
-		this.StoreProductId = productId;
+		this.storeProductId = productId;
 		this.PriceCents = dollarCents;
 	}
 }

@@ -48,7 +48,7 @@ class DragonAttackState : DragonState
 		
 		void adjustHeightUpdate()
 		{
-				if (m_bossDragon.m_accelerateWhenReady || isRunnerDyingOrGoingToDie())
+				if (m_bossDragon.DisappearRequested || isRunnerDyingOrGoingToDie())
 				{
 						m_bossDragon.makeDragonDisappear();
 						return;
@@ -60,8 +60,8 @@ class DragonAttackState : DragonState
 				if (isRunnerInRange() && shouldShoot())
 				{
 						m_attackState = AttackState.PREPARE_SHOT;
-						m_bossDragon.m_dragonAnimation.Stop();
-						m_bossDragon.m_dragonAnimation.Play("dragon_fire_animation");
+						m_bossDragon.FlyingAnimation.Stop();
+						m_bossDragon.FlyingAnimation.Play("dragon_fire_animation");
 				}
 		}
 		
@@ -69,7 +69,7 @@ class DragonAttackState : DragonState
 		{
 				// The fireball is released on frame 5 of the fire animation; the state changes at
 				// once so only one is spawned.
-				if (m_bossDragon.m_dragonAnimation.GetCurFrameIndex() == 5)
+				if (m_bossDragon.FlyingAnimation.GetCurFrameIndex() == 5)
 				{
 						Transform fireballInstance = SingletonMonoBehaviour<PoolManager>.Instance.getInstance("DragonFireball");
 						
@@ -91,13 +91,13 @@ class DragonAttackState : DragonState
 		
 		void firingUpdate()
 		{
-				bool dragonFinishFiring = !m_bossDragon.m_dragonAnimation.IsPlaying ("dragon_fire_animation");
+				bool dragonFinishFiring = !m_bossDragon.FlyingAnimation.IsPlaying ("dragon_fire_animation");
 				
 				if (dragonFinishFiring)
 				{
 						m_attackState = AttackState.ADJUST_HEIGHT;
-						m_bossDragon.m_dragonAnimation.Stop();
-						m_bossDragon.m_dragonAnimation.Play("dragon_fly_animation");
+						m_bossDragon.FlyingAnimation.Stop();
+						m_bossDragon.FlyingAnimation.Play("dragon_fly_animation");
 				}
 		}
 
@@ -127,7 +127,7 @@ class DragonAttackState : DragonState
 				Vector3 position = m_bossDragon.transform.position;
 				// X is pinned to the camera while iTween only eases Y toward the runner over 3
 				// seconds.
-				position.x = GameManager.CameraFollow.a.position.x + UIManager.VirtualScreenSize.x / 2 - m_bossDragon.m_screenDeltaX;
+				position.x = GameManager.CameraFollow.CameraTransform.position.x + UIManager.VirtualScreenSize.x / 2 - m_bossDragon.EntryDistance;
 				m_bossDragon.transform.position = position;
 				position.y = m_currentDragonPositionY; 	
 				iTween.MoveUpdate(m_bossDragon.gameObject, iTween.Hash("position", position + (new Vector3(0, -75)), "time", 3f));

@@ -187,7 +187,7 @@ public class EntityIntervalSystem : MonoBehaviour
             return;
         }
 
-        float cameraRightBorderX = GameManager.CameraFollow.CachedTransform.position.x + (UIManager.VirtualScreenSize.x / 2f);
+        float cameraRightBorderX = GameManager.CameraFollow.CameraTransform.position.x + (UIManager.VirtualScreenSize.x / 2f);
         // Never places a group inside the visible screen.
         if (m_NextInstantiateEntityPosition < cameraRightBorderX)
         {

@@ -168,11 +168,11 @@ public class ErrorMessageManager : SingletonMonoBehaviour<ErrorMessageManager>
 		iParameters.Add("stackTrace", stackTrace);
 		iParameters.Add("data", iData);
 		iParameters.Add("os", PlatformModulesProvider.Current.getEcoSystemName());
-        // Player ids are sent only when hasNid is true.
-        if (GameManager.localPlayer.hasNid())
+        // Player ids are sent only when the player has a server account.
+        if (GameManager.localPlayer.hasServerAccount())
         {
-            iParameters.Add("nid", GameManager.localPlayer.playerAccount.nid);
-            iParameters.Add("fid", GameManager.localPlayer.playerAccount.facebookDetails.id);
+            iParameters.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
+            iParameters.Add("fid", GameManager.localPlayer.playerStatic.Facebook.FacebookId);
         }
 
         ServerRequest.DoServerRequest(this, "api/report/error", iParameters, null);

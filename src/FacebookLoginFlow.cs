@@ -26,7 +26,7 @@ public class FacebookLoginFlow
 
 	public bool IsLoggedIn()
 	{
-		return !string.IsNullOrEmpty(Facebook.instance.appAccessToken) && GameManager.localPlayer.getIsFacebookConnected();
+		return !string.IsNullOrEmpty(Facebook.instance.appAccessToken) && GameManager.localPlayer.hasFacebookAccount();
 	}
 
 	/// <summary>
@@ -43,7 +43,7 @@ public class FacebookLoginFlow
 		{
 			requestAccessToken();
 		}
-		else if (!GameManager.localPlayer.getIsFacebookConnected())
+		else if (!GameManager.localPlayer.hasFacebookAccount())
 		{
 			requestLocalPlayerPublicFacebookInformation();
 		}
@@ -135,10 +135,10 @@ public class FacebookLoginFlow
 			return;
 		}
 		FacebookMe facebookMe = FacebookMe.Parse(iServerResult.DecodedJson);
-		GameManager.localPlayer.applyFacebookData(facebookMe);
-		// applyFacebookData may leave the player unconnected, for example with no id, so the flow
+		GameManager.localPlayer.setLocalPlayerFromFacebookMe(facebookMe);
+		// setLocalPlayerFromFacebookMe may leave the player unconnected, for example with no id, so the flow
 		// stops here instead of looping.
-		if (!GameManager.localPlayer.getIsFacebookConnected())
+		if (!GameManager.localPlayer.hasFacebookAccount())
 		{
 			loginListener.onFBLoginError("Error getting Facebook ID");
 		}

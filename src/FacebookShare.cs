@@ -117,7 +117,7 @@ public static class FacebookShare
 		wParameters.Add("access_token", Facebook.instance.accessToken);
         wParameters.Add("score", iScore);
 
-        ServerRequest.DoRequest(iExecutor, "POST", "https://graph.facebook.com/" + GameManager.localPlayer.history.accountManager.appUserID + "/scores/", wParameters, (string originalUrl, string result, bool success) =>
+        ServerRequest.DoRequest(iExecutor, "POST", "https://graph.facebook.com/" + GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/scores/", wParameters, (string originalUrl, string result, bool success) =>
 		{
 			if (!success) {
 				Debug.Log("Error publishing score to facebook: " + result);
@@ -157,8 +157,8 @@ public static class FacebookShare
 	
 	private static void PostOpenGraph(MonoBehaviour iExecutor, string iAction, string iObject, string iRef, string iTitle, string iDescription, string iImageSuffix, string iCustom)
 	{
-		// Only the owner's own actions are posted.
-		if (!GameManager.localPlayer.isOwner())
+		// Only posted for a player linked to a Facebook account.
+		if (!GameManager.localPlayer.hasFacebookAccount())
 			return ;
 
         if (!FacebookDialogs.HasUserAllowedPermission("publish_actions"))
@@ -205,7 +205,7 @@ public static class FacebookShare
 
 	public static void PostOpenGraph(MonoBehaviour iExecutor, Hashtable iParameters, string iAction, string iRef)
 	{
-		if (!GameManager.localPlayer.isOwner())
+		if (!GameManager.localPlayer.hasFacebookAccount())
 			return ;
 
         if (!FacebookDialogs.HasUserAllowedPermission("publish_actions"))
@@ -219,7 +219,7 @@ public static class FacebookShare
 		// throws.
 		iParameters.Add("access_token", Facebook.instance.accessToken);
 		iParameters.Add("ref", iRef);
-        ServerRequest.DoFacebookRequest(iExecutor, "POST", GameManager.localPlayer.history.accountManager.appUserID + "/brasatia:" + iAction , iParameters, (result) =>
+        ServerRequest.DoFacebookRequest(iExecutor, "POST", GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/brasatia:" + iAction , iParameters, (result) =>
 		{
 			if (result.IsError)
 			{

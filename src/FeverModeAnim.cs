@@ -106,7 +106,7 @@ public class FeverModeAnim : MonoBehaviour {
     }
 
     public void Update() {
-        float movement = -RunnerSingleton.Instance.ActiveRunner.a.getCurrentSpeed() * Time.deltaTime;
+        float movement = -RunnerSingleton.Instance.ActiveRunner.SpeedComputer.getCurrentSpeed() * Time.deltaTime;
         _cloudSprite1.transform.Translate(movement, 0, 0);
         _cloudSprite2.transform.Translate(movement, 0, 0);
         _cloudSprite3.transform.Translate(movement, 0, 0);

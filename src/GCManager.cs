@@ -5,8 +5,8 @@ public class GCManager : MonoBehaviour
 {
 	private static GameCenterWrapper gameCenterWrapper;
 	
-	public static bool IsAndroidGameCenter => gameCenterWrapper is AndroidGameCenter;
-	public static bool IsNativeGameCenter => gameCenterWrapper is NativeGameCenter;
+	public static bool IsAndroidGameCenter => gameCenterWrapper is GooglePlayGameCenter;
+	public static bool IsAmazonGameCircle => gameCenterWrapper is AmazonGameCenter;
 
 	public void init()
 	{

@@ -117,7 +117,7 @@ public class GameEndConsumableController : GameEndButtonsListener
 	/// </summary>
 	public void onBuyCanonRequested()
 	{
-		if (GameManager.localPlayer.aim.h(1500))
+		if (GameManager.localPlayer.wallet.CanAfford(1500))
 		{
 			OnCanonBoughtWithCoins();
 		}
@@ -134,13 +134,13 @@ public class GameEndConsumableController : GameEndButtonsListener
 	{
 		RunnerSingleton.Instance.DeathCanonItem.Add(1);
 		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.INVENTORY_ITEM_BOUGHT_IN_GAME, new ConsumableInfo(RunnerSingleton.Instance.DeathCanonItem, 1500));
-		GameManager.localPlayer.aim.i(1500);
+		GameManager.localPlayer.wallet.SpendCoins(1500);
 		onCanonUseRequested();
 	}
 
 	public void onBuyResurrectRequested()
 	{
-		if (GameManager.localPlayer.aim.h(3500))
+		if (GameManager.localPlayer.wallet.CanAfford(3500))
 		{
 			OnResurrectBoughtWithCoins();
 		}
@@ -154,7 +154,7 @@ public class GameEndConsumableController : GameEndButtonsListener
 	{
 		RunnerSingleton.Instance.ResurrectionItem.Add(1);
 		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.INVENTORY_ITEM_BOUGHT_IN_GAME, new ConsumableInfo(RunnerSingleton.Instance.ResurrectionItem, 3500));
-		GameManager.localPlayer.aim.i(3500);
+		GameManager.localPlayer.wallet.SpendCoins(3500);
 		onResurrectUseRequested();
 	}
 
@@ -185,7 +185,7 @@ public class GameEndConsumableController : GameEndButtonsListener
 
 	private IEnumerator StartCanon()
 	{
-		_runContext.ResetCanonUses();
+		_runContext.ConsumeCanonUse();
 		RunnerSingleton.Instance.DeathCanonItem.Consume();
 		RunnerSingleton.Instance.ActiveRunner.canonRequested();
 
@@ -200,7 +200,7 @@ public class GameEndConsumableController : GameEndButtonsListener
 
 	private IEnumerator StartResurrect()
 	{
-		_runContext.ResetResurrectUses();
+		_runContext.ConsumeResurrectUse();
 		RunnerSingleton.Instance.ResurrectionItem.Consume();
 		RunnerSingleton.Instance.ActiveRunner.resurrectionRequested();
 

@@ -17,11 +17,11 @@ public class GameOverState2 : ApplicationState
 		RunnerStateManager.SetState(RunnerStates.RunFinished);
 		int num = mResult.coinEarned;
 		// Bonus doubles the reward, for example 150 earned gives 300 added.
-		if (GameManager.localPlayer.aim.hasBonus)
+		if (GameManager.localPlayer.wallet.DoubleCoinsEnabled)
 		{
 			num *= 2;
 		}
-		GameManager.localPlayer.aim.addCoins(num);
+		GameManager.localPlayer.wallet.AddCoins(num);
 		brasatia.analytics.ApplicationAnalyticsEventDispatcher instance = SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance;
 		brasatia.analytics.CoinsGainedSource iSource = brasatia.analytics.CoinsGainedSource.END_GAME;
 		int iAmount = num;

@@ -20,7 +20,7 @@ public class HeroAvailabilityProvider : GlobalGameInfoProvider {
 
     public bool canBuyHero(HeroType hero)
     {
-        int total = GameManager.localPlayer.coinManager.amount;
+        int total = GameManager.localPlayer.wallet.TotalCoins;
         HeroData heroData = HeroRegistry.Instance.HeroDataByType[hero];
         return heroData.IsUnlockableAt(total);
     }

@@ -27,21 +27,25 @@ public class HeroRegistry {
         HeroDataByType[HeroType.ARCHER] = ArcherData;
 
         // Costume index 0 is free for every hero; the second CostumeItem argument is the
-        // CostumeId.
-        KnightData.Vanities = new CostumeItem[3];
-        KnightData.Vanities[0] = new CostumeItem(HeroType.KNIGHT, 0, 0, 0);
-        KnightData.Vanities[1] = new CostumeItem(HeroType.KNIGHT, 1, 30000, 0);
-        KnightData.Vanities[2] = new CostumeItem(HeroType.KNIGHT, 2, 50000, 0);
+        // CostumeId. Each array is filled before it is handed over: the Vanities setter reads it at
+        // once to restore the saved costume.
+        CostumeItem[] knightVanities = new CostumeItem[3];
+        knightVanities[0] = new CostumeItem(HeroType.KNIGHT, 0, 0, 0);
+        knightVanities[1] = new CostumeItem(HeroType.KNIGHT, 1, 30000, 0);
+        knightVanities[2] = new CostumeItem(HeroType.KNIGHT, 2, 50000, 0);
+        KnightData.Vanities = knightVanities;
 
-        WizardData.Vanities = new CostumeItem[3];
-        WizardData.Vanities[0] = new CostumeItem(HeroType.WIZARD, 0, 0, 0);
-        WizardData.Vanities[1] = new CostumeItem(HeroType.WIZARD, 1, 12500, 0);
-        WizardData.Vanities[2] = new CostumeItem(HeroType.WIZARD, 2, 20000, 0);
+        CostumeItem[] wizardVanities = new CostumeItem[3];
+        wizardVanities[0] = new CostumeItem(HeroType.WIZARD, 0, 0, 0);
+        wizardVanities[1] = new CostumeItem(HeroType.WIZARD, 1, 12500, 0);
+        wizardVanities[2] = new CostumeItem(HeroType.WIZARD, 2, 20000, 0);
+        WizardData.Vanities = wizardVanities;
 
-        ArcherData.Vanities = new CostumeItem[3];
-        ArcherData.Vanities[0] = new CostumeItem(HeroType.ARCHER, 0, 0, 0);
-        ArcherData.Vanities[1] = new CostumeItem(HeroType.ARCHER, 1, 35000, 0);
-        ArcherData.Vanities[2] = new CostumeItem(HeroType.ARCHER, 2, 70000, 0);
+        CostumeItem[] archerVanities = new CostumeItem[3];
+        archerVanities[0] = new CostumeItem(HeroType.ARCHER, 0, 0, 0);
+        archerVanities[1] = new CostumeItem(HeroType.ARCHER, 1, 35000, 0);
+        archerVanities[2] = new CostumeItem(HeroType.ARCHER, 2, 70000, 0);
+        ArcherData.Vanities = archerVanities;
 
         // The wizard is owned from the start, matching its zero price.
         WizardData.IsBought = true;

@@ -60,21 +60,21 @@ public class InGameNotificationListener : MonoBehaviour {
 					this, 
 					FacebookShare.Complete, 
 					FacebookShare.Achievement, 
-					lAchievementInstance.Description.type.ToString().ToLowerInvariant(), 
+					lAchievementInstance.Description.Type.ToString().ToLowerInvariant(), 
 					lSummaryString,
 					Localizer.Get("opengraph.complete.achievement.description"));
 			}
 			foreach(ActiveMission lQuest in listCompleteQuests)
 			{
 				String lSecondDescriptionString = String.Empty;
-				if (lQuest.Description.type == MissionType.BRUSH_PAST_OBSTACLE)
+				if (lQuest.Description.Type == MissionType.BRUSH_PAST_OBSTACLE)
 				{
 					// Add wich monster to brush as optional description
-					if (lQuest.Description.enemyConcerned == sd.EnemyObject.WITCH ||
-					    lQuest.Description.enemyConcerned == sd.EnemyObject.FIREBALL)
+					if (lQuest.Description.Enemy == sd.EnemyObject.WITCH ||
+					    lQuest.Description.Enemy == sd.EnemyObject.FIREBALL)
 					{
 						// For example WITCH gives "_witch"; other quests pass an empty suffix.
-						lSecondDescriptionString = "_" + lQuest.Description.enemyConcerned.ToString().ToLower();
+						lSecondDescriptionString = "_" + lQuest.Description.Enemy.ToString().ToLower();
 					}
 						
 				}
@@ -83,7 +83,7 @@ public class InGameNotificationListener : MonoBehaviour {
 					this,
 					FacebookShare.Complete, 
 					FacebookShare.Quest, 
-					lQuest.Description.type.ToString().ToLowerInvariant(),
+					lQuest.Description.Type.ToString().ToLowerInvariant(),
 					lSummaryString,
 					Localizer.Get("opengraph.complete.quest.description"),
 					lSecondDescriptionString);

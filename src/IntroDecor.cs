@@ -124,7 +124,7 @@ public class IntroDecor : DecorSection
 	public void initHighScorePanel()
 	{
 		// Shown in meters with an M suffix.
-		m_fontHighScore.text = GameManager.localPlayer.PlayerData.maxScore + "M";
+		m_fontHighScore.text = GameManager.localPlayer.playerStat.Highscore + "M";
 	}
 
 

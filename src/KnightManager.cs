@@ -142,7 +142,7 @@ public class KnightManager : BaseRunnerManager
 
         // Registers the four knight jump sounds with the animation controller before any jump can
         // play them.
-        AnimationController.i(SoundEventNames.FxKnightJump1, SoundEventNames.FxKnightJump2, SoundEventNames.FxKnightJump3, SoundEventNames.FxKnightJump4);
+        AnimationController.SetJumpClips(SoundEventNames.FxKnightJump1, SoundEventNames.FxKnightJump2, SoundEventNames.FxKnightJump3, SoundEventNames.FxKnightJump4);
 
         // Initialize all the audios
         m_dashAudio = SoundEventNames.FxKnightDash;
@@ -170,7 +170,7 @@ public class KnightManager : BaseRunnerManager
     //============================================================
     public override void updateVanity()
     {
-        int _styleIndex = HeroRegistry.Instance.KnightData.k.a;
+        int _styleIndex = HeroRegistry.Instance.KnightData.SelectedVanity.CostumeId;
 
         runningAnimation = "knight_costume" + _styleIndex + "_run_animation";
         m_jumpAnimationName = "knight_costume" + _styleIndex + "_jump_animation";
@@ -423,7 +423,7 @@ public class KnightManager : BaseRunnerManager
             if (fallStartHeight > 100F)
             {
                 m_knightState = KnightState.STATE_RECEPTION;
-                AnimationController.j(SoundEventNames.FxRunnerReception);
+                AnimationController.PlaySound(SoundEventNames.FxRunnerReception);
 
                 StartCoroutine(playJumpReceptionAnimation());
             }
@@ -432,7 +432,7 @@ public class KnightManager : BaseRunnerManager
                 m_knightState = KnightState.STATE_RUNNING;
                 playRunningAnimation();
                 startRunningFX();
-                AnimationController.j(SoundEventNames.FxRunnerFootstep2);
+                AnimationController.PlaySound(SoundEventNames.FxRunnerFootstep2);
             }
 
             if (Mathf.Abs(restVelocity.y) > m_minimumVelocityForSmokeAtReception)
@@ -505,7 +505,7 @@ public class KnightManager : BaseRunnerManager
     {
         runnerCommon.smokeParticleJump.startEmitting();
 
-        AnimationController.g();
+        AnimationController.PlayNextJumpSound();
     }
 
     /// <summary>
@@ -531,7 +531,7 @@ public class KnightManager : BaseRunnerManager
     /// </summary>
     private void setVerticalVelocity()
     {
-        float gravity = -runnerGravity.a.y;
+        float gravity = -runnerGravity.Gravity.y;
         float heightDiff = runnerTransform.position.y - launchHeight;
 
         float height = m_jumpMaxHeight;

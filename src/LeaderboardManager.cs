@@ -207,7 +207,7 @@ public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
 			return null;
 		for (int i = 0; i < leaderboardParticipants.Count; i++)
 		{
-			if (leaderboardParticipants[i].Player.Facebook.Id.Equals(mPlayerFacebookID))
+			if (leaderboardParticipants[i].Player.Facebook.FacebookId.Equals(mPlayerFacebookID))
 				return leaderboardParticipants[i];
 		}
 		return null;

@@ -45,7 +45,7 @@ public class LeaderboardTimer : MonoBehaviour
 
 	private void OnEnable()
 	{
-		this.tournamentSecondsLeft = SingletonMonoBehaviour<LeaderboardManager>.Instance.b;
+		this.tournamentSecondsLeft = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft;
 		// stopTimer overwrites the value read just above with the sentinel, so the timer stays
 		// idle until activeTimer is called.
 		stopTimer();
@@ -69,9 +69,9 @@ public class LeaderboardTimer : MonoBehaviour
 		}
 		// The end date is recomputed only when the source value changes. The countdown then runs
 		// from the wall clock instead of being rebuilt every frame.
-		if (this.tournamentSecondsLeft != SingletonMonoBehaviour<LeaderboardManager>.Instance.b)
+		if (this.tournamentSecondsLeft != SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft)
 		{
-			this.tournamentSecondsLeft = SingletonMonoBehaviour<LeaderboardManager>.Instance.b;
+			this.tournamentSecondsLeft = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft;
 			this.updateFinalTournamentDate();
 		}
 		// While a leaderboard request is in flight, the timer stops and stays stopped until

@@ -33,11 +33,21 @@ public static class LifecycleHooks
 		KontagentBinding.stopSession();
 	}
 
+	public static void OnApplicationPause()
+	{
+		StopSession();
+	}
+
+	public static void OnApplicationResume()
+	{
+		StartSession();
+	}
+
 	public static void StartSession()
 	{
 		string kontagentApiKey = PlatformModulesProvider.Current.getKontagentApiKey();
 
-		KontagentBinding.startSession(kontagentApiKey, ((BuildInfo.Current.versionType == BuildInfo.VersionType.DEV) ? true : false) , null, true, null, null, (GameManager.localPlayer.hasLoggedTordaren()) ? GameManager.localPlayer.User.NetworkUserID : null, BuildInfo.Current.facebookAppID);
+		KontagentBinding.startSession(kontagentApiKey, ((BuildInfo.Current.versionType == BuildInfo.VersionType.DEV) ? true : false) , null, true, null, null, (GameManager.localPlayer.hasServerAccount()) ? GameManager.localPlayer.playerStatic.ServerId : null, BuildInfo.Current.facebookAppID);
 	}
 
 	public static void LogCustomEvent(string eventName, Dictionary<string, string> optionalParams)
@@ -56,14 +66,14 @@ public static class LifecycleHooks
 		{
 			Dictionary<string, string> optionalParams = new Dictionary<string, string>();
 
-			if (GameManager.localPlayer.hasLoggedTordaren())
+			if (GameManager.localPlayer.hasServerAccount())
 			{
-				optionalParams.Add ("nid", GameManager.localPlayer.User.NetworkUserID);
+				optionalParams.Add ("nid", GameManager.localPlayer.playerStatic.ServerId);
 			}
 					
-			if (GameManager.localPlayer.hasLoggedFacebook())
+			if (GameManager.localPlayer.hasFacebookAccount())
 			{
-				optionalParams.Add ("fid", GameManager.localPlayer.User.PublisherAccount.FacebookUserID);
+				optionalParams.Add ("fid", GameManager.localPlayer.playerStatic.Facebook.FacebookId);
 			}
 					
 			optionalParams.Add("v_maj", BuildInfo.Current.versionString);

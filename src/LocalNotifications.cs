@@ -65,11 +65,11 @@ public static class LocalNotifications
 
 	private static void ScheduleTournamentLocalNotifications()
 	{
-		if (SingletonMonoBehaviour<LeaderboardManager>.Instance.timeBeforeTheEndOfTheTournament <= 0)
+		if (SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft <= 0)
 		{
 			return;
 		}
-		int ticks = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeBeforeTheEndOfTheTournament;
+		int ticks = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft;
 		ticks = ticks + 120;
 		AndroidLocalNotifications.ScheduleNotification(ticks, Localizer.Get("notification.local.tournament.end", new object[0]), BuildInfo.Current.appName, string.Empty);
 		DateTime dateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 10, 0, 0);

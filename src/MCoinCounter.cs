@@ -9,11 +9,11 @@ public class MCoinCounter : MonoBehaviour
 
     public void LateUpdate()
     {
-        if (MGame.runContext.coinCount == _previousValue)
+        if (MGame.runContext.CoinsCollected == _previousValue)
         {
             return;
         }
-        _uiNumericText.setValue(MGame.runContext.coinCount);
-        _previousValue = MGame.runContext.coinCount;
+        _uiNumericText.setValue(MGame.runContext.CoinsCollected);
+        _previousValue = MGame.runContext.CoinsCollected;
     }
 }

@@ -63,7 +63,7 @@ public class MDonjon : MInterface
     public void showLobby()
     {
         showCommon();
-        if (GameManager.localPlayer.i())
+        if (GameManager.localPlayer.hasServerAccount())
         {
             donjonLobby.showInterface();
         }
@@ -128,7 +128,7 @@ public class MDonjon : MInterface
         }
         else if (ObjectHelper.GetActive(donjonConnexion.gameObject))
         {
-            if (GameManager.localPlayer.i())
+            if (GameManager.localPlayer.hasServerAccount())
             {
 				SingletonMonoBehaviour<ApplicationManager>.Instance.backToHome();
             }

@@ -100,7 +100,7 @@ public class MDonjonConnexion : MInterface, GetChallengeListListener, FBLoggerLi
 	{
 		// The player is only marked as logged in once the server answers, so a failed account
 		// creation leaves them unlinked and able to retry.
-		GameManager.localPlayer.setLoggedFB();
+		GameManager.localPlayer.setFacebookLinkedAccount();
 		hideInterface();
 		MenuInterfaceManager.Instance.menuInterfaceDonjon.showCreateGame();
 	}

@@ -62,7 +62,7 @@ public class MDonjonCreateGameFacebook : MInterface
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.CREATE_CHALLENGE_METHOD, DonjonCreateChallengeSource.PLAYER);
 
 			Hashtable parameters = new Hashtable();
-			parameters.Add("nid", GameManager.localPlayer.ServerId.id);
+			parameters.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
 			parameters.Add("f_accesstoken", Facebook.instance.accessToken);
 			// The key joins the upper-cased bundle identifier with the version code, unlike the
 			// random-player request, which uses the player id.

@@ -170,7 +170,7 @@ public class MDonjonCreateGameFacebookFriends : MInterface
 	}
 	private static int compareFacebookProfileFirstName(BrasaTiaPlayer s1, BrasaTiaPlayer s2)
 	{
-		return s1.Facebook.firstName.CompareTo(s2.Facebook.firstName);
+		return s1.Facebook.FirstName.CompareTo(s2.Facebook.FirstName);
 	}
 
 	private void removeLobbyChallengeFromPlayers(PlayerListResponse iDonjonPlayers)
@@ -178,7 +178,7 @@ public class MDonjonCreateGameFacebookFriends : MInterface
 		List<DonjonChallenge> lobbyChallenges = MenuInterfaceManager.Instance.menuInterfaceDonjon.donjonLobby.Challenges;
 		foreach (DonjonChallenge challenge in lobbyChallenges)
 		{
-			BrasaTiaPlayer player = getPlayerInListFromID(iDonjonPlayers, challenge.opponentInfo.Facebook.id);
+			BrasaTiaPlayer player = getPlayerInListFromID(iDonjonPlayers, challenge.opponentInfo.Facebook.FacebookId);
 			if (player != null)
 			{
 				// Removing here is safe because the search loop has already returned before the
@@ -192,7 +192,7 @@ public class MDonjonCreateGameFacebookFriends : MInterface
 	{
 		foreach (BrasaTiaPlayer profile in iDonjonPlayers.Players)
 		{
-			if (profile.Facebook.id.Equals(iFacebookID))
+			if (profile.Facebook.FacebookId.Equals(iFacebookID))
 			{
 				return profile;
 			}

@@ -47,9 +47,9 @@ public class MDonjonCreateGameRandom : MInterface
 		ObjectHelper.SetActive(m_errorLoading.gameObject, false);
 
 		Hashtable parameters = new Hashtable();
-		parameters.Add("nid", GameManager.localPlayer.ServerId.id);
+		parameters.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
 		// This key joins the bundle identifier with the player id and is not upper-cased.
-		parameters.Add("key", BuildInfo.Current.bundleIdentifier + GameManager.localPlayer.ServerId.id);
+		parameters.Add("key", BuildInfo.Current.bundleIdentifier + GameManager.localPlayer.playerStatic.ServerId);
 		ServerRequest.DoServerRequest(this, "api/get/donjon/randomplayer", parameters, new System.Action<JsonServerResult>(onDonjonRandomPlayerReturned));
 	}
 
@@ -71,9 +71,9 @@ public class MDonjonCreateGameRandom : MInterface
 		currentRandomProfile = profiles.Player;
 		if (currentRandomProfile != null)
 		{
-			m_labelPlayerFound.text = currentRandomProfile.Facebook.getFullName();
+			m_labelPlayerFound.text = currentRandomProfile.Facebook.GetFullName();
 
-			MenuInterfaceManager.avatarCache.setPlayerAvatar(currentRandomProfile.Facebook.avatarUrl, m_texturePlayerFound, m_spriteSpinnerAvatar);
+			MenuInterfaceManager.avatarCache.setPlayerAvatar(currentRandomProfile.Facebook.PictureUrl, m_texturePlayerFound, m_spriteSpinnerAvatar);
 		}
 		else
 		{

@@ -65,7 +65,7 @@ public class MDonjonLobby : MInterface, GetChallengeListListener
 	{
 		base.showInterface();
 		showLobby();
-		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.DONJON_LOBBY);
+		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.DONJON);
 	}
 
 	/// <summary>

@@ -65,13 +65,13 @@ public class MDonjonLobbyRow : MonoBehaviour
         PlayerInfo = iPlayerInfo;
         m_challenge = iDonjonChallenge;
         m_donjonLobby = donjonLobby;
-        LabelUtility.SetText(m_labelName, PlayerInfo.Facebook.GetUsernameString(), true);
+        LabelUtility.SetText(m_labelName, PlayerInfo.Facebook.GetDisplayName(), true);
         m_labelVictories.text = Localizer.Get("donjon.victories", new object[] { m_challenge.ActiveStateHelper });
         ObjectHelper.SetActive(m_labelVictories.gameObject, true);
         DonjonChallenge.DonjonState challengeState = m_challenge.state;
         ObjectHelper.SetActive(m_buttonDelete.gameObject, false);
         ObjectHelper.SetActive(m_buttonDeleteTest.gameObject, false);
-        MenuInterfaceManager.avatarCache.LoadAvatar(PlayerInfo.Facebook.avatarUrl, m_textureAvatar, m_spriteSpinnerAvatar);
+        MenuInterfaceManager.avatarCache.LoadAvatar(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
         m_buttonResend.GetComponent<UIButton>().isEnabled = true;
         if (m_challenge.isDeleted())
         {
@@ -121,7 +121,7 @@ public class MDonjonLobbyRow : MonoBehaviour
     public void initRowForFriend(BrasaTiaPlayer iPlayerInfo, bool iUseAvatarNoCache)
     {
         PlayerInfo = iPlayerInfo;
-        m_labelName.text = PlayerInfo.Facebook.GetUsernameString();
+        m_labelName.text = PlayerInfo.Facebook.GetDisplayName();
         ObjectHelper.SetActive(m_labelVictories.gameObject, false);
         ObjectHelper.SetActive(m_buttonPlay.gameObject, true);
         ObjectHelper.SetActive(m_buttonAnswer.gameObject, false);
@@ -132,11 +132,11 @@ public class MDonjonLobbyRow : MonoBehaviour
         showDeleted(false);
         if (iUseAvatarNoCache)
         {
-            MenuInterfaceManager.avatarCache.LoadAvatarNoCache(PlayerInfo.Facebook.avatarUrl, m_textureAvatar, m_spriteSpinnerAvatar);
+            MenuInterfaceManager.avatarCache.LoadAvatarNoCache(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
         }
         else
         {
-            MenuInterfaceManager.avatarCache.LoadAvatar(PlayerInfo.Facebook.avatarUrl, m_textureAvatar, m_spriteSpinnerAvatar);
+            MenuInterfaceManager.avatarCache.LoadAvatar(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
         }
     }
 
@@ -193,8 +193,8 @@ public class MDonjonLobbyRow : MonoBehaviour
     {
         string message = Localizer.Get("donjon.lobby.nudge", new object[1]
         {
-            GameManager.localPlayer.PlayerInfo.Facebook.GetUsernameString()
+            GameManager.localPlayer.playerStatic.Facebook.GetDisplayName()
         });
-        FacebookShare.DialogSendAppRequestToFriend(PlayerInfo.Facebook.id, message, FacebookShare.RequestDonjonNudge);
+        FacebookShare.DialogSendAppRequestToFriend(PlayerInfo.Facebook.FacebookId, message, FacebookShare.RequestDonjonNudge);
     }
 }

@@ -49,7 +49,7 @@ public class MDonjonReward : MonoBehaviour
         // Stored for the next button, which calls onRewardScreenFinished on it.
         this._controller = controller;
 		
-		mMe.setupMinimal(new LocalPlayerChallenger(GameManager.localPlayer.basicAccount.Facebook));
+		mMe.setupMinimal(new LocalPlayerChallenger(GameManager.localPlayer.playerStatic.Facebook));
 		mOpponent.setupMinimal(new OpponentChallenger(challenge.getOpponentInfo().Facebook));
 		
         // Gold font only when the guest has played and the combined score met the goal.

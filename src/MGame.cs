@@ -71,10 +71,10 @@ public class MGame : MInterface
 		ObjectHelper.SetActive(m_donjonSuccess.gameObject, false);
 		// In a donjon run the right-hand info group is hidden, and only the one counter for the
 		// current mission type is shown.
-		ObjectHelper.SetActive(m_infosRight.gameObject, !SingletonMonoBehaviour<LevelManager>.Instance.currentDonjonRun);
-		ObjectHelper.SetActive(m_guardCounter.gameObject, SingletonMonoBehaviour<LevelManager>.Instance.currentDonjonRun && SingletonMonoBehaviour<LevelManager>.Instance.missionType == DonjonRun.MissionType.KILL_GUARDS);
-		ObjectHelper.SetActive(m_distanceCounter.gameObject, SingletonMonoBehaviour<LevelManager>.Instance.currentDonjonRun && SingletonMonoBehaviour<LevelManager>.Instance.missionType == DonjonRun.MissionType.RUN_DISTANCE);
-		ObjectHelper.SetActive(m_coinCounter.gameObject, SingletonMonoBehaviour<LevelManager>.Instance.currentDonjonRun && SingletonMonoBehaviour<LevelManager>.Instance.missionType == DonjonRun.MissionType.COLLECT_COINS);
+		ObjectHelper.SetActive(m_infosRight.gameObject, !SingletonMonoBehaviour<LevelManager>.Instance.IsDonjonRun);
+		ObjectHelper.SetActive(m_guardCounter.gameObject, SingletonMonoBehaviour<LevelManager>.Instance.IsDonjonRun && SingletonMonoBehaviour<LevelManager>.Instance.LastDonjonRunMissionType == DonjonRun.MissionType.KILL_GUARDS);
+		ObjectHelper.SetActive(m_distanceCounter.gameObject, SingletonMonoBehaviour<LevelManager>.Instance.IsDonjonRun && SingletonMonoBehaviour<LevelManager>.Instance.LastDonjonRunMissionType == DonjonRun.MissionType.RUN_DISTANCE);
+		ObjectHelper.SetActive(m_coinCounter.gameObject, SingletonMonoBehaviour<LevelManager>.Instance.IsDonjonRun && SingletonMonoBehaviour<LevelManager>.Instance.LastDonjonRunMissionType == DonjonRun.MissionType.COLLECT_COINS);
 		pauseController.init();
 	}
 

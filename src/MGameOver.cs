@@ -194,29 +194,29 @@ public class MGameOver : MInterface
 	//
 	private void checkPlayersOutstrip()
 	{
-		if( !GameManager.localPlayer.isValid() )
+		if( !GameManager.localPlayer.hasServerAccount() )
 		{
 			return;
 		}
 
 		// The rank is read before and after the update. Only a strictly smaller number, meaning a
 		// better rank, triggers the friend screen.
-		int lastRank = SingletonMonoBehaviour<LeaderboardManager>.Instance.playerRank;
+		int lastRank = SingletonMonoBehaviour<LeaderboardManager>.Instance.playerLastRank;
 		SingletonMonoBehaviour<LeaderboardManager>.Instance.updatePlayerRank();
-		int newRank = SingletonMonoBehaviour<LeaderboardManager>.Instance.playerRank;
+		int newRank = SingletonMonoBehaviour<LeaderboardManager>.Instance.playerLastRank;
 
 		if( newRank < lastRank )
 		{
 			int i = 0;
-			while( i < SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardEntriesBuffer.Count )
+			while( i < SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants.Count )
 			{
 				// Entries with zero distance are ignored, so an empty or unplayed friend is never
 				// shown as passed.
-				if( GameManager.localPlayer.stats.distance > SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardEntriesBuffer[i].user.distance &&
-				    SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardEntriesBuffer[i].user.distance > 0)
+				if( GameManager.localPlayer.playerStat.Score > SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[i].Stats.Score &&
+				    SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[i].Stats.Score > 0)
 				{
 					m_isGoingToContestScreen = true;
-					menuInterfaceGameOverOutstripFriend.Friend = SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardEntriesBuffer[i];
+					menuInterfaceGameOverOutstripFriend.Friend = SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[i];
 					break;
 				}
 				i++;
@@ -332,7 +332,7 @@ public class MGameOver : MInterface
 		default:
 			// Reached on the Next press after the last state, whether or not the friend screen was
 			// shown.
-			SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.TOTAL_COINS, GameManager.localPlayer.pocket.coinsAmount);
+			SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.TOTAL_COINS, GameManager.localPlayer.wallet.TotalCoins);
 			SingletonMonoBehaviour<ApplicationManager>.Instance.goToMenu(MenuConstants.MenuEntryPoint.LEADERBOARD, true);
 			break;
 		}

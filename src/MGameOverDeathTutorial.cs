@@ -22,7 +22,7 @@ public class MGameOverDeathTutorial : MGameOverInterface
 
 	public override void showInterface()
 	{
-		showInterface(initNdisplayCamera: false);
+		showInterface(iPlayShowAnimation: false);
 		// The Next button is put back at its off-screen start position, so it only slides in once
 		// the first loop completes.
 		m_tweenPositionNextButton.transform.localPosition = m_tweenPositionNextButton.from;

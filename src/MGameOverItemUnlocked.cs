@@ -84,7 +84,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             // copy.
             setItemNameAndTitle(itemName.ToUpper(), itemTitle);
 
-            m_spriteVanityItem.d = spriteKey;
+            m_spriteVanityItem.spriteName = spriteKey;
             m_spriteVanityItem.MakePixelPerfect();
 
             // Each branch hides the views it does not use, so leftovers from an earlier item never
@@ -105,7 +105,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.congratulations"));
             setItemNameAndTitle(itemName, itemTitle);
 
-            m_spriteOtherItem.d = spriteKey;
+            m_spriteOtherItem.spriteName = spriteKey;
             m_spriteOtherItem.MakePixelPerfect();
 
             ObjectHelper.SetActive(m_spriteVanityItem.gameObject, false);
@@ -124,7 +124,7 @@ public class MGameOverItemUnlocked : MGameOverInterface
             LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.congratulations"));
             setItemNameAndTitle(itemName, itemTitle);
 
-            m_spriteVanityItem.d = spriteKey;
+            m_spriteVanityItem.spriteName = spriteKey;
             m_spriteVanityItem.MakePixelPerfect();
 
             ObjectHelper.SetActive(m_spriteOtherItem.gameObject, false);
@@ -150,9 +150,9 @@ public class MGameOverItemUnlocked : MGameOverInterface
 
             LabelUtility.SetText(m_labelTitle, Localizer.Get("gameover.new.hint"));
 
-            m_labelHintDescription.d = this.m_hint.GetDescription();
+            m_labelHintDescription.text = this.m_hint.GetDescription();
 
-            m_spriteHint.d = this.m_hint.GetScreenName();
+            m_spriteHint.spriteName = this.m_hint.GetScreenName();
             m_spriteHint.MakePixelPerfect();
 
             // The shop, quests and dungeon hints swap the next button for one labelled
@@ -184,11 +184,11 @@ public class MGameOverItemUnlocked : MGameOverInterface
     {
         LabelUtility.SetText(m_labelItemTitle, iTitle);
 
-        m_labelItemName.d = iName;
+        m_labelItemName.text = iName;
 
         // Stretches the name backing to the sprite's outer width plus the title label's scaled
         // width. For example, 40 + 100 × 1.2 gives 160.
-        m_slicedSpriteName.transform.localScale = new Vector3(m_slicedSpriteName.GetAtlasSprite().outer.width + (m_labelItemTitle.r.x * m_labelItemTitle.transform.localScale.x), m_slicedSpriteName.transform.localScale.y,m_slicedSpriteName.transform.localScale.z);
+        m_slicedSpriteName.transform.localScale = new Vector3(m_slicedSpriteName.GetAtlasSprite().outer.width + (m_labelItemTitle.finalSize.x * m_labelItemTitle.transform.localScale.x), m_slicedSpriteName.transform.localScale.y,m_slicedSpriteName.transform.localScale.z);
     }
 
     // Callback event

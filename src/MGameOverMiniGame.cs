@@ -124,7 +124,7 @@ public partial class MGameOverMiniGame : MInterface
     {
         // Only the reverse (closing) tween ends in the real hide, so the panel slides out before
         // it is deactivated.
-        if (tween.c == AnimationOrTween.Direction.Reverse)
+        if (tween.direction == AnimationOrTween.Direction.Reverse)
             base.hideInterface();
     }
 
@@ -301,7 +301,7 @@ public partial class MGameOverMiniGame : MInterface
 
         for (int i = 0; i < m_sectorList.Count; ++i)
         {
-            float probability = m_sectorList[i].c.Probability;
+            float probability = m_sectorList[i].Gain.Probability;
             if (indexRandom < probability)
             {
                 return i;
@@ -321,9 +321,9 @@ public partial class MGameOverMiniGame : MInterface
         // turn target sensible.
         m_wheelAngle = m_wheelAngle % 360;
         m_dummyCollider.enabled = false;
-        m_spriteButtonStop.d = "pizza_btn_stop";
+        m_spriteButtonStop.spriteName = "pizza_btn_stop";
         m_spriteButtonStop.MakePixelPerfect();
-        m_spriteButtonStop.c = 1.0f;
+        m_spriteButtonStop.alpha = 1.0f;
         m_stopLabelContainer.localPosition = m_stopLabelPreviousPosition;
         m_wheelState = WheelState.ROTATING;
 
@@ -344,12 +344,12 @@ public partial class MGameOverMiniGame : MInterface
 
         int index = chooseRandomSectorIndex();
         SectorRange sector = m_sectorList[index];
-        m_gain = sector.c;
+        m_gain = sector.Gain;
 
         // Aims at the sector middle, then adds whole turns until at least m_nbTurnBeforeStopping
         // turns lie ahead. For example, at angle 300 with a midpoint of 11, the target becomes
         // 731.
-        float targetAngle = (sector.a + sector.b) / 2;
+        float targetAngle = (sector.StartAngle + sector.EndAngle) / 2;
         while (targetAngle - m_wheelAngle < 360.0f * m_nbTurnBeforeStopping)
         {
             targetAngle += 360.0f * m_nbTurnBeforeStopping;
@@ -359,9 +359,9 @@ public partial class MGameOverMiniGame : MInterface
         targetAngle += m_sectorAngle * (Random.value - 0.5f) * 0.8f;
         m_integrator = new CubicAngleInterpolator(m_timeForStopping, m_wheelSpeed, m_wheelAngle, targetAngle);
 
-        m_spriteButtonStop.d = "pizza_btn_stop_pressed";
+        m_spriteButtonStop.spriteName = "pizza_btn_stop_pressed";
         m_spriteButtonStop.MakePixelPerfect();
-        m_spriteButtonStop.c = 0.75f;
+        m_spriteButtonStop.alpha = 0.75f;
         m_stopLabelContainer.localPosition = m_stopLabelPreviousPosition + new Vector3(0, -10, 0);
 
         SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.MinigameSpinStopButton, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1);
@@ -401,7 +401,7 @@ public partial class MGameOverMiniGame : MInterface
     {
         m_tokenCount = tokenCount;
         // Padded to two digits, so 7 shows as "07" and 123 stays "123".
-        m_labelJetonCount.d = string.Format("{0:00}", m_tokenCount);
+        m_labelJetonCount.text = string.Format("{0:00}", m_tokenCount);
     }
 
     #endregion

@@ -76,7 +76,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
 
     private void onPublishButtonClicked()
     {
-        FacebookShare.DialogPublishOnFriendWall(m_friend.Player.awa.a, Localizer.Get("gameover.outstripFriend.publishName"), Localizer.Get("gameover.outstripFriend.publishCaption"), "publish_beat_profile.jpg", FacebookShare.BeatFriend);
+        FacebookShare.DialogPublishOnFriendWall(m_friend.Player.Facebook.FacebookId, Localizer.Get("gameover.outstripFriend.publishName"), Localizer.Get("gameover.outstripFriend.publishCaption"), "publish_beat_profile.jpg", FacebookShare.BeatFriend);
     }
 
     private void onNextButtonClicked()
@@ -91,7 +91,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
     private void initOutstripFriend()
     {
         // Friend
-        int friendRank = getUserRank(m_friend.Player.awa.a);
+        int friendRank = getUserRank(m_friend.Player.Facebook.FacebookId);
 
         ObjectHelper.SetActive(m_spriteMedal1Down.gameObject, friendRank == 1);
         ObjectHelper.SetActive(m_spriteMedal2Down.gameObject, friendRank == 2);
@@ -101,14 +101,14 @@ public class MGameOverOutstripFriend : MGameOverInterface
         ObjectHelper.SetActive(m_spriteMedalDefaultDown.gameObject, friendRank > 3);
         ObjectHelper.SetActive(m_labelRankDown.gameObject, friendRank > 3);
 
-        m_labelRankDown.d = friendRank.ToString();
-        m_labelLevelDown.d = m_friend.Stats.c.ToString();
-        m_labelScoreDown.d = m_friend.Stats.b.ToString();
-        LabelUtility.SetText(m_labelNameDown, m_friend.Player.awa.h().ToString(), true);
-        MenuInterfaceManager.avatarCache.g(m_friend.Player.awa.d, m_textureProfilPictureDown, m_spriteProfilSpinnerDown);
+        m_labelRankDown.text = friendRank.ToString();
+        m_labelLevelDown.text = m_friend.Stats.Level.ToString();
+        m_labelScoreDown.text = m_friend.Stats.Score.ToString();
+        LabelUtility.SetText(m_labelNameDown, m_friend.Player.Facebook.GetDisplayName().ToString(), true);
+        MenuInterfaceManager.avatarCache.g(m_friend.Player.Facebook.PictureUrl, m_textureProfilPictureDown, m_spriteProfilSpinnerDown);
 
         // User
-        int userRank = getUserRank(GameManager.localPlayer.Player.awa.a);
+        int userRank = getUserRank(GameManager.localPlayer.playerStatic.Facebook.FacebookId);
 
         ObjectHelper.SetActive(m_spriteMedal1Up.gameObject, userRank == 1);
         ObjectHelper.SetActive(m_spriteMedal2Up.gameObject, userRank == 2);
@@ -116,14 +116,14 @@ public class MGameOverOutstripFriend : MGameOverInterface
         ObjectHelper.SetActive(m_spriteMedalDefaultUp.gameObject, userRank > 3);
         ObjectHelper.SetActive(m_labelRankUp.gameObject, userRank > 3);
 
-        m_labelRankUp.d = userRank.ToString();
-        m_labelLevelUp.d = GameManager.localPlayer.Stats.c.ToString();
-        m_labelScoreUp.d = GameManager.localPlayer.Stats.b.ToString();
-        LabelUtility.SetText(m_labelNameUp, GameManager.localPlayer.Player.awa.h().ToString(), true);
-        MenuInterfaceManager.avatarCache.g(GameManager.localPlayer.Player.awa.d, m_textureProfilPictureUp, m_spriteProfilSpinnerUp);
+        m_labelRankUp.text = userRank.ToString();
+        m_labelLevelUp.text = GameManager.localPlayer.playerStat.Level.ToString();
+        m_labelScoreUp.text = GameManager.localPlayer.playerStat.Score.ToString();
+        LabelUtility.SetText(m_labelNameUp, GameManager.localPlayer.playerStatic.Facebook.GetDisplayName().ToString(), true);
+        MenuInterfaceManager.avatarCache.g(GameManager.localPlayer.playerStatic.Facebook.PictureUrl, m_textureProfilPictureUp, m_spriteProfilSpinnerUp);
 
         // The beat share is posted every time the screen opens, before any tap on publish.
-        openGraphBeatFriend(m_friend.Player.awa.a);
+        openGraphBeatFriend(m_friend.Player.Facebook.FacebookId);
     }
 
     // Return overall rank
@@ -131,9 +131,9 @@ public class MGameOverOutstripFriend : MGameOverInterface
     {
         // Refresh overall rank
         SingletonMonoBehaviour<LeaderboardManager>.Instance.sortPlayers();
-        for (int i = 0; i < SingletonMonoBehaviour<LeaderboardManager>.Instance.e.Count; ++i)
+        for (int i = 0; i < SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants.Count; ++i)
         {
-            if (iFacebookID.Equals(SingletonMonoBehaviour<LeaderboardManager>.Instance.e[i].a.awa.a))
+            if (iFacebookID.Equals(SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[i].Player.Facebook.FacebookId))
             {
                 // Ranks start at 1. A player who is not in the list gets -1.
                 return i + 1;
@@ -172,7 +172,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
     {
         // The popup shows only when the returned url contains the friend's id. The log line below
         // runs for every completed dialog.
-        if (url.Contains(m_friend.Player.awa.a))
+        if (url.Contains(m_friend.Player.Facebook.FacebookId))
         {
             SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("gameover.outstripFriend.publishSent"));
         }

@@ -56,7 +56,7 @@ public class MGameOverQuestOver : MGameOverInterface
 		ObjectHelper.SetActive(this.m_quest2.gameObject, false);
 		ObjectHelper.SetActive(this.m_quest3.gameObject, false);
 		
-		this.m_tweenPositionButtonNext.a.localPosition = this.m_tweenPositionButtonNext.from;
+		this.m_tweenPositionButtonNext.cachedTransform.localPosition = this.m_tweenPositionButtonNext.from;
 		this.m_tweenPositionButtonNext.Reset();
 		
 		this.m_questCompletedAnim.reset();
@@ -81,7 +81,7 @@ public class MGameOverQuestOver : MGameOverInterface
 	
 		this.m_questLine.showSpecificMission(mr, false, true);	// display new mission (for animation)
 		
-		this.m_questCompletedAnim.startAnimation(SingletonMonoBehaviour<MissionManager>.Instance.getReward(mr.Description.j), this.onQuestAnimFinished);
+		this.m_questCompletedAnim.startAnimation(SingletonMonoBehaviour<MissionManager>.Instance.getReward(mr.Description.Reward), this.onQuestAnimFinished);
 	}
 	
 	/// <summary>

@@ -65,7 +65,7 @@ public class MGameOverScore : MGameOverInterface
 		// keep this name.
 		this.mFinalScore = runResult.d;
 		
-		this.m_labelScore.d = "0M";
+		this.m_labelScore.text = "0M";
 		
 		// XP.
 		this.mCurrentXP = XpProgression.GetCurrentXP();
@@ -75,7 +75,7 @@ public class MGameOverScore : MGameOverInterface
 		if (runResult.a)
 			mXpToGainTotal *= 2;
 		
-		this.m_spriteSliderXPForeground.d = (runResult.a) ? "game_over_score_gold_gauge_frontground" : "game_over_score_gauge_frontground";
+		this.m_spriteSliderXPForeground.spriteName = (runResult.a) ? "game_over_score_gold_gauge_frontground" : "game_over_score_gauge_frontground";
 		this.m_spriteSliderXPForeground.MakePixelPerfect();
 
 		if (SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.superFastMode)
@@ -85,11 +85,11 @@ public class MGameOverScore : MGameOverInterface
 		}
 		
 		XpProgression.LevelAndProgression levelAndProgression = XpProgression.GetProgress(XpProgression.GetCurrentXP());
-		this.m_sliderXP.a = levelAndProgression.progression;
-		this.m_labelPourcentageXP.d = ((int)(levelAndProgression.progression*100.0f)) + "%";
-		this.m_labelLevel.d = GameManager.localPlayer.b.c.ToString();
+		this.m_sliderXP.sliderValue = levelAndProgression.progression;
+		this.m_labelPourcentageXP.text = ((int)(levelAndProgression.progression*100.0f)) + "%";
+		this.m_labelLevel.text = GameManager.localPlayer.playerStat.Level.ToString();
 		
-		string lDetails = (GameManager.localPlayer.aim.a) ? "2 x " + runResult.b : runResult.b.ToString();
+		string lDetails = (GameManager.localPlayer.wallet.DoubleCoinsEnabled) ? "2 x " + runResult.b : runResult.b.ToString();
 		
 		LabelUtility.SetText(
 			this.m_labelDetails, 
@@ -110,7 +110,7 @@ public class MGameOverScore : MGameOverInterface
 		this.m_tweenScaleHighScore.Reset();
 		this.m_tweenAlphaHighScore.Reset();
 		
-		if (GameManager.localPlayer.i())
+		if (GameManager.localPlayer.hasServerAccount())
 		{
 			// Paused here and resumed in showFinalScoreScreen, so the tournament end is not
 			// handled in the middle of the animation.
@@ -163,7 +163,7 @@ public class MGameOverScore : MGameOverInterface
 		
 		float newDistance = finalDistance * position;
 		
-		m_labelScore.d = ((int)newDistance)+ "M";
+		m_labelScore.text = ((int)newDistance)+ "M";
 	}
 
 	private void onUpdateDistanceComplete()
@@ -205,12 +205,12 @@ public class MGameOverScore : MGameOverInterface
 		
 		XpProgression.LevelAndProgression levelAndProgression = XpProgression.GetProgress(distanceCovered);
 				
-		this.m_sliderXP.a = levelAndProgression.progression;
-		this.m_labelPourcentageXP.d = ((int)(levelAndProgression.progression*100.0f)) + "%";
+		this.m_sliderXP.sliderValue = levelAndProgression.progression;
+		this.m_labelPourcentageXP.text = ((int)(levelAndProgression.progression*100.0f)) + "%";
 		
-		if (!this.m_labelLevel.d.Equals(levelAndProgression.level.ToString()))
+		if (!this.m_labelLevel.text.Equals(levelAndProgression.level.ToString()))
 		{
-			this.m_labelLevel.d = levelAndProgression.level.ToString();
+			this.m_labelLevel.text = levelAndProgression.level.ToString();
 			
 			// Restarts the loop sound on each level change.
 			SingletonMonoBehaviour<AudioManager>.Instance.Stop(SoundEventNames.UiScoreBarGrow);
@@ -240,44 +240,44 @@ public class MGameOverScore : MGameOverInterface
 		}
 		
 		// Compared before the score is submitted to the player, which may raise the stored best.
-		if (mFinalScore > GameManager.localPlayer.b.d)
+		if (mFinalScore > GameManager.localPlayer.playerStat.Highscore)
 		{			
 			ObjectHelper.SetActive(this.m_tweenScaleHighScore.gameObject, true);
 			this.displayHighScore();
 		}
 
-		GameManager.localPlayer.v(this, mFinalScore);			
+		GameManager.localPlayer.setLocalPlayerScore(this, mFinalScore);			
 		this.updateGameCenterScore(mFinalScore);
 		
-		if (GameManager.localPlayer.j())
+		if (GameManager.localPlayer.hasFacebookAccount())
 		{
 			this.updateFacebookScore(mFinalScore);
 		}		
 		
-		if (GameManager.localPlayer.i())
+		if (GameManager.localPlayer.hasServerAccount())
 		{
 			SingletonMonoBehaviour<LeaderboardManager>.Instance.resetWaitForEndOfTournament();
 		}
 		
 		SingletonMonoBehaviour<AudioManager>.Instance.Stop(SoundEventNames.UiScoreCountLoop);
 		
-		this.m_labelScore.d = mFinalScore + "M";
+		this.m_labelScore.text = mFinalScore + "M";
 
 		XpProgression.AddXP(this.mXpToGainTotal);
 		XpProgression.LevelAndProgression levelAndProgression = XpProgression.GetProgress(XpProgression.GetCurrentXP());
 		
-		this.m_sliderXP.a = levelAndProgression.progression;
-		this.m_labelPourcentageXP.d = ((int)(levelAndProgression.progression*100.0f)) + "%";
+		this.m_sliderXP.sliderValue = levelAndProgression.progression;
+		this.m_labelPourcentageXP.text = ((int)(levelAndProgression.progression*100.0f)) + "%";
 		
 		// Level-up is applied only when the level from the new experience differs from the stored
 		// level, and the unlocked object is looked up after storing it.
-		if (GameManager.localPlayer.b.c != levelAndProgression.level)
+		if (GameManager.localPlayer.playerStat.Level != levelAndProgression.level)
 		{
-			GameManager.localPlayer.t(this, levelAndProgression.level);
-			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.playerHasLevelUp(XpProgression.GetUnlockedObjectFromLevel(GameManager.localPlayer.b.c));
+			GameManager.localPlayer.setLocalPlayerLevel(this, levelAndProgression.level);
+			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.playerHasLevelUp(XpProgression.GetUnlockedObjectFromLevel(GameManager.localPlayer.playerStat.Level));
 		}
 		
-		this.m_labelLevel.d = GameManager.localPlayer.b.c.ToString();
+		this.m_labelLevel.text = GameManager.localPlayer.playerStat.Level.ToString();
 		
 		StartCoroutine(this.waitAndShowNextButtonCoroutine());
 	}
@@ -306,7 +306,7 @@ public class MGameOverScore : MGameOverInterface
 		this.m_tweenPositionNextButton.from = new Vector3(UIManager.VirtualScreenSize.x, this.m_tweenPositionNextButton.transform.localPosition.y, this.m_tweenPositionNextButton.transform.localPosition.z);
 		this.m_tweenPositionNextButton.Play(true);
 		
-		if (GameManager.localPlayer.j())
+		if (GameManager.localPlayer.hasFacebookAccount())
 		{
 			ObjectHelper.SetActive(this.m_tweenPositionPublishButton.gameObject, true);
 			this.m_tweenPositionPublishButton.Reset();
@@ -324,7 +324,7 @@ public class MGameOverScore : MGameOverInterface
 	
 	private void onPublishButtonClicked()
 	{
-		FacebookShare.DialogPublishOnWall(Localizer.Get("gameover.score.publishName", CoveredDistanceComputer.a), 
+		FacebookShare.DialogPublishOnWall(Localizer.Get("gameover.score.publishName", CoveredDistanceComputer.Distance), 
 											Localizer.Get("gameover.score.publishCaption"),
 											"publish_distance_ran.jpg",
 											FacebookShare.PostScoreAction);
@@ -348,7 +348,7 @@ public class MGameOverScore : MGameOverInterface
 	
     void facebookDialogCompletedWithUrl( string url )
     {
-		if (url.Contains(GameManager.localPlayer.a.awa.a))
+		if (url.Contains(GameManager.localPlayer.playerStatic.Facebook.FacebookId))
 		{
 			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("gameover.score.publishSent"));
 		}

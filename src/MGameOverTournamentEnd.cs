@@ -100,16 +100,16 @@ public class MGameOverTournamentEnd : MInterface
 
 		// Coins go to the player before the reward label is set, and analytics record the same
 		// amount.
-		GameManager.localPlayer.aim.g(removableXP);
+		GameManager.localPlayer.wallet.AddCoins(removableXP);
 		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(brasatia.analytics.CoinsGainedSource.TOURNAMENT, removableXP));
 
 		LabelUtility.SetText(this.m_labelReward, Localizer.Get("gameover.tournament.reward", new object[] {removableXP}), true);
 		
 		ObjectHelper.SetActiveSelf (SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.gameObject, true);
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.Reset();
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.Play(true);
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.Reset();
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.Play(true);
 		
-		ObjectHelper.SetActive(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.a.gameObject, true);
+		ObjectHelper.SetActive(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.BackgroundTransform.gameObject, true);
 	}
 
 	private void onPublishButtonClicked()
@@ -122,21 +122,21 @@ public class MGameOverTournamentEnd : MInterface
 	
 	private void onNextButtonClicked()
 	{
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.Play (false);
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.Play (false);
 		// The receiver is set up so the hide tween calls back when done; onGameOverHideFinished
 		// clears it so later plays of the shared tween do not call back here.
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.eventReceiver = this.gameObject;
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.callWhenFinished = "onGameOverHideFinished";
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.eventReceiver = this.gameObject;
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.callWhenFinished = "onGameOverHideFinished";
 
-		ObjectHelper.SetActive(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.b.gameObject, false);
+		ObjectHelper.SetActive(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.HaloAlphaTween.gameObject, false);
 	}
 	
 	private void onGameOverHideFinished()
 	{
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.eventReceiver = null;
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.c.callWhenFinished = String.Empty;
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.eventReceiver = null;
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.PositionTween.callWhenFinished = String.Empty;
 		
-		ObjectHelper.SetActive(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.a.gameObject, false);
+		ObjectHelper.SetActive(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.BackgroundTransform.gameObject, false);
 		
 		ObjectHelper.SetActiveSelf(SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceGameOver.gameObject, false);
 		
@@ -157,7 +157,7 @@ public class MGameOverTournamentEnd : MInterface
 	
     void facebookDialogCompletedWithUrl( string url )
     {
-		if (url.Contains(GameManager.localPlayer.a.awa.a))
+		if (url.Contains(GameManager.localPlayer.playerStatic.Facebook.FacebookId))
 		{
 			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("gameover.tournament.publishSent"));
 		}

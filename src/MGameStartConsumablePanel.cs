@@ -44,7 +44,7 @@ public class MGameStartConsumablePanel : MonoBehaviour
 			m_tweenPositionConsumable.Play(true);
 			m_buttonHeadStart.setup(new OwnedConsumableInfoProvider(instance.HeadStartItem).getButtonDisplayInfo());
 			m_buttonPotionXP.setup(new OwnedConsumableInfoProvider(instance.PotionXpItem).getButtonDisplayInfo());
-			m_buttonAnchoringHelper.setup(m_buttonHeadStart.transform, m_buttonPotionXP.transform, instance.HeadStartItem.amount > 0, instance.PotionXpItem.amount > 0);
+			m_buttonAnchoringHelper.setup(m_buttonHeadStart.transform, m_buttonPotionXP.transform, instance.HeadStartItem.Count > 0, instance.PotionXpItem.Count > 0);
 			// The buttons close themselves after 5 seconds, whether or not either one was pressed.
 			Delayer.create(base.gameObject, disableStartBonusButtons, 5f);
 		}
@@ -59,7 +59,7 @@ public class MGameStartConsumablePanel : MonoBehaviour
 
 	private void onHeadStartButtonPressed()
 	{
-		SingletonMonoBehaviour<RunnerSingleton>.Instance.HeadStartItem.useStartConsumable();
+		SingletonMonoBehaviour<RunnerSingleton>.Instance.HeadStartItem.Consume();
 		// The buttons are disabled right after the item is consumed, so the same start bonus
 		// cannot be used twice.
 		disableStartBonusButtons();
@@ -68,7 +68,7 @@ public class MGameStartConsumablePanel : MonoBehaviour
 
 	private void onPotionXPButtonPressed()
 	{
-		SingletonMonoBehaviour<RunnerSingleton>.Instance.PotionXpItem.useStartConsumable();
+		SingletonMonoBehaviour<RunnerSingleton>.Instance.PotionXpItem.Consume();
 		disableStartBonusButtons();
 		// This invokes the event without a null check, so it throws if nobody has subscribed to
 		// onXpPotionUsed.

@@ -86,14 +86,14 @@ public class MHome : MInterface
 		// empty when neither applies.
 		string userIDString = string.Empty;
 		
-		if( GameManager.localPlayer.isFacebookConnected() )
+		if( GameManager.localPlayer.hasFacebookAccount() )
 		{
-			userIDString += GameManager.localPlayer.user.facebookUser.id;
+			userIDString += GameManager.localPlayer.playerStatic.Facebook.FacebookId;
 		}
 		
-		if( GameManager.localPlayer.isValid() )
+		if( GameManager.localPlayer.hasServerAccount() )
 		{
-			userIDString += "   |   " + GameManager.localPlayer.user.sessionId;
+			userIDString += "   |   " + GameManager.localPlayer.playerStatic.ServerId;
 		}
 		
 		m_labelFacebookID.text = userIDString;
@@ -132,7 +132,7 @@ public class MHome : MInterface
 		float xPos= UIManager.VirtualScreenSize.x*0.5f - m_spriteGameCenter.transform.localScale.x*0.5f;
 		m_spriteGameCenter.transform.localPosition = new Vector3(xPos, m_spriteGameCenter.transform.localPosition.y, m_spriteGameCenter.transform.localPosition.z);
 		
-		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.HOME_MAIN);
+		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.HOME);
 		
 
 		if( GCManager.isEnabled() == false )
@@ -147,7 +147,7 @@ public class MHome : MInterface
 			{
 				UIImageButtonCustom buttonGC = m_gameCenterButtonGo.GetComponent<UIImageButtonCustom>();
 				
-				if( GCManager.ShouldDisplayGameCircle )
+				if( GCManager.IsAmazonGameCircle )
 				{
 					m_gameCenterIcon.spriteName = "common_picto_game_circle";
 					buttonGC.normalSprite = "common_picto_game_circle";
@@ -189,7 +189,7 @@ public class MHome : MInterface
 		//
 		// Automatica account connection
 		//
-		if( GCManager.IsUsingGooglePlayGames )
+		if( GCManager.IsAndroidGameCenter )
 		{
 			bool isGPGConnected = PlayerPrefsStore.GetBool("isGPGConnectedInPast", false);
 			
@@ -358,7 +358,7 @@ public class MHome : MInterface
 		m_tweenPositionCredits.enabled = true;
 		resetCreditsLabel();
 
-		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.SETTINGS_MAIN);
+		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.SETTINGS);
 	}
 
 	private void resetCreditsLabel()

@@ -95,7 +95,7 @@ public class MInGameNotifications : MonoBehaviour
 	{
 		ObjectHelper.SetActive(m_achievementLine.gameObject, false);
 		ObjectHelper.SetActive(m_quest.gameObject, true);
-		m_quest.showSpecificMission(questMission, animationRequired: false, mustInit: false);
+		m_quest.showSpecificMission(questMission, useSkipButton: false, showNewBorder: false);
 	}
 
 	private void setupAchievementDisplay(ProgressTrackedMission achievementMission)

@@ -52,7 +52,7 @@ public class MIntro : MInterface
 		}
 
 		// Shows GO once, the first frame the runner passes the right side of the level's gate.
-		float pos = SingletonMonoBehaviour<LevelManager>.Instance.currentLevel.getRightOfGatePositionX();
+		float pos = SingletonMonoBehaviour<LevelManager>.Instance.IntroSection.getRightOfGatePositionX();
 
 		if( SingletonMonoBehaviour<RunnerSingleton>.Instance.transform.position.x > pos)
 		{

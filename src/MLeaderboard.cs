@@ -56,15 +56,15 @@ public class MLeaderboard : MInterface
 	}
 
 	/// <summary>
-	/// Facebook players get the friend list, but only once LeaderboardManager.e is set and no
-	/// leaderboard request is running. Other players get only the share popup. The message center
-	/// is hidden in every case.
+	/// Facebook players get the friend list, but only once LeaderboardManager.leaderboardParticipants
+	/// is set and no leaderboard request is running. Other players get only the share popup. The
+	/// message center is hidden in every case.
 	/// </summary>
 	public void openInviteFriends()
 	{
-		if (GameManager.localPlayer.isFacebook())
+		if (GameManager.localPlayer.hasFacebookAccount())
 		{
-			if (SingletonMonoBehaviour<LeaderboardManager>.Instance.e != null && !LeaderboardManager.IsDoingLeaderboardRequest)
+			if (SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants != null && !LeaderboardManager.IsDoingLeaderboardRequest)
 			{
 				SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.UiShopHeroesUp, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1f);
 				SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.UiShopHeroesDown, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1f, 0.5f);
@@ -90,7 +90,7 @@ public class MLeaderboard : MInterface
 		}
 		SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.UiShopHeroesUp, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1f);
 		SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.UiShopHeroesDown, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1f, 0.5f);
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.PAGE_LEADERBOARD);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.RANKING);
 		this.interfaceCommon.showMenu(true);
 		this.interfaceRanking.showRanking(false);
 		this.interfaceMessageCenter.hideMenu();
@@ -131,7 +131,7 @@ public class MLeaderboard : MInterface
 
 	private void openLeaderboard(bool iResetTimer)
 	{
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.PAGE_LEADERBOARD);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.RANKING);
 		this.interfaceRanking.showRanking(false);
 		this.interfaceCommon.showMenu(iResetTimer);
 		this.interfaceMessageCenter.hideMenu();

@@ -36,8 +36,8 @@ public class MLeaderboardCommon : MonoBehaviour
 
 	public void showMenu(bool iResetTimer)
 	{
-		this.m_labelLevel.text = GameManager.localPlayer.Stats.lastLevelUnlocked.ToString();
-		this.m_labelBestScore.text = GameManager.localPlayer.Stats.bestScore.ToString();
+		this.m_labelLevel.text = GameManager.localPlayer.playerStat.Level.ToString();
+		this.m_labelBestScore.text = GameManager.localPlayer.playerStat.Highscore.ToString();
 		this.m_tweenPositionRightControls.Play(true);
 		this.updateAvailablePicto();
 		// Only one of the two panels is deactivated here and neither is ever reactivated. The
@@ -48,7 +48,7 @@ public class MLeaderboardCommon : MonoBehaviour
 			// keep the sprite set in the scene.
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				if (GCManager.isAmazon)
+				if (GCManager.IsAmazonGameCircle)
 				{
 					this.m_gameCenterIcon.spriteName = "common_picto_game_circle";
 				}
@@ -66,7 +66,7 @@ public class MLeaderboardCommon : MonoBehaviour
 		}
 		// Only Facebook players see the tournament countdown. Everyone else sees their best score
 		// in its place.
-		if (GameManager.localPlayer.isFacebook())
+		if (GameManager.localPlayer.hasFacebookAccount())
 		{
 			this.showTopTimer(iResetTimer);
 		}
@@ -115,7 +115,7 @@ public class MLeaderboardCommon : MonoBehaviour
 
 	private void onGameCenterButtonClicked()
 	{
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.PAGE_RANKING);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.GAMECENTER);
 		// A debug flag can turn this button into a "coming soon" popup.
 		if (!SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.isGameCenterEnabled)
 		{

@@ -98,13 +98,13 @@ public class MLeaderboardFriendRow : MonoBehaviour
 			GameObject.Destroy(m_labelRank.gameObject);
 		}
 
-		m_labelName.text = iLeaderboardParticipant.Player.FacebookProfile.GetDisplayName();
-		m_labelLevel.text = iLeaderboardParticipant.Stats.level.ToString();
+		m_labelName.text = iLeaderboardParticipant.Player.Facebook.GetDisplayName();
+		m_labelLevel.text = iLeaderboardParticipant.Stats.Level.ToString();
 		m_labelRank.text = iRank.ToString();
-		m_labelBestScore.text = DiagnosticsHelper.FormatNumber(iLeaderboardParticipant.Stats.bestScore) + " M";
-		m_labelRank1Count.text = "x" + iLeaderboardParticipant.Stats.bestScoreRank1;
-        m_labelRank2Count.text = "x" + iLeaderboardParticipant.Stats.bestScoreRank2;
-        m_labelRank3Count.text = "x" + iLeaderboardParticipant.Stats.bestScoreRank3;
+		m_labelBestScore.text = DiagnosticsHelper.FormatNumber(iLeaderboardParticipant.Stats.Highscore) + " M";
+		m_labelRank1Count.text = "x" + iLeaderboardParticipant.Stats.MedalGoldCount;
+        m_labelRank2Count.text = "x" + iLeaderboardParticipant.Stats.MedalSilverCount;
+        m_labelRank3Count.text = "x" + iLeaderboardParticipant.Stats.MedalBronzeCount;
 		if (iLeaderboardParticipant.IsIdentified())
 		{
 			GameObject.Destroy(m_labelInvite.gameObject);
@@ -113,7 +113,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 		else
 			GameObject.Destroy(m_labelScore.gameObject);
 
-		MenuInterfaceManager.avatarCache.getTextureWithListener(iLeaderboardParticipant.Player.FacebookProfile.PictureUrl, m_textureProfile, m_spriteSpinner);
+		MenuInterfaceManager.avatarCache.getTextureWithListener(iLeaderboardParticipant.Player.Facebook.PictureUrl, m_textureProfile, m_spriteSpinner);
 
 		// No gift or invite to yourself.
 		if (iLeaderboardParticipant.IsLocal())
@@ -121,13 +121,13 @@ public class MLeaderboardFriendRow : MonoBehaviour
 			GameObject.Destroy(m_imageButtonSendGift.gameObject);
 			GameObject.Destroy(m_buttonInviteFriend.gameObject);
 		}
-		if (string.IsNullOrEmpty(iLeaderboardParticipant.Stats.runnerPath))
+		if (string.IsNullOrEmpty(iLeaderboardParticipant.Stats.Vanity))
 		{
 			GameObject.Destroy(m_spriteRunner.gameObject);
 		}
 		else
 		{
-			m_spriteRunner.spriteName = iLeaderboardParticipant.Stats.runnerPath;
+			m_spriteRunner.spriteName = iLeaderboardParticipant.Stats.Vanity;
 			m_spriteRunner.MakePixelPerfect();
 		}
 
@@ -272,7 +272,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 			updateSendGiftButton(false);
 			// Set before opening the dialog so facebookDialogCompletedWithUrl can find this row.
 			MLeaderboardRanking.CurrentFriendGiftSent = this;
-			FacebookShare.DialogSendAppRequestToFriend(m_leaderboardParticipant.Player.FacebookProfile.FacebookId,
+			FacebookShare.DialogSendAppRequestToFriend(m_leaderboardParticipant.Player.Facebook.FacebookId,
 			                                             Localizer.Get("leaderboard.invite.sendGiftMessage.facebook"),
 			                                             FacebookShare.RequestMisteryGift);
 		}
@@ -283,7 +283,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 	private void onInviteFriendButtonPressed()
 	{
 		MLeaderboardRanking.CurrentFriendInvitationSent = this;
-		FacebookShare.DialogSendAppRequestToFriend(m_leaderboardParticipant.Player.FacebookProfile.FacebookId, Localizer.Get("leaderboard.invite.inviteMessage"), FacebookShare.RequestInviteFriendLeaderboard);
+		FacebookShare.DialogSendAppRequestToFriend(m_leaderboardParticipant.Player.Facebook.FacebookId, Localizer.Get("leaderboard.invite.inviteMessage"), FacebookShare.RequestInviteFriendLeaderboard);
 	}
 	
 	public void onGiftSent()
@@ -292,16 +292,16 @@ public class MLeaderboardFriendRow : MonoBehaviour
 
 		System.Collections.Hashtable lArgs = new System.Collections.Hashtable();
 
-		lArgs.Add("sid", GameManager.localPlayer.Player.Id);
-		lArgs.Add("rid", m_leaderboardParticipant.Player.Id);
+		lArgs.Add("sid", GameManager.localPlayer.playerStatic.ServerId);
+		lArgs.Add("rid", m_leaderboardParticipant.Player.ServerId);
 		lArgs.Add("message", lMessage);
 		lArgs.Add("action", "gift_received");
 		// Key combines recipient id and message type.
-		lArgs.Add("key", m_leaderboardParticipant.Player.Id + lMessage);
+		lArgs.Add("key", m_leaderboardParticipant.Player.ServerId + lMessage);
 
 		ServerRequest.DoServerRequest(this, "api/push/profile", lArgs, null);
 
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.GIFT_SENT, m_leaderboardParticipant.Player.Id);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.GIFT_SENT, m_leaderboardParticipant.Player.ServerId);
 		MLeaderboardRanking.CurrentFriendGiftSent = null;
 
 		StartCoroutine(onGiftSendCoroutine());
@@ -317,7 +317,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 	{
 		// Cooldown starts only once the dialog reports success, keyed by the friend's Facebook id
 		// so it survives rebuilding the table.
-		PlayerPrefsStore.SetInt("PREF_GIFT_SENT_" + m_leaderboardParticipant.Player.FacebookProfile.FacebookId + "_LAST_TIME", DiagnosticsHelper.ConvertToTimestamp(DateTime.Now));
+		PlayerPrefsStore.SetInt("PREF_GIFT_SENT_" + m_leaderboardParticipant.Player.Facebook.FacebookId + "_LAST_TIME", DiagnosticsHelper.ConvertToTimestamp(DateTime.Now));
 		SingletonMonoBehaviour<StatisticsEventHookBehaviour>.Instance.dispatchEvent(StatisticsEventType.ITEM_GIFTED, 1);
 		LabelUtility.SetText(m_labelScore, Localizer.Get("leaderboard.invite.giftSent"), true);
 		m_spriteGift.alpha = 0.5f;
@@ -335,7 +335,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 	private void updateScoreLabel()
 	{
 		// Russian uses the Cyrillic "М" as the unit suffix.
-		m_labelScore.text = DiagnosticsHelper.FormatNumber(m_leaderboardParticipant.Stats.kiwi) + (Localization.Translations.currentLanguage.Equals("ru_RU") ? " М" : " M");
+		m_labelScore.text = DiagnosticsHelper.FormatNumber(m_leaderboardParticipant.Stats.Score) + (Localization.Translations.currentLanguage.Equals("ru_RU") ? " М" : " M");
 		m_labelScore.MakePixelPerfect();
 	}
 
@@ -343,7 +343,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
     {
         int lGiverCurrentTimeStamp = DiagnosticsHelper.ConvertToTimestamp(DateTime.Now);
         // Defaulting to now makes the elapsed time 0 when no gift was ever recorded.
-        int lGiverLastTimeStampFromFront = PlayerPrefsStore.GetInt("PREF_GIFT_SENT_" + m_leaderboardParticipant.Player.FacebookProfile.FacebookId + "_LAST_TIME", lGiverCurrentTimeStamp);
+        int lGiverLastTimeStampFromFront = PlayerPrefsStore.GetInt("PREF_GIFT_SENT_" + m_leaderboardParticipant.Player.Facebook.FacebookId + "_LAST_TIME", lGiverCurrentTimeStamp);
         int lGiverTimeElapsedSinceTimeStampFromFront = lGiverCurrentTimeStamp - lGiverLastTimeStampFromFront;
         return lGiverTimeElapsedSinceTimeStampFromFront;
     }

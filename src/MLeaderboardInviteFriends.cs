@@ -145,15 +145,15 @@ public class MLeaderboardInviteFriends : MonoBehaviour
 		this.m_tweenPositionTopBar.Play(true);
 		this.m_tweenPositionShare.Play(true);
 		this.m_tweenPositionFriendList.Play(true);
-		ObjectHelper.SetActive(this.m_closeImageButton.gameObject, !GameManager.localPlayer.isFacebook());
+		ObjectHelper.SetActive(this.m_closeImageButton.gameObject, !GameManager.localPlayer.hasFacebookAccount());
 		ObjectHelper.SetActive(this.m_labelEmpty.gameObject, false);
-		if (GameManager.localPlayer.isFacebook())
+		if (GameManager.localPlayer.hasFacebookAccount())
 		{
 			this.pageStart = 0;
 			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("leaderboard.invite.loading", new object[0]), -1f);
 			base.StartCoroutine(this.retrieveFriendList());
 		}
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.PAGE_INVITE);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.INVITE);
 	}
 
 	/// <summary>
@@ -187,11 +187,11 @@ public class MLeaderboardInviteFriends : MonoBehaviour
 			bool flag = false;
 			// A friend is kept unless they match a participant who IsIdentified. A matched but
 			// unidentified participant is still listed for invitation.
-			for (int j = 0; j < SingletonMonoBehaviour<LeaderboardManager>.Instance.e.Count; j++)
+			for (int j = 0; j < SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants.Count; j++)
 			{
-				if (SingletonMonoBehaviour<LeaderboardManager>.Instance.e[j].Player.facebookUser.FacebookId.Equals(list2[i].FacebookId))
+				if (SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[j].Player.Facebook.FacebookId.Equals(list2[i].FacebookId))
 				{
-					flag = SingletonMonoBehaviour<LeaderboardManager>.Instance.e[j].IsIdentified();
+					flag = SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[j].IsIdentified();
 					break;
 				}
 			}
@@ -277,9 +277,9 @@ public class MLeaderboardInviteFriends : MonoBehaviour
 	{
 		string urlWeb = "http://www.game-site.example/";
 		string text = Localizer.Get("leaderboard.invite.shareMessage.twitterBody", new object[0]);
-		if (TwitterShare.IsIOS() && TwitterShare.IsTwitterAvailable())
+		if (TwitterShare.IsShareSupported() && TwitterShare.IsSharingAvailable())
 		{
-			TwitterShare.ShowTwitterVC(text, null, urlWeb);
+			TwitterShare.ShareWithImage(text, null, urlWeb);
 		}
 		else
 		{

@@ -137,15 +137,15 @@ public class MLeaderboardMessageCenter : MonoBehaviour
 
 	public void retrieveReceivedGifts()
 	{
-		// Gifts are fetched only for Facebook players with an anonymous apprequest id. Otherwise
-		// the inbox keeps its previous content.
-		if (!GameManager.localPlayer.isFacebookWithAnonymousApprequestId())
+		// Gifts are fetched only for Facebook players. Otherwise the inbox keeps its previous
+		// content.
+		if (!GameManager.localPlayer.hasFacebookAccount())
 		{
 			return;
 		}
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("access_token", Facebook.instance.accessToken);
-		ServerRequest.DoFacebookRequest(this, GameManager.localPlayer.Player.facebookUser.FacebookId + "/apprequests", hashtable, new Action<ServerResponse>(this.onGiftAppRequestFinished));
+		ServerRequest.DoFacebookRequest(this, GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/apprequests", hashtable, new Action<ServerResponse>(this.onGiftAppRequestFinished));
 	}
 
 	private void onGiftAppRequestFinished(ServerResponse iServerResult)
@@ -166,7 +166,7 @@ public class MLeaderboardMessageCenter : MonoBehaviour
 	public void showMenu()
 	{
 		this.tweenPosition.Play(true);
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.PAGE_MESSAGE_CENTER);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.GIFTS);
 	}
 
 	public void hideMenu()

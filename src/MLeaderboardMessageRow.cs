@@ -30,13 +30,13 @@ public class MLeaderboardMessageRow : MonoBehaviour
         mGiftAppRequest = iGiftAppRequest;
         mLeaderboardParticipant = iLeaderboardParticipant;
 
-        m_labelMessage.text = mLeaderboardParticipant.Player.facebookUser.getName() + " " + Localizer.Get("leaderboard.invite.sendGiftMessage");
+        m_labelMessage.text = mLeaderboardParticipant.Player.Facebook.GetDisplayName() + " " + Localizer.Get("leaderboard.invite.sendGiftMessage");
 
         ObjectHelper.SetActive(m_spriteGift.gameObject, false);
         ObjectHelper.SetActive(m_giftSpinner.gameObject, false);
         ObjectHelper.SetActive(m_buttonAccept.gameObject, true);
 
-        MenuInterfaceManager.avatarCache.loadAvatar(mLeaderboardParticipant.Player.facebookUser.id, m_textureProfile, m_spriteSpinner);
+        MenuInterfaceManager.avatarCache.loadAvatar(mLeaderboardParticipant.Player.Facebook.PictureUrl, m_textureProfile, m_spriteSpinner);
     }
 
     /// <summary>
@@ -59,40 +59,40 @@ public class MLeaderboardMessageRow : MonoBehaviour
         GiftType giftType;
 
         if(randomValue < 0.4f) {
-            GameManager.localPlayer.inventory.improveCoins(150);
+            GameManager.localPlayer.wallet.AddCoins(150);
             giftMessage = Localizer.Get("leaderboard.message.gift.coins", 150);
             giftSpriteName = "icon_shop_coins_pack_buy_220000_coins";
             giftType = GiftType.COINS_150;
             ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.MISTERY_GIFT, 150));
         } else if(randomValue < 0.65f) {
-            GameManager.localPlayer.inventory.improveCoins(300);
+            GameManager.localPlayer.wallet.AddCoins(300);
             giftMessage = Localizer.Get("leaderboard.message.gift.coins", 300);
             giftSpriteName = "icon_shop_coins_pack_buy_220000_coins";
             giftType = GiftType.COINS_300;
             ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.MISTERY_GIFT, 300));
         } else if(randomValue < 0.85f) {
-            RunnerSingleton.Instance.HeadStartItem.addQuantity(1);
+            RunnerSingleton.Instance.HeadStartItem.Add(1);
             giftMessage = Localizer.Get("leaderboard.message.gift.item0");
             giftSpriteName = "icon_inventory_headstart_small";
             giftType = GiftType.HEAD_START;
         } else if(randomValue < 0.88f) {
-            RunnerSingleton.Instance.PotionXpItem.addQuantity(1);
+            RunnerSingleton.Instance.PotionXpItem.Add(1);
             giftMessage = Localizer.Get("leaderboard.message.gift.item1");
             giftSpriteName = "icon_inventory_potionxp_small";
             giftType = GiftType.POTION_XP;
         } else if(randomValue < 0.9f) {
-            RunnerSingleton.Instance.ResurrectionItem.addQuantity(1);
+            RunnerSingleton.Instance.ResurrectionItem.Add(1);
             giftMessage = Localizer.Get("leaderboard.message.gift.item2");
             giftSpriteName = "icon_inventory_resurrect_small";
             giftType = GiftType.RESURRECT;
         } else {
-            RunnerSingleton.Instance.DeathCanonItem.addQuantity(1);
+            RunnerSingleton.Instance.DeathCanonItem.Add(1);
             giftMessage = Localizer.Get("leaderboard.message.gift.item3");
             giftSpriteName = "icon_inventory_canonblast_small";
             giftType = GiftType.CANON_BLAST;
         }
 
-        ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.GIFT_RECEIVED, new GiftInfo(giftType, mLeaderboardParticipant.Player.facebookId));
+        ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.GIFT_RECEIVED, new GiftInfo(giftType, mLeaderboardParticipant.Player.Facebook.FacebookId));
 
         m_labelMessage.text = giftMessage;
         m_spriteGift.spriteName = giftSpriteName;

@@ -83,7 +83,7 @@ public class MLeaderboardRanking : MonoBehaviour, FBLoggerListener, AccountCreat
 
 	public void showRanking(bool iUpdateFriendTable)
 	{
-		if (GameManager.localPlayer.IsFromServer())
+		if (GameManager.localPlayer.hasServerAccount())
 		{
 			m_tweenPositionOnline.Play(true);
 			m_tweenPositionOffline.Play(false);
@@ -92,7 +92,7 @@ public class MLeaderboardRanking : MonoBehaviour, FBLoggerListener, AccountCreat
 			{
 				// Example: with a 60 s cache time, a request 45 s after the last fetch reuses the
 				// cached list.
-				if (DiagnosticsHelper.ConvertToTimestamp(DateTime.Now) - LastTimestampFrontRequest < SingletonMonoBehaviour<LeaderboardManager>.Instance.LeaderboardResponseCacheTime)
+				if (DiagnosticsHelper.ConvertToTimestamp(DateTime.Now) - LastTimestampFrontRequest < SingletonMonoBehaviour<LeaderboardManager>.Instance.classementCacheValidityInSecond)
 				{
 					updateFriendTable();
 				}
@@ -167,7 +167,7 @@ public class MLeaderboardRanking : MonoBehaviour, FBLoggerListener, AccountCreat
 
 		SingletonMonoBehaviour<LeaderboardManager>.Instance.updatePlayerRank();
 		// Generate friends table
-		generateFriendTable(SingletonMonoBehaviour<LeaderboardManager>.Instance.LeaderboardPlayerList);
+		generateFriendTable(SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants);
 	}
 
 	public void hideMenu()
@@ -197,7 +197,7 @@ public class MLeaderboardRanking : MonoBehaviour, FBLoggerListener, AccountCreat
 
 	public void onLoggedInFB()
 	{
-		if (GameManager.localPlayer.IsFromServer())
+		if (GameManager.localPlayer.hasServerAccount())
 			getLeaderboard();
 		else
 			new AccountCreator(this, "api/create/profile/leaderboard", this).CreateAccount();
@@ -210,16 +210,15 @@ public class MLeaderboardRanking : MonoBehaviour, FBLoggerListener, AccountCreat
 	
 	public void onServerAccountCreated(JsonServerResult iServerResult)
 	{
-		// Mark the player as server-backed before the result is processed, so later showRanking
-		// calls take the online branch.
-		GameManager.localPlayer.SetFromServer();
+		// AccountCreator has already stored the server id, so later showRanking calls take the
+		// online branch.
 		SingletonMonoBehaviour<LeaderboardManager>.Instance.onRequestGetLeaderboardFinished(iServerResult);
 	}
 
 	public void getLeaderboard()
 	{
 		reauthorizeWithPublishPermissionsAfterAmountOfRun();
-		if (DiagnosticsHelper.ConvertToTimestamp(DateTime.Now) - LastTimestampFrontRequest < SingletonMonoBehaviour<LeaderboardManager>.Instance.LeaderboardResponseCacheTime)
+		if (DiagnosticsHelper.ConvertToTimestamp(DateTime.Now) - LastTimestampFrontRequest < SingletonMonoBehaviour<LeaderboardManager>.Instance.classementCacheValidityInSecond)
 		{
 			updateFriendTable();
 			return ;
@@ -276,9 +275,9 @@ public class MLeaderboardRanking : MonoBehaviour, FBLoggerListener, AccountCreat
 	/// </summary>
 	void facebookDialogCompletedWithUrl(string url)
 	{
-		if (CurrentFriendGiftSent != null && url.Contains(CurrentFriendGiftSent.LeaderboardParticipant.Player.FacebookProfile.FacebookId))
+		if (CurrentFriendGiftSent != null && url.Contains(CurrentFriendGiftSent.LeaderboardParticipant.Player.Facebook.FacebookId))
 			CurrentFriendGiftSent.onGiftSent();
-		if (CurrentFriendInvitationSent != null && url.Contains(CurrentFriendInvitationSent.LeaderboardParticipant.Player.FacebookProfile.FacebookId))
+		if (CurrentFriendInvitationSent != null && url.Contains(CurrentFriendInvitationSent.LeaderboardParticipant.Player.Facebook.FacebookId))
 			CurrentFriendInvitationSent.onInvitationSent();
 		if (MLeaderboardInviteFriends.CurrentFriendInvitationSent != null && url.Contains(MLeaderboardInviteFriends.CurrentFriendInvitationSent.FacebookProfile.FacebookId))
 			MLeaderboardInviteFriends.CurrentFriendInvitationSent.onInvitationSent();

@@ -153,7 +153,7 @@ public class MPause : MInterface
 	/// 0 to 2 are filled in and the finished panel is hidden.
 	/// </summary>
 	private void updateQuests() {
-		if(MissionManager.Instance.getGlobalProgression().areAllproposedMissionsFullFilled()) {
+		if(MissionManager.Instance.getGlobalProgression().IsComplete()) {
 			ObjectHelper.SetActive(m_quest1.gameObject, false);
 			ObjectHelper.SetActive(m_quest2.gameObject, false);
 			ObjectHelper.SetActive(m_quest3.gameObject, false);

@@ -30,7 +30,7 @@ public class MPauseButtonController : MonoBehaviour
 	public void init()
 	{
 		// In a donjon run there is no pause button at all.
-		ObjectHelper.SetActive(base.gameObject, !SingletonMonoBehaviour<LevelManager>.Instance.currentDonjonRun);
+		ObjectHelper.SetActive(base.gameObject, !SingletonMonoBehaviour<LevelManager>.Instance.IsDonjonRun);
 	}
 
 	private void onStateEnter(RunnerState iRunnerState, object iParameter)

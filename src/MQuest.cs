@@ -47,7 +47,7 @@ public class MQuest : MInterface
         // The spare line starts hidden; it only becomes visible during a replacement animation.
         ObjectHelper.SetActive(this.m_newQuest.gameObject, false);
 
-        ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.Quest);
+        ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.QUEST);
     }
 
     public override void hideInterface()
@@ -68,7 +68,7 @@ public class MQuest : MInterface
 
         GlobalProgression globalProgression = MissionManager.Instance.getGlobalProgression();
         this.updateGlobalProgression(globalProgression);
-        ObjectHelper.SetActive(this.m_resetAllPanel, globalProgression.AllCompleted());
+        ObjectHelper.SetActive(this.m_resetAllPanel, globalProgression.IsComplete());
     }
 
     /// <summary>
@@ -87,8 +87,8 @@ public class MQuest : MInterface
     {
         // The cast keeps the division in float: 2 completed of 3 gives 0.667, not 0. A Total of
         // zero gives NaN or infinity here.
-        this.m_globalProgressionBar.Value = progression.Completed/(float)progression.Total;
-        string txt = Localizer.Get("quest.globalProgression", new object[]{progression.Completed, progression.Total});
+        this.m_globalProgressionBar.sliderValue = progression.CompletedQuestCount/(float)progression.TotalQuestCount;
+        string txt = Localizer.Get("quest.globalProgression", new object[]{progression.CompletedQuestCount, progression.TotalQuestCount});
         LabelUtility.SetText(this.m_globalProgressionLabel, txt, true);
     }
 
@@ -109,7 +109,7 @@ public class MQuest : MInterface
 
         // When the skip completes the set, all lines are rebound at once, so the reset panel
         // appears.
-        if (globalProgression.AllCompleted())
+        if (globalProgression.IsComplete())
         {
             this.updateHomeQuests();
         }

@@ -65,7 +65,7 @@ public class MQuestLine : MonoBehaviour
     public void showMissionLogQuest(int index, bool showSkipButton, Action<MQuestLine> onMissionSkipped)
     {
         ObjectHelper.SetActive(gameObject, true);
-        this.m_mission = MissionManager.Instance.questLog.missions.getMission(index);
+        this.m_mission = MissionManager.Instance.questLog.RunningMissions.getMission(index);
         m_onMissionSkipped = onMissionSkipped;
         showMission(showSkipButton, true, true);
     }
@@ -142,25 +142,25 @@ public class MQuestLine : MonoBehaviour
             return;
         }
 
-        this.m_progresionBar.Value = progress;
+        this.m_progresionBar.sliderValue = progress;
         // Progress is a 0..1 fraction: 0.456 shows as "46%".
-        this.m_progresionLabel.Text = Mathf.RoundToInt(progress * 100) + "%";
+        this.m_progresionLabel.text = Mathf.RoundToInt(progress * 100) + "%";
     }
 
     private void setDescription(MissionDescription missionDescription)
     {
         var description = MissionTextVisitor.DescribeMission(missionDescription);
-        this.m_descriptionLabel.Text = description;
+        this.m_descriptionLabel.text = description;
 
         var missionProgression = m_mission.Progression;
         // The label is moved to y = 7 exactly when a progress bar can show beneath it. Otherwise
         // it is centred at y = 1.
-        this.m_descriptionLabel.myTransform.localPosition = new Vector3(
-            this.m_descriptionLabel.myTransform.localPosition.x,
+        this.m_descriptionLabel.transform.localPosition = new Vector3(
+            this.m_descriptionLabel.transform.localPosition.x,
             (!m_mission.IsActive) && (missionProgression.hasProgression()) && !m_mission.IsCompleted
                 ? 7
                 : 1,
-            this.m_descriptionLabel.myTransform.localPosition.z
+            this.m_descriptionLabel.transform.localPosition.z
         );
     }
 
@@ -179,7 +179,7 @@ public class MQuestLine : MonoBehaviour
 
         enableSkipButtonInteraction(showSkipButton);
 
-        this.m_skipPriceLabel.Text = Convert.ToString(getSkipPrice());
+        this.m_skipPriceLabel.text = Convert.ToString(getSkipPrice());
     }
 
     /// <summary>
@@ -211,7 +211,7 @@ public class MQuestLine : MonoBehaviour
 
 
         var reward = MissionManager.Instance.getReward(rewardLevel);
-        this.m_rewardLabel.Text = Convert.ToString(reward);
+        this.m_rewardLabel.text = Convert.ToString(reward);
     }
 
     /// <summary>
@@ -221,9 +221,9 @@ public class MQuestLine : MonoBehaviour
     public void onSkipMissionPressed()
     {
         int price = getSkipPrice();
-        if (GameManager.localPlayer.drachenGold.canPay(price))
+        if (GameManager.localPlayer.wallet.CanAfford(price))
         {
-            GameManager.localPlayer.drachenGold.withdraw(price);
+            GameManager.localPlayer.wallet.SpendCoins(price);
             m_onMissionSkipped(this);
         }
         else

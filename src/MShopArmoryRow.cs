@@ -108,9 +108,9 @@ public class MShopArmoryRow : MonoBehaviour
 			return;
 		}
 
-		if (GameManager.localPlayer.aim.hasEnough(m_armoryItem.Price))
+		if (GameManager.localPlayer.wallet.CanAfford(m_armoryItem.Price))
 		{
-			GameManager.localPlayer.aim.spendCoins(m_armoryItem.Price);
+			GameManager.localPlayer.wallet.SpendCoins(m_armoryItem.Price);
 			SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.VANITY_BOUGHT, m_armoryItem);
 
 			m_armoryItem.IsBought = true;
@@ -145,7 +145,7 @@ public class MShopArmoryRow : MonoBehaviour
 	/// </summary>
 	private void onButtonEquipClicked()
 	{
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceShop.interfaceHeroes.getCurrentlyDisplayedRunnerCharacter().chosenVanity = m_armoryItem;
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceShop.interfaceHeroes.getCurrentlyDisplayedRunnerCharacter().SelectedVanity = m_armoryItem;
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceShop.interfaceHeroes.menuShopHeroesCharacter.updateBigRunnerSprite();
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.menuInterfaceShop.interfaceHeroes.menuShopHeroesCharacter.selectCurrentRunner(false);
 		SingletonMonoBehaviour<RunnerSingleton>.Instance.ActiveRunner.updateVanity();
@@ -164,9 +164,9 @@ public class MShopArmoryRow : MonoBehaviour
 		bool isEquipped = 
 				SingletonMonoBehaviour<MenuInterfaceManager>.Instance.
 				menuInterfaceShop.interfaceHeroes.
-				getCurrentlyDisplayedRunnerCharacter().chosenVanity == m_armoryItem;
+				getCurrentlyDisplayedRunnerCharacter().SelectedVanity == m_armoryItem;
 		
-		bool isLocked = (GameManager.localPlayer.commonValues.KilometerLevel < m_armoryItem.RequiredLevel);
+		bool isLocked = (GameManager.localPlayer.playerStat.Level < m_armoryItem.RequiredLevel);
 		bool isBought = m_armoryItem.IsBought;
 	
 		// This debug flag ignores level locks but still leaves prices in place.
@@ -246,8 +246,8 @@ public class MShopArmoryRow : MonoBehaviour
 	/// </summary>
 	public void updateAvailablePicto()
 	{
-		bool isCorrectLevel = m_armoryItem.IsUnlockableAt(GameManager.localPlayer.commonValues.KilometerLevel);
-		bool isAffordable = m_armoryItem.Price <= GameManager.localPlayer.aim.coins;
+		bool isCorrectLevel = m_armoryItem.IsUnlockableAt(GameManager.localPlayer.playerStat.Level);
+		bool isAffordable = m_armoryItem.Price <= GameManager.localPlayer.wallet.TotalCoins;
 
 		bool available = (isCorrectLevel && isAffordable);
 		ObjectHelper.SetActive(m_spritePictoAvailable.gameObject, available);

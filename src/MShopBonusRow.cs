@@ -69,9 +69,9 @@ public class MShopBonusRow : MonoBehaviour
 
 	private void onButtonBuyClicked()
 	{
-		if (GameManager.localPlayer.aim.hasEnough(m_bonusItem.Price))
+		if (GameManager.localPlayer.wallet.CanAfford(m_bonusItem.Price))
 		{
-			GameManager.localPlayer.aim.spendCoins(m_bonusItem.Price);
+			GameManager.localPlayer.wallet.SpendCoins(m_bonusItem.Price);
 			
 			SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.INVENTORY_BONUS_BOUGHT, m_bonusItem);
 
@@ -90,10 +90,10 @@ public class MShopBonusRow : MonoBehaviour
 
 	public void updateRow()
 	{
-		ObjectHelper.SetActive(m_spriteCoin.gameObject, GameManager.localPlayer.bonus.CanBuyMore(m_bonusItem.Kind));
-		ObjectHelper.SetActive(m_labelPrice.gameObject, GameManager.localPlayer.bonus.CanBuyMore(m_bonusItem.Kind));
+		ObjectHelper.SetActive(m_spriteCoin.gameObject, GameManager.localPlayer.boostLevels.CanUpgrade(m_bonusItem.Kind));
+		ObjectHelper.SetActive(m_labelPrice.gameObject, GameManager.localPlayer.boostLevels.CanUpgrade(m_bonusItem.Kind));
 
-		ObjectHelper.SetActive(m_transformMax.gameObject, !GameManager.localPlayer.bonus.CanBuyMore(m_bonusItem.Kind));
+		ObjectHelper.SetActive(m_transformMax.gameObject, !GameManager.localPlayer.boostLevels.CanUpgrade(m_bonusItem.Kind));
 
 		// Hexagon i is lit when i < UpgradeLevel, so at level 2 the first two are lit. Levels
 		// above the array length show all of them lit.
@@ -102,7 +102,7 @@ public class MShopBonusRow : MonoBehaviour
 			ObjectHelper.SetActive(m_spriteHexagonFullArray[i].gameObject, i < m_bonusItem.UpgradeLevel);
 		}
 
-		if (!GameManager.localPlayer.bonus.CanBuyMore(m_bonusItem.Kind))
+		if (!GameManager.localPlayer.boostLevels.CanUpgrade(m_bonusItem.Kind))
 		{
 			// The buy button is only ever hidden here, never shown again. It depends on its
 			// initial prefab state being active.
@@ -118,7 +118,7 @@ public class MShopBonusRow : MonoBehaviour
 	public void updateAvailablePicto()
 	{
 		bool available = false;
-		if (GameManager.localPlayer.bonus.CanBuyMore(m_bonusItem.Kind) && !(m_bonusItem.Price > GameManager.localPlayer.aim.coins))
+		if (GameManager.localPlayer.boostLevels.CanUpgrade(m_bonusItem.Kind) && !(m_bonusItem.Price > GameManager.localPlayer.wallet.TotalCoins))
 		{
 			available = true;
 		}

@@ -44,7 +44,7 @@ public class MShopCoinRow : MonoBehaviour
 			ObjectHelper.SetActive(m_labelPrice.gameObject, true) ;
 			ObjectHelper.SetActive(m_buttonBuy.gameObject, true) ;
 
-			m_labelPrice.text = product.StoreData.priceString;
+			m_labelPrice.text = product.StoreData.FormattedPrice;
 		}
 		else
 		{

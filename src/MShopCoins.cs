@@ -31,8 +31,8 @@ public class MShopCoins : MShopInterface, brasatia.managers.inApp.InAppManagerLi
 		}
 		// Kept hidden until productListReceived finds store data for the doubler.
 		ObjectHelper.SetActive(this.m_doubleCoinsBuyButton.gameObject, false);
-		ShopUtilities.QueryAvailableProducts();
-		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.ShopCoins);
+		instance.queryProducts();
+		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.SHOP_TEMPO);
 	}
 
 	public override void hideInterface()
@@ -107,7 +107,7 @@ public class MShopCoins : MShopInterface, brasatia.managers.inApp.InAppManagerLi
 	{
 		// When the doubler is owned the check shows, the price hides and the spinner and buy
 		// button are turned off for good.
-		bool aim = GameManager.localPlayer.aim.hasCoinDoubler;
+		bool aim = GameManager.localPlayer.wallet.DoubleCoinsEnabled;
 		ObjectHelper.SetActive(this.m_spriteDoubleCoinsCheck.gameObject, aim);
 		ObjectHelper.SetActive(this.m_labelDoubleCoinsPrice.gameObject, !aim);
 		this.m_labelDoubleCoinsDescription.text = ((!aim) ? Localizer.Get("shop.coins.double_coins.description") : Localizer.Get("shop.coins.double_coins.done.description"));

@@ -83,7 +83,7 @@ public class MShopCoinsFreeCoins : MonoBehaviour
 		// The one-second delay lets the web view open before the reward popup shows.
 		yield return new WaitForSeconds(1f);
 		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(gainedSource, iAmount));
-		GameManager.localPlayer.aim.addCoins(iAmount);
+		GameManager.localPlayer.wallet.AddCoins(iAmount);
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("shop.coins.reward", new object[]
 		{
 			iAmount
@@ -113,7 +113,7 @@ public class MShopCoinsFreeCoins : MonoBehaviour
 		// Grants between 100000 and 499999 coins, since the upper bound of the integer Range is
 		// excluded.
 		int num = UnityEngine.Random.Range(100000, 500000);
-		GameManager.localPlayer.aim.addCoins(num);
+		GameManager.localPlayer.wallet.AddCoins(num);
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("shop.coins.reward", new object[]
 		{
 			num
@@ -122,10 +122,10 @@ public class MShopCoinsFreeCoins : MonoBehaviour
 
 	private void onTmpFreeItemsClicked()
 	{
-		SingletonMonoBehaviour<RunnerSingleton>.Instance.DeathCanonItem.addQuantity(100);
-		SingletonMonoBehaviour<RunnerSingleton>.Instance.HeadStartItem.addQuantity(100);
-		SingletonMonoBehaviour<RunnerSingleton>.Instance.PotionXpItem.addQuantity(100);
-		SingletonMonoBehaviour<RunnerSingleton>.Instance.ResurrectionItem.addQuantity(100);
+		SingletonMonoBehaviour<RunnerSingleton>.Instance.DeathCanonItem.Add(100);
+		SingletonMonoBehaviour<RunnerSingleton>.Instance.HeadStartItem.Add(100);
+		SingletonMonoBehaviour<RunnerSingleton>.Instance.PotionXpItem.Add(100);
+		SingletonMonoBehaviour<RunnerSingleton>.Instance.ResurrectionItem.Add(100);
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup("All items +100", 1f);
 	}
 
@@ -149,7 +149,7 @@ public class MShopCoinsFreeCoins : MonoBehaviour
 		// Only videos from this space pay out, 250 coins each completion with no cap.
 		if (spaceName.Equals(MShopCoinsFreeCoins.PRODUCTION_SPACE_FLURRY))
 		{
-			GameManager.localPlayer.aim.addCoins(250);
+			GameManager.localPlayer.wallet.AddCoins(250);
 			SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(brasatia.analytics.CoinsGainedSource.FLURRY_VIDEO, 250));
 			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.showPopup(Localizer.Get("shop.coins.reward", new object[]
 			{

@@ -21,7 +21,7 @@ public class MShopHeroes : MShopInterface
 	public override void showInterface()
 	{
 		base.showInterface();
-		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.ShopHeroes);
+		SingletonMonoBehaviour<brasatia.analytics.ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(brasatia.analytics.ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.SHOP_HEROES);
 	}
 
 	public void updateHeroesDescription(HeroData iCharacter)

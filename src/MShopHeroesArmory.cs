@@ -70,7 +70,7 @@ public class MShopHeroesArmory : MonoBehaviour
 
 	private void OnEnable()
 	{
-		GameManager.localPlayer.aim.coinBalancedChanged += this.updateAvailablePicto;
+		GameManager.localPlayer.wallet.coinBalancedChanged += this.updateAvailablePicto;
 	}
 
 	private void OnDisable()
@@ -78,7 +78,7 @@ public class MShopHeroesArmory : MonoBehaviour
 		// The player object may already be gone at teardown, so a failed unsubscribe is ignored.
 		try
 		{
-			GameManager.localPlayer.aim.coinBalancedChanged -= this.updateAvailablePicto;
+			GameManager.localPlayer.wallet.coinBalancedChanged -= this.updateAvailablePicto;
 		}
 		catch (Exception)
 		{

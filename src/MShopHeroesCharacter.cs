@@ -86,9 +86,9 @@ public class MShopHeroesCharacter : MonoBehaviour
 		}
 		// The coin check comes before the withdrawal so a failed purchase leaves the balance
 		// untouched.
-		if (GameManager.localPlayer.aim.isCoinWithdrawable(iCharacterRunner.Price))
+		if (GameManager.localPlayer.wallet.CanAfford(iCharacterRunner.Price))
 		{
-			GameManager.localPlayer.aim.withdrawCoins(iCharacterRunner.Price);
+			GameManager.localPlayer.wallet.SpendCoins(iCharacterRunner.Price);
 			SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.HERO_BOUGHT, iCharacterRunner.Hero);
 			SingletonMonoBehaviour<AudioManager>.Instance.Play(SoundEventNames.UiShopHeroesChoose, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1f);
 			// Setting IsBought also writes it to player prefs, so the purchase survives a restart.
@@ -135,7 +135,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 		HeroData characterRunner = HeroRegistry.Instance.HeroDataByType[Selection.Hero];
 		// Selected means this hero data equals the hero setup currently in play.
 		bool flag = characterRunner.Equals(SingletonMonoBehaviour<RunnerSingleton>.Instance.CurrentHeroSetup);
-		bool flag2 = GameManager.localPlayer.experience.level < characterRunner.RequiredLevel;
+		bool flag2 = GameManager.localPlayer.playerStat.Level < characterRunner.RequiredLevel;
 		bool flag3 = characterRunner.IsBought;
 		if (SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.areHeroesUnlocked)
 		{

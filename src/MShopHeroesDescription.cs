@@ -25,7 +25,7 @@ public class MShopHeroesDescription : MonoBehaviour
 	public void updateDescription(HeroData iCharacterRunner)
 	{
 		// Locked while the player's level is below the hero's required level; equal level unlocks.
-		bool flag = GameManager.localPlayer.experience.level < iCharacterRunner.RequiredLevel;
+		bool flag = GameManager.localPlayer.playerStat.Level < iCharacterRunner.RequiredLevel;
 		m_labelLevelLocked.SetText(Localizer.Get("shop.hero.level", iCharacterRunner.RequiredLevel), true);
 		// Groups digits by three with spaces; e.g. 12500 prints as "12 500", and 0 prints as empty
 		// text.

@@ -49,7 +49,7 @@ public class MShopInventory : MShopInterface
 	public override void showInterface()
 	{
 		base.showInterface();
-		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.Inventory);
+		SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.PAGE_VISITED, AnalyticsPages.SHOP_INVENTORY);
 	}
 
 	private void generateInventoryTable(ConsumableOffer[] iInventoryItemArray, BoostItem[] iBonusItemArray)
@@ -140,12 +140,12 @@ public class MShopInventory : MShopInterface
 	/// </summary>
 	private void OnEnable()
 	{
-		GameManager.localPlayer.aim.coinBalancedChanged += updateAvailablePicto;
+		GameManager.localPlayer.wallet.coinBalancedChanged += updateAvailablePicto;
 	}
 
 	private void OnDisable()
 	{
-		GameManager.localPlayer.aim.coinBalancedChanged -= updateAvailablePicto;
+		GameManager.localPlayer.wallet.coinBalancedChanged -= updateAvailablePicto;
 	}
 
 	public void updateAvailablePicto()

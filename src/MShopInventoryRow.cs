@@ -70,9 +70,9 @@ public class MShopInventoryRow : MonoBehaviour
 
 	private void onButtonBuyClicked()
 	{
-		if (GameManager.localPlayer.aim.hasEnough(m_inventoryItem.Price))
+		if (GameManager.localPlayer.wallet.CanAfford(m_inventoryItem.Price))
 		{
-			GameManager.localPlayer.aim.spendCoins(m_inventoryItem.Price);
+			GameManager.localPlayer.wallet.SpendCoins(m_inventoryItem.Price);
 
 			SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.INVENTORY_ITEM_BOUGHT, m_inventoryItem);
 		
@@ -114,7 +114,7 @@ public class MShopInventoryRow : MonoBehaviour
 
 		m_spriteIcon.MakePixelPerfect();
 
-		bool isLocked = (GameManager.localPlayer.commonValues.KilometerLevel < m_inventoryItem.RequiredLevel);
+		bool isLocked = (GameManager.localPlayer.playerStat.Level < m_inventoryItem.RequiredLevel);
 		if (SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.areObjectsUnlocked)
 		{
 			isLocked = false;
@@ -145,10 +145,10 @@ public class MShopInventoryRow : MonoBehaviour
 
 	public void updateAvailablePicto()
 	{
-		// Availability asks the consumable itself whether more can be bought at this level, rather
+		// Availability asks the consumable itself whether it is unlocked at this level, rather
 		// than comparing against RequiredLevel as the lock does.
-		bool isCorrectLevel = m_inventoryItem.consumable.CanBuyMore(GameManager.localPlayer.commonValues.KilometerLevel);
-		bool isAffordable = m_inventoryItem.Price <= GameManager.localPlayer.aim.coins;
+		bool isCorrectLevel = m_inventoryItem.consumable.IsUnlockedAt(GameManager.localPlayer.playerStat.Level);
+		bool isAffordable = m_inventoryItem.Price <= GameManager.localPlayer.wallet.TotalCoins;
 
 		bool available = (isCorrectLevel && isAffordable);
 		ObjectHelper.SetActive(m_spritePictoAvailable.gameObject, available);

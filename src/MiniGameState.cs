@@ -33,7 +33,7 @@ class MiniGameState : InGameState
         int tokenLeft = _runContext.ShieldsCollected;
 		// Each shield cashes out for 50 coins. For example, 3 shields give 150 coins, and the
 		// shield count is then reset to zero.
-		GameManager.localPlayer.aim.g(tokenLeft * 50);
+		GameManager.localPlayer.wallet.AddCoins(tokenLeft * 50);
 		StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.CASH_SHIELD, tokenLeft);
 		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.CASH_SHIELD, tokenLeft);
 		ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.WHEEL, tokenLeft * 50));
@@ -77,15 +77,15 @@ class MiniGameState : InGameState
 			RunnerSingleton.Instance.HeadStartItem.Add(1);
 			break;
 		case WheelGainId.COINS_100:
-			GameManager.localPlayer.aim.g(100);
+			GameManager.localPlayer.wallet.AddCoins(100);
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.WHEEL, 100));
 			break;
 		case WheelGainId.COINS_1000:
-			GameManager.localPlayer.aim.g(1000);
+			GameManager.localPlayer.wallet.AddCoins(1000);
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.WHEEL, 1000));
 			break;
 		case WheelGainId.COINS_500:
-			GameManager.localPlayer.aim.g(500);
+			GameManager.localPlayer.wallet.AddCoins(500);
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.WHEEL, 500));
 			break;
 		case WheelGainId.MALUS:

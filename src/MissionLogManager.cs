@@ -107,7 +107,7 @@ public class MissionLogManager
 	public ActiveMission ReplaceCompletedMission(Mission mission)
 	{
 		RunningMissions.removeMission(mission);
-		mAccomplishedMissions.addDescription(mission.missionDescription);
+		mAccomplishedMissions.addDescription(mission.Description);
 		return generateMission();
 	}
 

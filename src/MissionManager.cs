@@ -173,9 +173,9 @@ public partial class MissionManager : SingletonMonoBehaviour<MissionManager> {
 
     private void giveReward(Mission mission)
     {
-        RewardLevel difficulty = mission.missionDescription.Reward;
+        RewardLevel difficulty = mission.Description.Reward;
         int reward = rewards[(int)difficulty];
-        GameManager.localPlayer.coinManager.add(reward);
+        GameManager.localPlayer.wallet.AddCoins(reward);
         ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.COINS_GAINED, new CoinsGainedData(CoinsGainedSource.MISSION, reward));
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using brasatia.model;
+using brasatia.statistics.mission.common;
 using brasatia.statistics.mission.missions;
 using brasatia.statistics.mission.missions.description;
 using brasatia.utils;
@@ -50,7 +51,7 @@ public class MissionTextVisitor : MissionDescriptorVisitor<string, object>
     /// </summary>
     public static MissionDisplay CreateMissionDisplay(Mission mission, TranslationBundle translationBundle = null)
     {
-        MissionDescriptor missionDescriptor = mission.missionDescription.getMissionDescriptor();
+        MissionDescriptor missionDescriptor = mission.Description.getMissionDescriptor();
         var text = missionDescriptor.accept(new MissionTextVisitor(translationBundle), null);
         int progressionPercent = getProgressionPercentage(mission);
         return new MissionDisplay(text, progressionPercent);
@@ -62,16 +63,16 @@ public class MissionTextVisitor : MissionDescriptorVisitor<string, object>
     }
 
     /// <summary>
-    /// ONE_RUN missions return -1, so no percent is appended. Others are truncated, not rounded:
+    /// SINGLE_RUN missions return -1, so no percent is appended. Others are truncated, not rounded:
     /// 0.999 gives 99.
     /// </summary>
     private static int getProgressionPercentage(Mission mission)
     {
-        if (mission.missionDescription.Scope == MissionScope.ONE_RUN)
+        if (mission.Description.Scope == MissionScope.SINGLE_RUN)
         {
             return -1;
         }
-        return (int) (mission.missionProgression.getProgression() * 100);
+        return (int) (mission.Progression.getProgression() * 100);
     }
 
     /// <summary>
@@ -250,9 +251,8 @@ public class MissionTextVisitor : MissionDescriptorVisitor<string, object>
 
     public string visit(ControlledDeathDescriptor missionDescription, object arg)
     {
-        // Both the target and the consumable requirement are passed as format arguments to the
-        // key.
-        return this.m_translationBundle.Translate("missions.objectives.controlledDeath", missionDescription.targetValue, missionDescription.consumableRequirement);
+        // Both distances are passed as format arguments to the key.
+        return this.m_translationBundle.Translate("missions.objectives.controlledDeath", missionDescription.MinDistance, missionDescription.MaxDistance);
     }
 
     public string visit(BuyItemDescriptor missionDescription, object arg)

@@ -50,14 +50,14 @@ public class PizzaShieldBonusAnim : MonoBehaviour
 	{
 		// Places the pop-up 300 units in from the left edge of the virtual screen.
 		float num = (0f - UIManager.VirtualScreenSize.x) * 0.5f + 300f;
-		int num2 = MGame.runContext.coinBonusShield;
+		int num2 = MGame.runContext.ShieldsCollected;
 		// Two or more digits get 20 more units to the right.
 		if (num2 >= 10)
 		{
 			num += 20f;
 		}
 		// Anchored to the camera follow so it stays on screen while the level scrolls.
-		_cachedTransform.parent = GameManager.CameraFollow.anchor;
+		_cachedTransform.parent = GameManager.CameraFollow.CameraTransform;
 		_cachedTransform.localPosition = new Vector3(num, _cachedTransform.localPosition.y, _initialLocalPosition.z);
 		m_fontCount.text = num2.ToString();
 		_textAnimationSequence = new Sequence(new SequenceParms().OnComplete(onAnimationComplete));

@@ -57,7 +57,20 @@ public class Player
 
 	public bool hasFacebookAccount()
 	{
-		return !string.IsNullOrEmpty(mPlayerStatic.Facebook.Id);
+		return !string.IsNullOrEmpty(mPlayerStatic.Facebook.FacebookId);
+	}
+
+	/// <summary>
+	/// True once the game server has answered a Facebook login of this player.
+	/// </summary>
+	public bool hasFacebookLinkedAccount()
+	{
+		return PlayerPrefsStore.GetBool("PREF_PLAYER_FB_LINKED", false);
+	}
+
+	public void setFacebookLinkedAccount()
+	{
+		PlayerPrefsStore.SetBool("PREF_PLAYER_FB_LINKED", true);
 	}
 
 	public LocalPlayer getLocalParticipant()
@@ -68,7 +81,7 @@ public class Player
 	public void load()
 	{
 		mPlayerStatic.ServerId = PlayerPrefsStore.GetString("PREF_PLAYER_SERVER_ID", null);
-		mPlayerStatic.Facebook.Id = 	PlayerPrefsStore.GetString("PREF_PLAYER_FB_ID", null);
+		mPlayerStatic.Facebook.FacebookId = 	PlayerPrefsStore.GetString("PREF_PLAYER_FB_ID", null);
 		mPlayerStatic.Facebook.FirstName = PlayerPrefsStore.GetString("PREF_PLAYER_FIRST_NAME", null);
 		mPlayerStatic.Facebook.LastName = PlayerPrefsStore.GetString("PREF_PLAYER_LAST_NAME", null);
 
@@ -98,8 +111,8 @@ public class Player
 
 		if (!string.IsNullOrEmpty(iFacebookMe.Id))
 		{
-			mPlayerStatic.Facebook.Id = iFacebookMe.Id;
-			PlayerPrefsStore.SetString("PREF_PLAYER_FB_ID", mPlayerStatic.Facebook.Id);
+			mPlayerStatic.Facebook.FacebookId = iFacebookMe.Id;
+			PlayerPrefsStore.SetString("PREF_PLAYER_FB_ID", mPlayerStatic.Facebook.FacebookId);
 		}
 
 		if (!string.IsNullOrEmpty(iFacebookMe.FirstName))
@@ -150,7 +163,7 @@ public class Player
 		Hashtable requestParams = new Hashtable();
 		requestParams.Add("nid", mPlayerStatic.ServerId);
 		requestParams.Add("score", iScore);
-		requestParams.Add("vanity", SingletonMonoBehaviour<RunnerSingleton>.Instance.CurrentHeroSetup.Vanity.Identifier);
+		requestParams.Add("vanity", SingletonMonoBehaviour<RunnerSingleton>.Instance.CurrentHeroSetup.SelectedVanity.Key);
 		requestParams.Add("key", mPlayerStatic.ServerId + BuildInfo.Current.bundleIdentifier + iScore);
 		ServerRequest.DoServerRequest(iExecutor, "api/update/leaderboard/score", requestParams, onSendScoreFinished);
 	}
@@ -344,8 +357,10 @@ public class Player
 	public void reset()
 	{
 		// Unbind from FB
-		mPlayerStatic.Facebook.Id = string.Empty;
+		mPlayerStatic.Facebook.FacebookId = string.Empty;
 		PlayerPrefsStore.SetString("PREF_PLAYER_FB_ID", string.Empty);
+
+		PlayerPrefsStore.SetBool("PREF_PLAYER_FB_LINKED", false);
 
 		// Forget local server key
 		mPlayerStatic.ServerId = string.Empty;

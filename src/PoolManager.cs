@@ -160,14 +160,14 @@ public class PoolManager : SingletonMonoBehaviour<PoolManager>
 	{
 		// The cutoff is one virtual screen width behind the camera target. With the target at
 		// x=5000 and a width of 1024, objects left of 3976 are despawned.
-		float limitX = GameManager.CameraFollow.target.position.x - UIManager.VirtualScreenSize.x;
+		float limitX = GameManager.Runner.position.x - UIManager.VirtualScreenSize.x;
 		foreach (ObjectPool pool in m_dictionaryPools.Values)
 		{
 			pool.DespawnOffscreen(limitX);
 		}
 	}
 
-	public void clearObjectsExcept(string[] exceptions)
+	public void clearObjectsExcept(params string[] exceptions)
 	{
 		foreach (ObjectPool pool in m_dictionaryPools.Values)
 		{

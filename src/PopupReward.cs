@@ -24,7 +24,7 @@ public class PopupReward : MonoBehaviour {
     /// Coins are credited only through the validate button. Closing the popup grants nothing.
     /// </summary>
     private void onButtonValidateClicked() {
-        GameManager.localPlayer.inventory.improveCoins(mCoinAmount);
+        GameManager.localPlayer.wallet.AddCoins(mCoinAmount);
         
         close();
     }

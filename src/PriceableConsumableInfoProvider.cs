@@ -29,13 +29,13 @@ public class PriceableConsumableInfoProvider : ConsumableButtonDisplayInfoProvid
 		if (_item.Count > 0)
 		{
 			gameEndButtonType = ButtonDisplayInfo.GameEndButtonType.USE;
-			hasRemainingUses = _consumableUses.a();
+			hasRemainingUses = _consumableUses.HasRemainingUses();
 			stock = _item.Count;
 		}
-		else if (_item.IsUnlockedAt(GameManager.localPlayer.b.c))
+		else if (_item.IsUnlockedAt(GameManager.localPlayer.playerStat.Level))
 		{
 			gameEndButtonType = ButtonDisplayInfo.GameEndButtonType.BUY;
-			hasRemainingUses = _consumableUses.a();
+			hasRemainingUses = _consumableUses.HasRemainingUses();
 			stock = _itemPrice;
 		}
 		else

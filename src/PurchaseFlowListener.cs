@@ -37,7 +37,7 @@ class PurchaseFlowListener : InAppManagerListener
     {
         CoinPackProduct product = _inAppManager.getEndGameCoinPack();
         MenuInterfaceManager.Instance.showBlackBackground();
-        DialogUtility.l(Localizer.Get("common.notEnoughCoins"), Localizer.Get("ingame.endgame.buy.buyCoins", product.CoinAmount, product.StoreData == null ? "?" : product.StoreData.c), Localizer.Get("ingame.endgame.buy.ok"), Localizer.Get("ingame.endgame.buy.cancel"),
+        DialogUtility.l(Localizer.Get("common.notEnoughCoins"), Localizer.Get("ingame.endgame.buy.buyCoins", product.CoinAmount, product.StoreData == null ? "?" : product.StoreData.FormattedPrice), Localizer.Get("ingame.endgame.buy.ok"), Localizer.Get("ingame.endgame.buy.cancel"),
             () => OnPopupSelectOkAction(product),
             OnPopupSelectCancelAction);
     }

@@ -15,7 +15,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
 
     public void getChallengeList(GetChallengeListListener listener)
     {
-        if (String.IsNullOrEmpty(GameManager.localPlayer.PlayerInfo.ServerId))
+        if (String.IsNullOrEmpty(GameManager.localPlayer.playerStatic.ServerId))
         {
             Debug.LogError("Your ID is null, we cannot load the lobby");
             listener.onChallengeListError(String.Empty, 10);
@@ -23,8 +23,8 @@ public class RemoteGameServerAdapter : GameServerAdapter
         }
 
         var query = new Hashtable();
-        query.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
-        query.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.Current.versionCode);
+        query.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
+        query.Add("key", GameManager.localPlayer.playerStatic.ServerId + BuildInfo.Current.versionCode);
         ServerRequest.DoServerRequest(_executor, "api/get/donjon/lobby", query, x => jsonAnalyser(x, listener));
     }
 
@@ -47,7 +47,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
     )
     {
         var query = new Hashtable();
-        query.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
+        query.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
         query.Add("cid", challenge.getChallengeId());
         query.Add("progress", challenge.getLocalPlayerScore());
         query.Add("key", challenge.getLocalPlayerScore() + BuildInfo.Current.bundleIdentifier + challenge.getChallengeId());
@@ -72,7 +72,7 @@ public class RemoteGameServerAdapter : GameServerAdapter
     public void createChallenge(BrasaTiaPlayer playerInfo, DonjonChallenge.RunInfo runInfo, CreateChallengeListener listener)
     {
         Hashtable hashtable = new Hashtable();
-        hashtable.Add("owner", GameManager.localPlayer.PlayerInfo.ServerId);
+        hashtable.Add("owner", GameManager.localPlayer.playerStatic.ServerId);
         hashtable.Add("gain", runInfo.gain);
         hashtable.Add("goal", runInfo.goal);
         hashtable.Add("speed", runInfo.runnerSpeed);
@@ -82,9 +82,9 @@ public class RemoteGameServerAdapter : GameServerAdapter
         hashtable.Add("mission", (int)runInfo.missionType);
         if (String.IsNullOrEmpty(playerInfo.ServerId))
         {
-            hashtable.Add("guest", playerInfo.Facebook.id);
-            hashtable.Add("guest_first_name", playerInfo.Facebook.first_name);
-            hashtable.Add("guest_last_name", playerInfo.Facebook.last_name);
+            hashtable.Add("guest", playerInfo.Facebook.FacebookId);
+            hashtable.Add("guest_first_name", playerInfo.Facebook.FirstName);
+            hashtable.Add("guest_last_name", playerInfo.Facebook.LastName);
         }
         else
         {
@@ -107,9 +107,9 @@ public class RemoteGameServerAdapter : GameServerAdapter
     public void deleteChallenge(DonjonChallenge challenge, BasicRequestListener listener)
     {
         var query = new Hashtable();
-        query.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
+        query.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
         query.Add("cid", challenge.challengeId);
-        query.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.Current.bundleIdentifier + challenge.challengeId);
+        query.Add("key", GameManager.localPlayer.playerStatic.ServerId + BuildInfo.Current.bundleIdentifier + challenge.challengeId);
         ServerRequest.DoServerRequest(_executor, "api/remove/donjon/challenge", query, (x) => deleteChallengeJsonHandler(x, listener));
     }
 
@@ -147,9 +147,9 @@ public class RemoteGameServerAdapter : GameServerAdapter
     public void sendNudgeToChallengeOpponent(DonjonChallenge challenge, GetChallengeListListener listener)
     {
         var hashtable = new Hashtable();
-        hashtable.Add("nid", GameManager.localPlayer.PlayerInfo.ServerId);
+        hashtable.Add("nid", GameManager.localPlayer.playerStatic.ServerId);
         hashtable.Add("cid", challenge.challengeId);
-        hashtable.Add("key", GameManager.localPlayer.PlayerInfo.ServerId + BuildInfo.Current.bundleIdentifier + challenge.challengeId);
+        hashtable.Add("key", GameManager.localPlayer.playerStatic.ServerId + BuildInfo.Current.bundleIdentifier + challenge.challengeId);
         ServerRequest.DoServerRequest(_executor, "api/update/donjon/challenge/nudge", hashtable, x => jsonAnalyser(x, listener));
     }
 

@@ -9,7 +9,7 @@ public class RequestAppVersion: MonoBehaviour
 	
 	void Awake()
 	{
-		GameManager.localPlayer.User.PublisherAccount.FacebookUserID = facebookID;
+		GameManager.localPlayer.playerStatic.Facebook.FacebookId = facebookID;
 
 		BuildInfo.Current = BuildInfo.GetAppInfoFromVersionType (versionType);
 		LocalConfigLoader.TryLoadLocalConfig ();

@@ -97,7 +97,7 @@ public class RunContext
 
 	public RunResult BuildResult()
 	{
-		return new RunResult(IsRunEnded, CoinsCollected, KillCount, CoveredDistanceComputer.a);
+		return new RunResult(IsRunEnded, CoinsCollected, KillCount, CoveredDistanceComputer.Distance);
 	}
 
 	public void RegisterStatistics()
@@ -138,13 +138,13 @@ public class RunContext
 		ShieldsCollected -= 1;
 	}
 
-	public void ResetCanonUses()
+	public void ConsumeCanonUse()
 	{
-		CanonUses.b();
+		CanonUses.ConsumeUse();
 	}
 
-	public void ResetResurrectUses()
+	public void ConsumeResurrectUse()
 	{
-		ResurrectUses.b();
+		ResurrectUses.ConsumeUse();
 	}
 }

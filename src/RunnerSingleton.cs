@@ -290,7 +290,7 @@ public class RunnerSingleton : SingletonMonoBehaviour<RunnerSingleton>
         return  // Debug check.
                 SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.isUsingConsumable &&
                 // Is there any level chunks?
-                SingletonMonoBehaviour<LevelManager>.Instance.areThereLevelChunks;
+                SingletonMonoBehaviour<LevelManager>.Instance.IsDecorationScrolling;
     }
 
     public static bool HasCollidedWithRunner(Collider iCollider)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using brasatia.model;
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
@@ -20,12 +21,12 @@ public class ShopAvailability
 
     public static bool CanBuyHero()
     {
-        int huntCoinCount = GameManager.localPlayer.aim.b;
-        Dictionary<HeroCharacter, HeroData> heroDictHQ = HeroRegistry.Instance.HeroDataByType;
+        int huntCoinCount = GameManager.localPlayer.wallet.TotalCoins;
+        Dictionary<HeroType, HeroData> heroDictHQ = HeroRegistry.Instance.HeroDataByType;
 
         foreach (HeroData hero in heroDictHQ.Values)
         {
-            if (hero.IsUnlockableAt(GameManager.localPlayer.b.c))
+            if (hero.IsUnlockableAt(GameManager.localPlayer.playerStat.Level))
             {
                 // A price equal to the coin count counts as affordable.
                 if (hero.Price <= huntCoinCount)
@@ -40,14 +41,14 @@ public class ShopAvailability
 
     public static bool CanBuyVanity()
     {
-        int huntCoinCount = GameManager.localPlayer.aim.b;
-        Dictionary<HeroCharacter, HeroData> heroDictHQ = HeroRegistry.Instance.HeroDataByType;
+        int huntCoinCount = GameManager.localPlayer.wallet.TotalCoins;
+        Dictionary<HeroType, HeroData> heroDictHQ = HeroRegistry.Instance.HeroDataByType;
 
         foreach (HeroData hero in heroDictHQ.Values)
         {
             foreach (CostumeItem vanity in hero.Vanities)
             {
-                if (vanity.IsUnlockableAt(GameManager.localPlayer.b.c))
+                if (vanity.IsUnlockableAt(GameManager.localPlayer.playerStat.Level))
                 {
                     if (vanity.Price <= huntCoinCount)
                     {
@@ -63,11 +64,11 @@ public class ShopAvailability
     // returns whether at least one of the inventory items is unlocked and affordable by the player
     public static bool CanBuyInventory()
     {
-        int huntCoinCount = GameManager.localPlayer.aim.b;
+        int huntCoinCount = GameManager.localPlayer.wallet.TotalCoins;
 
         foreach (ConsumableOffer inventoryItem in SingletonMonoBehaviour<RunnerSingleton>.Instance.ConsumableOffers)
         {
-            if (inventoryItem.consumable.i(GameManager.localPlayer.b.c))
+            if (inventoryItem.consumable.IsUnlockedAt(GameManager.localPlayer.playerStat.Level))
             {
                 if (inventoryItem.Price <= huntCoinCount)
                 {

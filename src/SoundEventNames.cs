@@ -51,6 +51,7 @@ public static class SoundEventNames
     public static string UiQuestCoins = "skcr_ui_quest_coins";
     public static string UiQuestFrontHit = "skcr_ui_quest_fronthit";
     public static string UiQuestOpen = "skcr_ui_quest_open";
+    public static string UiParchment = "skcr_ui_quest_parchment";
     public static string RequestSender = "skcr_ui_quest_slidehit";
     public static string UiItemNew = "skcr_ui_item_new";
     public static string UiLevelNew = "skcr_ui_level_new";

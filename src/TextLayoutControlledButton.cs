@@ -22,7 +22,7 @@ public class TextLayoutControlledButton: LayoutControlledButton
 	public override float getTextWidth()
 	{
 		// The label width is its local size times its x scale.
-		return _label.localSize.x * _label.transform.localScale.x;
+		return _label.finalSize.x * _label.transform.localScale.x;
 	}
 	
 	public override float placeAndResize(float leftX, float additionalSize)

@@ -109,7 +109,7 @@ public class WizardManager : BaseRunnerManager
 		_trailParticle = (ParticleEmitter)wizardTrailParticle.GetComponent<ParticleEmitter>();
 		_flySFX = SoundEventNames.FxWizardFly;
 		
-		AnimationController.registerSounds(SoundEventNames.FxWizardJump1, SoundEventNames.FxWizardJump2, SoundEventNames.FxWizardJump3, SoundEventNames.FxWizardJump4);
+		AnimationController.SetJumpClips(SoundEventNames.FxWizardJump1, SoundEventNames.FxWizardJump2, SoundEventNames.FxWizardJump3, SoundEventNames.FxWizardJump4);
 	}
 
 	public override void Start()
@@ -138,7 +138,7 @@ public class WizardManager : BaseRunnerManager
 
 	public override void updateVanity()
 	{
-		int outfit = HeroRegistry.Instance.WizardData.selectedCostume.CostumeId;
+		int outfit = HeroRegistry.Instance.WizardData.SelectedVanity.CostumeId;
 		runningAnimation = "wizard_costume"+outfit+"_run_animation";
 		fallAnimation = "wizard_costume"+outfit+"_fall_animation";
 		idleAnimation = "wizard_costume"+outfit+"_ground_reception_animation";
@@ -230,7 +230,7 @@ public class WizardManager : BaseRunnerManager
 
 						runnerCommon.smokeParticleRun.stopEmitting();
 
-						AnimationController.onJump();
+						AnimationController.PlayNextJumpSound();
 
 						playFlyingFX();
 					}
@@ -434,10 +434,10 @@ public class WizardManager : BaseRunnerManager
 			{
 				runnerCommon.smokeParticleReception.startEmitting(true);
 				
-				AnimationController.playSound(SoundEventNames.FxRunnerReception);
+				AnimationController.PlaySound(SoundEventNames.FxRunnerReception);
 			}else
 			{
-				AnimationController.playSound(SoundEventNames.FxRunnerFootstep2);
+				AnimationController.PlaySound(SoundEventNames.FxRunnerFootstep2);
 			}
 		}
 	}

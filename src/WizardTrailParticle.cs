@@ -14,7 +14,7 @@ public class WizardTrailParticle : MonoBehaviour {
 	
 	public void updateVanity()
 	{
-		int outfit = HeroRegistry.Instance.WizardData.selectedCostume.CostumeId;
+		int outfit = HeroRegistry.Instance.WizardData.SelectedVanity.CostumeId;
 		var material = GetComponent<ParticleRenderer>().material;
 		// The costume id is used as an index into this array. Every id needs an entry, or this
 		// throws.

@@ -355,7 +355,7 @@ public class LobbyResponse
                                 }
                                 else if (current2.Key.Equals("fid"))
                                 {
-                                    item.opponentInfo.Facebook.Id = (string) current2.Value;
+                                    item.opponentInfo.Facebook.FacebookId = (string) current2.Value;
                                 }
                                 else if (current2.Key.Equals("elapsed_time"))
                                 {
@@ -513,7 +513,7 @@ public class PlayerListResponse
                                 }
                                 else if (current2.Key.Equals("fid"))
                                 {
-                                    item.Facebook.Id = (string) current2.Value;
+                                    item.Facebook.FacebookId = (string) current2.Value;
                                 }
                             }
                             response.Players.Add(item);
@@ -552,7 +552,7 @@ public class PlayerListResponse
                     if (pair.Key.Equals("id"))
                     {
                         // ToString keeps numeric and string ids alike.
-                        item.Facebook.Id = pair.Value.ToString();
+                        item.Facebook.FacebookId = pair.Value.ToString();
                     }
                     else if (pair.Key.Equals("first_name"))
                     {
@@ -637,7 +637,7 @@ public class PlayerResponse
                         {
                             // Unlike the list parsers, "fid" goes through ToString here, so a
                             // numeric id is accepted too.
-                            response.Player.Facebook.Id = pair2.Value.ToString();
+                            response.Player.Facebook.FacebookId = pair2.Value.ToString();
                         }
                     }
                 }
@@ -1132,15 +1132,15 @@ public class TournamentData
                                 // counts.
                                 if (current2.Key.Equals("g"))
                                 {
-                                    item.Stats.Gold = (int) ((long) current2.Value);
+                                    item.Stats.MedalGoldCount = (int) ((long) current2.Value);
                                 }
                                 else if (current2.Key.Equals("s"))
                                 {
-                                    item.Stats.Silver = (int) ((long) current2.Value);
+                                    item.Stats.MedalSilverCount = (int) ((long) current2.Value);
                                 }
                                 else if (current2.Key.Equals("b"))
                                 {
-                                    item.Stats.Bronze = (int) ((long) current2.Value);
+                                    item.Stats.MedalBronzeCount = (int) ((long) current2.Value);
                                 }
                                 else if (current2.Key.Equals("level"))
                                 {
@@ -1160,7 +1160,7 @@ public class TournamentData
                                 }
                                 else if (current2.Key.Equals("high_score"))
                                 {
-                                    item.Stats.HighScore = (int) ((long) current2.Value);
+                                    item.Stats.Highscore = (int) ((long) current2.Value);
                                 }
                                 else if (current2.Key.Equals("vanity"))
                                 {
@@ -1172,7 +1172,7 @@ public class TournamentData
                                 }
                                 else if (current2.Key.Equals("fid"))
                                 {
-                                    item.Player.Facebook.Id = (string) current2.Value;
+                                    item.Player.Facebook.FacebookId = (string) current2.Value;
                                 }
                             }
                             data.Players.Add(item);
@@ -1221,7 +1221,7 @@ public class TournamentData
                         }
                         else if (current5.Key.Equals("g"))
                         {
-                            data.Profile.Stats.Gold = (int) ((long) current5.Value);
+                            data.Profile.Stats.MedalGoldCount = (int) ((long) current5.Value);
                         }
                         else if (current5.Key.Equals("score"))
                         {
@@ -1229,7 +1229,7 @@ public class TournamentData
                         }
                         else if (current5.Key.Equals("high_score"))
                         {
-                            data.Profile.Stats.HighScore = (int) ((long) current5.Value);
+                            data.Profile.Stats.Highscore = (int) ((long) current5.Value);
                         }
                         else if (current5.Key.Equals("level"))
                         {
@@ -1237,11 +1237,11 @@ public class TournamentData
                         }
                         else if (current5.Key.Equals("b"))
                         {
-                            data.Profile.Stats.Bronze = (int) ((long) current5.Value);
+                            data.Profile.Stats.MedalBronzeCount = (int) ((long) current5.Value);
                         }
                         else if (current5.Key.Equals("s"))
                         {
-                            data.Profile.Stats.Silver = (int) ((long) current5.Value);
+                            data.Profile.Stats.MedalSilverCount = (int) ((long) current5.Value);
                         }
                         else if (current5.Key.Equals("vanity"))
                         {

@@ -171,7 +171,7 @@ namespace brasatia.analytics
 			// to the enum.
 			HeroType isFirst = (HeroType)(int)obj;
 			
-			int level = GameManager.localPlayer.levelData.level;
+			int level = GameManager.localPlayer.playerStat.Level;
 			
 			m_analyticsEventsSender.onHeroBought(isFirst, 
 				level);

@@ -78,7 +78,7 @@ namespace brasatia.managers.inApp
 
 		public void markConsummed(ShopProduct product)
 		{
-			this._inAppProxy.markConsummed(InAppManager.patchProductId(product.productId));
+			this._inAppProxy.markConsummed(InAppManager.patchProductId(product.StoreProductId));
 		}
 
 		private void OnApplicationPause(bool pauseStatus)
@@ -133,7 +133,7 @@ namespace brasatia.managers.inApp
 		public void purchaseSuccessful(StoreProductInfo inAppProduct, bool isRestore)
 		{
 			string productIdentifier = InAppManager.unpatchProductId(inAppProduct.ProductIdentifier);
-			ShopProduct shopProduct = Enumerable.First<ShopProduct>(InAppManager.AllShopProducts, (ShopProduct x) => x.productId == productIdentifier);
+			ShopProduct shopProduct = Enumerable.First<ShopProduct>(InAppManager.AllShopProducts, (ShopProduct x) => x.StoreProductId == productIdentifier);
 			this.purchaseApplier(shopProduct);
 			if (Enumerable.Contains<ShopProduct>(InAppManager.FULL_COIN_PRODUCT, shopProduct))
 			{
@@ -157,8 +157,8 @@ namespace brasatia.managers.inApp
 			foreach (StoreProductInfo inAppPurchaseProduct in productList)
 			{
 				string productIdentifier = InAppManager.unpatchProductId(inAppPurchaseProduct.ProductIdentifier);
-				ShopProduct shopProduct = Enumerable.First<ShopProduct>(allShopProducts, (ShopProduct x) => x.productId == productIdentifier);
-				shopProduct.inAppPurchaseProduct = inAppPurchaseProduct;
+				ShopProduct shopProduct = Enumerable.First<ShopProduct>(allShopProducts, (ShopProduct x) => x.StoreProductId == productIdentifier);
+				shopProduct.StoreData = inAppPurchaseProduct;
 			}
 			this._productQueryState = InAppManager.ProductQueryState.SUCCESS;
 			this._listener.productQueryStateChanged();
@@ -169,7 +169,7 @@ namespace brasatia.managers.inApp
 			this.resetProducts();
 			this.lastQueryTime = DateTime.Now;
 			IEnumerable<ShopProduct> allShopProducts = InAppManager.AllShopProducts;
-			IEnumerable<string> strs = Enumerable.Select<ShopProduct, string>(allShopProducts, (ShopProduct x) => x.productId);
+			IEnumerable<string> strs = Enumerable.Select<ShopProduct, string>(allShopProducts, (ShopProduct x) => x.StoreProductId);
 			IEnumerable<string> strs1 = strs;
 			strs = Enumerable.Select<string, string>(strs1, (string x) => InAppManager.patchProductId(x));
 			this._inAppProxy.loadIAPCoinList(Enumerable.ToArray<string>(strs));
@@ -180,7 +180,7 @@ namespace brasatia.managers.inApp
 			this._productQueryState = InAppManager.ProductQueryState.PENDING;
 			foreach (ShopProduct allShopProduct in InAppManager.AllShopProducts)
 			{
-				allShopProduct.inAppPurchaseProduct = null;
+				allShopProduct.StoreData = null;
 			}
 			this._listener.productQueryStateChanged();
 		}
@@ -217,7 +217,7 @@ namespace brasatia.managers.inApp
 
 		public bool tryPurchase(ShopProduct shopProduct)
 		{
-			bool flag = this._inAppProxy.tryPurchase(InAppManager.patchProductId(shopProduct.productId));
+			bool flag = this._inAppProxy.tryPurchase(InAppManager.patchProductId(shopProduct.StoreProductId));
 			if (flag)
 			{
 				SingletonMonoBehaviour<ApplicationAnalyticsEventDispatcher>.Instance.dispatchEvent(ApplicationAnalyticsEvent.IAP_BUY_STARTED, shopProduct);

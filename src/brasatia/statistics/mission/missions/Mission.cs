@@ -15,12 +15,12 @@ namespace brasatia.statistics.mission.missions
 		/// </summary>
 		event Action<Mission> onMissionSuccess;
 
-		MissionDescription missionDescription
+		MissionDescription Description
 		{
 			get;
 		}
 
-		MissionProgression missionProgression
+		MissionProgression Progression
 		{
 			get;
 		}
