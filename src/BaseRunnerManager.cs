@@ -401,7 +401,7 @@ public abstract partial class BaseRunnerManager : MonoBehaviour
 
 	void changeWhiteBackgroundAlpha(float iAlpha)
 	{
-		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.panelWhiteBackground.c = iAlpha;
+		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.panelWhiteBackground.alpha = iAlpha;
 	}
 
 	protected virtual void enterRunningState()

@@ -47,13 +47,13 @@ public class FeverModeAnim : MonoBehaviour {
 
         // Flash fades in over 0.2 s, the boost starts at full white, then it fades out so the
         // switch is hidden.
-        MenuInterfaceManager.Instance.panelWhiteBackground.c = 0;
+        MenuInterfaceManager.Instance.panelWhiteBackground.alpha = 0;
         ObjectHelper.SetActive(MenuInterfaceManager.Instance.panelWhiteBackground.gameObject, true);
 
         float remaining = FLASH_DURATION;
         while (remaining > 0) {
             remaining -= Time.deltaTime;
-            MenuInterfaceManager.Instance.panelWhiteBackground.c = 1-(remaining/FLASH_DURATION);
+            MenuInterfaceManager.Instance.panelWhiteBackground.alpha = 1-(remaining/FLASH_DURATION);
             yield return null;
         }
 
@@ -63,7 +63,7 @@ public class FeverModeAnim : MonoBehaviour {
         remaining = FLASH_DURATION;
         while (remaining > 0) {
             remaining -= Time.deltaTime;
-            MenuInterfaceManager.Instance.panelWhiteBackground.c = (remaining/FLASH_DURATION);
+            MenuInterfaceManager.Instance.panelWhiteBackground.alpha = (remaining/FLASH_DURATION);
             yield return null;
         }
         ObjectHelper.SetActive(MenuInterfaceManager.Instance.panelWhiteBackground.gameObject, false);

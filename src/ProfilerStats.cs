@@ -157,7 +157,7 @@ public class ProfilerStats : MonoBehaviour
 	{
 		if (_onScreenLog)
 		{
-			_label.d = _onScreenLogContent;
+			_label.text = _onScreenLogContent;
 		}
 	}
 	

@@ -63,8 +63,4 @@ public class UISlider : MonoBehaviour
 				eventReceiver.SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
 		}
 	}
-
-	// The customised NGUI's other names for sliderValue.
-	public float a { get { return sliderValue; } set { sliderValue = value; } }
-	public float Value { get { return sliderValue; } set { sliderValue = value; } }
 }

@@ -6,8 +6,6 @@ public class UIPanel : MonoBehaviour
 {
 	[SerializeField] private float mAlpha = 1f;
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	// The customised NGUI's short name for alpha.
-	public float c { get { return alpha; } set { alpha = value; } }
 }
 
 // Scales the UI to a fixed virtual height whatever the screen.

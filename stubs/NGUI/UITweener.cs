@@ -19,8 +19,6 @@ public abstract class UITweener : MonoBehaviour
 	private bool mStarted;
 
 	public Direction direction { get { return mSign < 0f ? Direction.Reverse : Direction.Forward; } }
-	// The customised NGUI's short name for direction.
-	public Direction c { get { return direction; } }
 
 	// Plays toward the end (forward) or back toward the start, from where it stands.
 	public void Play(bool forward)
@@ -77,8 +75,6 @@ public class TweenPosition : UITweener
 {
 	public Vector3 from, to;
 	public Transform cachedTransform { get { return transform; } }
-	// The customised NGUI's short name for cachedTransform.
-	public Transform a { get { return cachedTransform; } }
 	public Vector3 position { get { return cachedTransform.localPosition; } set { cachedTransform.localPosition = value; } }
 	protected override void OnUpdate(float factor, bool isFinished) { position = from + (to - from) * factor; }
 }

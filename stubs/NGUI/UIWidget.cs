@@ -26,20 +26,10 @@ public class UILabel : UIWidget
 	[SerializeField] private UIFont mFont;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
-	// The customised NGUI's short names for text.
-	public string d { get { return text; } set { text = value; } }
-	public string Text { get { return text; } set { text = value; } }
 	public UIFont font { get { return mFont; } set { mFont = value; } }
-	public Transform myTransform { get { return transform; } }
 
 	// Printed size in units of the font size (widest line in glyph advances, line count): times localScale gives pixels.
 	public Vector2 finalSize { get { return PrintedSize(); } }
-	public Vector2 r { get { return PrintedSize(); } }
-	public Vector2 localSize { get { return PrintedSize(); } }
-
-	// Sets an already localised text (the flag, always true in the game, asks to keep the label's scale).
-	public void setLocalizedText(string text, bool b) { this.text = text; }
-	public void SetLocalizedAndSizedText(string text, bool b) { this.text = text; }
 
 	private Vector2 PrintedSize()
 	{
@@ -65,9 +55,6 @@ public class UISprite : UIWidget
 
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
-	// The customised NGUI's short names: d the sprite name, c the alpha.
-	public string d { get { return spriteName; } set { spriteName = value; } }
-	public float c { get { return alpha; } set { alpha = value; } }
 	// Displayed width: in NGUI 2 a widget's size is its local scale.
 	public float width { get { return transform.localScale.x; } }
 
