@@ -1,10 +1,10 @@
-using brasatia.applicationStatistics;
+using brasatia.analytics;
 using UnityEngine;
 
 [AddComponentMenu("BrasaTia/Managers/ApplicationStatisticsEventDispatcher")]
 class ApplicationStatisticsEventDispatcher : SingletonMonoBehaviour<ApplicationStatisticsEventDispatcher>
 {
-	public delegate void StatisticsEventHandler( ApplicationStatisticsEvent type, object parameter );
+	public delegate void StatisticsEventHandler( ApplicationAnalyticsEvent type, object parameter );
 
 	public event StatisticsEventHandler eventHandler;
     static StatisticsEventHandler defaultHandler;
@@ -22,14 +22,14 @@ class ApplicationStatisticsEventDispatcher : SingletonMonoBehaviour<ApplicationS
         eventHandler = defaultHandler;
     }
 
-    public void dispatchEvent(ApplicationStatisticsEvent appEvent, object parameter)
+    public void dispatchEvent(ApplicationAnalyticsEvent appEvent, object parameter)
 	{
         // If every listener unsubscribes, including the no-op, this call throws on a null
         // delegate.
         eventHandler(appEvent, parameter);
 	}
 
-    static void dumb(ApplicationStatisticsEvent type, object param)
+    static void dumb(ApplicationAnalyticsEvent type, object param)
     {
         
     }

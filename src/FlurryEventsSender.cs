@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using brasatia.applicationStatistics;
+using brasatia.analytics;
 using UnityEngine;
 using brasatia.model;
 
@@ -11,8 +11,8 @@ public class FlurryEventsSender : MonoBehaviour
     /// Maps each event kind to its reporter; onNewEvent logs a warning and drops any event kind
     /// missing here.
     /// </summary>
-    static Dictionary<ApplicationStatisticsEvent, System.Action<object>> eventMapping =
-        new Dictionary<ApplicationStatisticsEvent, System.Action<object>>();
+    static Dictionary<ApplicationAnalyticsEvent, System.Action<object>> eventMapping =
+        new Dictionary<ApplicationAnalyticsEvent, System.Action<object>>();
 
     static Localizer localizer;
     static DonjonCreateChallengeSource chalSource;
@@ -23,24 +23,24 @@ public class FlurryEventsSender : MonoBehaviour
     /// </summary>
     static FlurryEventsSender()
     {
-        eventMapping.Add(ApplicationStatisticsEvent.LOGGED_ON_FACEBOOK, onLoggedOnFacebook);
-        eventMapping.Add(ApplicationStatisticsEvent.RUN_OVER, onRunOver);
-        eventMapping.Add(ApplicationStatisticsEvent.LEVEL_UP, onLevelUp);
-        eventMapping.Add(ApplicationStatisticsEvent.COINS_SPENT, onCoinsSpent);
-        eventMapping.Add(ApplicationStatisticsEvent.PAGE_VISITED, onPageVisited);
-        eventMapping.Add(ApplicationStatisticsEvent.HERO_BOUGHT, onHeroBought);
-        eventMapping.Add(ApplicationStatisticsEvent.VANITY_BOUGHT, onVanityBought);
-        eventMapping.Add(ApplicationStatisticsEvent.INVENTORY_ITEM_BOUGHT, onInventoryItemBought);
+        eventMapping.Add(ApplicationAnalyticsEvent.LOGGED_ON_FACEBOOK, onLoggedOnFacebook);
+        eventMapping.Add(ApplicationAnalyticsEvent.RUN_OVER, onRunOver);
+        eventMapping.Add(ApplicationAnalyticsEvent.LEVEL_UP, onLevelUp);
+        eventMapping.Add(ApplicationAnalyticsEvent.COINS_SPENT, onCoinsSpent);
+        eventMapping.Add(ApplicationAnalyticsEvent.PAGE_VISITED, onPageVisited);
+        eventMapping.Add(ApplicationAnalyticsEvent.HERO_BOUGHT, onHeroBought);
+        eventMapping.Add(ApplicationAnalyticsEvent.VANITY_BOUGHT, onVanityBought);
+        eventMapping.Add(ApplicationAnalyticsEvent.INVENTORY_ITEM_BOUGHT, onInventoryItemBought);
 
-        eventMapping.Add(ApplicationStatisticsEvent.QUEST_COMPLETE, onQuestComplete);
-        eventMapping.Add(ApplicationStatisticsEvent.APPLICATION_RATING, onApplicationRatingAnswer);
+        eventMapping.Add(ApplicationAnalyticsEvent.QUEST_COMPLETE, onQuestComplete);
+        eventMapping.Add(ApplicationAnalyticsEvent.APPLICATION_RATING, onApplicationRatingAnswer);
 
-        eventMapping.Add(ApplicationStatisticsEvent.GIFT_SENT, onGiftSent);
-        eventMapping.Add(ApplicationStatisticsEvent.GIFT_RECEIVED, onGiftReceived);
-        eventMapping.Add(ApplicationStatisticsEvent.SEND_DONJON_CHALLENGE, onSendDonjonChallenge);
+        eventMapping.Add(ApplicationAnalyticsEvent.GIFT_SENT, onGiftSent);
+        eventMapping.Add(ApplicationAnalyticsEvent.GIFT_RECEIVED, onGiftReceived);
+        eventMapping.Add(ApplicationAnalyticsEvent.SEND_DONJON_CHALLENGE, onSendDonjonChallenge);
 
-        eventMapping.Add(ApplicationStatisticsEvent.CREATE_CHALLENGE_METHOD, onCreateDonjonChallengeMethod);
-        eventMapping.Add(ApplicationStatisticsEvent.CREATE_CHALLENGE, onCreateDonjonChallenge);
+        eventMapping.Add(ApplicationAnalyticsEvent.CREATE_CHALLENGE_METHOD, onCreateDonjonChallengeMethod);
+        eventMapping.Add(ApplicationAnalyticsEvent.CREATE_CHALLENGE, onCreateDonjonChallenge);
     }
 
     public void OnEnable()
@@ -63,7 +63,7 @@ public class FlurryEventsSender : MonoBehaviour
         localizer = Localizer.load((TextAsset)Resources.Load("Localisation/en_US"));
     }
 
-    void onNewEvent( ApplicationStatisticsEvent type, object parameter )
+    void onNewEvent( ApplicationAnalyticsEvent type, object parameter )
     {
         System.Action<object> action;
 

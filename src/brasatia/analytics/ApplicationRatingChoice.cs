@@ -1,4 +1,4 @@
-namespace brasatia.applicationStatistics
+namespace brasatia.analytics
 {
 /// <summary>
 /// Sent as a boxed int with APPLICATION_RATING; the name is reported in cleaned-up form.

@@ -1,4 +1,4 @@
-namespace brasatia.applicationStatistics
+namespace brasatia.analytics
 {
 /// <summary>
 /// Sent as a boxed int with CREATE_CHALLENGE_METHOD and reported by name.

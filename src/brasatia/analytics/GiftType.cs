@@ -1,4 +1,4 @@
-namespace brasatia.applicationStatistics
+namespace brasatia.analytics
 {
 /// <summary>
 /// Sent as a boxed int with GIFT_RECEIVED; the member name becomes the reported type.
