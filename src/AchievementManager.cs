@@ -83,6 +83,7 @@ public partial class AchievementManager : SingletonMonoBehaviour<AchievementMana
         }
         init();
         _missionEventDispatcher.addStatisticsEventListeners();
+        SingletonMonoBehaviour<ApplicationManager>.Instance.onStateChanged -= onApplicationStateChanged;
         SingletonMonoBehaviour<ApplicationManager>.Instance.onStateChanged += onApplicationStateChanged;
     }
 

@@ -135,7 +135,7 @@ public class AmazonGameCenter : GameCenterWrapper
 	
 	public AchievementIdType getAchievementIdType()
 	{
-		return AchievementIdType.GENERIC;
+		return AchievementIdType.ByAchievementName;
 	}
 	
 	public void destroy ()

@@ -50,7 +50,7 @@ public class AppRequestCleaner
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("access_token", Facebook.instance.accessToken);
 		// Each deletion is its own request; one failing does not stop the others.
-		ServerRequest.DoRequest(iExecutor, "DELETE", "https://graph.facebook.com/" + iAppRequestID, hashtable, DeleteFacebookRequestCallback);
+		ServerRequest.DoRequest(iExecutor, "DELETE", BuildInfo.Current.graphApiPrefix + iAppRequestID, hashtable, DeleteFacebookRequestCallback);
 	}
 
 	private static void DeleteFacebookRequestCallback(string iOriginalURL, string iResult, bool iSuccess)

@@ -16,13 +16,13 @@ internal class ArcherDistanceTracker
 	{
 		if (state == ArcherManager.ArcherState.STATE_HOVER)
 		{
-			int num = CoveredDistanceComputer.coveredDistance - currentDistanceGlided;
+			int num = CoveredDistanceComputer.Distance - currentDistanceGlided;
 			// Only positive gains are sent; a reset or unchanged distance sends nothing.
 			if (num > 0)
 			{
 				StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.ARCHER_DELTA_DISTANCE_GLIDED, num);
 			}
 		}
-		currentDistanceGlided = CoveredDistanceComputer.coveredDistance;
+		currentDistanceGlided = CoveredDistanceComputer.Distance;
 	}
 }

@@ -264,9 +264,10 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     }
 
 	public void FadeToMusic( string iClipName, AudioClipMode iMode, float iVolume, float iTimeToFade) {
-		// This cancels every running coroutine, including delayed plays and fades, not just an
-		// earlier music fade.
-		StopAllCoroutines();
+		// Only an earlier music fade is cancelled; delayed plays and other fades go on.
+		if (m_fadeToMusic != null) {
+			StopCoroutine(m_fadeToMusic);
+		}
         // If the requested music is already tracked, nothing changes and the current music keeps
         // playing.
         if (Find(iClipName) != null)
@@ -278,8 +279,11 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 			}
 		}
 
-		StartCoroutine(fadeToMusic(wCurrentMusics, iClipName, iMode, iVolume, iTimeToFade));
+		m_fadeToMusic = fadeToMusic(wCurrentMusics, iClipName, iMode, iVolume, iTimeToFade);
+		StartCoroutine(m_fadeToMusic);
 	}
+
+	private IEnumerator m_fadeToMusic;
 
 	private IEnumerator fadeToMusic(List<GameAudioSource> iCurrentMusics, string iClipName, AudioClipMode iMode, float iVolume, float iTimeToFade) {
 		//fade out a tous

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
+using brasatia.game.manager;
 using brasatia.model;
 using brasatia.runner.speed;
 using brasatia.runner.states;

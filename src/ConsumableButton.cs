@@ -23,7 +23,7 @@ public class ConsumableButton : MonoBehaviour
 
     public void setup(ButtonDisplayInfo displayInfo)
     {
-        if (displayInfo.type == ButtonDisplayInfo.GameEndButtonType.NONE)
+        if (displayInfo.type == ButtonDisplayInfo.GameEndButtonType.INVISIBLE)
         {
             gameObject.SetActive(false);
             return;

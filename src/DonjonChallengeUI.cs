@@ -78,7 +78,7 @@ public class MDonjonChallenger : MonoBehaviour
     {
         LabelUtility.SetText(this.mName, challenger.getDisplayName(), true);
 
-        MenuInterfaceManager.avatarCache.setAvatarTexture(challenger.facebookProfile.PictureUrl, this.mAvatarTexture, this.mDefaultAvatar);
+        MenuInterfaceManager.avatarCache.LoadWithSpinner(challenger.facebookProfile.PictureUrl, this.mAvatarTexture, this.mDefaultAvatar);
     }
 
 	/// <summary>

@@ -16,8 +16,8 @@ class DonjonRunState : InGameState
 		// The same check at run end unhooks them.
 		if (runObjectiveInternal is brasatia.statistics.core.StatisticsEventListener)
 		{
-			_donjonRunObjectiveHookBehaviour.a((brasatia.statistics.core.StatisticsEventListener)runObjectiveInternal);
-			_donjonRunObjectiveHookBehaviour.d();
+			_donjonRunObjectiveHookBehaviour.addStatisticsEventListener((brasatia.statistics.core.StatisticsEventListener)runObjectiveInternal);
+			_donjonRunObjectiveHookBehaviour.addStatisticsEventListeners();
 		}
 		return runObjectiveInternal;
 	}
@@ -120,8 +120,8 @@ class DonjonRunState : InGameState
 	{
 		if (_runObjective is brasatia.statistics.core.StatisticsEventListener)
 		{
-			_donjonRunObjectiveHookBehaviour.b((brasatia.statistics.core.StatisticsEventListener)_runObjective);
-			_donjonRunObjectiveHookBehaviour.e();
+			_donjonRunObjectiveHookBehaviour.removeStatisticsEventListener((brasatia.statistics.core.StatisticsEventListener)_runObjective);
+			_donjonRunObjectiveHookBehaviour.removeStatisticsEventListeners();
 		}
 
 		// The score is read after the objective is unhooked, so no later event can change it.

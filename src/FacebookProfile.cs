@@ -72,7 +72,7 @@ public class FacebookProfile
 			{
 				return null;
 			}
-			return "https://graph.facebook.com/" + FacebookId + "/picture?width=90&height=90";
+			return BuildInfo.Current.graphApiPrefix + FacebookId + "/picture?width=90&height=90";
 		}
 	}
 

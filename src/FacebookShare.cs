@@ -117,7 +117,7 @@ public static class FacebookShare
 		wParameters.Add("access_token", Facebook.instance.accessToken);
         wParameters.Add("score", iScore);
 
-        ServerRequest.DoRequest(iExecutor, "POST", "https://graph.facebook.com/" + GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/scores/", wParameters, (string originalUrl, string result, bool success) =>
+        ServerRequest.DoRequest(iExecutor, "POST", BuildInfo.Current.graphApiPrefix + GameManager.localPlayer.playerStatic.Facebook.FacebookId + "/scores/", wParameters, (string originalUrl, string result, bool success) =>
 		{
 			if (!success) {
 				Debug.Log("Error publishing score to facebook: " + result);

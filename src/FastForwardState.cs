@@ -16,7 +16,7 @@ public class FastForwardState : RunnerState
         this.affectCamera = affectCamera;
     }
 
-    public RunnerStateType FastForwardType
+    public RunnerStateType type
     {
         get
         {

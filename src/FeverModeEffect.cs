@@ -1,4 +1,5 @@
 using UnityEngine;
+using brasatia.game.manager;
 
 public class FeverModeEffect : BoostEffect
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using brasatia.boss;
-using brasatia.boss.states;
 using brasatia.runner.states;
-using brasatia.shop;
 using brasatia.statistics.core;
 
 public class FloorManager : DecorSection

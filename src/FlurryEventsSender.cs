@@ -14,7 +14,7 @@ public class FlurryEventsSender : MonoBehaviour
     static Dictionary<ApplicationAnalyticsEvent, System.Action<object>> eventMapping =
         new Dictionary<ApplicationAnalyticsEvent, System.Action<object>>();
 
-    static Localizer localizer;
+    static LocalizedTextBundle localizer;
     static DonjonCreateChallengeSource chalSource;
 
     /// <summary>
@@ -60,7 +60,7 @@ public class FlurryEventsSender : MonoBehaviour
         FlurryPluginAndroid.startSession();
         // Labels are always resolved from the English table, so reported names do not vary with
         // the player's language.
-        localizer = Localizer.load((TextAsset)Resources.Load("Localisation/en_US"));
+        localizer = LocalizedTextBundle.FromTextAsset((TextAsset)Resources.Load("Localisation/en_US"));
     }
 
     void onNewEvent( ApplicationAnalyticsEvent type, object parameter )
@@ -155,7 +155,7 @@ public class FlurryEventsSender : MonoBehaviour
     static void onVanityBought( object obj )
     {
         string vanityName = (string)obj;
-        string text = localizer.get("hero." + vanityName + ".name");
+        string text = localizer.Translate("hero." + vanityName + ".name");
 
         Dictionary<string, string> dict = new Dictionary<string, string>() { { "vanity", cleanupText(text) } };
 

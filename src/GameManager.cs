@@ -27,9 +27,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		XpProgression.Init();
 		MGameOverTournamentEnd.Init();
 		PendingRewards.Init();
-		BadgeCounter.Init(this);
-		
 		localPlayer.load();
+		BadgeCounter.Init(this);
 
 		Runner = SingletonMonoBehaviour<RunnerSingleton>.Instance.transform;
 		CameraFollow = Camera.main.GetComponent<RunCamera>();

@@ -7,9 +7,9 @@ using brasatia.statistics.mission;
 public class HeroAvailabilityProvider : GlobalGameInfoProvider {
     public bool hasSeveralCharacters()
     {
-        // Having more than one character means owning the wizard or the archer besides the
-        // default.
-        return isHeroAvailable(HeroType.WIZARD) || isHeroAvailable(HeroType.ARCHER);
+        // Having more than one character means owning the knight or the archer besides the
+        // wizard, the starting hero.
+        return isHeroAvailable(HeroType.KNIGHT) || isHeroAvailable(HeroType.ARCHER);
     }
 
     public bool isHeroAvailable(HeroType hero) {
@@ -20,8 +20,8 @@ public class HeroAvailabilityProvider : GlobalGameInfoProvider {
 
     public bool canBuyHero(HeroType hero)
     {
-        int total = GameManager.localPlayer.wallet.TotalCoins;
+        int level = GameManager.localPlayer.playerStat.Level;
         HeroData heroData = HeroRegistry.Instance.HeroDataByType[hero];
-        return heroData.IsUnlockableAt(total);
+        return heroData.IsUnlockableAt(level);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using com.ootii.Geometry;
 
 [AddComponentMenu("BrasaTia/Decors/Intro")]
 public class IntroDecor : DecorSection
@@ -41,8 +40,8 @@ public class IntroDecor : DecorSection
     void Start()
     {
         // Russian text uses its own bitmap fonts; every other language shares the occidental ones.
-        m_donjonText.fontInfo = Localization.Translations.Language.Equals("ru_RU") ? m_russianBitmapFontBold30 : m_occidentalBitmapFontBold30;
-        m_bestScoreText.fontInfo = Localization.Translations.Language.Equals("ru_RU") ? m_russianBitmapFontRegular40 : m_occidentalBitmapFontRegular40;
+        m_donjonText.fontInfo = Localization.Translations.CurrentLanguage.Equals("ru_RU") ? m_russianBitmapFontBold30 : m_occidentalBitmapFontBold30;
+        m_bestScoreText.fontInfo = Localization.Translations.CurrentLanguage.Equals("ru_RU") ? m_russianBitmapFontRegular40 : m_occidentalBitmapFontRegular40;
     }
 
 	// GUARDS =================================================================

@@ -143,7 +143,7 @@ public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
 		{
 			requestParams.Add("devicetoken", PluginsManager.RegistrationId);
 			requestParams.Add("os", PlatformModulesProvider.Current.getEcoSystemName());
-			requestParams.Add("country", DialogUtility.GetSystemCountry().ToLower());
+			requestParams.Add("country", DialogUtility.GetCurrentCountryIsoCode().ToLower());
 			requestParams.Add("language", Localizer.GetDeviceLanguage().ToLower());
 		}
 
@@ -236,6 +236,9 @@ public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
 		{
 			if (leaderboardParticipants[i].IsLocal())
 			{
+				// Reaching the first place (not staying there) counts for the rankings achievement.
+				if (i == 0 && mPlayerLastRank != 1)
+					SingletonMonoBehaviour<StatisticsEventHookBehaviour>.Instance.dispatchEvent(brasatia.statistics.core.StatisticsEventType.RANKING_FIRST, 1);
 				mPlayerLastRank = i + 1;
 				PlayerPrefsStore.SetInt("PREF_PLAYER_LAST_RANK", playerLastRank);
 				break;

@@ -58,8 +58,8 @@ internal class LevelManager : SingletonMonoBehaviour<LevelManager> {
         // int.MaxValue stands for no distance goal on a standard run.
         LastDonjonRunDistance = int.MaxValue;
         RunnerStateManager.SetState(RunnerStates.Intro);
-        // sectionTracker.g is called on each later section added.
-        sectionTracker.a();
+        // sectionTracker.onSectionAdded is called on each later section added.
+        sectionTracker.reset();
     }
 
     /// <summary>
@@ -140,7 +140,7 @@ internal class LevelManager : SingletonMonoBehaviour<LevelManager> {
         @as.onBecomeInvisible += new System.Action<DecorSection>(onBecomeInvisible);
         @as.prepare(this.lastestSection);
         enqueueSection(@as);
-        sectionTracker.g(@as);
+        sectionTracker.onSectionAdded(@as);
     }
 
     /// <summary>

@@ -2,10 +2,8 @@ public static class Localizer
 {
 	public static string Get(string key, params object [] list)
 	{
-		string format = Localization.Translations.Get(key);
-
 		// The translation is a composite format string whose {0}, {1}... are filled from list.
-		return string.Format(format, list);
+		return Localization.Translations.Get(key, list);
 	}
 
 	// Returns a language string that corresponds to the current Unity locale / platform

@@ -36,13 +36,13 @@ public class MDonjonCreateGameFacebook : MInterface
 
 		// Only the tab whose checkbox is on is reset, so reopening the panel shows the same tab
 		// with its cached list when there is one.
-		if (m_checkBoxFriends.toggleState)
+		if (m_checkBoxFriends.isChecked)
 		{
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.CREATE_CHALLENGE_METHOD, DonjonCreateChallengeSource.FACEBOOK);
 			m_facebookFriends.resetUserInterface();
 		}
 
-		if (m_checkBoxPlayers.toggleState)
+		if (m_checkBoxPlayers.isChecked)
 		{
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.CREATE_CHALLENGE_METHOD, DonjonCreateChallengeSource.PLAYER);
 			m_facebookPlayers.resetUserInterface();

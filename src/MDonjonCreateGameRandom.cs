@@ -73,7 +73,7 @@ public class MDonjonCreateGameRandom : MInterface
 		{
 			m_labelPlayerFound.text = currentRandomProfile.Facebook.GetFullName();
 
-			MenuInterfaceManager.avatarCache.setPlayerAvatar(currentRandomProfile.Facebook.PictureUrl, m_texturePlayerFound, m_spriteSpinnerAvatar);
+			MenuInterfaceManager.avatarCache.LoadWithSpinner(currentRandomProfile.Facebook.PictureUrl, m_texturePlayerFound, m_spriteSpinnerAvatar);
 		}
 		else
 		{

@@ -71,7 +71,7 @@ public class MDonjonLobbyRow : MonoBehaviour
         DonjonChallenge.DonjonState challengeState = m_challenge.state;
         ObjectHelper.SetActive(m_buttonDelete.gameObject, false);
         ObjectHelper.SetActive(m_buttonDeleteTest.gameObject, false);
-        MenuInterfaceManager.avatarCache.LoadAvatar(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
+        MenuInterfaceManager.avatarCache.LoadWithSpinner(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
         m_buttonResend.GetComponent<UIButton>().isEnabled = true;
         if (m_challenge.isDeleted())
         {
@@ -132,11 +132,11 @@ public class MDonjonLobbyRow : MonoBehaviour
         showDeleted(false);
         if (iUseAvatarNoCache)
         {
-            MenuInterfaceManager.avatarCache.LoadAvatarNoCache(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
+            MenuInterfaceManager.avatarCache.LoadIntoTextureWithSpinner(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
         }
         else
         {
-            MenuInterfaceManager.avatarCache.LoadAvatar(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
+            MenuInterfaceManager.avatarCache.LoadWithSpinner(PlayerInfo.Facebook.PictureUrl, m_textureAvatar, m_spriteSpinnerAvatar);
         }
     }
 

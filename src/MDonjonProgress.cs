@@ -40,6 +40,29 @@ public class MDonjonProgress : MonoBehaviour
     }
 	
 	/// <summary>
+	/// Fills the panel from the result: the opponent's score is hidden (-1) until the guest has
+	/// played, and the next button then sends the challenge to the opponent.
+	/// </summary>
+	public void showInterface(DonjonChallengeResult challenge, MDonjonProgressController controller)
+	{
+		this._controller = controller;
+		this.transform.localPosition = new Vector3(0f, this.transform.localPosition.y, this.transform.localPosition.z);
+
+		LabelUtility.SetText(this.m_labelTitle, Localizer.Get(this.getTitleKey(challenge)), true);
+		LabelUtility.SetText(this.mUnitLabel, Localizer.Get(this.getUnitKey(challenge.getMissionType())), true);
+		LabelUtility.SetText(this.mGoalLabel, Localizer.Get(this.getGoalText(challenge.getMissionType())) + " " + challenge.getGoal(), true);
+		this.mTotalAmountLabel.text = challenge.getTotalScore().ToString();
+		LabelUtility.SetText(this.mNextButtonLabel, Localizer.Get(this.getButtonLabel(challenge.hasGuestPlayed())), true);
+		// Brown board for a lost challenge, as the lost background; blue otherwise.
+		this.m_progressBoard.color = (challenge.hasGuestPlayed() && !challenge.isSuccessful()) ? this.m_brownBoardColor : this.m_blueBoardColor;
+
+		this.mMe.setup(new LocalPlayerChallenger(GameManager.localPlayer.playerStatic.Facebook), challenge.getLocalScore());
+		this.mOpponent.setup(new OpponentChallenger(challenge.getOpponentInfo().Facebook), challenge.hasGuestPlayed() ? challenge.getOpponentScore() : -1);
+
+		this._inviteFacebookFriend = !challenge.hasGuestPlayed();
+	}
+
+	/// <summary>
 	/// "Pending" takes priority: success or failure is only judged once the guest has played.
 	/// </summary>
 	private string getTitleKey(DonjonChallengeResult challenge)

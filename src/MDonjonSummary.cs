@@ -115,6 +115,37 @@ public class MDonjonSummary : MInterface
         public Color colorDifficultyHard;
         
         /// <summary>
+        /// Both players (name, avatar, score once played), the goal, the gain, the run's difficulty
+        /// (from DonjonManager's run) and the runner in the player's selected costume.
+        /// </summary>
+        public void updateUserInterface(DonjonChallenge challenge)
+        {
+            DonjonChallenge.RunInfo runInfo = challenge.runInfo;
+            FacebookProfile me = GameManager.localPlayer.playerStatic.Facebook;
+            FacebookProfile friend = challenge.getOpponentInfo().Facebook;
+
+            LabelUtility.SetText(this.labelPlayerName, Localizer.Get("gameover.donjon.localPlayer.name"), true);
+            LabelUtility.SetText(this.labelFriendName, friend.GetDisplayName(), true);
+            bool ownerPlayed = challenge.state != DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
+            bool guestPlayed = challenge.state == DonjonChallenge.DonjonState.STATUS_COMPLETE;
+            bool mePlayed = challenge.LabelTextHelper ? ownerPlayed : guestPlayed;
+            bool friendPlayed = challenge.LabelTextHelper ? guestPlayed : ownerPlayed;
+            this.labelPlayerStatus.text = mePlayed ? challenge.getLocalScore().ToString() : string.Empty;
+            this.labelFriendStatus.text = friendPlayed ? challenge.getOpponentScore().ToString() : string.Empty;
+            MenuInterfaceManager.avatarCache.LoadWithSpinner(me.PictureUrl, this.texturePlayer, this.spinnerPlayerAvatar);
+            MenuInterfaceManager.avatarCache.LoadWithSpinner(friend.PictureUrl, this.textureFriend, this.spinnerFriendAvatar);
+
+            LabelUtility.SetText(this.labelGoal, Localizer.Get(this.getGoalText(runInfo.missionType)) + " " + runInfo.goal, true);
+            this.labelGain.text = runInfo.gain.ToString();
+
+            int difficulty = SingletonMonoBehaviour<DonjonManager>.Instance.runArray[runInfo.runID].difficulty;
+            LabelUtility.SetText(this.labelDifficulty, Localizer.Get("donjon.difficulty." + ((DonjonDifficulty)difficulty).ToString().ToLower()), true);
+            this.spriteDifficultyBackground.color = this.getDifficultyColor(difficulty);
+
+            this.spriteVanityRunner.spriteName = HeroRegistry.Instance.HeroDataByType[(brasatia.model.HeroType)runInfo.runnerType].SelectedVanity.BigIconName;
+        }
+
+        /// <summary>
         /// Any value other than EASY or MEDIUM, including unknown ones, gets the hard color.
         /// </summary>
         private Color getDifficultyColor(int iDifficulty)

@@ -105,7 +105,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
         m_labelLevelDown.text = m_friend.Stats.Level.ToString();
         m_labelScoreDown.text = m_friend.Stats.Score.ToString();
         LabelUtility.SetText(m_labelNameDown, m_friend.Player.Facebook.GetDisplayName().ToString(), true);
-        MenuInterfaceManager.avatarCache.g(m_friend.Player.Facebook.PictureUrl, m_textureProfilPictureDown, m_spriteProfilSpinnerDown);
+        MenuInterfaceManager.avatarCache.LoadWithSpinner(m_friend.Player.Facebook.PictureUrl, m_textureProfilPictureDown, m_spriteProfilSpinnerDown);
 
         // User
         int userRank = getUserRank(GameManager.localPlayer.playerStatic.Facebook.FacebookId);
@@ -120,7 +120,7 @@ public class MGameOverOutstripFriend : MGameOverInterface
         m_labelLevelUp.text = GameManager.localPlayer.playerStat.Level.ToString();
         m_labelScoreUp.text = GameManager.localPlayer.playerStat.Score.ToString();
         LabelUtility.SetText(m_labelNameUp, GameManager.localPlayer.playerStatic.Facebook.GetDisplayName().ToString(), true);
-        MenuInterfaceManager.avatarCache.g(GameManager.localPlayer.playerStatic.Facebook.PictureUrl, m_textureProfilPictureUp, m_spriteProfilSpinnerUp);
+        MenuInterfaceManager.avatarCache.LoadWithSpinner(GameManager.localPlayer.playerStatic.Facebook.PictureUrl, m_textureProfilPictureUp, m_spriteProfilSpinnerUp);
 
         // The beat share is posted every time the screen opens, before any tap on publish.
         openGraphBeatFriend(m_friend.Player.Facebook.FacebookId);

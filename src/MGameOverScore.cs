@@ -63,7 +63,7 @@ public class MGameOverScore : MGameOverInterface
 			
 		// Also the tween target: HOTween animates this field by name, so it must stay public and
 		// keep this name.
-		this.mFinalScore = runResult.d;
+		this.mFinalScore = runResult.distance;
 		
 		this.m_labelScore.text = "0M";
 		
@@ -72,10 +72,10 @@ public class MGameOverScore : MGameOverInterface
 		this.mXpToGainTotal = XpProgression.GetXPWonFromDistance(mFinalScore);
 		
 		// A gold run doubles the experience gain, and the gauge sprite changes to match.
-		if (runResult.a)
+		if (runResult.xpPotionUsed)
 			mXpToGainTotal *= 2;
 		
-		this.m_spriteSliderXPForeground.spriteName = (runResult.a) ? "game_over_score_gold_gauge_frontground" : "game_over_score_gauge_frontground";
+		this.m_spriteSliderXPForeground.spriteName = (runResult.xpPotionUsed) ? "game_over_score_gold_gauge_frontground" : "game_over_score_gauge_frontground";
 		this.m_spriteSliderXPForeground.MakePixelPerfect();
 
 		if (SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.superFastMode)
@@ -89,11 +89,11 @@ public class MGameOverScore : MGameOverInterface
 		this.m_labelPourcentageXP.text = ((int)(levelAndProgression.progression*100.0f)) + "%";
 		this.m_labelLevel.text = GameManager.localPlayer.playerStat.Level.ToString();
 		
-		string lDetails = (GameManager.localPlayer.wallet.DoubleCoinsEnabled) ? "2 x " + runResult.b : runResult.b.ToString();
+		string lDetails = (GameManager.localPlayer.wallet.DoubleCoinsEnabled) ? "2 x " + runResult.coinEarned : runResult.coinEarned.ToString();
 		
 		LabelUtility.SetText(
 			this.m_labelDetails, 
-			Localizer.Get("gameover.score", new object[] { lDetails, runResult.c }),
+			Localizer.Get("gameover.score", new object[] { lDetails, runResult.kills }),
 			true
 		);
 		
@@ -102,9 +102,9 @@ public class MGameOverScore : MGameOverInterface
 			FacebookShare.Run, 
 			FacebookShare.Distance,
 			string.Empty,
-			Localizer.Get("gameover.score.publishCaption") + ": " + runResult.d + " " + Localizer.Get("gameover.donjon.units.meters").ToLower(),
-			Localizer.Get("gameover.score.publishName", runResult.d),
-			"range|" + runResult.d + " " + Localizer.Get("gameover.donjon.units.meters").ToLower()	
+			Localizer.Get("gameover.score.publishCaption") + ": " + runResult.distance + " " + Localizer.Get("gameover.donjon.units.meters").ToLower(),
+			Localizer.Get("gameover.score.publishName", runResult.distance),
+			"range|" + runResult.distance + " " + Localizer.Get("gameover.donjon.units.meters").ToLower()	
 		);
 
 		this.m_tweenScaleHighScore.Reset();

@@ -64,9 +64,7 @@ public class MHomeButtonsLayoutManager: MonoBehaviour
 		
 		foreach( LayoutControlledButton button in _buttonsToLayout )
 		{
-			// This loop filters on the component's enabled flag rather than the active state used
-			// above.
-			if(!button.enabled)
+			if(!ObjectHelper.GetActive(button.gameObject))
 			{
 				continue;
 			}

@@ -113,7 +113,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 		else
 			GameObject.Destroy(m_labelScore.gameObject);
 
-		MenuInterfaceManager.avatarCache.getTextureWithListener(iLeaderboardParticipant.Player.Facebook.PictureUrl, m_textureProfile, m_spriteSpinner);
+		MenuInterfaceManager.avatarCache.LoadWithSpinner(iLeaderboardParticipant.Player.Facebook.PictureUrl, m_textureProfile, m_spriteSpinner);
 
 		// No gift or invite to yourself.
 		if (iLeaderboardParticipant.IsLocal())
@@ -335,7 +335,7 @@ public class MLeaderboardFriendRow : MonoBehaviour
 	private void updateScoreLabel()
 	{
 		// Russian uses the Cyrillic "М" as the unit suffix.
-		m_labelScore.text = DiagnosticsHelper.FormatNumber(m_leaderboardParticipant.Stats.Score) + (Localization.Translations.currentLanguage.Equals("ru_RU") ? " М" : " M");
+		m_labelScore.text = DiagnosticsHelper.FormatNumber(m_leaderboardParticipant.Stats.Score) + (Localization.Translations.CurrentLanguage.Equals("ru_RU") ? " М" : " M");
 		m_labelScore.MakePixelPerfect();
 	}
 

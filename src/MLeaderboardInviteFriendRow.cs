@@ -22,7 +22,7 @@ public class MLeaderboardInviteFriendRow : MonoBehaviour
 	{
 		m_facebookProfile = iFacebookProfile;
 		LabelUtility.SetText(m_labelName, m_facebookProfile.GetDisplayName(), true);
-		MenuInterfaceManager.avatarCache.getTexture(m_facebookProfile.PictureUrl, m_textureProfile);
+		MenuInterfaceManager.avatarCache.LoadIntoTexture(m_facebookProfile.PictureUrl, m_textureProfile);
 	}
 
 	public void initRowCartouche(bool iIsPair)

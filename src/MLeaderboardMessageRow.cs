@@ -36,7 +36,7 @@ public class MLeaderboardMessageRow : MonoBehaviour
         ObjectHelper.SetActive(m_giftSpinner.gameObject, false);
         ObjectHelper.SetActive(m_buttonAccept.gameObject, true);
 
-        MenuInterfaceManager.avatarCache.loadAvatar(mLeaderboardParticipant.Player.Facebook.PictureUrl, m_textureProfile, m_spriteSpinner);
+        MenuInterfaceManager.avatarCache.LoadWithSpinner(mLeaderboardParticipant.Player.Facebook.PictureUrl, m_textureProfile, m_spriteSpinner);
     }
 
     /// <summary>
@@ -125,7 +125,7 @@ public class MLeaderboardMessageRow : MonoBehaviour
         Hashtable parameters = new Hashtable();
         parameters.Add("access_token", Facebook.instance.accessToken);
 
-        ServerRequest.DoRequest(this, "DELETE", "https://graph.facebook.com/" + mGiftAppRequest.RequestId, parameters, onDeleteAppRequestFinished);
+        ServerRequest.DoRequest(this, "DELETE", BuildInfo.Current.graphApiPrefix + mGiftAppRequest.RequestId, parameters, onDeleteAppRequestFinished);
     }
 
     private IEnumerator waitAndDestroyMessageRow() {

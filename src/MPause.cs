@@ -149,14 +149,15 @@ public class MPause : MInterface
 	}
 	
 	/// <summary>
-	/// When all proposed missions are done, the three quest lines are hidden. Otherwise quest lines
-	/// 0 to 2 are filled in and the finished panel is hidden.
+	/// When all proposed missions are done, the three quest lines are hidden and the finished panel
+	/// shown. Otherwise quest lines 0 to 2 are filled in and the finished panel is hidden.
 	/// </summary>
 	private void updateQuests() {
 		if(MissionManager.Instance.getGlobalProgression().IsComplete()) {
 			ObjectHelper.SetActive(m_quest1.gameObject, false);
 			ObjectHelper.SetActive(m_quest2.gameObject, false);
 			ObjectHelper.SetActive(m_quest3.gameObject, false);
+			ObjectHelper.SetActive(m_allQuestFinshedPanel.gameObject, true);
 		} else {
 			ObjectHelper.SetActive(m_allQuestFinshedPanel.gameObject, false);
 			m_quest1.showMissionLogQuest(0, false, null);

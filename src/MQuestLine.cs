@@ -242,7 +242,7 @@ public class MQuestLine : MonoBehaviour
 /// Maps a mission descriptor to an atlas sprite name. BUY_ITEM_ICON and CONSUMABLE_ICON share a
 /// sprite.
 /// </summary>
-public class MissionIconVisitor : MissionDescriptorVisitor<string, object>
+public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, MissionDescriptorVisitor<string, object>
 {
     private const string DIST_ICON = "icon_mission_01";
     private const string CANDLE_ICON = "icon_mission_02";
@@ -295,6 +295,19 @@ public class MissionIconVisitor : MissionDescriptorVisitor<string, object>
     public string visit(DescribedMission07 mission, object arg)
     {
         return GIFT_ICON;
+    }
+
+    public string visit(DashDescriptor mission, object arg)
+    {
+        return KNIGHT_ICON;
+    }
+    public string visit(DescribedMission09 mission, object arg)
+    {
+        return ARCHER_ICON;
+    }
+    public string visit(DescribedMission10 mission, object arg)
+    {
+        return WIZARD_ICON;
     }
 
     public string visit(DescribedMission11 mission, object arg)

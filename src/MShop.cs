@@ -36,7 +36,7 @@ public class MShop : MInterface
 
         // The heroes checkbox is cleared and then clicked, which is meant to leave the heroes tab
         // selected before onHeroesClicked runs.
-        this.interfaceHeroes.checkBox.isActivated = false;
+        this.interfaceHeroes.checkBox.isChecked = false;
         this.interfaceHeroes.checkBox.OnClick();
 
         this.onHeroesClicked();
@@ -90,7 +90,7 @@ public class MShop : MInterface
 
         if (m_currentShopInterface != null)
         {
-            if (!m_currentShopInterface.checkBox.isActivated)
+            if (!m_currentShopInterface.checkBox.isChecked)
             {
                 m_currentShopInterface.hideInterface();
             }
@@ -98,7 +98,7 @@ public class MShop : MInterface
 
         m_currentShopInterface = iShopInterface;
         
-        if (m_currentShopInterface.checkBox.isActivated)
+        if (m_currentShopInterface.checkBox.isChecked)
         {
             m_currentShopInterface.showInterface();
         }

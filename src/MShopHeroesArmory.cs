@@ -91,9 +91,7 @@ public class MShopHeroesArmory : MonoBehaviour
 		HeroData runnerCharacter = HeroRegistry.Instance.HeroDataByType[s.Hero];
 		foreach (KeyValuePair<string, MShopArmoryRow[]> keyValuePair in this.armoryDictionary)
 		{
-			// Matches against DisplayName while rows are keyed by HeroKey, so a hero only
-			// refreshes if its two names agree apart from case.
-			if (keyValuePair.Key.ToLower().Equals(runnerCharacter.DisplayName.ToLower()))
+			if (keyValuePair.Key.ToLower().Equals(runnerCharacter.HeroKey))
 			{
 				for (int i = 0; i < keyValuePair.Value.Length; i++)
 				{

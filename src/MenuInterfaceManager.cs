@@ -39,7 +39,7 @@ public class MenuInterfaceManager : SingletonMonoBehaviour<MenuInterfaceManager>
 	[SerializeField] private Transform m_popupReward;
 	[SerializeField] private Transform m_popupYesNo;
 	
-	public static UserAvatarCache avatarCache = new UserAvatarCache();
+	public static TextureLoader avatarCache = new TextureLoader();
 	
     private List<MInterface> mMenuInterfaces = new List<MInterface>();
     private MInterface mLastDisplayedInterface;

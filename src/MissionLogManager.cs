@@ -111,6 +111,34 @@ public class MissionLogManager
 		return generateMission();
 	}
 
+	/// <summary>
+	/// Writes what LoadSavedMissions reads: base64 of the mission count, each mission as a
+	/// size-prefixed block, then the accomplished history; then closes the session.
+	/// </summary>
+	public void save(SaveSession saveSession)
+	{
+		using (var mStream = new MemoryStream())
+		using (var writer = new BinaryWriter(mStream))
+		{
+			writer.Write(RunningMissions.Count);
+			foreach (var mission in RunningMissions)
+			{
+				using (var block = new MemoryStream())
+				using (var blockWriter = new BinaryWriter(block))
+				{
+					mission.Save(blockWriter);
+					blockWriter.Flush();
+					writer.Write((int) block.Length);
+					writer.Write(block.ToArray());
+				}
+			}
+			mAccomplishedMissions.save(writer);
+			writer.Flush();
+			saveSession.setString(PREFS_SCORE, Convert.ToBase64String(mStream.ToArray()));
+		}
+		saveSession.close();
+	}
+
     public void LoadSavedMissions(SaveSession saveSession)
     {
 		var str = saveSession.getString(PREFS_SCORE);

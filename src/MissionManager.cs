@@ -242,11 +242,11 @@ public partial class MissionManager : SingletonMonoBehaviour<MissionManager> {
 
     public void resetAllMissions()
     {
-        // The cleared state is saved and then loaded back, so the active missions are rebuilt from
-        // the empty record.
+        // The record is cleared and the active missions topped up from the whole pool again.
         questLog.ClearAccomplished();
+        questLog.FillActiveMissions();
         save();
-        questLog.Load(new MissionSaveSlot());
+        SingletonMonoBehaviour<StatisticsEventHookBehaviour>.Instance.dispatchEvent(StatisticsEventType.RESET_QUESTS, 1);
     }
 
     public bool isBuyHeroMissionDone(HeroToBuy heroToBuy) {

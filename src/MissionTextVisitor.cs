@@ -11,7 +11,7 @@ using UnityEngine;
 /// Builds the localized objective text for a mission descriptor. Unknown enum values fall back to
 /// "n/a" rather than throwing.
 /// </summary>
-public class MissionTextVisitor : MissionDescriptorVisitor<string, object>
+public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, MissionDescriptorVisitor<string, object>
 {
     public struct MissionDisplay
     {

@@ -51,11 +51,11 @@ public class PoolManager : SingletonMonoBehaviour<PoolManager>
 			}
 			else if (m_poolableArray[i].Prefab.GetComponent<CoinScript>())
 			{
-				poolTypeKey = m_poolableArray[i].Prefab.GetComponent<CoinScript>().poolType;
+				poolTypeKey = m_poolableArray[i].Prefab.GetComponent<CoinScript>().PoolType;
 			}
 			else if (m_poolableArray[i].Prefab.GetComponent<ObstacleScript>())
 			{
-				poolTypeKey = m_poolableArray[i].Prefab.GetComponent<ObstacleScript>().poolType;
+				poolTypeKey = m_poolableArray[i].Prefab.GetComponent<ObstacleScript>().PoolType;
 			}
 			else
 			{

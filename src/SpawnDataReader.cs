@@ -159,13 +159,13 @@ public class SpawnDataReader
 			case 6:
 			{
 				WitchScript component3 = instance.GetComponent<WitchScript>();
-				component3.e = reader.ReadSingle();
-				component3.b = reader.ReadSingle();
-				component3.f = reader.ReadSingle();
-				component3.g = reader.ReadSingle();
-				component3.c = reader.ReadSingle();
-				component3.a = reader.ReadSingle();
-				component3.d = reader.ReadSingle();
+				component3.m_Up = reader.ReadSingle();
+				component3.m_Left = reader.ReadSingle();
+				component3.m_WarningDuration = reader.ReadSingle();
+				component3.m_DownDuration = reader.ReadSingle();
+				component3.m_RelativeUpPosition = reader.ReadSingle();
+				component3.m_DistanceForBroom = reader.ReadSingle();
+				component3.m_maxMoveSpeed = reader.ReadSingle();
 				break;
 			}
 			case 7:
@@ -181,9 +181,9 @@ public class SpawnDataReader
 			case 8:
 			{
 				DonjonWitch component2 = instance.GetComponent<DonjonWitch>();
-				component2.alertApparitionFactor = reader.ReadSingle();
 				component2.followingSpeed = reader.ReadSingle();
 				component2.speed = reader.ReadSingle();
+				component2.alertApparitionFactor = reader.ReadSingle();
                 component2.warningApparitionFactor = reader.ReadSingle();
 				break;
 			}

@@ -10,14 +10,14 @@ public class TypedRunnerState : RunnerState
 
     public TypedRunnerState(RunnerStateType type)
     {
-        this.StateType = type;
+        this.type = type;
     }
 
     /// <summary>
     /// Gets the runner state.
     /// </summary>
     /// <value>The runner state.</value>
-    public RunnerStateType StateType
+    public RunnerStateType type
     {
         get
         {
@@ -31,6 +31,6 @@ public class TypedRunnerState : RunnerState
 
     public override string ToString()
     {
-        return StateType.ToString();
+        return type.ToString();
     }
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using sdd;
 using System.Collections.Generic;
 using brasatia.model;
-using brasatia.pinata;
 
 public class WizardManager : BaseRunnerManager
 {

@@ -39,6 +39,7 @@ public class XpProgression
 	public static XpProgression.LevelAndProgression GetProgress(int iCurrentXP)
 	{
 		int num = XpProgression.GetLevelFromXP(iCurrentXP);
+		if (num == XpProgression.LevelXPTable[XpProgression.LevelXPTable.Length - 1].level) return new XpProgression.LevelAndProgression(1f, num);
 		int xPNeededFromLevel = XpProgression.GetXPNeededFromLevel(num);
 		int xPNeededFromLevel1 = XpProgression.GetXPNeededFromLevel(num + 1);
 		float single = (float)(iCurrentXP - xPNeededFromLevel) / (float)(xPNeededFromLevel1 - xPNeededFromLevel);
@@ -48,6 +49,7 @@ public class XpProgression
 	public static float GetPourcentageOfXpWon(int iCurrentXP, int iXpWon)
 	{
 		int num = XpProgression.GetLevelFromXP(iCurrentXP);
+		if (num == XpProgression.LevelXPTable[XpProgression.LevelXPTable.Length - 1].level) return 0f;
 		int xPNeededFromLevel = XpProgression.GetXPNeededFromLevel(num);
 		int xPNeededFromLevel1 = XpProgression.GetXPNeededFromLevel(num + 1);
 		float single = (float)xPNeededFromLevel1 - (float)xPNeededFromLevel;

@@ -12,6 +12,14 @@ public static class FacebookManager
 
 	public static event Action<P31Error> dialogFailedEvent;
 
+	internal static void postSessionOpened()
+	{
+		PluginHost.Post(() =>
+		{
+			if (sessionOpenedEvent != null) sessionOpenedEvent();
+		});
+	}
+
 	internal static void postLoginFailed(P31Error error)
 	{
 		PluginHost.Post(() =>

@@ -24,7 +24,8 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return (object)m_Parent == null ? m_Rotation : m_Parent.rotation * m_Rotation; }
-			set { m_Rotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+			// Unity normalizes what it is given: the all-zero quaternion becomes the identity.
+			set { if (value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f) value = Quaternion.identity; m_Rotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return (object)m_Parent == null ? m_Scale : Vector3.Scale(m_Parent.lossyScale, m_Scale); } }

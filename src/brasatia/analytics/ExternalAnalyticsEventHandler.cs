@@ -153,16 +153,16 @@ namespace brasatia.analytics
 			RunResult result = (RunResult)parameter;
 
 			m_analyticsEventsSender.sendRunner();
-			// Distance is bucketed by 500 up to 6000, coins by 100 up to 1000, and minutes by 10
+			// Distance is bucketed by 500 up to 6000, coins by 100 up to 1000, and guards by 10
 			// up to 100. Each call also passes the raw value.
 			m_analyticsEventsSender.sendDistanceRange(createRangeText(500, 6000, result.distance), result
 				.distance);
 
-			m_analyticsEventsSender.sendCoinRange(createRangeText(100, 1000, result.tempoEarned), result
-				.tempoEarned);
+			m_analyticsEventsSender.sendCoinRange(createRangeText(100, 1000, result.coinEarned), result
+				.coinEarned);
 
-			m_analyticsEventsSender.sendGuardRange(createRangeText(10, 100, result.minutesWatched), result
-				.minutesWatched);
+			m_analyticsEventsSender.sendGuardRange(createRangeText(10, 100, result.kills), result
+				.kills);
 		}
 
 		private static void onHeroBought(object obj)

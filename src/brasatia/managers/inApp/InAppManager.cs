@@ -146,7 +146,7 @@ namespace brasatia.managers.inApp
 			PurchaseType purchaseType = PurchaseType.PURCHASE;
 			if (isRestore)
 			{
-				purchaseType = (!this._inAppProxy.hasAutomaticRestore() ? PurchaseType.RESTORE : PurchaseType.AUTOMATIC_RESTORE);
+				purchaseType = (!this._inAppProxy.hasAutomaticRestore() ? PurchaseType.ON_DEMAND_RESTORE : PurchaseType.AUTOMATIC_RESTORE);
 			}
 			this._listener.purchaseSuccessful(shopProduct, purchaseType);
 		}

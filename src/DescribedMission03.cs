@@ -1,0 +1,24 @@
+using brasatia.statistics.mission.missions.description;
+
+/// <summary>
+/// Goal: run this distance (RUN_DISTANCE).
+/// </summary>
+public class DescribedMission03 : MissionDescriptor
+{
+	public readonly int targetValue;
+
+	public DescribedMission03(int targetValue)
+	{
+		this.targetValue = targetValue;
+	}
+
+	public void accept(MissionDescriptorVisitor visitor)
+	{
+		visitor.visit(this);
+	}
+
+	public T accept<T, A>(MissionDescriptorVisitor<T, A> visitor, A arg)
+	{
+		return visitor.visit(this, arg);
+	}
+}

@@ -1,0 +1,24 @@
+using brasatia.statistics.mission.missions.description;
+
+/// <summary>
+/// Goal: gift this many items to friends (GIFT_ITEMS).
+/// </summary>
+public class DescribedMission07 : MissionDescriptor
+{
+	public readonly int targetValue;
+
+	public DescribedMission07(int targetValue)
+	{
+		this.targetValue = targetValue;
+	}
+
+	public void accept(MissionDescriptorVisitor visitor)
+	{
+		visitor.visit(this);
+	}
+
+	public T accept<T, A>(MissionDescriptorVisitor<T, A> visitor, A arg)
+	{
+		return visitor.visit(this, arg);
+	}
+}

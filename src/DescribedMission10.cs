@@ -1,0 +1,24 @@
+using brasatia.statistics.mission.missions.description;
+
+/// <summary>
+/// Goal: fly this distance with the wizard (FLY_WITH_WIZARD).
+/// </summary>
+public class DescribedMission10 : MissionDescriptor
+{
+	public readonly int targetValue;
+
+	public DescribedMission10(int targetValue)
+	{
+		this.targetValue = targetValue;
+	}
+
+	public void accept(MissionDescriptorVisitor visitor)
+	{
+		visitor.visit(this);
+	}
+
+	public T accept<T, A>(MissionDescriptorVisitor<T, A> visitor, A arg)
+	{
+		return visitor.visit(this, arg);
+	}
+}

@@ -1,0 +1,24 @@
+using brasatia.statistics.mission.missions.description;
+
+/// <summary>
+/// Goal: complete this many dungeon challenges (COMPLETE_DUNGEON_GAME).
+/// </summary>
+public class DescribedMission17 : MissionDescriptor
+{
+	public readonly int targetValue;
+
+	public DescribedMission17(int targetValue)
+	{
+		this.targetValue = targetValue;
+	}
+
+	public void accept(MissionDescriptorVisitor visitor)
+	{
+		visitor.visit(this);
+	}
+
+	public T accept<T, A>(MissionDescriptorVisitor<T, A> visitor, A arg)
+	{
+		return visitor.visit(this, arg);
+	}
+}

@@ -1,0 +1,24 @@
+using brasatia.statistics.mission.missions.description;
+
+/// <summary>
+/// Wrapper: the inner goal builds up over any number of runs.
+/// </summary>
+public class DescribedMission22 : MissionDescriptor
+{
+	public readonly MissionDescriptor missionDescriptor;
+
+	public DescribedMission22(MissionDescriptor missionDescriptor)
+	{
+		this.missionDescriptor = missionDescriptor;
+	}
+
+	public void accept(MissionDescriptorVisitor visitor)
+	{
+		visitor.visit(this);
+	}
+
+	public T accept<T, A>(MissionDescriptorVisitor<T, A> visitor, A arg)
+	{
+		return visitor.visit(this, arg);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Decides whether an entity group may be picked for spawning (EntityGap asks it for each draw).
+/// </summary>
+public interface EntityFilter
+{
+    bool accept(EntityGroupParameters entityGroup);
+}

@@ -1,0 +1,282 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    /// <summary>
+    /// The application's screens as the start builds them: ApplicationManager moves between states,
+    /// MenuInterfaceManager shows the screens; buttons are clicked as their UIButtonMessage sends.
+    /// The game's types are reached by name, so this file builds while parts of src are still out.
+    /// </summary>
+    public class FlowTests : Launch
+    {
+        static Type GameType(string name) { return typeof(AppInit).Assembly.GetType(name, true); }
+
+        static object Find(string type) { return Object.FindObjectOfType(GameType(type)); }
+
+        static object Get(object target, string member)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                FieldInfo f = t.GetField(member, all);
+                if (f != null) return f.GetValue(target);
+                PropertyInfo p = t.GetProperty(member, all);
+                if (p != null) return p.GetValue(target);
+            }
+            throw new MissingMemberException(target.GetType().Name, member);
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            return m.Invoke(target, args);
+        }
+
+        static int Coins()
+        {
+            object player = GameType("GameManager").GetField("localPlayer").GetValue(null);
+            return (int)Get(Get(player, "wallet"), "TotalCoins");
+        }
+
+        static string StateId() { return Call(Get(Find("ApplicationManager"), "m_state"), "getId").ToString(); }
+
+        static string InGameState() { return Get(Find("InGameManager"), "_inGameState").GetType().Name; }
+
+        static void Send(string target, string method)
+        {
+            global::Start.Program.Send(target, method, null);
+            Host.Frame();
+        }
+
+        static string[] Shown(string pathPrefix)
+        {
+            return ScreenDump.Dump().Split('\n').Where(l => l.StartsWith(pathPrefix, StringComparison.Ordinal)).ToArray();
+        }
+
+        static string RunnerState() { return Convert.ToString(GameType("RunnerStateManager").GetProperty("CurrentState").GetValue(null)); }
+
+        /// <summary>From home: Play, then frames until the runner is past the walk-in (GO) and running.</summary>
+        static void PlayUntilRunning()
+        {
+            Send("MHome", "onPressToPlayClicked");
+            UntilRunning();
+        }
+
+        static void UntilRunning()
+        {
+            for (int i = 0; i < 900 && RunnerState() != "STATE_PLAY"; i++) Host.Frame();
+            Assert.Equal("STATE_PLAY", RunnerState());
+        }
+
+        void StartToHome()
+        {
+            Start();
+            Host.RunSeconds(5);
+        }
+
+        [Fact]
+        public void LaunchShowsTheTipsThenHomeWithTheCastleIntroBehind()
+        {
+            Start();
+            Host.RunSeconds(0.2f);
+            Assert.Contains(Shown("UI Root (Loading)/LoadingMessages"), l => l.Contains("label \"Loading tip"));
+
+            Host.RunSeconds(5);
+            Assert.Empty(Shown("UI Root (Loading)"));
+            Assert.NotEmpty(Shown("MenuInterfaceManager/MHome/"));
+            Assert.Empty(Shown("MenuInterfaceManager/MGame/"));
+            Assert.Equal("MENU", StateId());
+            Assert.Equal("IntroState", InGameState());
+        }
+
+        [Fact]
+        public void VolumesMovedInTheSettingsAreSavedAndReadBackAtTheNextLaunch()
+        {
+            StartToHome();
+            Send("MHome", "onArrowButtonClicked");
+            Host.RunSeconds(0.5f);
+            Send("MHome", "onSettingsButtonClicked");
+            Host.Find("MenuInterfaceManager/MHome/MSettings/SliderMusic").GetComponent<UISlider>().sliderValue = 0.3f;
+            Host.Find("MenuInterfaceManager/MHome/MSettings/SliderSound").GetComponent<UISlider>().sliderValue = 0.6f;
+            Send("MHome", "onArrowButtonClicked");
+
+            Relaunch();
+            StartToHome();
+            Assert.Contains("MenuInterfaceManager/MHome/MSettings/SliderMusic  slider 0.30", Shown("MenuInterfaceManager/MHome/MSettings/SliderMusic"));
+            Assert.Contains("MenuInterfaceManager/MHome/MSettings/SliderSound  slider 0.60", Shown("MenuInterfaceManager/MHome/MSettings/SliderSound"));
+        }
+
+        [Fact]
+        public void TheNotificationSwitchFlipsTheSavedSetting()
+        {
+            StartToHome();
+            Send("MenuInterfaceManager/MHome/MSettings/NotificationSwitch", "OnClick");
+            Assert.False(PlayerPrefsStore.GetBool("PREF_NOTIFICATIONS_ENABLED", true));
+            Send("MenuInterfaceManager/MHome/MSettings/NotificationSwitch", "OnClick");
+            Assert.True(PlayerPrefsStore.GetBool("PREF_NOTIFICATIONS_ENABLED", false));
+        }
+
+        [Fact]
+        public void BackKeyOnHomeAsksToQuitNoStaysYesQuits()
+        {
+            StartToHome();
+            Host.Key(KeyCode.Escape);
+            Host.Frame();
+            Assert.NotEmpty(Shown("MenuInterfaceManager/PopupYesNo(Clone)"));
+            Send("MenuInterfaceManager/PopupYesNo(Clone)/ButtonNo", "OnClick");
+            Host.Frame();
+            Assert.Empty(Shown("MenuInterfaceManager/PopupYesNo(Clone)"));
+            Assert.False(Host.QuitRequested);
+
+            Host.Key(KeyCode.Escape);
+            Host.Frame();
+            Send("MenuInterfaceManager/PopupYesNo(Clone)/ButtonYes", "OnClick");
+            Host.RunSeconds(1);
+            Assert.True(Host.QuitRequested);
+        }
+
+        [Fact]
+        public void ThePendingRewardPopupCreditsItsCoinsOnValidate()
+        {
+            PlayerPrefsStore.SetInt("PREF_REWARD_PENDING_COINS", 750);
+            StartToHome();
+            int before = Coins();
+            Assert.NotEmpty(Shown("MenuInterfaceManager/PopupReward(Clone)"));
+            Send("MenuInterfaceManager/PopupReward(Clone)/ButtonValidate", "OnClick");
+            Host.Frame();
+            Assert.Equal(before + 750, Coins());
+            Assert.Empty(Shown("MenuInterfaceManager/PopupReward(Clone)"));
+            Assert.Equal(0, PlayerPrefsStore.GetInt("PREF_REWARD_PENDING_COINS", -1));
+        }
+
+        [Fact]
+        public void TheQuestScreenListsThreeQuests()
+        {
+            StartToHome();
+            Send("MenuInterfaceManager/MHome/ButtonQuests", "OnClick");
+            Host.RunSeconds(1.5f);
+            Assert.Empty(Shown("MenuInterfaceManager/MHome/"));
+            foreach (string line in new[] { "m_quest1", "m_quest2", "m_quest3" })
+                Assert.Contains(Shown("MenuInterfaceManager/MQuest/" + line + "/m_descriptionLabel"), l => !l.EndsWith("label \"\""));
+            Assert.Empty(Shown("MenuInterfaceManager/MQuest/m_newQuest/"));
+        }
+
+        [Fact]
+        public void PauseMutesResumesAndGoesHome()
+        {
+            StartToHome();
+            PlayUntilRunning();
+            Assert.Equal("GAME", StateId());
+            Send("MenuInterfaceManager/MGame/ButtonPause", "OnClick");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(3, Shown("MenuInterfaceManager/MPause/m_quest").Count(l => l.Contains("/m_descriptionLabel ")));
+
+            Send("MenuInterfaceManager/MPause/ButtonMusic", "OnClick");
+            Send("MenuInterfaceManager/MPause/ButtonSound", "OnClick");
+            Assert.Contains("MenuInterfaceManager/MPause/ButtonMusic  sprite common_btn_disabled_border", Shown("MenuInterfaceManager/MPause/ButtonMusic"));
+            Assert.True(PlayerPrefsStore.GetBool("PREF_MUSIC_MUTED", false) && PlayerPrefsStore.GetBool("PREF_SOUND_MUTED", false));
+
+            Send("MenuInterfaceManager/MPause/ButtonResume", "OnClick");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Shown("MenuInterfaceManager/MPause/"));
+
+            Send("MenuInterfaceManager/MGame/ButtonPause", "OnClick");
+            Send("MenuInterfaceManager/MPause/ButtonHome", "OnClick");
+            Host.RunSeconds(2);
+            Assert.Equal("MENU", StateId());
+            Assert.NotEmpty(Shown("MenuInterfaceManager/MHome/"));
+        }
+
+        [Fact]
+        public void PauseRetryRestartsTheRunAndQuestsLeaveForTheQuestScreen()
+        {
+            StartToHome();
+            PlayUntilRunning();
+            Send("MenuInterfaceManager/MGame/ButtonPause", "OnClick");
+            Send("MenuInterfaceManager/MPause/ButtonRetry", "OnClick");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Shown("MenuInterfaceManager/MPause/"));
+            Assert.Equal("GAME", StateId());
+            Assert.Equal("StandardRunState", InGameState());
+
+            UntilRunning();
+            Send("MenuInterfaceManager/MGame/ButtonPause", "OnClick");
+            Send("MenuInterfaceManager/MPause/ButtonQuests", "OnClick");
+            Host.RunSeconds(2);
+            Assert.Equal("MENU", StateId());
+            Assert.Equal(3, Shown("MenuInterfaceManager/MQuest/m_quest").Count(l => l.Contains("/m_descriptionLabel ")));
+        }
+
+        static ApplicationStateChange s_heard;
+        sealed class ApplicationStateChange { public string Old, New, Current, InGame; }
+
+        static void Heard(object oldState, object newState)
+        {
+            s_heard = new ApplicationStateChange { Old = Call(oldState, "getId").ToString(), New = Call(newState, "getId").ToString(), Current = StateId(), InGame = InGameState() };
+        }
+
+        [Fact]
+        public void ListenersHearAChangeOnceTheNewStateHasEntered()
+        {
+            StartToHome();
+            object manager = Find("ApplicationManager");
+            EventInfo changed = manager.GetType().GetEvent("onStateChanged");
+            changed.AddEventHandler(manager, Delegate.CreateDelegate(changed.EventHandlerType, typeof(FlowTests).GetMethod("Heard", BindingFlags.Static | BindingFlags.NonPublic)));
+            s_heard = null;
+            Send("MHome", "onPressToPlayClicked");
+            Assert.Equal("MENU", s_heard.Old);
+            Assert.Equal("GAME", s_heard.New);
+            Assert.Equal("GAME", s_heard.Current);
+            Assert.Equal("StandardRunState", s_heard.InGame);
+        }
+
+        [Fact]
+        public void ReturningFromTheBackgroundPausesTheRunBehindACountdown()
+        {
+            StartToHome();
+            PlayUntilRunning();
+            Host.SetPaused(true);
+            Host.SetPaused(false);
+            Host.RunSeconds(0.3f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Contains(Shown("MenuInterfaceManager/MCountDown/"), l => l.Contains("sprite game_start_3"));
+            Host.RunSeconds(3f);
+            Assert.Contains(Shown("MenuInterfaceManager/MCountDown/"), l => l.Contains("sprite game_start_go"));
+            Assert.NotEqual(0f, Time.timeScale);
+        }
+
+        [Fact]
+        public void GameOverGoesThroughItsStepsInOrderDownToTheLeaderboard()
+        {
+            string[] order = { "MGameOverDeathTutorial", "MGameOverQuestOver", "MGameOverScore", "MGameOverNewLevel", "MGameOverItemUnlocked", "MGameOverOutstripFriend" };
+            StartToHome();
+            Send("MHome", "onPressToPlayClicked");
+            Host.RunSeconds(2);
+            int before = Coins();
+            Call(Find("ApplicationManager"), "onGameFinished", Activator.CreateInstance(GameType("RunResult"), false, 120, 2, 340));
+            Host.RunSeconds(3);
+            Assert.Equal("GAME_OVER", StateId());
+            Assert.Equal(before + 120, Coins());
+
+            var seen = new System.Collections.Generic.List<string>();
+            while (StateId() == "GAME_OVER" && seen.Count < order.Length)
+            {
+                string step = order.First(s => !seen.Contains(s) && Host.Find("MenuInterfaceManager/MGameOver/" + s).activeInHierarchy);
+                seen.Add(step);
+                Send("MenuInterfaceManager/MGameOver/" + step + "/ButtonNext", "OnClick");
+                Host.RunSeconds(3);
+            }
+            Assert.Equal(seen.OrderBy(s => Array.IndexOf(order, s)), seen);
+            Assert.Contains("MGameOverScore", seen);
+            Assert.Equal("MENU", StateId());
+            Assert.Empty(Shown("MenuInterfaceManager/MGameOver/"));
+            Assert.True(Host.Find("MenuInterfaceManager/MLeaderboard").activeInHierarchy);
+        }
+    }
+}
