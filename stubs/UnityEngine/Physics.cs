@@ -127,7 +127,7 @@ namespace UnityEngine
         }
 
         // Box contacts of each body's own BoxCollider: triggers send OnTriggerEnter, solid boxes push a
-        // non-kinematic body out along the shallowest axis and send OnCollisionEnter/Exit. The "2D UI" layer takes no part.
+        // non-kinematic body out along the shallowest axis (with sliding friction) and send OnCollisionEnter/Exit. The "2D UI" layer takes no part.
         static void Contacts(Object[] bodies)
         {
             var colliders = Object.FindObjectsOfType(typeof(BoxCollider));
@@ -165,7 +165,16 @@ namespace UnityEngine
                         Vector3 p = b.transform.position; Set(ref p, axis, Get(p, axis) + sign * depth); b.transform.position = p;
                     }
                     Vector3 v = b.velocity; float vn = Get(v, axis) * sign;
-                    if (vn < 0) { Set(ref v, axis, -Get(v, axis) * (mine.Bounciness + other.Bounciness) * 0.5f); b.velocity = v; }
+                    if (vn < 0)
+                    {
+                        float e = (mine.Bounciness + other.Bounciness) * 0.5f, dvn = -vn * (1 + e);
+                        Set(ref v, axis, -Get(v, axis) * e);
+                        // Sliding friction (Unity's default dynamic friction, 0.6): the speed along the surface
+                        // drops by at most 0.6 times the change of the speed into it.
+                        for (int i = 0; i < 3; i++)
+                            if (i != axis) Set(ref v, i, (Get(v, i) < 0 ? -1f : 1f) * Mathf.Max(0f, Mathf.Abs(Get(v, i)) - 0.6f * dvn));
+                        b.velocity = v;
+                    }
                     if (fresh) { Send(mine, "OnCollisionEnter", new Collision(other)); Send(other, "OnCollisionEnter", new Collision(mine)); }
                 }
             }
