@@ -1,5 +1,4 @@
 // Scene 1, progress: quests, achievements, statistics, XP.
-using System;
 using brasatia.model;
 using brasatia.statistics.mission.common;
 using brasatia.statistics.mission.missions.description;
@@ -61,8 +60,8 @@ namespace Start
             Achievement(achievements, "coins_10000", MissionType.COLLECT_COINS, 10000).Scope = MissionScope.MULTIPLE_RUNS;
 
             GameObject progress = Make("Missions");
-            AddByName(progress, "MissionManager");
-            AddByName(progress, "AchievementManager");
+            progress.AddComponent<MissionManager>();
+            progress.AddComponent<AchievementManager>();
         }
 
         static MissionDescription Quest(MissionType type, int variant, MissionScope scope, int count, RewardLevel reward, MissionBundle bundle = MissionBundle.GENERICS)
@@ -82,14 +81,6 @@ namespace Start
                 Id = (int)type, SubId = catalog.achievementDescriptions.Count, GameCenterId = id, BundleId = id };
             catalog.achievementDescriptions.Add(achievement);
             return achievement;
-        }
-
-        /// <summary>Adds a component by its class name, as Unity 4 could: a class that leaves the build
-        /// (README's list) leaves the scene instead of breaking the start.</summary>
-        static void AddByName(GameObject go, string typeName)
-        {
-            Type type = typeof(MissionCatalog).Assembly.GetType(typeName);
-            if (type != null) go.AddComponent(type);
         }
     }
 }

@@ -12,16 +12,6 @@ namespace Tests
     {
         readonly List<string> m_events = new List<string>();
 
-        /// <summary>
-        /// A launch in a new process starts with no runner-state listeners; the earlier launches of this
-        /// test process left theirs (destroyed objects' handlers) on the static events.
-        /// </summary>
-        public EntityTests()
-        {
-            foreach (string e in new[] { "onStateEnter", "onStateExit" })
-                typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
-
         /// <summary>Launches with the saved hero, plays from home and runs until the runner passes the start gate.</summary>
         void Play(HeroType hero = HeroType.WIZARD)
         {

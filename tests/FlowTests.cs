@@ -10,43 +10,25 @@ namespace Tests
     /// <summary>
     /// The application's screens as the start builds them: ApplicationManager moves between states,
     /// MenuInterfaceManager shows the screens; buttons are clicked as their UIButtonMessage sends.
-    /// The game's types are reached by name, so this file builds while parts of src are still out.
     /// </summary>
     public class FlowTests : Launch
     {
-        static Type GameType(string name) { return typeof(AppInit).Assembly.GetType(name, true); }
-
-        static object Find(string type) { return Object.FindObjectOfType(GameType(type)); }
-
-        static object Get(object target, string member)
+        /// <summary>A private field the test reads (the game keeps its current states to itself).</summary>
+        static object Private(object target, string field)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                FieldInfo f = t.GetField(member, all);
-                if (f != null) return f.GetValue(target);
-                PropertyInfo p = t.GetProperty(member, all);
-                if (p != null) return p.GetValue(target);
-            }
-            throw new MissingMemberException(target.GetType().Name, member);
+            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
-        static object Call(object target, string method, params object[] args)
+        static int Coins() { return GameManager.localPlayer.wallet.TotalCoins; }
+
+        static string StateId() { return ((ApplicationState)Private(ApplicationManager.Instance, "m_state")).getId().ToString(); }
+
+        /// <summary>InGameManager is internal to the game: found by its class name.</summary>
+        static string InGameState()
         {
-            MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .First(x => x.Name == method && x.GetParameters().Length == args.Length);
-            return m.Invoke(target, args);
+            Object manager = Object.FindObjectOfType(typeof(AppInit).Assembly.GetType("InGameManager", true));
+            return Private(manager, "_inGameState").GetType().Name;
         }
-
-        static int Coins()
-        {
-            object player = GameType("GameManager").GetField("localPlayer").GetValue(null);
-            return (int)Get(Get(player, "wallet"), "TotalCoins");
-        }
-
-        static string StateId() { return Call(Get(Find("ApplicationManager"), "m_state"), "getId").ToString(); }
-
-        static string InGameState() { return Get(Find("InGameManager"), "_inGameState").GetType().Name; }
 
         static void Send(string target, string method)
         {
@@ -59,7 +41,7 @@ namespace Tests
             return ScreenDump.Dump().Split('\n').Where(l => l.StartsWith(pathPrefix, StringComparison.Ordinal)).ToArray();
         }
 
-        static string RunnerState() { return Convert.ToString(GameType("RunnerStateManager").GetProperty("CurrentState").GetValue(null)); }
+        static string RunnerState() { return Convert.ToString(RunnerStateManager.CurrentState); }
 
         /// <summary>From home: Play, then frames until the runner is past the walk-in (GO) and running.</summary>
         static void PlayUntilRunning()
@@ -216,18 +198,16 @@ namespace Tests
         static ApplicationStateChange s_heard;
         sealed class ApplicationStateChange { public string Old, New, Current, InGame; }
 
-        static void Heard(object oldState, object newState)
+        static void Heard(ApplicationState oldState, ApplicationState newState)
         {
-            s_heard = new ApplicationStateChange { Old = Call(oldState, "getId").ToString(), New = Call(newState, "getId").ToString(), Current = StateId(), InGame = InGameState() };
+            s_heard = new ApplicationStateChange { Old = oldState.getId().ToString(), New = newState.getId().ToString(), Current = StateId(), InGame = InGameState() };
         }
 
         [Fact]
         public void ListenersHearAChangeOnceTheNewStateHasEntered()
         {
             StartToHome();
-            object manager = Find("ApplicationManager");
-            EventInfo changed = manager.GetType().GetEvent("onStateChanged");
-            changed.AddEventHandler(manager, Delegate.CreateDelegate(changed.EventHandlerType, typeof(FlowTests).GetMethod("Heard", BindingFlags.Static | BindingFlags.NonPublic)));
+            ApplicationManager.Instance.onStateChanged += Heard;
             s_heard = null;
             Send("MHome", "onPressToPlayClicked");
             Assert.Equal("MENU", s_heard.Old);
@@ -259,7 +239,7 @@ namespace Tests
             Send("MHome", "onPressToPlayClicked");
             Host.RunSeconds(2);
             int before = Coins();
-            Call(Find("ApplicationManager"), "onGameFinished", Activator.CreateInstance(GameType("RunResult"), false, 120, 2, 340));
+            ApplicationManager.Instance.onGameFinished(new RunResult(false, 120, 2, 340));
             Host.RunSeconds(3);
             Assert.Equal("GAME_OVER", StateId());
             Assert.Equal(before + 120, Coins());

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +16,7 @@ namespace Tests
         protected Launch()
         {
             Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", PrefsPath);
-            Host.Reset();
+            NewProcess();
         }
 
         /// <summary>Launches the game through the start, as `dotnet run --project start` does.</summary>
@@ -25,7 +26,19 @@ namespace Tests
         protected void Relaunch()
         {
             PlayerPrefs.Save();
+            NewProcess();
+        }
+
+        /// <summary>
+        /// What a new process starts without: the scene, the runner state machine's static listeners (the
+        /// destroyed objects' handlers an earlier launch left) and the hero registry, built once per process.
+        /// </summary>
+        static void NewProcess()
+        {
             Host.Reset();
+            foreach (string e in new[] { "onStateEnter", "onStateExit" })
+                typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
         public void Dispose()

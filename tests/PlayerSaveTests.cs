@@ -1,4 +1,3 @@
-using System.Reflection;
 using brasatia.model;
 using brasatia.statistics.mission.missions.description;
 using Xunit;
@@ -15,16 +14,9 @@ namespace Tests
             return player;
         }
 
-        // HeroRegistry is built once per process; a relaunch builds it again from the prefs.
-        static void ForgetHeroRegistry()
-        {
-            typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
         [Fact]
         public void CoinsHeroesBoostsAndItemsAreReadBackByASecondLaunch()
         {
-            ForgetHeroRegistry();
             Player player = LoadPlayer();
             player.wallet.AddCoins(12000);
             HeroData knight = HeroRegistry.Instance.KnightData;
@@ -39,7 +31,6 @@ namespace Tests
             PlayerPrefsStore.SetInt("PREF_CHARACTER_INVENTORY_COUNT_" + new ConsumableItem(ConsumableItemType.HEAD_START, 3).Key, 2);
 
             Relaunch();
-            ForgetHeroRegistry();
             player = LoadPlayer();
 
             Assert.Equal(12000, player.wallet.TotalCoins);

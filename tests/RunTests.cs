@@ -13,14 +13,6 @@ namespace Tests
 
         static Transform Runner { get { return RunnerSingleton.Instance.transform; } }
 
-        /// <summary>A launch in the same process: the runner state machine's static events still hold the last
-        /// game's destroyed listeners, which a real launch would not have.</summary>
-        public RunTests()
-        {
-            foreach (string e in new[] { "onStateEnter", "onStateExit" })
-                typeof(RunnerStateManager).GetField(e, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-        }
-
         /// <summary>Launches with the saved hero and waits for home. The debug switch keeps entities from spawning
         /// (their random pick-ups would change the run).</summary>
         void Home(int hero)
@@ -156,7 +148,7 @@ namespace Tests
             UntilPlaying();
             HashSet<float> floors = new HashSet<float>();
             int playing = 0;
-            for (int i = 0; i < 40 * 60; i++)
+            for (int i = 0; i < 60 * 60; i++)
             {
                 Host.Frame();
                 playing = RunnerStateManager.CurrentState == RunnerStates.Play ? playing + 1 : 0;
