@@ -117,7 +117,7 @@ namespace Start
 
             menus.menuInterfaceIntro = Make<MIntro>("MIntro", root);
             BuildHome(menus, root);
-            menus.menuInterfaceShop = Make<MShop>("MShop", root);
+            BuildShop(menus.menuInterfaceShop = Make<MShop>("MShop", root));
             BuildQuests(menus, root);
             // The leaderboard, where the game over ends; its message center slides with its own tween.
             MLeaderboard leaderboard = Make<MLeaderboard>("MLeaderboard", root);

@@ -1,5 +1,6 @@
 using brasatia.model;
 using brasatia.statistics.mission.missions.description;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -45,6 +46,51 @@ namespace Tests
             Assert.Equal(0, player.boostLevels.ProtectionLevel);
             Assert.Equal(2, new ConsumableItem(ConsumableItemType.HEAD_START, 3).Count);
             Assert.Equal(0, new ConsumableItem(ConsumableItemType.RESURRECTION, 3).Count);
+        }
+
+        const string Shop = "MenuInterfaceManager/MShop/";
+        const string Armory = "interfaceHeroes/m_menuShopHeroesSubTabs/heroesArmory/Table/";
+
+        void OpenShop(int coins = 0)
+        {
+            Start();
+            Host.RunSeconds(5);
+            if (coins > 0)
+            {
+                GameManager.localPlayer.wallet.AddCoins(coins - GameManager.localPlayer.wallet.TotalCoins);
+                GameManager.localPlayer.playerStat.Level = 5;   // the knight and the items unlocked
+            }
+            global::Start.Program.Send("MHome", "onShopButtonClicked", null);
+            Host.RunSeconds(3);
+        }
+
+        void Click(string path)
+        {
+            global::Start.Program.Send(Shop + path, "OnClick", null);
+            Host.RunSeconds(0.5f);
+        }
+
+        [Fact]
+        public void WhatTheShopScreenBuysIsShownAgainByASecondLaunch()
+        {
+            OpenShop(30000);
+            Click(Armory + "ArmoryRowwizard02/ButtonBuy");   // 12 500, worn
+            Click("interfaceHeroes/menuShopHeroesCharacter/ButtonNext");
+            Click("interfaceHeroes/menuShopHeroesCharacter/ChooseButton/Button");   // the knight, 10 000, chosen
+            Click("Tabs/TabInventory");
+            Click("interfaceInventory/Table/21-BonusRow/ButtonBuy");   // coin magnet level 1, 2 500
+            Click("interfaceInventory/Table/42-InventoryRow/ButtonBuy");   // a head start, 1 000
+
+            Relaunch();
+            OpenShop();
+            string screen = ScreenDump.Dump();
+            Assert.Contains(Shop + "interfaceLevelCoins/m_labelCoins  label \"000 004 000\"", screen);
+            Assert.Contains(Shop + Armory + "ArmoryRowwizard02/m_spriteCheck", screen);
+            Assert.Contains(Shop + "interfaceInventory/m_labelHeadstartCount  label \"1\"", screen);
+            Assert.Contains(Shop + "interfaceInventory/Table/21-BonusRow/Hexagon1", screen);
+            Assert.DoesNotContain(Shop + "interfaceInventory/Table/21-BonusRow/Hexagon2", screen);
+            Click("interfaceHeroes/menuShopHeroesCharacter/ButtonNext");
+            Assert.Contains(Shop + "interfaceHeroes/menuShopHeroesCharacter/ChooseButton/Label  label \"Selected\"", ScreenDump.Dump());
         }
     }
 }
