@@ -14,7 +14,7 @@ namespace Start
 
             // The quest pool. Id is the mission type, SubId the variant: together the save key.
             MissionCatalog quests = Make("MissionRepository").AddComponent<MissionRepositoryBehaviour>().missionRepository;
-            Add(quests, Quest(MissionType.RUN_DISTANCE, 0, MissionScope.SINGLE_RUN, 500, RewardLevel.EASY));
+            Add(quests, Quest(MissionType.RUN_DISTANCE, 0, MissionScope.SINGLE_RUN, 30, RewardLevel.EASY));
             Add(quests, Quest(MissionType.COLLECT_COINS, 0, MissionScope.SINGLE_RUN, 100, RewardLevel.EASY));
             Add(quests, Quest(MissionType.KILL_ENEMIES, 0, MissionScope.MULTIPLE_RUNS, 10, RewardLevel.EASY));
             Add(quests, Quest(MissionType.RUN_DISTANCE, 1, MissionScope.MULTIPLE_RUNS, 3000, RewardLevel.MEDIUM));
