@@ -10,7 +10,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float depth { get; set; }
-        public float nearClipPlane { get; set; } = 0.3f;
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         // The first enabled camera tagged "MainCamera" among active objects, as in Unity.
