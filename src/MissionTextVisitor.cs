@@ -57,9 +57,12 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return new MissionDisplay(text, progressionPercent);
     }
 
+    /// <summary>
+    /// Achievement goals have no objective text here: they give an empty one.
+    /// </summary>
     public static string DescribeMission(MissionDescription descriptor, TranslationBundle translationBundle = null)
     {
-        return descriptor.getMissionDescriptor().accept(new MissionTextVisitor(translationBundle), null);
+        return descriptor.getMissionDescriptor().accept(new MissionTextVisitor(translationBundle), null) ?? string.Empty;
     }
 
     /// <summary>

@@ -91,7 +91,7 @@ public class Player
 		mPlayerStat.MedalGoldCount = PlayerPrefsStore.GetInt("PREF_PLAYER_MEDAL_GOLD", 0);
 		mPlayerStat.MedalSilverCount = PlayerPrefsStore.GetInt("PREF_PLAYER_MEDAL_SILVER", 0);
 		mPlayerStat.MedalBronzeCount = PlayerPrefsStore.GetInt("PREF_PLAYER_MEDAL_BRONZE", 0);
-		mPlayerStat.Vanity = PlayerPrefsStore.GetString("PREF_PLAYER_VANITY_BEST_SCORE", null);
+		mPlayerStat.Vanity = PlayerPrefsStore.GetString("PREF_PLAYER_VANITY_BEST_SCORE", string.Empty);
 
 		mPlayerGender = PlayerPrefsStore.GetString("PREF_PLAYER_GENDER", null);
 		mPlayerAge = PlayerPrefsStore.GetInt("PREF_PLAYER_AGE", 0);

@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// HTTP requests to the game server (back office) and the social network's Graph API, with form
-/// parameters. The request runs in the background; its callback runs on the main loop, from a
+/// parameters. The request is sent at once; its callback runs on the main loop the next frame, from a
 /// coroutine of the calling behaviour (so a destroyed caller gets no callback). A request that
 /// cannot reach its host answers through the same callback as an error (code -5, generic).
 /// </summary>
@@ -150,12 +150,16 @@ public static class ServerRequest
 		}
 	}
 
+	/// <summary>
+	/// The frame after the request waits for its reply, so a reply always comes one frame after its
+	/// request, however fast the frames go.
+	/// </summary>
 	private static IEnumerator deliver(Task task, Action callback)
 	{
 		yield return null;
-		while (task != null && !task.IsCompleted)
+		if (task != null)
 		{
-			yield return null;
+			task.Wait();
 		}
 		callback();
 	}

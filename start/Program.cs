@@ -13,6 +13,8 @@ namespace Start
     {
         public static int Main()
         {
+            // The back office and social network stand-in, unless one already answers on the port.
+            BackOfficeServer.Start(new Uri(BuildInfo.Current.backOfficePrefix).Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
             Launch();
             Run(Console.In, Console.Out);
             PlayerPrefs.Save();

@@ -119,12 +119,7 @@ namespace Start
             BuildHome(menus, root);
             BuildShop(menus.menuInterfaceShop = Make<MShop>("MShop", root));
             BuildQuests(menus, root);
-            // The leaderboard, where the game over ends; its message center slides with its own tween.
-            MLeaderboard leaderboard = Make<MLeaderboard>("MLeaderboard", root);
-            GameObject messages = Make("interfaceMessageCenter", leaderboard.transform);
-            messages.AddComponent<TweenPosition>().enabled = false;
-            leaderboard.interfaceMessageCenter = messages.AddComponent<MLeaderboardMessageCenter>();
-            menus.menuInterfaceLeaderboard = leaderboard;
+            BuildLeaderboard(menus, root);
 
             // In-run HUD: slides with the tween on its own object.
             MGame game = Make<MGame>("MGame", root);

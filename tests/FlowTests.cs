@@ -123,18 +123,52 @@ namespace Tests
             Assert.True(Host.QuitRequested);
         }
 
+        /// <summary>
+        /// Signed in from the leaderboard, the player ends a one-second tournament first with a run's score; at the
+        /// next launch home shows the back office's prize in the reward popup, and validate credits it.
+        /// </summary>
         [Fact]
-        public void ThePendingRewardPopupCreditsItsCoinsOnValidate()
+        public void ATournamentPrizeShowsOnHomeInThePendingRewardPopupAndValidateCreditsIt()
         {
-            PlayerPrefsStore.SetInt("PREF_REWARD_PENDING_COINS", 750);
-            StartToHome();
-            int before = Coins();
-            Assert.NotEmpty(Shown("MenuInterfaceManager/PopupReward(Clone)"));
-            Send("MenuInterfaceManager/PopupReward(Clone)/ButtonValidate", "OnClick");
-            Host.Frame();
-            Assert.Equal(before + 750, Coins());
-            Assert.Empty(Shown("MenuInterfaceManager/PopupReward(Clone)"));
-            Assert.Equal(0, PlayerPrefsStore.GetInt("PREF_REWARD_PENDING_COINS", -1));
+            Server.Stop();
+            Environment.SetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS", "1");
+            BackOfficeServer server = BackOfficeServer.Start(Server.Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
+            Environment.SetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS", null);
+            try
+            {
+                StartToHome();
+                Send("MHome", "onLeaderboardButtonClicked");
+                Host.RunSeconds(2);
+                Send("MLeaderboardRanking", "onFacebookLoginClicked");
+                Host.RunSeconds(1);
+                Assert.Contains(Shown("MenuInterfaceManager/MLeaderboard/interfaceRanking/m_friendTable/Friend 01/m_labelName"), l => l.Contains("\"Player\""));
+                Send("MLeaderboard", "onBackButtonPressed");
+                Host.RunSeconds(2);
+                Send("MHome", "onPressToPlayClicked");
+                Host.RunSeconds(2);
+                ApplicationManager.Instance.onGameFinished(new RunResult(false, 0, 0, 340));
+                Host.RunSeconds(3);
+                for (int i = 0; i < 8 && StateId() == "GAME_OVER"; i++)
+                {
+                    string next = Shown("MenuInterfaceManager/MGameOver/").First(l => l.Contains("/ButtonNext "));
+                    Send(next.Substring(0, next.IndexOf("/ButtonNext") + 11), "OnClick");
+                    Host.RunSeconds(3);
+                }
+                System.Threading.Thread.Sleep(1100);
+
+                Relaunch();
+                StartToHome();
+                Assert.Contains(Shown("MenuInterfaceManager/PopupReward(Clone)/m_labelCoinAmount"), l => l.Contains("1000"));
+                int before = Coins();
+                Send("MenuInterfaceManager/PopupReward(Clone)/ButtonValidate", "OnClick");
+                Host.Frame();
+                Assert.Equal(before + 1000, Coins());
+                Assert.Empty(Shown("MenuInterfaceManager/PopupReward(Clone)"));
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]

@@ -13,9 +13,16 @@ namespace Tests
     {
         protected readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 
+        /// <summary>The test's own back office and social network stand-in, on a free port.</summary>
+        protected readonly BackOfficeServer Server;
+
         protected Launch()
         {
             Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", PrefsPath);
+            int port = BackOfficeServer.FreePort();
+            Environment.SetEnvironmentVariable("RUNNER_SERVER_PORT", port.ToString());
+            BuildInfo.Current = BuildInfo.GetAppInfoFromVersionType(BuildInfo.VersionType.RELEASE);
+            Server = BackOfficeServer.Start(port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
             NewProcess();
         }
 
@@ -31,11 +38,13 @@ namespace Tests
 
         /// <summary>
         /// What a new process starts without: the scene, the runner state machine's static listeners (the
-        /// destroyed objects' handlers an earlier launch left) and the hero registry, built once per process.
+        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, and
+        /// the social network session.
         /// </summary>
         static void NewProcess()
         {
             Host.Reset();
+            Facebook.instance.accessToken = Facebook.instance.appAccessToken = null;
             foreach (string e in new[] { "onStateEnter", "onStateExit" })
                 typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
@@ -44,6 +53,7 @@ namespace Tests
         public void Dispose()
         {
             Host.Reset();
+            Server.Stop();
             File.Delete(PrefsPath);
         }
     }

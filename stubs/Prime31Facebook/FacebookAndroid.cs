@@ -11,10 +11,10 @@ public enum FacebookSessionDefaultAudience
 }
 
 /// <summary>
-/// Every call is recorded in <see cref="calls"/>. There is no account on this device unless a test signs one in
-/// by setting Facebook.instance.accessToken first: login then opens the session (sessionOpenedEvent) with the
-/// asked permissions, otherwise it fails (loginFailedEvent), both on a later frame. A dialog stays open: nothing
-/// answers it.
+/// Every call is recorded in <see cref="calls"/>. Login signs in the device's account, named by RUNNER_SOCIAL_USER
+/// ("Player" when unset), unless a token is already set: its name is the session's access token, which the social
+/// network stand-in (stubs/BackOffice) knows the user by. The session opens (sessionOpenedEvent) with the asked
+/// permissions on a later frame. A dialog stays open: nothing answers it.
 /// </summary>
 public static class FacebookAndroid
 {
@@ -32,8 +32,7 @@ public static class FacebookAndroid
 		calls.Add("loginWithReadPermissions " + string.Join(",", permissions));
 		if (string.IsNullOrEmpty(Facebook.instance.accessToken))
 		{
-			FacebookManager.postLoginFailed(new P31Error("no account signed in on this device"));
-			return;
+			Facebook.instance.accessToken = System.Environment.GetEnvironmentVariable("RUNNER_SOCIAL_USER") ?? "Player";
 		}
 		s_permissions.Clear();
 		s_permissions.AddRange(permissions);

@@ -20,14 +20,6 @@ public static class FacebookManager
 		});
 	}
 
-	internal static void postLoginFailed(P31Error error)
-	{
-		PluginHost.Post(() =>
-		{
-			if (loginFailedEvent != null) loginFailedEvent(error);
-		});
-	}
-
 	internal static void postDialogCompleted(string url)
 	{
 		PluginHost.Post(() =>

@@ -1,0 +1,439 @@
+// Stand-in for the game's back office and the social network's Graph API (not their code): a small
+// HTTP server on this machine that answers the endpoints the game calls from what earlier requests
+// stored in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+/// <summary>
+/// Back office at "/api/...", Graph API at "/graph/...". The social network's users are the accounts
+/// signed in on this machine (a user is made the first time its access token is seen), each one the
+/// friend of all the others. A tournament lasts RUNNER_TOURNAMENT_SECONDS (a week when unset); when it
+/// is over, each player is ranked with the friends who have a server account: ranks 1 to 3 get a medal
+/// and a prize, every player's score goes back to 0 and the next tournament starts. Each back-office
+/// request is checked for its "key" field (error 14 when it does not match).
+/// </summary>
+public class BackOfficeServer
+{
+	private class Profile
+	{
+		public string nid, fid, first_name, last_name, vanity = "";
+		public long score, high_score, level, coins, g, s, b, rank, reward;
+	}
+
+	private class Challenge
+	{
+		public long cid, state, owner_progress, guest_progress;
+		public Profile owner, guest;
+		public Dictionary<string, string> run;
+		public DateTime updated;
+	}
+
+	private static readonly int[] PRIZES = { 1000, 750, 500 };
+
+	private readonly HttpListener m_listener = new HttpListener();
+	private readonly string m_bundleId, m_versionCode;
+	private readonly TimeSpan m_tournamentLength;
+	private readonly Dictionary<string, Profile> m_users = new Dictionary<string, Profile>();
+	private readonly List<Profile> m_profiles = new List<Profile>();
+	private readonly List<Challenge> m_challenges = new List<Challenge>();
+	private readonly List<Dictionary<string, object>> m_appRequests = new List<Dictionary<string, object>>();
+	private readonly Random m_random = new Random();
+	private DateTime m_tournamentEnd;
+	private long m_nextId = 100001;
+
+	public int Port { get; private set; }
+
+	private BackOfficeServer(int port, string bundleId, int versionCode)
+	{
+		Port = port;
+		m_bundleId = bundleId;
+		m_versionCode = versionCode.ToString();
+		string seconds = Environment.GetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS");
+		m_tournamentLength = TimeSpan.FromSeconds(string.IsNullOrEmpty(seconds) ? 7 * 24 * 3600 : double.Parse(seconds));
+		m_tournamentEnd = DateTime.UtcNow + m_tournamentLength;
+	}
+
+	/// <summary>Listens on 127.0.0.1:port; null when the port is taken (a server already answers there).</summary>
+	public static BackOfficeServer Start(int port, string bundleId, int versionCode)
+	{
+		BackOfficeServer server = new BackOfficeServer(port, bundleId, versionCode);
+		server.m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		try
+		{
+			server.m_listener.Start();
+		}
+		catch (HttpListenerException)
+		{
+			return null;
+		}
+		Task.Run(server.serve);
+		return server;
+	}
+
+	/// <summary>A port no one listens on, for a test's own server.</summary>
+	public static int FreePort()
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	public void Stop()
+	{
+		m_listener.Close();
+	}
+
+	private async Task serve()
+	{
+		while (m_listener.IsListening)
+		{
+			HttpListenerContext context;
+			try
+			{
+				context = await m_listener.GetContextAsync();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			HttpListenerRequest request = context.Request;
+			Dictionary<string, string> fields = parse(request.Url.Query.TrimStart('?'));
+			if (request.HasEntityBody)
+			{
+				foreach (KeyValuePair<string, string> field in parse(new StreamReader(request.InputStream).ReadToEnd()))
+				{
+					fields[field.Key] = field.Value;
+				}
+			}
+			string path = request.Url.AbsolutePath.Trim('/');
+			object reply;
+			int status = 200;
+			lock (m_profiles)
+			{
+				if (path.StartsWith("graph/"))
+				{
+					reply = graph(request.HttpMethod, path.Substring(6), fields, ref status);
+				}
+				else
+				{
+					endTournamentIfOver();
+					string error = checkKey(path, fields);
+					reply = error != null ? fail(14, error) : backOffice(path, fields);
+				}
+			}
+			byte[] body = Encoding.UTF8.GetBytes(reply as string ?? JsonSerializer.Serialize(reply));
+			context.Response.StatusCode = status;
+			context.Response.OutputStream.Write(body, 0, body.Length);
+			context.Response.Close();
+		}
+	}
+
+	private static Dictionary<string, string> parse(string form)
+	{
+		Dictionary<string, string> fields = new Dictionary<string, string>();
+		foreach (string pair in form.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			int equals = pair.IndexOf('=');
+			string key = equals < 0 ? pair : pair.Substring(0, equals);
+			fields[WebUtility.UrlDecode(key)] = equals < 0 ? "" : WebUtility.UrlDecode(pair.Substring(equals + 1));
+		}
+		return fields;
+	}
+
+	private static string get(Dictionary<string, string> fields, string key)
+	{
+		string value;
+		return fields.TryGetValue(key, out value) ? value : "";
+	}
+
+	/// <summary>The key each endpoint's request must carry, built from its fields and the build's ids.</summary>
+	private string checkKey(string path, Dictionary<string, string> f)
+	{
+		string expected;
+		switch (path)
+		{
+		case "api/get/application":
+		case "api/report/error":
+			expected = m_versionCode + m_bundleId.Substring(5);
+			break;
+		case "api/update/profile":
+			expected = get(f, "nid") + m_bundleId + get(f, "nid");
+			break;
+		case "api/update/leaderboard/score":
+			expected = get(f, "nid") + m_bundleId + get(f, "score");
+			break;
+		case "api/get/donjon/lobby":
+			expected = get(f, "nid") + m_versionCode;
+			break;
+		case "api/get/donjon/randomplayer":
+			expected = m_bundleId + get(f, "nid");
+			break;
+		case "api/create/donjon/challenge":
+			expected = get(f, "decor") + m_bundleId + get(f, "goal");
+			break;
+		case "api/update/donjon/progress":
+			expected = get(f, "progress") + m_bundleId + get(f, "cid");
+			break;
+		case "api/update/donjon/challenge/nudge":
+		case "api/remove/donjon/challenge":
+			expected = get(f, "nid") + m_bundleId + get(f, "cid");
+			break;
+		case "api/push/profile":
+			expected = get(f, "rid") + get(f, "message");
+			break;
+		default:
+			expected = m_bundleId.ToUpper() + m_versionCode;
+			break;
+		}
+		return get(f, "key") == expected ? null : "invalid key";
+	}
+
+	private static Dictionary<string, object> fail(int code, string message)
+	{
+		return new Dictionary<string, object> { { "errors", new[] { new Dictionary<string, object> { { "msg", message }, { "code", code } } } } };
+	}
+
+	private static Dictionary<string, object> data(params object[] pairs)
+	{
+		Dictionary<string, object> content = new Dictionary<string, object>();
+		for (int i = 0; i < pairs.Length; i += 2)
+		{
+			content[(string)pairs[i]] = pairs[i + 1];
+		}
+		return new Dictionary<string, object> { { "data", content } };
+	}
+
+	private object backOffice(string path, Dictionary<string, string> f)
+	{
+		if (path == "api/get/application" || path == "api/report/error" || path == "api/push/profile")
+		{
+			return data();
+		}
+		if (path.StartsWith("api/create/profile/"))
+		{
+			Profile created = m_profiles.FirstOrDefault(p => p.fid == get(f, "fid"));
+			if (created == null)
+			{
+				created = new Profile { nid = (m_nextId++).ToString(), fid = get(f, "fid") };
+				m_profiles.Add(created);
+			}
+			created.first_name = get(f, "first_name");
+			created.last_name = get(f, "last_name");
+			long.TryParse(get(f, "level"), out created.level);
+			long score;
+			long.TryParse(get(f, "score"), out score);
+			created.score = Math.Max(created.score, score);
+			created.high_score = Math.Max(created.high_score, created.score);
+			f["nid"] = created.nid;
+			return path.EndsWith("donjon") ? lobby(created) : leaderboard(created);
+		}
+		Profile me = m_profiles.FirstOrDefault(p => p.nid == get(f, "nid") || p.nid == get(f, "owner"));
+		if (me == null)
+		{
+			return fail(10, "unknown player");
+		}
+		Challenge challenge = m_challenges.FirstOrDefault(c => c.cid.ToString() == get(f, "cid") && (c.owner == me || c.guest == me));
+		switch (path)
+		{
+		case "api/get/leaderboard/front":
+		case "api/get/leaderboard/back":
+			return leaderboard(me);
+		case "api/update/profile":
+			long.TryParse(get(f, "level"), out me.level);
+			long.TryParse(get(f, "coins"), out me.coins);
+			return data();
+		case "api/update/leaderboard/score":
+			long score;
+			long.TryParse(get(f, "score"), out score);
+			me.score = Math.Max(me.score, score);
+			me.high_score = Math.Max(me.high_score, me.score);
+			me.vanity = get(f, "vanity");
+			return data("score", me.score);
+		case "api/get/donjon/lobby":
+			return lobby(me);
+		case "api/get/donjon/randomplayer":
+			List<Profile> others = m_profiles.Where(p => p != me).ToList();
+			return others.Count == 0 ? fail(-4, "no player found") : data("player", player(others[m_random.Next(others.Count)]));
+		case "api/get/donjon/players":
+			return data("players", m_profiles.Where(p => p != me).Select(player).ToList());
+		case "api/create/donjon/challenge":
+			return createChallenge(me, f);
+		case "api/update/donjon/progress":
+			if (challenge == null || challenge.state != (challenge.owner == me ? 0 : 1))
+			{
+				return fail(-5, "no challenge to play");
+			}
+			long progress;
+			long.TryParse(get(f, "progress"), out progress);
+			if (challenge.owner == me)
+			{
+				challenge.owner_progress = progress;
+			}
+			else
+			{
+				challenge.guest_progress = progress;
+			}
+			challenge.state = challenge.state + (challenge.state == 0 ? 1 : 3);
+			challenge.updated = DateTime.UtcNow;
+			return data();
+		case "api/update/donjon/challenge/nudge":
+			return lobby(me);
+		case "api/remove/donjon/challenge":
+			if (challenge != null)
+			{
+				challenge.state = challenge.owner == me ? 3 : 2;
+			}
+			return data();
+		}
+		return fail(-5, "unknown request " + path);
+	}
+
+	/// <summary>The guest is a server id, or a social id (an account is made for a friend who has none).</summary>
+	private object createChallenge(Profile me, Dictionary<string, string> f)
+	{
+		string guestId = get(f, "guest");
+		Profile guest = m_profiles.FirstOrDefault(p => p.nid == guestId) ?? m_profiles.FirstOrDefault(p => p.fid == guestId);
+		if (guest == null)
+		{
+			guest = new Profile { nid = (m_nextId++).ToString(), fid = guestId, first_name = get(f, "guest_first_name"), last_name = get(f, "guest_last_name") };
+			m_profiles.Add(guest);
+		}
+		if (m_challenges.Any(c => c.state < 2 && ((c.owner == me && c.guest == guest) || (c.owner == guest && c.guest == me))))
+		{
+			return fail(16, "challenge already exists");
+		}
+		Challenge challenge = new Challenge { cid = m_nextId++, owner = me, guest = guest, run = f, updated = DateTime.UtcNow };
+		m_challenges.Add(challenge);
+		return data("challenge", new Dictionary<string, object> { { "cid", challenge.cid } });
+	}
+
+	private static Dictionary<string, object> player(Profile p)
+	{
+		return new Dictionary<string, object> { { "nid", p.nid }, { "first_name", p.first_name }, { "last_name", p.last_name }, { "fid", p.fid } };
+	}
+
+	private object lobby(Profile me)
+	{
+		List<object> rows = new List<object>();
+		foreach (Challenge c in m_challenges.Where(c => c.owner == me || c.guest == me))
+		{
+			Profile opponent = c.owner == me ? c.guest : c.owner;
+			Dictionary<string, object> row = player(opponent);
+			row.Remove("nid");
+			row["cid"] = c.cid;
+			row["opponent_nid"] = opponent.nid;
+			row["owner"] = c.owner == me;
+			row["state"] = c.state;
+			foreach (string key in new[] { "gain", "decor", "mission", "run", "goal", "speed", "runner" })
+			{
+				long value;
+				long.TryParse(get(c.run, key), out value);
+				row[key] = value;
+			}
+			row["owner_progress"] = c.owner_progress;
+			row["guest_progress"] = c.guest_progress;
+			row["elapsed_time"] = (long)(DateTime.UtcNow - c.updated).TotalSeconds;
+			rows.Add(row);
+		}
+		return data("lobby", rows, "profile", new Dictionary<string, object> { { "nid", me.nid } });
+	}
+
+	private object leaderboard(Profile me)
+	{
+		Dictionary<string, object> profile = ranked(me);
+		profile["previous_tournament_result"] = new Dictionary<string, object> { { "rank", me.rank } };
+		profile["reward"] = new Dictionary<string, object> { { "coins", me.reward } };
+		me.rank = 0;
+		me.reward = 0;
+		return data("players", friends(me).Select(ranked).ToList(),
+			"refresh_times", new Dictionary<string, object> { { "back", 300 }, { "front", 10 } },
+			"tournament", new Dictionary<string, object> { { "time_left", (long)Math.Max(0, (m_tournamentEnd - DateTime.UtcNow).TotalSeconds) } },
+			"profile", profile);
+	}
+
+	private static Dictionary<string, object> ranked(Profile p)
+	{
+		Dictionary<string, object> row = player(p);
+		row["g"] = p.g;
+		row["s"] = p.s;
+		row["b"] = p.b;
+		row["level"] = p.level;
+		row["score"] = p.score;
+		row["high_score"] = p.high_score;
+		row["vanity"] = p.vanity;
+		return row;
+	}
+
+	/// <summary>Everyone is everyone's friend on this machine's social network.</summary>
+	private IEnumerable<Profile> friends(Profile me)
+	{
+		return m_profiles.Where(p => p != me && m_users.Values.Any(u => u.fid == p.fid));
+	}
+
+	private void endTournamentIfOver()
+	{
+		if (DateTime.UtcNow < m_tournamentEnd)
+		{
+			return;
+		}
+		foreach (Profile p in m_profiles.Where(p => p.score > 0))
+		{
+			p.rank = 1 + friends(p).Count(o => o.score > p.score);
+			p.reward = p.rank <= PRIZES.Length ? PRIZES[p.rank - 1] : 0;
+			p.g += p.rank == 1 ? 1 : 0;
+			p.s += p.rank == 2 ? 1 : 0;
+			p.b += p.rank == 3 ? 1 : 0;
+		}
+		foreach (Profile p in m_profiles)
+		{
+			p.score = 0;
+		}
+		m_tournamentEnd = DateTime.UtcNow + m_tournamentLength;
+	}
+
+	private object graph(string method, string path, Dictionary<string, string> f, ref int status)
+	{
+		if (path == "oauth/access_token")
+		{
+			return "access_token=app|" + get(f, "client_id");
+		}
+		Profile user;
+		string token = get(f, "access_token");
+		if (!m_users.TryGetValue(token, out user))
+		{
+			if (token == "" || token.StartsWith("app|"))
+			{
+				status = 400;
+				return new Dictionary<string, object> { { "error", new Dictionary<string, object> { { "message", "invalid access token" }, { "type", "OAuthException" }, { "code", 190 } } } };
+			}
+			user = new Profile { fid = (m_nextId++).ToString(), first_name = token, last_name = "" };
+			m_users[token] = user;
+		}
+		string[] parts = path.Split('/');
+		if (method == "DELETE")
+		{
+			return m_appRequests.RemoveAll(r => (string)r["id"] == parts[0]) > 0 ? "true" : "false";
+		}
+		if (method == "POST")
+		{
+			return "true";
+		}
+		switch (parts.Length > 1 ? parts[1] : "")
+		{
+		case "friends":
+			return new Dictionary<string, object> { { "data", m_users.Values.Where(u => u != user).Select(u => new Dictionary<string, object> { { "id", u.fid }, { "first_name", u.first_name }, { "last_name", u.last_name } }).ToList() }, { "paging", new Dictionary<string, object>() } };
+		case "apprequests":
+			string to = parts[0] == "me" ? user.fid : parts[0];
+			return new Dictionary<string, object> { { "data", m_appRequests.Where(r => (string)r["to"] == to).ToList() } };
+		}
+		return new Dictionary<string, object> { { "id", user.fid }, { "first_name", user.first_name }, { "last_name", user.last_name } };
+	}
+}
