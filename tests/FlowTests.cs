@@ -123,9 +123,39 @@ namespace Tests
             Assert.True(Host.QuitRequested);
         }
 
+        /// <summary>Home → leaderboard → the social sign-in and the server account → back home.</summary>
+        void SignInFromTheLeaderboard()
+        {
+            Send("MHome", "onLeaderboardButtonClicked");
+            Host.RunSeconds(2);
+            Send("MLeaderboardRanking", "onFacebookLoginClicked");
+            Host.RunSeconds(1);
+        }
+
+        /// <summary>A run from home that ends at the distance given, its game-over steps clicked through; what they showed.</summary>
+        System.Collections.Generic.List<string> GameOverAfter(int distance)
+        {
+            var seen = new System.Collections.Generic.List<string>();
+            Send("MLeaderboard", "onBackButtonPressed");
+            Host.RunSeconds(2);
+            Send("MHome", "onPressToPlayClicked");
+            Host.RunSeconds(2);
+            ApplicationManager.Instance.onGameFinished(new RunResult(false, 0, 0, distance));
+            Host.RunSeconds(8);
+            for (int i = 0; i < 8 && StateId() == "GAME_OVER"; i++)
+            {
+                string next = Shown("MenuInterfaceManager/MGameOver/").First(l => l.Contains("/ButtonNext "));
+                seen.AddRange(Shown("MenuInterfaceManager/MGameOver/"));
+                Send(next.Substring(0, next.IndexOf("/ButtonNext") + 11), "OnClick");
+                Host.RunSeconds(3);
+            }
+            return seen;
+        }
+
         /// <summary>
         /// Signed in from the leaderboard, the player ends a one-second tournament first with a run's score; at the
-        /// next launch home shows the back office's prize in the reward popup, and validate credits it.
+        /// next launch home shows the back office's prize in the reward popup, validate credits it, and the leaderboard shows the
+        /// tournament's end.
         /// </summary>
         [Fact]
         public void ATournamentPrizeShowsOnHomeInThePendingRewardPopupAndValidateCreditsIt()
@@ -137,23 +167,9 @@ namespace Tests
             try
             {
                 StartToHome();
-                Send("MHome", "onLeaderboardButtonClicked");
-                Host.RunSeconds(2);
-                Send("MLeaderboardRanking", "onFacebookLoginClicked");
-                Host.RunSeconds(1);
+                SignInFromTheLeaderboard();
                 Assert.Contains(Shown("MenuInterfaceManager/MLeaderboard/interfaceRanking/m_friendTable/Friend 01/m_labelName"), l => l.Contains("\"Player\""));
-                Send("MLeaderboard", "onBackButtonPressed");
-                Host.RunSeconds(2);
-                Send("MHome", "onPressToPlayClicked");
-                Host.RunSeconds(2);
-                ApplicationManager.Instance.onGameFinished(new RunResult(false, 0, 0, 340));
-                Host.RunSeconds(3);
-                for (int i = 0; i < 8 && StateId() == "GAME_OVER"; i++)
-                {
-                    string next = Shown("MenuInterfaceManager/MGameOver/").First(l => l.Contains("/ButtonNext "));
-                    Send(next.Substring(0, next.IndexOf("/ButtonNext") + 11), "OnClick");
-                    Host.RunSeconds(3);
-                }
+                GameOverAfter(340);
                 System.Threading.Thread.Sleep(1100);
 
                 Relaunch();
@@ -164,10 +180,42 @@ namespace Tests
                 Host.Frame();
                 Assert.Equal(before + 1000, Coins());
                 Assert.Empty(Shown("MenuInterfaceManager/PopupReward(Clone)"));
+                // The leaderboard then shows the tournament's end with the rank.
+                Send("MHome", "onLeaderboardButtonClicked");
+                Host.RunSeconds(2);
+                Assert.Contains(Shown("MenuInterfaceManager/MGameOver/MGameOverTournamentEnd/m_labelCongratulation"), l => l.Contains("#1"));
             }
             finally
             {
                 server.Stop();
+            }
+        }
+
+        /// <summary>Two accounts on one back office (two devices): the second passes the first's score at its game over.</summary>
+        [Fact]
+        public void GameOverShowsTheFriendTheRunOutstripped()
+        {
+            Environment.SetEnvironmentVariable("RUNNER_SOCIAL_USER", "Bea");
+            Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", PrefsPath + ".bea");
+            try
+            {
+                StartToHome();
+                SignInFromTheLeaderboard();
+                GameOverAfter(200);
+                Relaunch();
+                Environment.SetEnvironmentVariable("RUNNER_SOCIAL_USER", "Ann");
+                Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", PrefsPath);
+                StartToHome();
+                SignInFromTheLeaderboard();
+                Assert.DoesNotContain(GameOverAfter(150), l => l.Contains("MGameOverOutstripFriend/"));
+                System.Collections.Generic.List<string> shown = GameOverAfter(300);
+                Assert.Contains(shown, l => l.Contains("MGameOverOutstripFriend/m_labelNameDown  label \"Bea\""));
+                Assert.Contains(shown, l => l.Contains("MGameOverOutstripFriend/m_labelScoreUp  label \"300\""));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("RUNNER_SOCIAL_USER", null);
+                System.IO.File.Delete(PrefsPath + ".bea");
             }
         }
 
