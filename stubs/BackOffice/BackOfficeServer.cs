@@ -405,6 +405,11 @@ public class BackOfficeServer
 		{
 			return "access_token=app|" + get(f, "client_id");
 		}
+		if (path.EndsWith("/picture"))
+		{
+			// Profile pictures are missing art: a blank one.
+			return "";
+		}
 		Profile user;
 		string token = get(f, "access_token");
 		if (!m_users.TryGetValue(token, out user))

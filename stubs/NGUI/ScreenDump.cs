@@ -7,7 +7,7 @@ using UnityEngine;
 public static class ScreenDump
 {
 	// Lines like `UI Root/Camera/Home/Play/Label  label "PLAY"`, for each object active in the hierarchy
-	// holding an enabled widget, a slider, or a component with a bool isChecked (field or property).
+	// holding an enabled widget, a slider, a digit quad, or a component with a bool isChecked (field or property).
 	public static string Dump()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -35,6 +35,13 @@ public static class ScreenDump
 			{
 				shown = true;
 				parts += "  slider " + slider.sliderValue.ToString("0.00", CultureInfo.InvariantCulture);
+			}
+			else if (mb.GetType().GetField("_digitMeshes", BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo digits && mb.GetComponent<MeshFilter>() is MeshFilter quad)
+			{
+				// A digit quad of the game's numeric text: the glyph its mesh draws (10 is the blank one).
+				int digit = System.Array.IndexOf((Mesh[])digits.GetValue(mb), quad.mesh);
+				shown = true;
+				parts += "  digit " + (digit >= 0 && digit < 10 ? digit.ToString() : "-");
 			}
 			else
 			{
