@@ -107,9 +107,12 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 	}
 
 	/// <summary>
-	/// Shell: the state after a dungeon run (score sent, progression screen) comes with the dungeon.
+	/// After a dungeon run the score goes to the server and the dungeon lobby comes back, where the
+	/// challenge shows its new state.
 	/// </summary>
 	public void onDungeonRunFinished(DonjonChallenge challenge)
 	{
+		DonjonGameServerProxy.Instance.sendScore(challenge, new NullSendScoreListener());
+		goToDonjonLobby();
 	}
 }

@@ -46,9 +46,9 @@ class DonjonRunState : InGameState
 	private RunContext _runContext;
 	private RunTextureLoader _endGameContext = new RunTextureLoader();
 	/// <summary>
-	/// This dispatcher is static, so it is shared by every dungeon run state.
+	/// Each run state has its own dispatcher, on the hook of the scene it runs in.
 	/// </summary>
-	private static StatisticsEventDispatcher _donjonRunObjectiveHookBehaviour = new StatisticsEventDispatcher(StatisticsEventHookBehaviour.Instance);
+	private StatisticsEventDispatcher _donjonRunObjectiveHookBehaviour = new StatisticsEventDispatcher(StatisticsEventHookBehaviour.Instance);
 
 	public DonjonRunState(DonjonChallenge donjonChallenge)
 	{

@@ -1,0 +1,85 @@
+// Scene 1, the dungeon: the challenge screens (lobby, connexion, creation, summary), the HUD's
+// objective counters and the dungeon runs.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        /// <summary>A dungeon run prefab: one mission (its goals drawn at 100 %), its entities laid out from the run's start.</summary>
+        static DonjonRun DonjonRunPrefab(DonjonRun.MissionType mission, int goal, string poolType)
+        {
+            DonjonRun run = Make<DonjonRun>("DonjonRun" + mission);
+            run.missionType = mission;
+            run.width = 100;
+            run.speed = 500;
+            run.missionDifficultyList = new List<DonjonRun.MissionDifficulty> { new DonjonRun.MissionDifficulty { probability = 100,
+                missionList = new List<DonjonRun.Mission> { new DonjonRun.Mission { goal = goal, gain = 500, probability = 100 } } } };
+            Vector2[] at = new Vector2[20];
+            for (int i = 0; i < at.Length; i++) at[i] = new Vector2(250 * i, 50);
+            EntGroup("Entities", 5000, poolType, at).transform.parent = run.transform;
+            Make("Distance", run.transform);
+            return Host.MakePrefab(run.gameObject).GetComponent<DonjonRun>();
+        }
+
+        static void BuildDungeon()
+        {
+            Host.Find("DonjonManager").GetComponent<DonjonManager>().runArray = new[] {
+                DonjonRunPrefab(DonjonRun.MissionType.KILL_GUARDS, 5, "Guard"), DonjonRunPrefab(DonjonRun.MissionType.CATCH_SHIELDS, 5, "ShieldToken"),
+                DonjonRunPrefab(DonjonRun.MissionType.COLLECT_COINS, 15, "Coin"), DonjonRunPrefab(DonjonRun.MissionType.RUN_DISTANCE, 100, "Coin") };
+
+            // The HUD's objective counters (digits drawn with the font's glyphs), left of the in-run screen.
+            MenuInterfaceManager menus = Host.Find("MenuInterfaceManager").GetComponent<MenuInterfaceManager>();
+            UIFont font = Make<UIFont>("HudFont");
+            font.atlas = font.gameObject.AddComponent<UIAtlas>();
+            Host.MakePrefab(font.gameObject);
+            Transform left = Make("InfosLeft", menus.menuInterfaceGame.transform).transform;
+            Set(menus.menuInterfaceGame, "m_infosLeft", left);
+            foreach (var (kind, type) in new[] { ("coin", typeof(MCoinCounter)), ("distance", typeof(MDistanceCounter)), ("guard", typeof(MGuardCounter)) })
+            {
+                Component counter = Make("m_" + kind + "Counter", left).AddComponent(type);
+                Make<UISprite>("Icon", counter.transform).spriteName = "hud_icon_" + kind;
+                UINumericText digits = Make<UINumericText>("Value", counter.transform);
+                Set(digits, "_font", font);
+                Set(counter, "_uiNumericText", digits);
+                Set(menus.menuInterfaceGame, "m_" + kind + "Counter", counter);
+            }
+
+            // The dungeon screen and its panels; what the panels only show or hide is left to the scene's defaults.
+            MDonjon donjon = menus.menuInterfaceDonjon = Make<MDonjon>("MDonjon", menus.transform);
+            Transform t = donjon.transform;
+            Set(donjon, "m_donjonBackButton", UiButton("ButtonBack", t, donjon, "onBackButtonPressed").transform);
+
+            MDonjonLobbyRow row = Make<MDonjonLobbyRow>("LobbyRow");
+            Set(row, "m_buttonResend", UiButton("ButtonResend", row.transform, row, "onButtonResendClicked").AddComponent<UIButton>().transform);
+            Transform rowPrefab = Host.MakePrefab(row.gameObject).transform;
+            MDonjonLobby lobby = donjon.donjonLobby = Make<MDonjonLobby>("MDonjonLobby", t);
+            Set(lobby, "m_lobbyRow", rowPrefab);
+            Set(lobby, "m_buttonCreateGame", UiImageButton("ButtonCreateGame", lobby.transform, lobby, "onCreateGameButtonClicked"));
+            Set(lobby, "m_refreshButton", UiImageButton("ButtonRefresh", lobby.transform, lobby, "onButtonRefreshClicked"));
+
+            MDonjonConnexion connexion = donjon.donjonConnexion = Make<MDonjonConnexion>("MDonjonConnexion", t);
+            Set(connexion, "m_connexionNormal", UiButton("ButtonFacebookLogin", connexion.transform, connexion, "onFacebookLoginClicked").transform);
+
+            MDonjonCreateGame create = donjon.donjonCreateGame = Make<MDonjonCreateGame>("MDonjonCreateGame", t);
+            Transform choice = Make("CreateGameChoice", create.transform).transform;
+            Set(create, "m_createGameChoice", choice);
+            UiButton("ButtonRandom", choice, create, "onRandomButtonClicked");
+            MDonjonCreateGameFacebook facebook = create.createGameFacebook = Make<MDonjonCreateGameFacebook>("MDonjonCreateGameFacebook", create.transform);
+            foreach (string list in new[] { "m_facebookFriends", "m_facebookPlayers" })
+                Set(facebook, list, Make<MDonjonCreateGameFacebookFriends>(list, facebook.transform));
+            MDonjonCreateGameRandom random = Make<MDonjonCreateGameRandom>("MDonjonCreateGameRandom", create.transform);
+            Set(create, "m_createGameRandom", random);
+            Transform found = Make("FoundPlayer", random.transform).transform;
+            Set(random, "m_foundPlayer", found);
+            UiButton("ButtonPlay", found, random, "onPlayButtonClicked");
+
+            MDonjonSummary summary = donjon.donjonSummary = Make<MDonjonSummary>("MDonjonSummary", t);
+            Transform info = Make("SummaryInfo", summary.transform).transform;
+            Set(summary, "m_summaryInfo", info);
+            UiButton("ButtonPlay", info, summary, "onPlayButtonClicked");
+        }
+    }
+}
