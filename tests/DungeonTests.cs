@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Threading;
 using brasatia.statistics.core;
 using UnityEngine;
 using Xunit;
@@ -11,16 +10,10 @@ namespace Tests
     /// <summary>Dungeon challenges: a challenge made on the dungeon screens runs with its objective's HUD counter.</summary>
     public class DungeonTests : Launch
     {
-        static void Send(string target, string method)
-        {
-            global::Start.Program.Send(target, method, null);
-            Host.Frame();
-        }
-
-        /// <summary>Frames (the server answers meanwhile) until the condition holds.</summary>
+        /// <summary>Frames until the condition holds.</summary>
         static void Until(Func<bool> condition)
         {
-            for (int i = 0; i < 3000 && !condition(); i++) { Host.Frame(); Thread.Sleep(1); }
+            for (int i = 0; i < 3000 && !condition(); i++) Host.Frame();
             Assert.True(condition());
         }
 
@@ -66,7 +59,7 @@ namespace Tests
                 Send("MDonjonCreateGameRandom", "onPlayButtonClicked");
                 Until(() => Shown("SummaryInfo/ButtonPlay"));
                 Send("MDonjonSummary", "onPlayButtonClicked");
-                Until(() => RunnerStateManager.CurrentState == RunnerStates.Play);
+                UntilRunning();
 
                 Host.RunSeconds(2);
                 string screen = ScreenDump.Dump();
@@ -99,7 +92,7 @@ namespace Tests
             DonjonChallenge.RunInfo run = new DonjonChallenge.RunInfo { runID = Array.IndexOf(DonjonManager.Instance.runArray, coins), missionType = coins.missionType };
             DonjonChallenge challenge = new DonjonChallenge("c1", new BrasaTiaPlayer(), run, true);
             ApplicationManager.Instance.playDonjonChallenge(challenge);
-            Until(() => RunnerStateManager.CurrentState == RunnerStates.Play);
+            UntilRunning();
             StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.KILL_ENEMY, 3);
             StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.SHIELD_COLLECTED, 2);
 

@@ -19,8 +19,7 @@ namespace Tests
             Start();
             Host.RunSeconds(5);
             global::Start.Program.Send("MHome", "onPressToPlayClicked", null);
-            for (int i = 0; i < 60 && RunnerStateManager.CurrentState != RunnerStates.Play; i++) Host.RunSeconds(0.5f);
-            Assert.Same(RunnerStates.Play, RunnerStateManager.CurrentState);
+            UntilRunning();
             StatisticsEventHookBehaviour.Instance.onStatisticsEvent += (type, parameter, amount) => m_events.Add(type + ":" + parameter + ":" + amount);
         }
 

@@ -30,30 +30,16 @@ namespace Tests
             return Private(manager, "_inGameState").GetType().Name;
         }
 
-        static void Send(string target, string method)
-        {
-            global::Start.Program.Send(target, method, null);
-            Host.Frame();
-        }
-
         static string[] Shown(string pathPrefix)
         {
             return ScreenDump.Dump().Split('\n').Where(l => l.StartsWith(pathPrefix, StringComparison.Ordinal)).ToArray();
         }
-
-        static string RunnerState() { return Convert.ToString(RunnerStateManager.CurrentState); }
 
         /// <summary>From home: Play, then frames until the runner is past the walk-in (GO) and running.</summary>
         static void PlayUntilRunning()
         {
             Send("MHome", "onPressToPlayClicked");
             UntilRunning();
-        }
-
-        static void UntilRunning()
-        {
-            for (int i = 0; i < 900 && RunnerState() != "STATE_PLAY"; i++) Host.Frame();
-            Assert.Equal("STATE_PLAY", RunnerState());
         }
 
         void StartToHome()

@@ -29,6 +29,20 @@ namespace Tests
         /// <summary>Launches the game through the start, as `dotnet run --project start` does.</summary>
         protected void Start() { global::Start.Program.Launch(); }
 
+        /// <summary>SendMessage as a button's UIButtonMessage would (the start's `send`), then a frame.</summary>
+        protected static void Send(string target, string method)
+        {
+            global::Start.Program.Send(target, method, null);
+            Host.Frame();
+        }
+
+        /// <summary>Frames until the runner is past the walk-in (GO) and running.</summary>
+        protected static void UntilRunning()
+        {
+            for (int i = 0; i < 900 && RunnerStateManager.CurrentState != RunnerStates.Play; i++) Host.Frame();
+            Assert.Same(RunnerStates.Play, RunnerStateManager.CurrentState);
+        }
+
         /// <summary>Quits and launches again on the same prefs file.</summary>
         protected void Relaunch()
         {

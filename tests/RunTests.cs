@@ -34,7 +34,7 @@ namespace Tests
         /// <summary>Runs until the runner has played for a second past the start gate.</summary>
         static void UntilPlaying()
         {
-            for (int i = 0; i < 600 && RunnerStateManager.CurrentState != RunnerStates.Play; i++) Host.Frame();
+            UntilRunning();
             Host.RunSeconds(1);
         }
 

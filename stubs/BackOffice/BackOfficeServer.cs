@@ -42,7 +42,6 @@ public class BackOfficeServer
 	private readonly Dictionary<string, Profile> m_users = new Dictionary<string, Profile>();
 	private readonly List<Profile> m_profiles = new List<Profile>();
 	private readonly List<Challenge> m_challenges = new List<Challenge>();
-	private readonly List<Dictionary<string, object>> m_appRequests = new List<Dictionary<string, object>>();
 	private readonly Random m_random = new Random();
 	private DateTime m_tournamentEnd;
 	private long m_nextId = 100001;
@@ -423,21 +422,21 @@ public class BackOfficeServer
 			m_users[token] = user;
 		}
 		string[] parts = path.Split('/');
-		if (method == "DELETE")
-		{
-			return m_appRequests.RemoveAll(r => (string)r["id"] == parts[0]) > 0 ? "true" : "false";
-		}
 		if (method == "POST")
 		{
 			return "true";
+		}
+		if (method == "DELETE")
+		{
+			// No dialog here sends app requests, so there is none to delete.
+			return "false";
 		}
 		switch (parts.Length > 1 ? parts[1] : "")
 		{
 		case "friends":
 			return new Dictionary<string, object> { { "data", m_users.Values.Where(u => u != user).Select(u => new Dictionary<string, object> { { "id", u.fid }, { "first_name", u.first_name }, { "last_name", u.last_name } }).ToList() }, { "paging", new Dictionary<string, object>() } };
 		case "apprequests":
-			string to = parts[0] == "me" ? user.fid : parts[0];
-			return new Dictionary<string, object> { { "data", m_appRequests.Where(r => (string)r["to"] == to).ToList() } };
+			return new Dictionary<string, object> { { "data", new List<object>() } };
 		}
 		return new Dictionary<string, object> { { "id", user.fid }, { "first_name", user.first_name }, { "last_name", user.last_name } };
 	}
