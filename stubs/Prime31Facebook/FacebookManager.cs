@@ -19,12 +19,4 @@ public static class FacebookManager
 			if (sessionOpenedEvent != null) sessionOpenedEvent();
 		});
 	}
-
-	internal static void postDialogCompleted(string url)
-	{
-		PluginHost.Post(() =>
-		{
-			if (dialogCompletedWithUrlEvent != null) dialogCompletedWithUrlEvent(url);
-		});
-	}
 }
