@@ -1,4 +1,4 @@
-// Scene 1, the shop's content: header, tabs (heroes, inventory, coins), hero carousel, costume, boost and item rows.
+// Scene 1, the shop's content: header, tabs (heroes, inventory, coins), hero carousel, costume, boost, item and coin pack rows, coin doubler, free coins.
 using UnityEngine;
 
 namespace Start
@@ -114,6 +114,53 @@ namespace Start
             Set(bonusRow, "m_spriteHexagonFullArray", hexagons);
             Set(inventory, "m_inventoryBonusPrefab", Host.MakePrefab(bonusRow.gameObject).transform);
             Set(inventory, "m_inventoryRowPrefab", Host.MakePrefab(UiShopRow<MShopInventoryRow>("InventoryRow").gameObject).transform);
+
+            // Coins: a table of the six coin pack rows, the coin doubler and the free coins panel (fan page,
+            // follow; its video row and the tab's restore title and row are destroyed by their Awake); retry.
+            UISprite Sprite(string name, Transform parent, string spriteName)
+            {
+                UISprite sprite = Make<UISprite>(name, parent);
+                sprite.spriteName = spriteName;
+                return sprite;
+            }
+            MShopCoins coins = shop.interfaceCoins;
+            Transform coinTable = Make<UITable>("Table", coins.transform).transform;
+            Set(coins, "m_coinTable", coinTable.GetComponent<UITable>());
+            MShopCoinRow[] coinRows = new MShopCoinRow[6];
+            for (int i = 0; i < coinRows.Length; i++)
+            {
+                MShopCoinRow row = coinRows[i] = Make<MShopCoinRow>("CoinRow" + (i + 1), coinTable);
+                Transform r = row.transform;
+                Set(row, "m_labelName", UiLabel("Name", r, ""));
+                Set(row, "m_labelPrice", UiLabel("Price", r, ""));
+                Set(row, "m_labelDescription", UiLabel("Description", r, ""));
+                Set(row, "m_spriteCartouchePair", Sprite("CartouchePair", r, "shop_cartouche_pair"));
+                Set(row, "m_spriteCartoucheImpair", Sprite("CartoucheImpair", r, "shop_cartouche_impair"));
+                Set(row, "m_spriteIcon", Make<UISprite>("Icon", r));
+                Set(row, "m_spriteSpinner", Sprite("Spinner", r, "common_spinner"));
+                Set(row, "m_buttonBuy", UiImageButton("ButtonBuy", r, row, "onBuyButtonClicked"));
+            }
+            Set(coins, "m_coinRowArray", coinRows);
+            Transform doubler = Make("DoubleCoins", coinTable).transform;
+            Set(coins, "m_spriteDoubleCoinsCheck", Sprite("Check", doubler, "shop_check"));
+            Set(coins, "m_spriteDoubleCoinsSpinner", Sprite("Spinner", doubler, "common_spinner"));
+            Set(coins, "m_labelDoubleCoinsPrice", UiLabel("Price", doubler, ""));
+            Set(coins, "m_labelDoubleCoinsDescription", UiLabel("Description", doubler, ""));
+            Set(coins, "m_doubleCoinsBuyButton", UiImageButton("ButtonBuy", doubler, coins, "onDoubleCoinsButtonClicked"));
+            MShopCoinsFreeCoins freeCoins = Make<MShopCoinsFreeCoins>("FreeCoins", coinTable);
+            Set(coins, "m_freeCoins", freeCoins);
+            foreach (string site in new[] { "Facebook", "Twitter" })
+            {
+                Transform f = Make(site, freeCoins.transform).transform;
+                Set(freeCoins, "m_label" + site + "Description", UiLabel("Description", f, ""));
+                Set(freeCoins, "m_sprite" + site + "Check", Sprite("Check", f, "shop_check"));
+                Set(freeCoins, "m_label" + site + "Free", UiLabel("Free", f, "FREE"));
+                UiButton("Button", f, freeCoins, site == "Facebook" ? "onVisitFacebookButtonClicked" : "onFollowTwitterButtonClicked");
+            }
+            Set(freeCoins, "m_flurryVideoRow", Make("FlurryVideoRow", freeCoins.transform).transform);
+            Set(coins, "m_restoreTitle", Make("RestoreTitle", coins.transform).transform);
+            Set(coins, "m_restoreRow", Make("RestoreRow", coins.transform).transform);
+            UiButton("ButtonRetry", coins.transform, coins, "onButtonRetryClicked");
         }
     }
 }

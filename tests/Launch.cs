@@ -53,7 +53,7 @@ namespace Tests
         /// <summary>
         /// What a new process starts without: the scene, the runner state machine's static listeners (the
         /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, and
-        /// the social network session.
+        /// the social network session and the billing plug-in's handlers (each launch's store proxy adds its own).
         /// </summary>
         static void NewProcess()
         {
@@ -62,6 +62,7 @@ namespace Tests
             foreach (string e in new[] { "onStateEnter", "onStateExit" })
                 typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            foreach (FieldInfo e in typeof(GoogleIABManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) e.SetValue(null, null);
         }
 
         public void Dispose()

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Every call is recorded in <see cref="calls"/>; scheduled notifications stay in <see cref="scheduledNotifications"/>
+/// Every call is recorded in <see cref="calls"/> (an opened web page is also logged); scheduled notifications stay in <see cref="scheduledNotifications"/>
 /// (id to "title|subtitle|extraData in N s") until cancelled. An alert waits until a test calls the test hook
 /// <see cref="PressAlertButton"/>, which fires EtceteraAndroidManager.alertButtonClickedEvent.
 /// </summary>
@@ -56,6 +56,7 @@ public static class EtceteraAndroid
 	public static void showWebView(string url)
 	{
 		calls.Add("showWebView " + url);
+		UnityEngine.Debug.Log("EtceteraAndroid.showWebView " + url);
 	}
 
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData)
