@@ -139,6 +139,13 @@ namespace Start
             MGameOverMiniGame miniGame = Make<MGameOverMiniGame>("MGameOverMiniGame", root);
             MInGameNotifications notifications = Make<MInGameNotifications>("MInGameNotifications", root);
             notifications.m_quest = UiQuestLine("m_quest", notifications.transform);
+            // The banner slides down from above the screen with the tween on its own object; its ends call back.
+            notifications.m_tween = notifications.gameObject.AddComponent<TweenPosition>();
+            notifications.m_tween.from = new Vector3(0, 460, 0);
+            notifications.m_tween.to = new Vector3(0, 280, 0);
+            notifications.m_tween.duration = 0.3f;
+            notifications.m_tween.eventReceiver = notifications.gameObject;
+            notifications.m_tween.enabled = false;
             menus.menuCountDown = countDown;
             menus.menuInterfaceGameOverMiniGame = miniGame;
             menus.menuIngameNotifications = notifications;
@@ -191,9 +198,18 @@ namespace Start
             UiButton("ButtonAchievements", t, home, "onAchievementsButtonClicked");
             Set(home, "m_gameCenterButtonGo", UiImageButton("ButtonRanking", t, home, "onRankingButtonClicked").gameObject);
 
-            // Settings: volumes, notifications switch, credits (MSettings counts the secret taps).
+            // Settings: volumes, notifications switch, credits (MSettings counts the secret taps). The panel
+            // slides down from above with the top menu; the arrow's menu buttons slide back on closing.
             MSettings settings = Make<MSettings>("MSettings", t);
             Transform s = settings.transform;
+            s.localPosition = new Vector3(0, 720, 0);
+            TweenPosition panel = settings.gameObject.AddComponent<TweenPosition>();
+            panel.from = s.localPosition;
+            panel.duration = 0.3f;
+            panel.enabled = false;
+            Set(home, "m_tweenPositionInterfaceTopPanel2", panel);
+            Set(home, "m_tweenPositionInterfaceTopMenu", UiTween("TopMenu", t, new Vector3(0, -100, 0), null, null));
+            Set(home, "m_tweenPositionInterfaceTopMenuButtons", UiTween("TopMenuButtons", t, new Vector3(0, 100, 0), null, null));
             foreach (string kind in new[] { "Music", "Sound" })
             {
                 UISlider slider = Make<UISlider>("Slider" + kind, s);
@@ -207,7 +223,12 @@ namespace Start
             switchTween.duration = 0.2f;
             switchTween.enabled = false;
             Set(home, "m_tweenPositionNotificationSwitch", switchTween);
-            UiButton("ButtonCredits", s, settings, "onCreditsClicked");
+            // The credits scroll up through the panel while it is shown (MHome sets the ends); a tap on them counts.
+            TweenPosition credits = UiButton("ButtonCredits", s, settings, "onCreditsClicked").AddComponent<TweenPosition>();
+            credits.duration = 20f;
+            credits.enabled = false;
+            UiLabel("Label", credits.transform, "");
+            Set(home, "m_tweenPositionCredits", credits);
             UiButton("ButtonSettingsTitle", s, settings, "onSettingsClicked");
         }
 
@@ -218,7 +239,10 @@ namespace Start
             foreach (string line in new[] { "m_quest1", "m_quest2", "m_quest3", "m_newQuest" })
                 Set(quests, line, UiQuestLine(line, quests.transform));
             UiButton("ButtonBack", quests.transform, quests, "onBackButtonPressed");
-            UiButton("ButtonResetAll", quests.transform, quests, "onResetAllButtonClicked");
+            // Offered once every quest is done (MQuest shows the panel then).
+            GameObject resetPanel = Make("ResetAllPanel", quests.transform);
+            Set(quests, "m_resetAllButtonLabel", UiLabel("Label", UiButton("ButtonResetAll", resetPanel.transform, quests, "onResetAllButtonClicked").transform, ""));
+            Set(quests, "m_resetAllPanel", resetPanel);
         }
 
         static void BuildPause(MenuInterfaceManager menus, Transform root)

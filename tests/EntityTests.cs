@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using brasatia.model;
 using brasatia.statistics.core;
@@ -33,19 +34,21 @@ namespace Tests
         }
 
         [Fact]
-        public void EntityGroupsSpawnAheadOfTheRunner()
+        public void EntityGroupsSpawnAScreensWidthAheadOfTheRunner()
         {
             Play();
             // The debug switch keeps the runner alive through whatever comes first.
             SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.isRunnerInvincible = true;
-            var ahead = new HashSet<string>();
-            for (int i = 0; i < 12 && RunnerStateManager.CurrentState == RunnerStates.Play; i++)
+            var seen = new HashSet<PoolObjectScript>();
+            var ahead = new List<float>();
+            for (int i = 0; i < 360 && RunnerStateManager.CurrentState == RunnerStates.Play; i++)
             {
-                Host.RunSeconds(0.5f);
+                Host.Frame();
                 foreach (PoolObjectScript p in Object.FindObjectsOfType(typeof(PoolObjectScript)))
-                    if (p.transform.position.x > GameManager.Runner.position.x) ahead.Add(p.PoolType);
+                    if (seen.Add(p)) ahead.Add(p.transform.position.x - GameManager.Runner.position.x);
             }
             Assert.NotEmpty(ahead);
+            Assert.InRange(ahead.Min(), UIManager.VirtualScreenSize.x * 0.95f, float.MaxValue);
         }
 
         [Fact]

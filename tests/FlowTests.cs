@@ -290,7 +290,11 @@ namespace Tests
             StartToHome();
             PlayUntilRunning();
             Host.SetPaused(true);
+            float x = GameManager.Runner.position.x;
+            Host.RunSeconds(30);
+            Assert.Equal(x, GameManager.Runner.position.x);
             Host.SetPaused(false);
+            Assert.Same(RunnerStates.Play, RunnerStateManager.CurrentState);
             Host.RunSeconds(0.3f);
             Assert.Equal(0f, Time.timeScale);
             Assert.Contains(Shown("MenuInterfaceManager/MCountDown/"), l => l.Contains("sprite game_start_3"));

@@ -52,8 +52,8 @@ namespace Tests
 
         /// <summary>
         /// What a new process starts without: the scene, the runner state machine's static listeners (the
-        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, and
-        /// the social network session.
+        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, the
+        /// social network session, and the localisation manager's first-instance flag (the first one picks the language).
         /// </summary>
         static void NewProcess()
         {
@@ -62,6 +62,7 @@ namespace Tests
             foreach (string e in new[] { "onStateEnter", "onStateExit" })
                 typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(LocalisationManager).GetField("created", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         }
 
         public void Dispose()

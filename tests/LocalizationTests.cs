@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -17,12 +18,23 @@ namespace Tests
         }
 
         [Fact]
-        public void ALanguageWithoutTextsFallsBackToEnglish()
+        public void UnderAFrenchLocaleTheGameAsksForFrenchAndFallsBackToEnglishWithoutItsTexts()
         {
-            Localization.Translations.CurrentLanguage = "fr_FR";
-
-            Assert.Equal("en_US", Localization.Translations.CurrentLanguage);
-            Assert.Equal("Quit", Localizer.Get("popup.quit.game.title"));
+            Environment.SetEnvironmentVariable("LC_ALL", "fr_FR.UTF-8");
+            try
+            {
+                Start();
+                Host.RunSeconds(5);
+                Assert.Equal("fr_FR", Localizer.GetDeviceLanguage());
+                Assert.Equal("en_US", Localization.Translations.CurrentLanguage);
+                Host.Key(KeyCode.Escape);
+                Host.Frame();
+                Assert.Contains("MenuInterfaceManager/PopupYesNo(Clone)/m_labelTitle  label \"Quit\"", ScreenDump.Dump());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", null);
+            }
         }
     }
 }

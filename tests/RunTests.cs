@@ -195,8 +195,8 @@ namespace Tests
 
             RunnerStateManager.SetState(RunnerStates.Play);
             Frames(speed, 60);
-            // The stand-in's screen is narrower than 1.4:1, so the speed grows by 5 a second, not 12.
-            Assert.Equal(605f, speed.getCurrentSpeed(), 2);
+            // A landscape phone is wider than 1.4:1, so the speed grows by the given 12 a second (5 below it).
+            Assert.Equal(612f, speed.getCurrentSpeed(), 2);
             Frames(speed, 600);
             Assert.Equal(620f, speed.getCurrentSpeed());
 

@@ -14,7 +14,27 @@ namespace UnityEngine
 		internal static LogCallback s_LogCallback;
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		// The device's language: this machine's locale (LC_ALL, else LANG), e.g. fr_FR.UTF-8 is French; C or none is English.
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				string locale = Environment.GetEnvironmentVariable("LC_ALL");
+				if (string.IsNullOrEmpty(locale)) locale = Environment.GetEnvironmentVariable("LANG");
+				string code = string.IsNullOrEmpty(locale) ? "en" : locale.Split('_', '.', '@')[0].ToLowerInvariant();
+				switch (code)
+				{
+					case "c": case "posix": case "en": return SystemLanguage.English;
+					case "fr": return SystemLanguage.French;
+					case "de": return SystemLanguage.German;
+					case "it": return SystemLanguage.Italian;
+					case "pt": return SystemLanguage.Portuguese;
+					case "ru": return SystemLanguage.Russian;
+					case "es": return SystemLanguage.Spanish;
+					default: return SystemLanguage.Unknown;
+				}
+			}
+		}
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }

@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<Component> s_Held = new List<Component>();      // Awake/OnEnable deferred
 		static readonly Dictionary<Component, int> s_Depth = new Dictionary<Component, int>();   // placeholder nesting
 		static int s_Hold;
-		internal static bool s_InFrame, s_Quit;
+		internal static bool s_InFrame, s_Quit, s_Paused;
 		const int MaxPlaceholderDepth = 3, MaxNesting = 7;
 
 		// ---- messages, found by reflection whatever their access -------------------------------------
@@ -318,6 +318,8 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			if (s_InFrame) throw new InvalidOperationException("Host.Frame called from inside a frame");
+			// In the background the player runs nothing; only the wall clock goes on.
+			if (s_Paused) { Time.s_Real += 1.0 / 60.0; return; }
 			s_InFrame = true;
 			try
 			{
@@ -394,6 +396,7 @@ namespace UnityEngine
 
 		internal static void Pause(bool paused)
 		{
+			s_Paused = paused;
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Awoken && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) SendMessageTo(mb, "OnApplicationPause", paused);
 		}
@@ -402,7 +405,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if ((object)go.transform.m_Parent == null) DestroyNow(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Doomed.Clear(); s_Loads.Clear();
-			s_Held.Clear(); s_Depth.Clear(); s_Hold = 0; s_Quit = false;
+			s_Held.Clear(); s_Depth.Clear(); s_Hold = 0; s_Quit = s_Paused = false;
 			Time.Reset(); Random.Reset(); Input.Reset(); PlayerPrefs.Forget(); Resources.Reset();
 			Application.s_LogCallback = null; Application.targetFrameRate = -1; Application.runInBackground = false;
 		}

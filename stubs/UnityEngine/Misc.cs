@@ -1,6 +1,7 @@
 // Stand-in for small UnityEngine types (not Unity's code): LayerMask, Screen, SystemInfo, QualitySettings, GUI, Android JNI.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -22,9 +23,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        // A portrait phone.
-        public static int width { get; internal set; } = 480;
-        public static int height { get; internal set; } = 800;
+        // A phone held sideways, as the game is played (landscape).
+        public static int width { get; internal set; } = 800;
+        public static int height { get; internal set; } = 480;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static bool fullScreen { get; set; }
     }
@@ -56,14 +57,36 @@ namespace UnityEngine
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
     }
 
-    // No Java VM here: every Java object is empty. Calls return the type's default value, or an empty
-    // object when an object is asked for (so a list's "size" is 0).
+    // No Java VM here. The game's migration plug-in (brasatia.addonPlugin.MigrationUtils) answers
+    // getPreferencesContent with the lines of the device's old preferences file, the file named by
+    // ANDROID_PREFS_PATH (no lines when unset or missing), as a list (size, get). Other calls return the
+    // type's default value, or an empty object when an object is asked for (getInstance: one of the class).
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) => Empty<ReturnType>();
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Empty<ReturnType>();
+        readonly string className;
+        readonly List<string> list;   // a java.util.List, else null
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        AndroidJavaObject(List<string> list) : this("java.util.ArrayList") { this.list = list; }
+
+        public ReturnType Call<ReturnType>(string methodName, params object[] args)
+        {
+            object result = null;
+            if (className == "brasatia.addonPlugin.MigrationUtils" && methodName == "getPreferencesContent") result = new AndroidJavaObject(PreferencesLines());
+            else if (list != null && methodName == "size") result = list.Count;
+            else if (list != null && methodName == "get") result = list[(int)args[0]];
+            return result is ReturnType r ? r : Empty<ReturnType>();
+        }
+
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => methodName == "getInstance" ? (ReturnType)(object)new AndroidJavaObject(className) : Empty<ReturnType>();
         static T Empty<T>() => typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default;
+
+        static List<string> PreferencesLines()
+        {
+            string path = Environment.GetEnvironmentVariable("ANDROID_PREFS_PATH");
+            return new List<string>(string.IsNullOrEmpty(path) || !File.Exists(path) ? new string[0] : File.ReadAllLines(path));
+        }
+
         public void Dispose() { }
     }
 
