@@ -52,8 +52,9 @@ namespace Tests
 
         /// <summary>
         /// What a new process starts without: the scene, the runner state machine's static listeners (the
-        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, and
-        /// the social network session and the billing plug-in's handlers (each launch's store proxy adds its own).
+        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, the
+        /// social network session, the billing plug-in's handlers (each launch's store proxy adds its own), and the
+        /// localisation manager's first-instance flag (the first one picks the language).
         /// </summary>
         static void NewProcess()
         {
@@ -63,6 +64,7 @@ namespace Tests
                 typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             foreach (FieldInfo e in typeof(GoogleIABManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) e.SetValue(null, null);
+            typeof(LocalisationManager).GetField("created", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         }
 
         public void Dispose()
