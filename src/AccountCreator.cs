@@ -67,6 +67,8 @@ public class AccountCreator
 			// The id is stored before listeners run, so they and the analytics event below can
 			// read ServerId.
 			SetPlayerBrasaTiaUIDFromResult(iServerResult);
+			// The social sign-in's first server account pays the connection reward (once: Player keeps it in a pref).
+			GameManager.localPlayer.applyFirstFacebookLinkReward();
 			gameServerListener.onServerAccountCreated(iServerResult);
 			ApplicationAnalyticsEventDispatcher.Instance.dispatchEvent(ApplicationAnalyticsEvent.LOGGED_ON_GAME_SERVER, GameManager.localPlayer.playerStatic.ServerId);
 		}

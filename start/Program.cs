@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Start
@@ -35,7 +36,8 @@ namespace Start
             string line;
             while (!Host.QuitRequested && (line = input.ReadLine()) != null)
             {
-                string[] words = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
+                // A word in double quotes may hold spaces (an object path such as ".../Friend 02/ButtonSendGift").
+                string[] words = Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
                 if (words[0] == "quit") break;
                 try { Execute(words, output); }
@@ -49,7 +51,7 @@ namespace Start
             switch (words[0])
             {
                 case "wait": Host.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-                case "send": Send(words[1], words[2], words.Length > 3 ? words[3] : null); Host.Frame(); break;
+                case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); Host.Frame(); break;
                 case "press": Host.Press(Point(words)); Host.Frame(); break;
                 case "release": Host.Release(); Host.Frame(); break;
                 case "tap": Host.Tap(Point(words)); break;

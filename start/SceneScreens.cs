@@ -258,14 +258,21 @@ namespace Start
             Set(gameOver, "menuInterfaceGameOverQuestOver", questOver);
             MGameOverScore score = UiGameOverStep<MGameOverScore>(t);
             score.gameObject.AddComponent<BoxCollider>();   // a tap skips the count-up
+            // Publish (a wall post), shown to a player signed in to the social network; it slides in with its tween.
+            TweenPosition publish = UiButton("ButtonPublish", score.transform, score, "onPublishButtonClicked").AddComponent<TweenPosition>();
+            publish.enabled = false;
+            Set(score, "m_tweenPositionPublishButton", publish);
             Set(gameOver, "menuInterfaceGameOverScore", score);
             Set(gameOver, "menuInterfaceGameOverLevelUp", UiGameOverStep<MGameOverNewLevel>(t));
             MGameOverItemUnlocked unlocked = UiGameOverStep<MGameOverItemUnlocked>(t);
             Set(unlocked, "m_buttonHintNext", UiImageButton("ButtonHintNext", unlocked.transform, unlocked, "onNextButtonClicked"));
             Set(unlocked, "m_buttonHintSpecial", UiImageButton("ButtonHintSpecial", unlocked.transform, unlocked, "onShopButtonClicked"));
             Set(gameOver, "menuInterfaceGameOverItemUnlocked", unlocked);
-            Set(gameOver, "menuInterfaceGameOverOutstripFriend", UiGameOverStep<MGameOverOutstripFriend>(t));
+            MGameOverOutstripFriend outstrip = UiGameOverStep<MGameOverOutstripFriend>(t);
+            UiButton("ButtonPublish", outstrip.transform, outstrip, "onPublishButtonClicked");
+            Set(gameOver, "menuInterfaceGameOverOutstripFriend", outstrip);
             gameOver.menuInterfaceGameOverTournamentEnd = UiGameOverStep<MGameOverTournamentEnd>(t);
+            UiButton("ButtonPublish", gameOver.menuInterfaceGameOverTournamentEnd.transform, gameOver.menuInterfaceGameOverTournamentEnd, "onPublishButtonClicked");
         }
     }
 }

@@ -146,10 +146,7 @@ namespace Tests
         [Fact]
         public void ATournamentPrizeShowsOnHomeInThePendingRewardPopupAndValidateCreditsIt()
         {
-            Server.Stop();
-            Environment.SetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS", "1");
-            BackOfficeServer server = BackOfficeServer.Start(Server.Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
-            Environment.SetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS", null);
+            BackOfficeServer server = RestartServer("RUNNER_TOURNAMENT_SECONDS", "1");
             try
             {
                 StartToHome();

@@ -26,6 +26,16 @@ namespace Tests
             NewProcess();
         }
 
+        /// <summary>The test's back office started again with a setting of its own (an environment variable); the test stops it.</summary>
+        protected BackOfficeServer RestartServer(string setting, string value)
+        {
+            Server.Stop();
+            Environment.SetEnvironmentVariable(setting, value);
+            BackOfficeServer server = BackOfficeServer.Start(Server.Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
+            Environment.SetEnvironmentVariable(setting, null);
+            return server;
+        }
+
         /// <summary>Launches the game through the start, as `dotnet run --project start` does.</summary>
         protected void Start() { global::Start.Program.Launch(); }
 

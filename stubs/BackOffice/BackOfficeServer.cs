@@ -12,11 +12,15 @@ using System.Threading.Tasks;
 
 /// <summary>
 /// Back office at "/api/...", Graph API at "/graph/...". The social network's users are the accounts
-/// signed in on this machine (a user is made the first time its access token is seen), each one the
-/// friend of all the others. A tournament lasts RUNNER_TOURNAMENT_SECONDS (a week when unset); when it
-/// is over, each player is ranked with the friends who have a server account: ranks 1 to 3 get a medal
-/// and a prize, every player's score goes back to 0 and the next tournament starts. Each back-office
-/// request is checked for its "key" field (error 14 when it does not match).
+/// signed in on this machine (a user is made the first time its access token is seen, its name is the
+/// token: first name, then last name after a space) and the people named in RUNNER_SOCIAL_FRIENDS
+/// ("First Last" names, comma-separated), who never sign in; each one is the friend of all the others.
+/// App requests are listed to their recipient until the recipient deletes them; posts, pushes and error
+/// reports are kept, and each is written to the log (standard error). A tournament lasts
+/// RUNNER_TOURNAMENT_SECONDS (a week when unset); when it is over, each player is ranked with the friends
+/// who have a server account: ranks 1 to 3 get a medal and a prize, every player's score goes back to 0
+/// and the next tournament starts. Each back-office request is checked for its "key" field (error 14
+/// when it does not match).
 /// </summary>
 public class BackOfficeServer
 {
@@ -24,6 +28,12 @@ public class BackOfficeServer
 	{
 		public string nid, fid, first_name, last_name, vanity = "";
 		public long score, high_score, level, coins, g, s, b, rank, reward;
+	}
+
+	private class AppRequest
+	{
+		public string id, to, message, data;
+		public Profile from;
 	}
 
 	private class Challenge
@@ -42,6 +52,9 @@ public class BackOfficeServer
 	private readonly Dictionary<string, Profile> m_users = new Dictionary<string, Profile>();
 	private readonly List<Profile> m_profiles = new List<Profile>();
 	private readonly List<Challenge> m_challenges = new List<Challenge>();
+	private readonly List<Profile> m_nonPlayers = new List<Profile>();
+	private readonly List<AppRequest> m_requests = new List<AppRequest>();
+	private readonly List<Dictionary<string, string>> m_kept = new List<Dictionary<string, string>>();
 	private readonly Random m_random = new Random();
 	private DateTime m_tournamentEnd;
 	private long m_nextId = 100001;
@@ -56,6 +69,10 @@ public class BackOfficeServer
 		string seconds = Environment.GetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS");
 		m_tournamentLength = TimeSpan.FromSeconds(string.IsNullOrEmpty(seconds) ? 7 * 24 * 3600 : double.Parse(seconds));
 		m_tournamentEnd = DateTime.UtcNow + m_tournamentLength;
+		foreach (string name in (Environment.GetEnvironmentVariable("RUNNER_SOCIAL_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+		{
+			m_nonPlayers.Add(person(name.Trim()));
+		}
 	}
 
 	/// <summary>Listens on 127.0.0.1:port; null when the port is taken (a server already answers there).</summary>
@@ -212,8 +229,13 @@ public class BackOfficeServer
 
 	private object backOffice(string path, Dictionary<string, string> f)
 	{
-		if (path == "api/get/application" || path == "api/report/error" || path == "api/push/profile")
+		if (path == "api/get/application")
 		{
+			return data();
+		}
+		if (path == "api/report/error" || path == "api/push/profile")
+		{
+			keep(path, f);
 			return data();
 		}
 		if (path.StartsWith("api/create/profile/"))
@@ -398,6 +420,20 @@ public class BackOfficeServer
 		m_tournamentEnd = DateTime.UtcNow + m_tournamentLength;
 	}
 
+	/// <summary>Kept, and written to the log without its key and stack trace.</summary>
+	private void keep(string what, Dictionary<string, string> f)
+	{
+		m_kept.Add(f);
+		Console.Error.WriteLine("Back office: " + what + string.Concat(f.Where(p => p.Key != "key" && p.Key != "stackTrace" && p.Key != "access_token").Select(p => " " + p.Key + "=" + p.Value)));
+	}
+
+	/// <summary>A user of the social network, named "First Last".</summary>
+	private Profile person(string name)
+	{
+		int space = name.IndexOf(' ');
+		return new Profile { fid = (m_nextId++).ToString(), first_name = space < 0 ? name : name.Substring(0, space), last_name = space < 0 ? "" : name.Substring(space + 1) };
+	}
+
 	private object graph(string method, string path, Dictionary<string, string> f, ref int status)
 	{
 		if (path == "oauth/access_token")
@@ -418,25 +454,35 @@ public class BackOfficeServer
 				status = 400;
 				return new Dictionary<string, object> { { "error", new Dictionary<string, object> { { "message", "invalid access token" }, { "type", "OAuthException" }, { "code", 190 } } } };
 			}
-			user = new Profile { fid = (m_nextId++).ToString(), first_name = token, last_name = "" };
+			user = person(token);
 			m_users[token] = user;
 		}
 		string[] parts = path.Split('/');
+		string edge = parts.Length > 1 ? parts[1] : "";
 		if (method == "POST")
 		{
-			return "true";
+			string id = (m_nextId++).ToString();
+			keep("graph " + user.first_name + " POST " + path, f);
+			if (edge == "apprequests")
+			{
+				// One request to each recipient, known to them as "<request>_<recipient>".
+				List<string> to = get(f, "to").Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+				m_requests.AddRange(to.Select(fid => new AppRequest { id = id + "_" + fid, to = fid, from = user, message = get(f, "message"), data = get(f, "data") }));
+				return new Dictionary<string, object> { { "request", id }, { "to", to } };
+			}
+			// A post is known as "<wall owner>_<post>"; a score or an action is answered true.
+			return edge == "feed" ? new Dictionary<string, object> { { "id", (parts[0] == "me" ? user.fid : parts[0]) + "_" + id } } : (object)"true";
 		}
 		if (method == "DELETE")
 		{
-			// No dialog here sends app requests, so there is none to delete.
-			return "false";
+			return m_requests.Remove(m_requests.FirstOrDefault(r => r.id == path && r.to == user.fid)) ? "true" : "false";
 		}
-		switch (parts.Length > 1 ? parts[1] : "")
+		switch (edge)
 		{
 		case "friends":
-			return new Dictionary<string, object> { { "data", m_users.Values.Where(u => u != user).Select(u => new Dictionary<string, object> { { "id", u.fid }, { "first_name", u.first_name }, { "last_name", u.last_name } }).ToList() }, { "paging", new Dictionary<string, object>() } };
+			return new Dictionary<string, object> { { "data", m_users.Values.Concat(m_nonPlayers).Where(u => u != user).Select(u => new Dictionary<string, object> { { "id", u.fid }, { "first_name", u.first_name }, { "last_name", u.last_name } }).ToList() }, { "paging", new Dictionary<string, object>() } };
 		case "apprequests":
-			return new Dictionary<string, object> { { "data", new List<object>() } };
+			return new Dictionary<string, object> { { "data", m_requests.Where(r => r.to == user.fid).Select(r => new Dictionary<string, object> { { "id", r.id }, { "from", new Dictionary<string, object> { { "id", r.from.fid }, { "name", r.from.first_name } } }, { "message", r.message }, { "data", r.data } }).ToList() } };
 		}
 		return new Dictionary<string, object> { { "id", user.fid }, { "first_name", user.first_name }, { "last_name", user.last_name } };
 	}

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Every call is recorded in <see cref="calls"/>; scheduled notifications stay in <see cref="scheduledNotifications"/>
+/// Every call is recorded in <see cref="calls"/> (the composers and the web view also write it to the log); scheduled notifications stay in <see cref="scheduledNotifications"/>
 /// (id to "title|subtitle|extraData in N s") until cancelled. An alert waits until a test calls the test hook
 /// <see cref="PressAlertButton"/>, which fires EtceteraAndroidManager.alertButtonClickedEvent.
 /// </summary>
@@ -46,16 +46,19 @@ public static class EtceteraAndroid
 	public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML)
 	{
 		calls.Add("showEmailComposer " + toAddress + "|" + subject + "|" + text);
+		UnityEngine.Debug.Log("EtceteraAndroid." + calls[calls.Count - 1]);
 	}
 
 	public static void showSMSComposer(string body)
 	{
 		calls.Add("showSMSComposer " + body);
+		UnityEngine.Debug.Log("EtceteraAndroid." + calls[calls.Count - 1]);
 	}
 
 	public static void showWebView(string url)
 	{
 		calls.Add("showWebView " + url);
+		UnityEngine.Debug.Log("EtceteraAndroid." + calls[calls.Count - 1]);
 	}
 
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData)

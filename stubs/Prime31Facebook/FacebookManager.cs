@@ -19,4 +19,20 @@ public static class FacebookManager
 			if (sessionOpenedEvent != null) sessionOpenedEvent();
 		});
 	}
+
+	internal static void postDialogCompleted(string url)
+	{
+		PluginHost.Post(() =>
+		{
+			if (dialogCompletedWithUrlEvent != null) dialogCompletedWithUrlEvent(url);
+		});
+	}
+
+	internal static void postDialogFailed(P31Error error)
+	{
+		PluginHost.Post(() =>
+		{
+			if (dialogFailedEvent != null) dialogFailedEvent(error);
+		});
+	}
 }
