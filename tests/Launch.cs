@@ -63,7 +63,7 @@ namespace Tests
         /// <summary>
         /// What a new process starts without: the scene, the runner state machine's static listeners (the
         /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, and
-        /// the social network session.
+        /// the social network session (the plug-in opens the one kept in the save again at init, as on a device).
         /// </summary>
         static void NewProcess()
         {
