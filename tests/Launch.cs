@@ -26,6 +26,16 @@ namespace Tests
             NewProcess();
         }
 
+        /// <summary>The test's back office started again with a setting of its own (an environment variable); the test stops it.</summary>
+        protected BackOfficeServer RestartServer(string setting, string value)
+        {
+            Server.Stop();
+            Environment.SetEnvironmentVariable(setting, value);
+            BackOfficeServer server = BackOfficeServer.Start(Server.Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
+            Environment.SetEnvironmentVariable(setting, null);
+            return server;
+        }
+
         /// <summary>Launches the game through the start, as `dotnet run --project start` does.</summary>
         protected void Start() { global::Start.Program.Launch(); }
 
@@ -53,8 +63,9 @@ namespace Tests
         /// <summary>
         /// What a new process starts without: the scene, the runner state machine's static listeners (the
         /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, the
-        /// social network session, the billing plug-in's handlers (each launch's store proxy adds its own), and the
-        /// localisation manager's first-instance flag (the first one picks the language).
+        /// social network session (the plug-in opens the one kept in the save again at init, as on a device), the
+        /// billing plug-in's handlers (each launch's store proxy adds its own), and the localisation manager's
+        /// first-instance flag (the first one picks the language).
         /// </summary>
         static void NewProcess()
         {
