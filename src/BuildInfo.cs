@@ -3,7 +3,8 @@ using System;
 /// <summary>
 /// Settings of one build: its type, identifiers and the servers it talks to. Both servers are
 /// the local stand-in at http://127.0.0.1:PORT/, PORT from the RUNNER_SERVER_PORT environment
-/// variable (8085 when unset); the social network's Graph API sits under "graph/" there.
+/// variable (8085 when unset); the social network's Graph API sits under "graph/" there. The
+/// profiler sends its lines to this machine too, on RUNNER_PROFILER_PORT (5588 when unset).
 /// </summary>
 public class BuildInfo
 {
@@ -40,6 +41,9 @@ public class BuildInfo
 	/// <summary>Google Play licence key for the purchase signature check: none is made here.</summary>
 	public string googlePlayLicenseKey;
 	public string facebookAppID;
+	/// <summary>Where ProfilerStats sends its lines (raw TCP).</summary>
+	public string profilerHost;
+	public int profilerPort;
 
 	/// <summary>The version text shown on the home screen, then its build index.</summary>
 	public static string VersionNumber
@@ -67,6 +71,9 @@ public class BuildInfo
 		info.graphApiPrefix = server + "graph/";
 		info.googlePlayLicenseKey = string.Empty;
 		info.facebookAppID = "0";
+		string profilerPort = Environment.GetEnvironmentVariable("RUNNER_PROFILER_PORT");
+		info.profilerHost = "127.0.0.1";
+		info.profilerPort = string.IsNullOrEmpty(profilerPort) ? 5588 : int.Parse(profilerPort);
 		return info;
 	}
 }

@@ -268,7 +268,7 @@ internal class GooglePlayGameCenter : GameCenterWrapper
 	{
 		if (achievementId != String.Empty)
 		{
-			PlayGameServices.incrementAchievement(achievementId, (int)(100.0f * progressionPercent));
+			PlayGameServices.incrementAchievement(achievementId, (int)progressionPercent);
 		}
 	}
 	

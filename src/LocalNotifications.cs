@@ -65,11 +65,12 @@ public static class LocalNotifications
 
 	private static void ScheduleTournamentLocalNotifications()
 	{
-		if (SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft <= 0)
+		// The time left as of the last fetch, less the time since.
+		int ticks = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft - (DiagnosticsHelper.ConvertToTimestamp(DateTime.Now) - PlayerPrefsStore.GetInt(PrefKeys.PREF_LAST_TOURNAMENT_TIME_DATE, 0));
+		if (ticks <= 0)
 		{
 			return;
 		}
-		int ticks = SingletonMonoBehaviour<LeaderboardManager>.Instance.timeLeft;
 		ticks = ticks + 120;
 		AndroidLocalNotifications.ScheduleNotification(ticks, Localizer.Get("notification.local.tournament.end", new object[0]), BuildInfo.Current.appName, string.Empty);
 		DateTime dateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 10, 0, 0);

@@ -31,6 +31,7 @@ public class PluginsManager : MonoBehaviour
 		var additionalPlugins = PlatformModulesProvider.Current;
 		Action<string> action = new Action<string>(this.onNotificationIdChanged);
 		additionalPlugins.initAdditionalPlugins(action);
+		LifecycleHooks.Initialize();
 		empty = Localizer.Get("popup.ask.review.title.android", new object[0]);
 		string str = string.Empty;
 		DialogUtility.ShowFromStoreReview(20, 24f, empty, str, Localizer.Get("popup.ask.review.yesButton", new object[0]), Localizer.Get("popup.ask.review.noButton", new object[0]), Localizer.Get("popup.ask.review.reviewButton", new object[0]));

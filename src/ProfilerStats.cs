@@ -45,8 +45,8 @@ public class ProfilerStats : MonoBehaviour
     {
 		if (_remoteLogsActive)
 		{
-			IPAddress[] ips = System.Net.Dns.GetHostAddresses("192.168.0.91");
-			IPEndPoint remoteEP = new IPEndPoint(ips[0], 5588);
+			IPAddress[] ips = System.Net.Dns.GetHostAddresses(BuildInfo.Current.profilerHost);
+			IPEndPoint remoteEP = new IPEndPoint(ips[0], BuildInfo.Current.profilerPort);
 			
 			_connection = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			_connection.Connect(remoteEP);

@@ -1,6 +1,7 @@
 // The start: does what the Unity player does for this game. It registers the scene builders, loads
 // scene 0, runs frames and reads typed commands from standard input, one a line (see README.md).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -17,7 +18,6 @@ namespace Start
             BackOfficeServer.Start(new Uri(BuildInfo.Current.backOfficePrefix).Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
             Launch();
             Run(Console.In, Console.Out);
-            PlayerPrefs.Save();
             return 0;
         }
 
@@ -29,7 +29,7 @@ namespace Start
             Host.Frame();
         }
 
-        /// <summary>Reads commands until quit, the end of input or the game quits.</summary>
+        /// <summary>Reads commands until quit, the end of input or the game quits; then the player quits (OnApplicationQuit, as Unity sends it).</summary>
         public static void Run(TextReader input, TextWriter output)
         {
             string line;
@@ -42,6 +42,7 @@ namespace Start
                 catch (Exception e) { output.WriteLine("error: " + e.Message); }
             }
             if (Host.QuitRequested) output.WriteLine("application quit");
+            Application.Quit();
         }
 
         static void Execute(string[] words, TextWriter output)
@@ -75,9 +76,42 @@ namespace Start
             if (arg == null) { go.SendMessage(method, SendMessageOptions.RequireReceiver); return; }
             MethodInfo m = go.GetComponents<MonoBehaviour>().Select(c => c.GetType().GetMethod(method,
                 BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(x => x != null && x.GetParameters().Length == 1);
-            Type type = m != null ? m.GetParameters()[0].ParameterType : typeof(string);
-            object value = type.IsEnum ? Enum.Parse(type, arg, true) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-            go.SendMessage(method, value, SendMessageOptions.RequireReceiver);
+            go.SendMessage(method, Parse(m != null ? m.GetParameters()[0].ParameterType : typeof(string), arg), SendMessageOptions.RequireReceiver);
+        }
+
+        /// <summary>A typed value: an enum by name, an object by its path, the rest by conversion.</summary>
+        static object Parse(Type type, string text)
+        {
+            if (type == typeof(GameObject)) return Host.Find(text);
+            return type.IsEnum ? Enum.Parse(type, text, true) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Sets inspector values given as "field=value", as Unity's inspector does.</summary>
+        public static void SetFields(object target, IEnumerable<string> values)
+        {
+            foreach (string value in values)
+            {
+                string[] pair = value.Split('=', 2);
+                FieldInfo f = target.GetType().GetField(pair[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null) throw new MissingFieldException(target.GetType().Name, pair[0]);
+                f.SetValue(target, Parse(f.FieldType, pair[1]));
+            }
+        }
+
+        /// <summary>
+        /// Adds to the game scene the developer components RUNNER_DEV_TOOLS names, ';' between them, each
+        /// "Type field=value ..." with its inspector values, e.g. "TestGUI;RequestDonjonTest request=GET_LOBBY".
+        /// </summary>
+        public static void AddDeveloperTools()
+        {
+            string tools = Environment.GetEnvironmentVariable("RUNNER_DEV_TOOLS");
+            if (string.IsNullOrEmpty(tools)) return;
+            GameObject go = new GameObject("DeveloperTools");
+            foreach (string tool in tools.Split(';', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] words = tool.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                SetFields(go.AddComponent(typeof(AppInit).Assembly.GetType(words[0], true)), words.Skip(1));
+            }
         }
 
         static GameObject FindByComponent(string typeName)

@@ -12,6 +12,9 @@ namespace Start
             GameObject messages = Make("interfaceMessageCenter", leaderboard.transform);
             messages.AddComponent<TweenPosition>().enabled = false;
             leaderboard.interfaceMessageCenter = messages.AddComponent<MLeaderboardMessageCenter>();
+            // The top bar: its game-center button shows the current hero's leaderboard.
+            leaderboard.interfaceCommon = Make<MLeaderboardCommon>("interfaceCommon", leaderboard.transform);
+            UiButton("ButtonGameCenter", leaderboard.interfaceCommon.transform, leaderboard.interfaceCommon, "onGameCenterButtonClicked");
             MLeaderboardRanking ranking = leaderboard.interfaceRanking = Make<MLeaderboardRanking>("interfaceRanking", leaderboard.transform);
             UiButton("ButtonFacebookLogin", ranking.transform, ranking, "onFacebookLoginClicked");
             // A friend row: a radio button of the friend table; a click opens its description.

@@ -1,4 +1,5 @@
 // Scene 1, the screens: application states, home, settings, popups, pause, quests, game over.
+using System;
 using brasatia.managers.inApp;
 using UnityEngine;
 
@@ -155,15 +156,18 @@ namespace Start
             Make<InGameNotificationManager>("InGameNotificationManager");
             Make<InGameNotificationListener>("InGameNotificationListener");
             AddInternal(Make("ApplicationAnalyticsEventDispatcher"), "brasatia.analytics.ApplicationAnalyticsEventDispatcher");
+            Make<brasatia.analytics.ExternalAnalyticsEventHandler>("ExternalAnalyticsEventHandler");
             Make<GCManager>("GCManager");
             Make<DonjonManager>("DonjonManager");
             Make<DonjonGameServerProxy>("DonjonGameServerProxy");
             Make<PluginsManager>("PluginsManager");
-            // A normal game: entities, boss, consumables, game center and achievements on, no cheats.
+            // A normal game: entities, boss, consumables, game center and achievements on, no cheats; then the
+            // values RUNNER_DEBUG_PARAMETERS gives ("field=value ...", e.g. "isRunnerInvincible=true").
             DebugParameters debug = Make<DebugParameters>("DebugParameters");
             GameDebugParameters parameters = ScriptableObject.CreateInstance<GameDebugParameters>();
             parameters.isEntityManagerEnabled = parameters.areBossEnabled = parameters.isUsingConsumable = true;
             parameters.isGameCenterEnabled = parameters.areAchievementsEnabled = true;
+            Program.SetFields(parameters, (Environment.GetEnvironmentVariable("RUNNER_DEBUG_PARAMETERS") ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries));
             debug.gameDebugParameters = parameters;
             // Last: its first state shows home once MenuInterfaceManager.Start has hidden every screen.
             Make<ApplicationManager>("ApplicationManager");

@@ -1,17 +1,15 @@
-// Stand-in for the FlurryPluginAndroid analytics binding (not its code): no analytics service here; events are recorded.
+// Stand-in for the FlurryPluginAndroid analytics binding (not its code): no analytics service here; events are logged.
 using System.Collections.Generic;
 using Prime31;
 
 public static class FlurryPluginAndroid
 {
-	/// <summary>Each logged event as "eventId key=value ...", with " (timed)" for a timed event.</summary>
+	/// <summary>Each logged event as "eventId key=value ...", with " (timed)" for a timed event; "startSession" for a session.</summary>
 	public static readonly List<string> events = new List<string>();
-
-	public static bool sessionStarted;
 
 	public static void startSession()
 	{
-		sessionStarted = true;
+		PluginHost.Record(events, "Flurry", "startSession");
 	}
 
 	public static void logEvent(string eventId, bool timed)
@@ -21,6 +19,6 @@ public static class FlurryPluginAndroid
 
 	public static void logEvent(string eventId, Dictionary<string, string> parameters, bool timed)
 	{
-		events.Add(PluginHost.Describe(eventId, parameters) + (timed ? " (timed)" : string.Empty));
+		PluginHost.Record(events, "Flurry", PluginHost.Describe(eventId, parameters) + (timed ? " (timed)" : string.Empty));
 	}
 }

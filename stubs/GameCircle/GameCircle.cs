@@ -1,4 +1,4 @@
-// Stand-in for the Amazon GameCircle plug-in's AGS clients (not its code): the service is never ready here unless a test allows it; calls are recorded.
+// Stand-in for the Amazon GameCircle plug-in's AGS clients (not its code): the service for this machine's Amazon account; calls are logged.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -15,18 +15,22 @@ public class AGSLeaderboard
 }
 
 /// <summary>
-/// Every call of the AGS clients is recorded in <see cref="calls"/>. Not ready by default: Init answers
-/// ServiceNotReadyEvent, and scores and achievement progress answer their failure events.
-/// Test hook, set only by tests: <see cref="TestServiceReady"/>.
+/// Every call of the AGS clients is recorded in <see cref="calls"/> and logged. Init (at each launch) makes the
+/// service ready on a later frame; before that, scores and achievement progress answer their failure events. The
+/// service keeps each leaderboard's best score and each achievement's progress; its overlays show them in their log line.
 /// </summary>
 public static class AGSClient
 {
 	public static readonly List<string> calls = new List<string>();
 
-	/// <summary>Test hook: when true, Init makes the service ready.</summary>
-	public static bool TestServiceReady;
-
+	internal static readonly Dictionary<string, long> s_bestScores = new Dictionary<string, long>();
+	internal static readonly Dictionary<string, float> s_achievementProgress = new Dictionary<string, float>();
 	private static bool s_ready;
+
+	internal static void record(string call)
+	{
+		PluginHost.Record(calls, "GameCircle", call);
+	}
 
 	public static event Action ServiceReadyEvent;
 
@@ -34,19 +38,12 @@ public static class AGSClient
 
 	public static void Init(bool supportsLeaderboards, bool supportsAchievements, bool supportsWhispersync)
 	{
-		calls.Add("Init " + supportsLeaderboards + " " + supportsAchievements + " " + supportsWhispersync);
-		s_ready = TestServiceReady;
-		bool ready = s_ready;
+		record("Init " + supportsLeaderboards + " " + supportsAchievements + " " + supportsWhispersync);
+		s_ready = false;
 		PluginHost.Post(() =>
 		{
-			if (ready)
-			{
-				if (ServiceReadyEvent != null) ServiceReadyEvent();
-			}
-			else if (ServiceNotReadyEvent != null)
-			{
-				ServiceNotReadyEvent("service not ready: no GameCircle here");
-			}
+			s_ready = true;
+			if (ServiceReadyEvent != null) ServiceReadyEvent();
 		});
 	}
 
@@ -68,8 +65,13 @@ public static class AGSLeaderboardsClient
 
 	public static void SubmitScore(string leaderboardId, long score)
 	{
-		AGSClient.calls.Add("SubmitScore " + leaderboardId + " " + score);
+		AGSClient.record("SubmitScore " + leaderboardId + " " + score);
 		bool ready = AGSClient.IsServiceReady();
+		long best;
+		if (ready)
+		{
+			AGSClient.s_bestScores[leaderboardId] = AGSClient.s_bestScores.TryGetValue(leaderboardId, out best) ? Math.Max(best, score) : score;
+		}
 		PluginHost.Post(() =>
 		{
 			if (ready)
@@ -85,7 +87,7 @@ public static class AGSLeaderboardsClient
 
 	public static void ShowLeaderboardsOverlay()
 	{
-		AGSClient.calls.Add("ShowLeaderboardsOverlay");
+		AGSClient.record(PluginHost.Describe("ShowLeaderboardsOverlay", AGSClient.s_bestScores));
 	}
 }
 
@@ -97,8 +99,13 @@ public static class AGSAchievementsClient
 
 	public static void UpdateAchievementProgress(string achievementId, float progress)
 	{
-		AGSClient.calls.Add("UpdateAchievementProgress " + achievementId + " " + progress.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		AGSClient.record("UpdateAchievementProgress " + achievementId + " " + progress.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		bool ready = AGSClient.IsServiceReady();
+		float kept;
+		if (ready)
+		{
+			AGSClient.s_achievementProgress[achievementId] = AGSClient.s_achievementProgress.TryGetValue(achievementId, out kept) ? Math.Max(kept, progress) : progress;
+		}
 		PluginHost.Post(() =>
 		{
 			if (ready)
@@ -114,7 +121,7 @@ public static class AGSAchievementsClient
 
 	public static void ShowAchievementsOverlay()
 	{
-		AGSClient.calls.Add("ShowAchievementsOverlay");
+		AGSClient.record(PluginHost.Describe("ShowAchievementsOverlay", AGSClient.s_achievementProgress));
 	}
 }
 

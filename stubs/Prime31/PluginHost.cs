@@ -35,8 +35,15 @@ namespace Prime31
 			}
 		}
 
+		/// <summary>Keeps a call of a stand-in that takes the game's output and writes it to the log, so a run shows it.</summary>
+		internal static void Record(List<string> calls, string plugin, string call)
+		{
+			calls.Add(call);
+			Debug.Log(plugin + ": " + call);
+		}
+
 		/// <summary>"name key=value key=value", the form the stand-ins record calls in.</summary>
-		internal static string Describe(string name, IEnumerable<KeyValuePair<string, string>> parameters)
+		internal static string Describe<T>(string name, IEnumerable<KeyValuePair<string, T>> parameters)
 		{
 			return parameters == null ? name : name + string.Concat(parameters.Select(p => " " + p.Key + "=" + p.Value));
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's FlurryAndroid ads (not Prime31's code): no ad network here, so no ad space ever fills; calls are recorded.
+// Stand-in for Prime31's FlurryAndroid ads (not Prime31's code): no ad network here, so no ad space ever fills; calls are logged.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -16,13 +16,13 @@ public static class FlurryAndroid
 
 	public static void fetchAdsForSpace(string adSpace, FlurryAdPlacement adSize)
 	{
-		calls.Add("fetchAdsForSpace " + adSpace + " " + adSize);
+		PluginHost.Record(calls, "FlurryAndroid", "fetchAdsForSpace " + adSpace + " " + adSize);
 		FlurryAndroidManager.postSpaceDidFailToReceiveAd(adSpace);
 	}
 
 	public static void displayAd(string adSpace, FlurryAdPlacement adSize, long timeout)
 	{
-		calls.Add("displayAd " + adSpace + " " + adSize + " " + timeout);
+		PluginHost.Record(calls, "FlurryAndroid", "displayAd " + adSpace + " " + adSize + " " + timeout);
 	}
 }
 

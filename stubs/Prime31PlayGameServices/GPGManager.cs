@@ -33,12 +33,11 @@ public static class GPGManager
 
 	public static event Action<List<GPGScore>> loadScoresSucceededEvent;
 
-	internal static void postAuthentication(bool signedIn)
+	internal static void postAuthentication(string playerName)
 	{
 		PluginHost.Post(() =>
 		{
-			Action<string> handler = signedIn ? authenticationSucceededEvent : authenticationFailedEvent;
-			if (handler != null) handler(signedIn ? "signed in" : NotSignedIn + ": no Play games services here");
+			if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerName);
 		});
 	}
 

@@ -1,5 +1,6 @@
-// Stand-in for Prime31's PlayGameServices (not Prime31's code): Google Play games services, never signed in here unless a test allows it.
+// Stand-in for Prime31's PlayGameServices (not Prime31's code): Google Play games services for this machine's player; calls are logged.
 using System.Collections.Generic;
+using Prime31;
 
 public enum GPGLeaderboardTimeScope
 {
@@ -14,29 +15,35 @@ public class GPGScore
 }
 
 /// <summary>
-/// Every call is recorded in <see cref="calls"/>. Not signed in by default: authenticate answers
-/// GPGManager.authenticationFailedEvent, and score and achievement calls answer their failure events.
-/// Test hook, set only by tests: <see cref="TestSignInSucceeds"/>.
+/// Every call is recorded in <see cref="calls"/> and logged. A session (init, at each launch) starts signed out:
+/// score and achievement calls answer their failure events until authenticate signs in this machine's player,
+/// named by RUNNER_SOCIAL_USER ("Player" when unset). The service keeps each leaderboard's best score and each
+/// achievement's steps; its screens show them in their log line.
 /// </summary>
 public static class PlayGameServices
 {
 	public static readonly List<string> calls = new List<string>();
 
-	/// <summary>Test hook: when true, authenticate signs in.</summary>
-	public static bool TestSignInSucceeds;
-
+	private static readonly Dictionary<string, long> s_bestScores = new Dictionary<string, long>();
+	private static readonly Dictionary<string, int> s_achievementSteps = new Dictionary<string, int>();
 	private static bool s_signedIn;
+
+	private static void record(string call)
+	{
+		PluginHost.Record(calls, "PlayGameServices", call);
+	}
 
 	public static void init(string clientId, bool requestAppStateScope, bool fetchMetadataAfterAuthentication, bool pauseUnityWhileShowingFullScreenViews)
 	{
-		calls.Add("init " + clientId);
+		record("init " + clientId);
+		s_signedIn = false;
 	}
 
 	public static void authenticate()
 	{
-		calls.Add("authenticate");
-		s_signedIn = TestSignInSucceeds;
-		GPGManager.postAuthentication(s_signedIn);
+		record("authenticate");
+		s_signedIn = true;
+		GPGManager.postAuthentication(System.Environment.GetEnvironmentVariable("RUNNER_SOCIAL_USER") ?? "Player");
 	}
 
 	public static bool isSignedIn()
@@ -46,7 +53,7 @@ public static class PlayGameServices
 
 	public static void signOut()
 	{
-		calls.Add("signOut");
+		record("signOut");
 		if (s_signedIn)
 		{
 			s_signedIn = false;
@@ -56,28 +63,39 @@ public static class PlayGameServices
 
 	public static void showLeaderboards()
 	{
-		calls.Add("showLeaderboards");
+		record(PluginHost.Describe("showLeaderboards", s_bestScores));
 	}
 
 	public static void showLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope)
 	{
-		calls.Add("showLeaderboard " + leaderboardId + " " + timeScope);
+		long best;
+		record("showLeaderboard " + leaderboardId + " " + timeScope + ": " + (s_bestScores.TryGetValue(leaderboardId, out best) ? best.ToString() : "no score"));
 	}
 
 	public static void showAchievements()
 	{
-		calls.Add("showAchievements");
+		record(PluginHost.Describe("showAchievements", s_achievementSteps));
 	}
 
 	public static void submitScore(string leaderboardId, long score)
 	{
-		calls.Add("submitScore " + leaderboardId + " " + score);
+		record("submitScore " + leaderboardId + " " + score);
+		if (s_signedIn)
+		{
+			long best;
+			s_bestScores[leaderboardId] = s_bestScores.TryGetValue(leaderboardId, out best) ? System.Math.Max(best, score) : score;
+		}
 		GPGManager.postSubmitScore(leaderboardId, score, s_signedIn);
 	}
 
 	public static void incrementAchievement(string achievementId, int numSteps)
 	{
-		calls.Add("incrementAchievement " + achievementId + " " + numSteps);
+		record("incrementAchievement " + achievementId + " " + numSteps);
+		if (s_signedIn)
+		{
+			int steps;
+			s_achievementSteps[achievementId] = (s_achievementSteps.TryGetValue(achievementId, out steps) ? steps : 0) + numSteps;
+		}
 		GPGManager.postIncrementAchievement(achievementId, s_signedIn);
 	}
 }

@@ -343,6 +343,7 @@ namespace UnityEngine
 				Broadcast("Update");
 				RunCoroutines(false);
 				Broadcast("LateUpdate");
+				Broadcast("OnGUI");
 				DestroyDue();
 				RunCoroutines(true);
 				for (int i = 0; i < s_Loads.Count; i++) s_Loads[i]();

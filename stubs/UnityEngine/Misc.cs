@@ -49,11 +49,14 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
     }
 
-    // Immediate-mode GUI draws nothing here, so no button is ever clicked.
+    // Immediate-mode GUI draws nothing here; a control answers a tap that ends inside its rectangle (GUI
+    // coordinates: origin at the top left of the screen). The engine sends OnGUI once a frame, after LateUpdate.
     public static class GUI
     {
-        public static bool Button(Rect position, string text) => false;
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
+        static bool Tapped(Rect position) => Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+        public static bool Button(Rect position, string text) => Tapped(position);
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) =>
+            Tapped(position) ? leftValue + (rightValue - leftValue) * (Input.mousePosition.x - position.x) / position.width : value;
     }
 
     // No Java VM here: every Java object is empty. Calls return the type's default value, or an empty
