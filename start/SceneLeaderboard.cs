@@ -18,6 +18,8 @@ namespace Start
             Set(message, "m_buttonAccept", UiImageButton("ButtonAccept", message.transform, message, "onAcceptButtonClicked"));
             Set(messageCenter, "m_messageRowPrefab", Host.MakePrefab(message.gameObject).transform);
             MLeaderboardCommon common = leaderboard.interfaceCommon = Make<MLeaderboardCommon>("interfaceCommon", leaderboard.transform);
+            // The top bar: its game-center button shows the current hero's leaderboard.
+            UiButton("ButtonGameCenter", common.transform, common, "onGameCenterButtonClicked");
             UiButton("ButtonInviteFriends", common.transform, common, "onInviteFriendsButtonClicked");
             UiButton("ButtonMessageCenter", common.transform, common, "onMessageCenterButtonClicked");
             MLeaderboardRanking ranking = leaderboard.interfaceRanking = Make<MLeaderboardRanking>("interfaceRanking", leaderboard.transform);
