@@ -150,10 +150,10 @@ namespace Tests
         {
             Setting("RUNNER_DEV_TOOLS", "TestGUI");
             Home();
-            // Screen points; GUI rectangles count y from the top of the 800-high screen.
-            Host.Tap(new Vector2(85, 775));    // Play Music 1 (10, 10, 150 x 30): its place becomes a volume slider
-            Host.Tap(new Vector2(200, 775));   // that slider (180, 10, 80 x 30), a quarter along
-            Host.Tap(new Vector2(85, 615));    // Mute Music (10, 170, 150 x 30)
+            // Screen points; GUI rectangles count y from the top of the 480-high screen.
+            Host.Tap(new Vector2(85, 455));    // Play Music 1 (10, 10, 150 x 30): its place becomes a volume slider
+            Host.Tap(new Vector2(200, 455));   // that slider (180, 10, 80 x 30), a quarter along
+            Host.Tap(new Vector2(85, 295));    // Mute Music (10, 170, 150 x 30)
 
             Assert.Equal(0.25f, AudioManager.Instance.MusicVolume, 2);
             Assert.True(AudioManager.Instance.MusicMuted);
