@@ -86,9 +86,13 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 
 	// Dungeon screens.
 
-	public void goToDonjonLobby()
+	/// <summary>
+	/// With a finished challenge, the dungeon screen makes a new one against the same opponent
+	/// instead of showing the lobby.
+	/// </summary>
+	public void goToDonjonLobby(DonjonChallenge previousChallenge = null)
 	{
-		setState(new DonjonMenuState(null));
+		setState(new DonjonMenuState(previousChallenge));
 	}
 
 	public void showDonjonChallengeSummary(DonjonChallengeProvider provider)
@@ -106,13 +110,8 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 		setState(new DonjonRewardState(challenge));
 	}
 
-	/// <summary>
-	/// After a dungeon run the score goes to the server and the dungeon lobby comes back, where the
-	/// challenge shows its new state.
-	/// </summary>
 	public void onDungeonRunFinished(DonjonChallenge challenge)
 	{
-		DonjonGameServerProxy.Instance.sendScore(challenge, new NullSendScoreListener());
-		goToDonjonLobby();
+		setState(new DonjonRunEndState(challenge));
 	}
 }

@@ -26,7 +26,14 @@ class DonjonRunState : InGameState
 		switch (donjonRun.missionType)
 		{
 		case DonjonRun.MissionType.RUN_DISTANCE:
+		case DonjonRun.MissionType.RESIST_DRAGON_DISTANCE:
+		case DonjonRun.MissionType.RESIST_WITCHES_DISTANCE:
 			return new CoveredDistanceObjective();
+
+		case DonjonRun.MissionType.RESIST_TIME:
+		case DonjonRun.MissionType.RESIST_DRAGON_TIME:
+		case DonjonRun.MissionType.RESIST_WITCHES_TIME:
+			return new ResistTimeObjective();
 
 		case DonjonRun.MissionType.CATCH_SHIELDS:
 			return new StatisticEventObjective(brasatia.statistics.core.StatisticsEventType.SHIELD_COLLECTED);

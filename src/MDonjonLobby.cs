@@ -202,8 +202,8 @@ public class MDonjonLobby : MInterface, GetChallengeListListener
 			ObjectHelper.Destroy(child.gameObject);
 		}
 
-		// The children list is cleared by hand because the destroyed rows stay listed until the
-		// end of the frame.
+		// The table's list is cleared by hand: it still holds the destroyed rows until it gathers
+		// its children again.
 		m_tableLobbyList.children.Clear();
 		m_tableLobbyList.repositionNow = true;
 	}

@@ -82,12 +82,18 @@ public static class ObjectHelper
 	}
 
 	/// <summary>
-	/// Destroyed at the end of the frame: the object stays in its parent until then.
+	/// Destroyed at the end of the frame; a game object is taken out of its parent at once, as
+	/// NGUI's own destroy does, so that a table gathering its children no longer finds it.
 	/// </summary>
 	public static void Destroy(Object obj)
 	{
 		if (obj != null)
 		{
+			GameObject go = obj as GameObject;
+			if (go != null)
+			{
+				go.transform.parent = null;
+			}
 			Object.Destroy(obj);
 		}
 	}

@@ -52,8 +52,13 @@ namespace Start
             Transform t = donjon.transform;
             Set(donjon, "m_donjonBackButton", UiButton("ButtonBack", t, donjon, "onBackButtonPressed").transform);
 
+            // A row of the lobby or of the friend and player lists: its buttons, the waiting sign.
             MDonjonLobbyRow row = Make<MDonjonLobbyRow>("LobbyRow");
             Set(row, "m_buttonResend", UiButton("ButtonResend", row.transform, row, "onButtonResendClicked").AddComponent<UIButton>().transform);
+            foreach (var (button, handler) in new[] { ("Play", "onButtonPlayClicked"), ("Answer", "onButtonAnswerClicked"), ("Delete", "onButtonDeleteClicked"), ("ConfirmDelete", "onButtonDeleteClicked") })
+                Set(row, "m_button" + button, UiButton("Button" + button, row.transform, row, handler).transform);
+            Set(row, "m_buttonWaiting", Make<UISprite>("ButtonWaiting", row.transform).transform);
+            Set(row, "m_labelDeleted", UiLabel("m_labelDeleted", row.transform, "Deleted"));
             Transform rowPrefab = Host.MakePrefab(row.gameObject).transform;
             MDonjonLobby lobby = donjon.donjonLobby = Make<MDonjonLobby>("MDonjonLobby", t);
             Set(lobby, "m_lobbyRow", rowPrefab);
@@ -67,9 +72,23 @@ namespace Start
             Transform choice = Make("CreateGameChoice", create.transform).transform;
             Set(create, "m_createGameChoice", choice);
             UiButton("ButtonRandom", choice, create, "onRandomButtonClicked");
+            UiButton("ButtonFacebook", choice, create, "onFacebookButtonClicked");
+            // The friends and players tabs (radio buttons, none on until tapped), each list's table shown with its list.
             MDonjonCreateGameFacebook facebook = create.createGameFacebook = Make<MDonjonCreateGameFacebook>("MDonjonCreateGameFacebook", create.transform);
-            foreach (string list in new[] { "m_facebookFriends", "m_facebookPlayers" })
-                Set(facebook, list, Make<MDonjonCreateGameFacebookFriends>(list, facebook.transform));
+            foreach (string list in new[] { "Friends", "Players" })
+            {
+                MDonjonCreateGameFacebookFriends friends = Make<MDonjonCreateGameFacebookFriends>("m_facebook" + list, facebook.transform);
+                Set(facebook, "m_facebook" + list, friends);
+                Set(friends, "m_lobbyRow", rowPrefab);
+                Transform shown = Make("FriendGameList", friends.transform).transform;
+                Set(friends, "m_friendGameList", shown);
+                Set(friends, "m_tableFriendsList", Make<UITable>("m_tableFriendsList", shown));
+                UICheckboxCustom tab = Make<UICheckboxCustom>("m_checkBox" + list, facebook.transform);
+                tab.radioButtonRoot = facebook.transform;
+                tab.eventReceiver = facebook.gameObject;
+                tab.functionName = "on" + list + "ButtonClicked";
+                Set(facebook, "m_checkBox" + list, tab);
+            }
             MDonjonCreateGameRandom random = Make<MDonjonCreateGameRandom>("MDonjonCreateGameRandom", create.transform);
             Set(create, "m_createGameRandom", random);
             Transform found = Make("FoundPlayer", random.transform).transform;
@@ -80,6 +99,21 @@ namespace Start
             Transform info = Make("SummaryInfo", summary.transform).transform;
             Set(summary, "m_summaryInfo", info);
             UiButton("ButtonPlay", info, summary, "onPlayButtonClicked");
+            Set(summary, "m_summaryBackButton", UiButton("ButtonBack", summary.transform, summary, "onBackButtonPressed").transform);
+
+            // After a run or from a lobby row: the progress panel, then the reward panel, each sliding with its own tween,
+            // with both players and a next button.
+            MDonjonProgressionInterface progression = donjon.donjonProgression = Make<MDonjonProgressionInterface>("MDonjonProgression", t);
+            Set(progression, "m_tweenPosition", UiTween("m_tweenPosition", progression.transform, Vector3.zero, null, null));
+            foreach (Type type in new[] { typeof(MDonjonProgress), typeof(MDonjonReward) })
+            {
+                Component panel = Make(type.Name, progression.transform).AddComponent(type);
+                panel.gameObject.AddComponent<TweenPosition>().enabled = false;
+                Set(progression, type == typeof(MDonjonProgress) ? "mDonjonProgress" : "mDonjonReward", panel);
+                Set(panel, "mMe", Make<MDonjonChallenger>("Me", panel.transform));
+                Set(panel, "mOpponent", Make<MDonjonChallenger>("Opponent", panel.transform));
+                UiButton("ButtonNext", panel.transform, panel, "onNextButtonClicked");
+            }
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Tests
             typeof(LocalisationManager).GetField("created", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Host.Reset();
             Server.Stop();

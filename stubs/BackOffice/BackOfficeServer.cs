@@ -38,10 +38,12 @@ public class BackOfficeServer
 
 	private class Challenge
 	{
-		public long cid, state, owner_progress, guest_progress;
+		// A pair's latest challenge: wins counts the pair's challenges won before it, previous is the one it follows when that one was finished.
+		public long cid, state, owner_progress, guest_progress, wins;
 		public Profile owner, guest;
 		public Dictionary<string, string> run;
 		public DateTime updated;
+		public Challenge previous;
 	}
 
 	private static readonly int[] PRIZES = { 1000, 750, 500 };
@@ -49,6 +51,8 @@ public class BackOfficeServer
 	private readonly HttpListener m_listener = new HttpListener();
 	private readonly string m_bundleId, m_versionCode;
 	private readonly TimeSpan m_tournamentLength;
+	// A challenge's elapsed time counts an hour every RUNNER_CHALLENGE_HOUR_SECONDS (3600 when unset).
+	private readonly double m_challengeHourSeconds;
 	private readonly Dictionary<string, Profile> m_users = new Dictionary<string, Profile>();
 	private readonly List<Profile> m_profiles = new List<Profile>();
 	private readonly List<Challenge> m_challenges = new List<Challenge>();
@@ -66,6 +70,8 @@ public class BackOfficeServer
 		Port = port;
 		m_bundleId = bundleId;
 		m_versionCode = versionCode.ToString();
+		string hour = Environment.GetEnvironmentVariable("RUNNER_CHALLENGE_HOUR_SECONDS");
+		m_challengeHourSeconds = string.IsNullOrEmpty(hour) ? 3600 : double.Parse(hour);
 		string seconds = Environment.GetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS");
 		m_tournamentLength = TimeSpan.FromSeconds(string.IsNullOrEmpty(seconds) ? 7 * 24 * 3600 : double.Parse(seconds));
 		m_tournamentEnd = DateTime.UtcNow + m_tournamentLength;
@@ -281,7 +287,7 @@ public class BackOfficeServer
 		case "api/get/donjon/lobby":
 			return lobby(me);
 		case "api/get/donjon/randomplayer":
-			List<Profile> others = m_profiles.Where(p => p != me).ToList();
+			List<Profile> others = m_profiles.Where(p => p != me && !m_challenges.Any(c => c.state < 2 && paired(c, me, p))).ToList();
 			return others.Count == 0 ? fail(-4, "no player found") : data("player", player(others[m_random.Next(others.Count)]));
 		case "api/get/donjon/players":
 			return data("players", m_profiles.Where(p => p != me).Select(player).ToList());
@@ -306,9 +312,19 @@ public class BackOfficeServer
 			challenge.updated = DateTime.UtcNow;
 			return data();
 		case "api/update/donjon/challenge/nudge":
+			// The elapsed time the lobby shows restarts from the nudge.
+			if (challenge != null)
+			{
+				challenge.updated = DateTime.UtcNow;
+			}
 			return lobby(me);
 		case "api/remove/donjon/challenge":
-			if (challenge != null)
+			// Deleted by one side, the other sees it deleted; deleted by both, it is gone.
+			if (challenge != null && (challenge.state == 2 || challenge.state == 3))
+			{
+				m_challenges.Remove(challenge);
+			}
+			else if (challenge != null)
 			{
 				challenge.state = challenge.owner == me ? 3 : 2;
 			}
@@ -327,13 +343,35 @@ public class BackOfficeServer
 			guest = new Profile { nid = (m_nextId++).ToString(), fid = guestId, first_name = get(f, "guest_first_name"), last_name = get(f, "guest_last_name") };
 			m_profiles.Add(guest);
 		}
-		if (m_challenges.Any(c => c.state < 2 && ((c.owner == me && c.guest == guest) || (c.owner == guest && c.guest == me))))
+		Challenge last = m_challenges.FirstOrDefault(c => paired(c, me, guest));
+		if (last != null && last.state < 2)
 		{
 			return fail(16, "challenge already exists");
 		}
-		Challenge challenge = new Challenge { cid = m_nextId++, owner = me, guest = guest, run = f, updated = DateTime.UtcNow };
+		// The new challenge takes the pair's last one's place in the lobby.
+		m_challenges.Remove(last);
+		Challenge challenge = new Challenge { cid = m_nextId++, owner = me, guest = guest, run = f, updated = DateTime.UtcNow,
+			previous = last != null && last.state == 4 ? last : null, wins = last == null ? 0 : victories(last) };
 		m_challenges.Add(challenge);
 		return data("challenge", new Dictionary<string, object> { { "cid", challenge.cid } });
+	}
+
+	private static bool paired(Challenge c, Profile a, Profile b)
+	{
+		return (c.owner == a && c.guest == b) || (c.owner == b && c.guest == a);
+	}
+
+	private static long number(Dictionary<string, string> f, string key)
+	{
+		long value;
+		long.TryParse(get(f, key), out value);
+		return value;
+	}
+
+	/// <summary>The pair's won challenges up to this one: finished, the two progresses reaching the goal.</summary>
+	private static long victories(Challenge c)
+	{
+		return c.wins + (c.state == 4 && c.owner_progress + c.guest_progress >= number(c.run, "goal") ? 1 : 0);
 	}
 
 	private static Dictionary<string, object> player(Profile p)
@@ -353,15 +391,25 @@ public class BackOfficeServer
 			row["opponent_nid"] = opponent.nid;
 			row["owner"] = c.owner == me;
 			row["state"] = c.state;
+			row["victories"] = victories(c);
 			foreach (string key in new[] { "gain", "decor", "mission", "run", "goal", "speed", "runner" })
 			{
-				long value;
-				long.TryParse(get(c.run, key), out value);
-				row[key] = value;
+				row[key] = number(c.run, key);
 			}
 			row["owner_progress"] = c.owner_progress;
 			row["guest_progress"] = c.guest_progress;
-			row["elapsed_time"] = (long)(DateTime.UtcNow - c.updated).TotalSeconds;
+			row["elapsed_time"] = (long)((DateTime.UtcNow - c.updated).TotalSeconds * 3600 / m_challengeHourSeconds);
+			// The finished challenge this one follows, its progresses on the sides of this one's owner and guest.
+			Challenge last = c.previous;
+			if (last != null)
+			{
+				row["last_cid"] = last.cid;
+				row["last_gain"] = number(last.run, "gain");
+				row["last_goal"] = number(last.run, "goal");
+				row["last_mission"] = number(last.run, "mission");
+				row["last_owner_progress"] = last.owner == c.owner ? last.owner_progress : last.guest_progress;
+				row["last_guest_progress"] = last.owner == c.owner ? last.guest_progress : last.owner_progress;
+			}
 			rows.Add(row);
 		}
 		return data("lobby", rows, "profile", new Dictionary<string, object> { { "nid", me.nid } });
