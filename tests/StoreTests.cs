@@ -31,20 +31,17 @@ namespace Tests
         public void APackOrTheDoublerBoughtWithoutAVerifiedSignatureCreditsNothing()
         {
             OpenCoinsTab();
+            Host.RunSeconds(2);
             string screen = ScreenDump.Dump();
-            for (int i = 1; i <= 6; i++) Assert.Contains(Coins + "Table/CoinRow" + i + "/Spinner", screen);
+            for (int i = 1; i <= 6; i++) Assert.Contains(Coins + "Table/CoinRow" + i + "/ButtonBuy", screen);   // shown once the store lists prices
+            Assert.Contains(Coins + "Table/CoinRow2/Price  label \"$1.99\"", screen);
             Assert.Contains(Coins + "Table/DoubleCoins/Description  label \"Double all coins you collect.\"", screen);
             try
             {
-                // The store lists the products and answers paid, but without a key no store signature verifies.
-                GoogleIAB.SetInventory(Enumerable.Range(0, 6).Select(i => InAppManager.CoinPacks[i]).Append<ShopProduct>(InAppManager.COIN_DOUBLER_PRODUCT)
-                    .Select(p => new GoogleSkuInfo { productId = "brasatia_" + p.StoreProductId, title = p.StoreProductId, price = "$1.99" }).ToList(), null);
-                Click(Coins + "ButtonRetry");
-                Host.RunSeconds(2);
-                foreach (string button in new[] { "CoinRow2/ButtonBuy", "DoubleCoins/ButtonBuy" })
+                // Unpaid (the store's answer when a test sets none), then paid: without a key no store signature verifies.
+                foreach (string button in new[] { "CoinRow1/ButtonBuy", "CoinRow2/ButtonBuy", "DoubleCoins/ButtonBuy" })
                 {
-                    Assert.Contains(Coins + "Table/" + button, ScreenDump.Dump());   // shown once the store lists prices
-                    GoogleIAB.SetPurchaseResult(Paid(button.StartsWith("Coin") ? "buy_25000_coins" : "double_coins"));
+                    if (button != "CoinRow1/ButtonBuy") GoogleIAB.SetPurchaseResult(Paid(button.StartsWith("CoinRow2") ? "buy_25000_coins" : "double_coins"));
                     Click(Coins + "Table/" + button);
                     Assert.Equal("Purchase failed.", Popup);
                     Host.RunSeconds(2);
@@ -53,11 +50,11 @@ namespace Tests
                 OpenCoinsTab();
                 Assert.Equal(0, GameManager.localPlayer.wallet.TotalCoins);
                 Assert.False(GameManager.localPlayer.wallet.DoubleCoinsEnabled);
+                Host.RunSeconds(2);
                 Assert.Contains(Coins + "Table/DoubleCoins/ButtonBuy", ScreenDump.Dump());
             }
             finally
             {
-                GoogleIAB.SetInventory(null, null);
                 GoogleIAB.SetPurchaseResult(null);
             }
         }

@@ -6,8 +6,9 @@ using System.Security.Cryptography;
 using System.Text;
 
 /// <summary>
-/// Unpaid by default: init answers billing supported, queryInventory fails, purchaseProduct is cancelled,
-/// nothing is owned. Test hooks, called only by tests: <see cref="SetInventory"/> and <see cref="SetPurchaseResult"/>.
+/// Unpaid by default: init answers billing supported, queryInventory lists the asked products that the store's
+/// listing holds, purchaseProduct is cancelled, nothing is owned. Test hook, called only by tests:
+/// <see cref="SetPurchaseResult"/>.
 /// With setAutoVerifySignatures(true) a purchase counts only if its signature of originalJson verifies
 /// against the key given to init (RSA, SHA1), as on the device; the stand-in makes no signature.
 /// </summary>
@@ -15,20 +16,12 @@ public static class GoogleIAB
 {
 	private static string s_publicKey;
 	private static bool s_verifySignatures;
-	private static List<GoogleSkuInfo> s_products;
+	// The store's listing, as its console holds it: the game's products at the game's own prices (InAppManager).
+	private static readonly List<GoogleSkuInfo> s_listing = new[] { "buy_10000_coins $0.99", "buy_25000_coins $1.99",
+		"buy_60000_coins $4.99", "buy_220000_coins $9.99", "buy_650000_coins $19.99", "buy_2500000_coins $49.99", "double_coins $2.99" }
+		.Select(x => x.Split(' ')).Select(x => new GoogleSkuInfo { productId = "brasatia_" + x[0], title = x[0], price = x[1] }).ToList();
 	private static readonly List<GooglePurchase> s_owned = new List<GooglePurchase>();
 	private static GooglePurchase s_nextPurchase;
-
-	/// <summary>Test hook: the products the store lists (null: queryInventory fails) and the purchases the account owns.</summary>
-	public static void SetInventory(List<GoogleSkuInfo> products, List<GooglePurchase> owned)
-	{
-		s_products = products;
-		s_owned.Clear();
-		if (owned != null)
-		{
-			s_owned.AddRange(owned);
-		}
-	}
 
 	/// <summary>Test hook: the next purchaseProduct of purchase.productId answers with this purchase (once).</summary>
 	public static void SetPurchaseResult(GooglePurchase purchase)
@@ -49,12 +42,7 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		if (s_products == null)
-		{
-			GoogleIABManager.postQueryInventory(null, null, "query inventory failed: no store here");
-			return;
-		}
-		GoogleIABManager.postQueryInventory(s_owned.Where(p => skus.Contains(p.productId) && verified(p)).ToList(), s_products.Where(p => skus.Contains(p.productId)).ToList(), null);
+		GoogleIABManager.postQueryInventory(s_owned.Where(p => skus.Contains(p.productId) && verified(p)).ToList(), s_listing.Where(p => skus.Contains(p.productId)).ToList());
 	}
 
 	public static void purchaseProduct(string sku)

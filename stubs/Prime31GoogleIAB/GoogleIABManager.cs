@@ -25,18 +25,11 @@ public static class GoogleIABManager
 		});
 	}
 
-	internal static void postQueryInventory(List<GooglePurchase> owned, List<GoogleSkuInfo> products, string error)
+	internal static void postQueryInventory(List<GooglePurchase> owned, List<GoogleSkuInfo> products)
 	{
 		PluginHost.Post(() =>
 		{
-			if (error == null)
-			{
-				if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(owned, products);
-			}
-			else if (queryInventoryFailedEvent != null)
-			{
-				queryInventoryFailedEvent(error);
-			}
+			if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(owned, products);
 		});
 	}
 
