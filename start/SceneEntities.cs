@@ -66,6 +66,13 @@ namespace Start
             spin.animations.Add(new exSpriteAnimClip { name = "coin_rotation_animation", loop = true });
             spin.defaultAnimation = "coin_rotation_animation";
             ObstacleScript obstacle = EntPrefab<ObstacleScript>("SpikeBall", 60);
+            // Its near-miss zone, wider and taller than the ball: the runner passing through it unhurt dodged closely.
+            GameObject nearMiss = Make("NearMiss", obstacle.transform);
+            RectangleShape zone = nearMiss.AddComponent<RectangleShape>();
+            zone.halfWidth = 60;
+            zone.halfHeight = 90;
+            nearMiss.AddComponent<HitZone>();
+            nearMiss.AddComponent<NearMissCollisionDetector>().enemyType = obstacle.enemyType;
             GuardEntity guard = EntPrefab<GuardEntity>("Guard", 80, false);
             guard.gameObject.AddComponent<PoolObjectScript>();
             GameObject guardBonus = Make("GuardBonusAnim", guard.transform);
@@ -87,6 +94,9 @@ namespace Start
             DragonFireballScript fireball = EntPrefab<DragonFireballScript>("DragonFireball", 60);
             fireball.gameObject.AddComponent<PoolObjectScript>();
             Set(fireball, "_particleEmitter", fireball.gameObject.AddComponent<ParticleEmitter>());
+            // It flies by its own body, with no gravity; its circle moves with it.
+            fireball.gameObject.AddComponent<Rigidbody>().useGravity = false;
+            fireball.GetComponent<CircleShape>().isDynamic = true;
             poolList.Add(EntPool(fireball, 3));
             Make<PoolManager>("PoolManager").m_poolableArray = poolList.ToArray();
 

@@ -13,14 +13,14 @@ namespace Tests
 
         static Transform Runner { get { return RunnerSingleton.Instance.transform; } }
 
-        /// <summary>Launches with the saved hero and waits for home. The debug switch keeps entities from spawning
-        /// (their random pick-ups would change the run).</summary>
+        /// <summary>Launches with the saved hero and waits for home. The debug switches keep entities from spawning
+        /// (their random pick-ups would change the run) and the boss away (its fireballs kill).</summary>
         void Home(int hero)
         {
             PlayerPrefsStore.SetInt("PREF_CHARACTER_SELECTED", hero);
             Start();
             Host.RunSeconds(5);
-            DebugParameters.Instance.gameDebugParameters.isEntityManagerEnabled = false;
+            DebugParameters.Instance.gameDebugParameters.isEntityManagerEnabled = DebugParameters.Instance.gameDebugParameters.areBossEnabled = false;
             StatisticsEventHookBehaviour.Instance.onStatisticsEvent += (type, parameter, amount) => events.Add(type);
         }
 

@@ -27,6 +27,12 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
+	// Plays back if it has left its start, else forward (a button's tween toggles so).
+	public void Toggle()
+	{
+		Play(mFactor <= 0f);
+	}
+
 	// Back to the start of the current direction; the delay applies again.
 	public void Reset()
 	{

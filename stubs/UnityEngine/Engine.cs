@@ -499,14 +499,16 @@ namespace UnityEngine
 		{
 			if (typeof(Component).IsAssignableFrom(type) && type.Assembly != s_Stubs)
 			{
-				// A game script the scene (for a prefab: the prefab) already holds once is referenced, not made again.
+				// A game script the scene (for a prefab: the prefab) already holds once is referenced, not made again,
+				// unless the scene built it for another's use: a part of the field's own object (the runner's hit
+				// circle is not its magnet's) or a placeholder made for another field.
 				GameObject root = owner.m_GameObject.transform.root.m_GameObject;
 				var holders = new List<GameObject>();
 				if (root.m_Prefab) CollectObjects(root, holders); else holders = s_Objects.FindAll(InScene);
 				Component only = null; int count = 0;
 				foreach (GameObject go in holders)
 					foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) { only = c; count++; }
-				if (count == 1) return only;
+				if (count == 1 && only.m_GameObject != owner.m_GameObject && !s_Depth.ContainsKey(only)) return only;
 			}
 			bool component = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
 			if (type != typeof(GameObject) && !component) return null;

@@ -36,7 +36,7 @@ namespace brasatia.boss.dragon
 		public override void init()
 		{
 			// State is only set here, so init must run before the first LateUpdate.
-			this.state = new DragonIdleState(this);
+			this.state = new DragonHiddenState(this);
 			this.isAppearenceEventSent = false;
 			this.FlyingAnimation = base.GetComponent<exSpriteAnimation>();
 			// Half the sprite width plus 20, e.g. width 200 gives 120.
@@ -91,7 +91,7 @@ namespace brasatia.boss.dragon
 		// Boss specific methods
 		internal void makeDragonDisappear()
 		{
-			this.state = new DragonDisappearState(this);
+			this.state = new DragonFlyOutState(this);
 			// Consumes the request so it triggers only one disappearance.
 			this.DisappearRequested = false;
 		}
@@ -114,7 +114,7 @@ namespace brasatia.boss.dragon
 		
 		private void endDragonDisapparition()
 		{
-			this.state = new DragonIdleState(this);
+			this.state = new DragonHiddenState(this);
 			this.DisappearRequested = false;
 		}
                 
