@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using brasatia.model;
 using brasatia.statistics.core;
 using UnityEngine;
@@ -21,15 +20,6 @@ namespace Tests
             global::Start.Program.Send("MHome", "onPressToPlayClicked", null);
             UntilRunning();
             StatisticsEventHookBehaviour.Instance.onStatisticsEvent += (type, parameter, amount) => m_events.Add(type + ":" + parameter + ":" + amount);
-        }
-
-        /// <summary>Takes an entity from its pool and puts it at the runner (plus an offset), as the spawn data places one.</summary>
-        static Transform AtRunner(string poolType, float dx = 0, float dy = 0)
-        {
-            Transform t = SingletonMonoBehaviour<PoolManager>.Instance.getOrCreateInstance(poolType, true);
-            t.position = GameManager.Runner.position + new Vector3(dx, dy, 0);
-            ObjectHelper.SetActive(t.gameObject, true);
-            return t;
         }
 
         [Fact]
@@ -118,11 +108,6 @@ namespace Tests
             Host.Frame();
             Assert.Same(RunnerStates.Dead, RunnerStateManager.CurrentState);
             Assert.Equal(0, MGame.runContext.KillCount);
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         static GameObject Prefab(string name)

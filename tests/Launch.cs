@@ -43,6 +43,21 @@ namespace Tests
             Assert.Same(RunnerStates.Play, RunnerStateManager.CurrentState);
         }
 
+        /// <summary>Takes an entity from its pool and puts it at the runner (plus an offset), as the spawn data places one.</summary>
+        protected static Transform AtRunner(string poolType, float dx = 0, float dy = 0)
+        {
+            Transform t = SingletonMonoBehaviour<PoolManager>.Instance.getOrCreateInstance(poolType, true);
+            t.position = GameManager.Runner.position + new Vector3(dx, dy, 0);
+            ObjectHelper.SetActive(t.gameObject, true);
+            return t;
+        }
+
+        /// <summary>Sets a field the inspector sets (a scene value).</summary>
+        protected static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
         /// <summary>Quits and launches again on the same prefs file.</summary>
         protected void Relaunch()
         {
@@ -51,9 +66,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// What a new process starts without: the scene, the runner state machine's static listeners (the
-        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, and
-        /// the social network session.
+        /// What a new process starts without: the scene, the runner state machine's and the entity spawner's
+        /// static listeners (the destroyed objects' handlers an earlier launch left), the hero registry, built
+        /// once per process, and the social network session.
         /// </summary>
         static void NewProcess()
         {
@@ -61,6 +76,8 @@ namespace Tests
             Facebook.instance.accessToken = Facebook.instance.appAccessToken = null;
             foreach (string e in new[] { "onStateEnter", "onStateExit" })
                 typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(EntityIntervalSystem).GetField("_onEntityGroupInstanciated", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, new EntityIntervalSystem.EntityGroupInstanciatedHandler(group => { }));
             typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
