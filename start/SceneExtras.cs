@@ -60,7 +60,7 @@ namespace Start
             white.SetActive(false);
 
             // The in-run screen's consumable panels: head start and XP potion at the start, canon blast and
-            // resurrection at death (the purchase's wait message hidden until a coin pack is bought).
+            // resurrection at death (the purchase's spinner hidden until a coin pack is bought).
             MGame game = menus.menuInterfaceGame;
             game.m_gameStartConsumablePanel = UiConsumablePanel<MGameStartConsumablePanel>("StartConsumables", game.transform,
                 "m_buttonHeadStart", "onHeadStartButtonPressed", "icon_inventory_headstart_small", "m_buttonPotionXP", "onPotionXPButtonPressed", "icon_inventory_potionxp_small");

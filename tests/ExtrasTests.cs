@@ -186,6 +186,10 @@ namespace Tests
             for (int i = 0; i < 7; i++) { AtRunner("ShieldToken"); Host.Frame(); }
             RunnerSingleton.Instance.kill(EnemyObject.AXE);
             Until(() => ScreenDump.Dump().Contains(Wheel + "TokenCount  label \"07\""), 20);
+            // Help slides the price list in.
+            Send(Wheel + "ButtonHelp", "OnClick");
+            Host.RunSeconds(0.5f);
+            Assert.Equal(Vector3.zero, Host.Find(Wheel + "PriceList").transform.localPosition);
             // Spins (each costs a token) until the resurrection, the coin prizes paid.
             int paid = 0;
             string prize = "";
