@@ -53,6 +53,21 @@ namespace Tests
             Assert.Same(RunnerStates.Play, RunnerStateManager.CurrentState);
         }
 
+        /// <summary>Takes an entity from its pool and puts it at the runner (plus an offset), as the spawn data places one.</summary>
+        protected static Transform AtRunner(string poolType, float dx = 0, float dy = 0)
+        {
+            Transform t = SingletonMonoBehaviour<PoolManager>.Instance.getOrCreateInstance(poolType, true);
+            t.position = GameManager.Runner.position + new Vector3(dx, dy, 0);
+            ObjectHelper.SetActive(t.gameObject, true);
+            return t;
+        }
+
+        /// <summary>Sets a field the inspector sets (a scene value).</summary>
+        protected static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
         /// <summary>Quits and launches again on the same prefs file.</summary>
         protected void Relaunch()
         {
@@ -61,11 +76,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// What a new process starts without: the scene, the runner state machine's static listeners (the
-        /// destroyed objects' handlers an earlier launch left), the hero registry, built once per process, the
-        /// social network session (the plug-in opens the one kept in the save again at init, as on a device), the
-        /// billing plug-in's handlers (each launch's store proxy adds its own), and the localisation manager's
-        /// first-instance flag (the first one picks the language).
+        /// What a new process starts without: the scene, the runner state machine's and the entity spawner's
+        /// static listeners (the destroyed objects' handlers an earlier launch left), the hero registry, built
+        /// once per process, the social network session (the plug-in opens the one kept in the save again at init,
+        /// as on a device), the billing plug-in's handlers (each launch's store proxy adds its own), and the
+        /// localisation manager's first-instance flag (the first one picks the language).
         /// </summary>
         static void NewProcess()
         {
@@ -73,6 +88,8 @@ namespace Tests
             Facebook.instance.accessToken = Facebook.instance.appAccessToken = null;
             foreach (string e in new[] { "onStateEnter", "onStateExit" })
                 typeof(RunnerStateManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(EntityIntervalSystem).GetField("_onEntityGroupInstanciated", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, new EntityIntervalSystem.EntityGroupInstanciatedHandler(group => { }));
             typeof(HeroRegistry).GetField("_SingletonInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             foreach (FieldInfo e in typeof(GoogleIABManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) e.SetValue(null, null);
             typeof(LocalisationManager).GetField("created", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
