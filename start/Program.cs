@@ -60,6 +60,7 @@ namespace Start
                 case "pause": Host.SetPaused(true); Host.Frame(); break;
                 case "resume": Host.SetPaused(false); Host.Frame(); break;
                 case "screen": output.Write(ScreenDump.Dump()); break;
+                case "alert": if (!EtceteraAndroid.PressAlertButton(string.Join(" ", words.Skip(1)))) output.WriteLine("no such alert button"); Host.Frame(); break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }
         }

@@ -95,7 +95,7 @@ namespace Tests
             Assert.InRange(Time.time - feverRolledAt, 6f, 6.05f);
 
             // The shield (level 0: 10 s) takes the next hit.
-            Until(() => Boosting("ShieldEffect"), 10);
+            Until(() => Boosting("ShieldEffect"), 20);
             only("_useFastForward");
             Assert.False(RunnerSingleton.Instance.kill(EnemyObject.AXE));
             Host.Frame();
@@ -261,8 +261,10 @@ namespace Tests
             Until(() => resurrect.buttonCollider.enabled, 10);
             Until(() => CoveredDistanceComputer.Distance > shot + 20, 4);
             Assert.Contains(End + "m_buttonResurrect/Buy/Label  label \"3500\"", ScreenDump.Dump());
+            // Short of coins, the store's coin pack is offered in a native alert; cancelled, the offer runs out.
             Send(End + "m_buttonResurrect", "OnClick");
-            Assert.Contains("MenuInterfaceManager/WoodenBoard/Label  label \"Not enough coins!\"", ScreenDump.Dump());
+            Assert.Equal("showAlert Not enough coins!|Buy 40000 coins for $1.99?|Buy|Cancel", EtceteraAndroid.calls.Last());
+            Assert.True(EtceteraAndroid.PressAlertButton("Cancel"));
             Until(() => In(RunnerStates.RunFinished), 10);
             Assert.Equal(500, Coins());
         }

@@ -6,8 +6,9 @@ using UnityEngine;
 
 /// <summary>
 /// Every call is recorded in <see cref="calls"/> and logged; scheduled notifications stay in <see cref="scheduledNotifications"/>
-/// (id to "title|subtitle|extraData in N s") until cancelled. An alert waits until a test calls the test hook
-/// <see cref="PressAlertButton"/>, which fires EtceteraAndroidManager.alertButtonClickedEvent.
+/// (id to "title|subtitle|extraData in N s") until cancelled. An alert waits until the device's user presses one of
+/// its buttons (<see cref="PressAlertButton"/>: the start's `alert` command, or a test), which fires
+/// EtceteraAndroidManager.alertButtonClickedEvent.
 /// </summary>
 public static class EtceteraAndroid
 {
@@ -25,7 +26,7 @@ public static class EtceteraAndroid
 		PluginHost.Record(calls, "EtceteraAndroid", call);
 	}
 
-	/// <summary>Test hook: presses a button of the open alert; false when no alert shows that button.</summary>
+	/// <summary>Host hook: the user presses a button of the open alert; false when no alert shows that button.</summary>
 	public static bool PressAlertButton(string buttonText)
 	{
 		if (s_openAlertButtons == null || Array.IndexOf(s_openAlertButtons, buttonText) < 0)
