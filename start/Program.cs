@@ -85,7 +85,7 @@ namespace Start
         /// <summary>A typed value: an enum by name, an object by its path, the rest by conversion.</summary>
         static object Parse(Type type, string text)
         {
-            if (type == typeof(GameObject)) return Host.Find(text);
+            if (type == typeof(GameObject)) return Host.Find(text) ?? Host.FindPrefab(text);
             return type.IsEnum ? Enum.Parse(type, text, true) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 

@@ -190,5 +190,30 @@ namespace Tests
 
             Assert.Equal(HeroType.KNIGHT, RunnerSingleton.Instance.CurrentHeroSetup.Hero);
         }
+
+        [Fact]
+        public void TheSecretTapsOnCreditsAndTheSettingsTitleToggleMaintenanceWhichServerRequestsThenAnswer()
+        {
+            const string settings = "MenuInterfaceManager/MHome/MSettings/";
+            Home();
+            Send("MHome", "onArrowButtonClicked");
+            Send("MHome", "onSettingsButtonClicked");
+            Action<string> taps = sequence => { foreach (char c in sequence) Send(settings + (c == 'C' ? "ButtonCredits" : "ButtonSettingsTitle"), "OnClick"); };
+            taps("CSCCSSCCCSSSS");   // one wrong tap at the end: back to the start of the sequence
+            Assert.False(ServerRequest.IsModeMaintenanceEnabled);
+            taps("CSCCSSCCCSSSC");
+            Assert.Contains("WoodenBoard/Label  label \"Maintenance mode activated\"", ScreenDump.Dump());
+            Send("MHome", "onLeaderboardButtonClicked");
+            Host.RunSeconds(1);
+            Send("MLeaderboardRanking", "onFacebookLoginClicked");
+            Host.RunSeconds(2);
+            Assert.Contains("m_labelErrorMessage  label \"The server is under maintenance.\"", ScreenDump.Dump());
+            Send("MLeaderboard", "onBackButtonPressed");
+            Host.RunSeconds(1);
+            Send("MHome", "onSettingsButtonClicked");
+            taps("CSCCSSCCCSSSC");
+            Assert.Contains("WoodenBoard/Label  label \"Maintenance mode deactivated\"", ScreenDump.Dump());
+            Assert.False(ServerRequest.IsModeMaintenanceEnabled);
+        }
     }
 }

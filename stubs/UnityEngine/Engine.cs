@@ -250,6 +250,12 @@ namespace UnityEngine
 				if (!go.m_Destroyed && !go.m_Prefab && (object)go.transform.m_Parent == null) yield return go;
 		}
 
+		internal static IEnumerable<GameObject> Prefabs()
+		{
+			foreach (GameObject go in s_Objects.ToArray())
+				if (!go.m_Destroyed && go.m_Prefab && (object)go.transform.m_Parent == null) yield return go;
+		}
+
 		// ---- coroutines ---------------------------------------------------------------------------------
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)

@@ -1,6 +1,7 @@
 // The engine stand-in's own host API (not Unity's): scene builders, frames, input, pause/quit, prefabs, paths.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -28,6 +29,8 @@ namespace UnityEngine
 		// Takes a tree out of the scene: no messages, not found, survives level loads; Instantiate copies it into the scene.
 		public static GameObject MakePrefab(GameObject go) { return Engine.MakePrefab(go); }
 		public static IEnumerable<GameObject> Roots { get { return Engine.Roots(); } }
+		// A prefab by its name (as the inspector takes an asset); null if none.
+		public static GameObject FindPrefab(string name) { return Engine.Prefabs().FirstOrDefault(go => go.name == name); }
 
 		// "Root/Child/Grandchild", active or not; null if none.
 		public static GameObject Find(string path)
