@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's AudioClip, AudioSource and legacy Animation (not Unity's code): they hold their state; nothing sounds.
+// Stand-in for UnityEngine's AudioClip, AudioSource and legacy Animation (not Unity's code): they hold their state; nothing
+// sounds, but each play of a clip writes a log line, so a run shows what was heard.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -16,7 +17,11 @@ namespace UnityEngine
         bool playing; float startedAt;
         // Playing from Play until Stop or Pause, or until a non-looping clip has run its length (real time).
         public bool isPlaying => playing && (loop || (clip != null && Time.realtimeSinceStartup - startedAt < clip.length));
-        public void Play() { playing = true; startedAt = Time.realtimeSinceStartup; }
+        public void Play()
+        {
+            playing = true; startedAt = Time.realtimeSinceStartup;
+            Debug.Log("Audio: " + (clip == null ? "(no clip)" : clip.name) + (loop ? " (loop)" : ""));
+        }
         public void Pause() => playing = false;
         public void Stop() => playing = false;
     }
