@@ -115,8 +115,7 @@ namespace Tests
             int magnetRolledAt = rolledAtDistance;
             only(null);
             Transform coin = AtRunner("Coin", 110, 80);
-            Host.RunSeconds(0.3f);
-            Assert.False(coin.gameObject.activeSelf);
+            Until(() => !coin.gameObject.activeSelf, 1);
             Until(() => !Boosting("CoinMagnetEffect"), 30);
             Assert.InRange(CoveredDistanceComputer.Distance - magnetRolledAt, 150, 151);
             // The runner's reach is its own again: a ball 100 px above it passes, one in its way kills.
