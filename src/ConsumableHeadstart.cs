@@ -149,8 +149,10 @@ public class ConsumableHeadstart : MonoBehaviour {
     void Start() {
 
         AudioManager.Instance.Play(SoundEventNames.FxConsumableHeadStart, AudioManager.AudioClipMode.NORMAL, AudioManager.AudioClipType.SOUND, 1f);
-        ObjectHelper.SetActive(m_spriteBackground.gameObject, true);
-        ObjectHelper.SetActive(m_spriteBackground2.gameObject, true);
+        if (_mustUseBackground) {
+            ObjectHelper.SetActive(m_spriteBackground.gameObject, true);
+            ObjectHelper.SetActive(m_spriteBackground2.gameObject, true);
+        }
         ObjectHelper.SetActive(m_whiteRays.gameObject, true);
         ObjectHelper.SetActive(m_yellowRays.gameObject, true);
         ObjectHelper.SetActive(m_orangeRays.gameObject, true);
@@ -166,7 +168,7 @@ public class ConsumableHeadstart : MonoBehaviour {
 
     /// <summary>
     /// When the background is not wanted the sprites are removed, and _mustUseBackground keeps
-    /// Update from touching them.
+    /// Start and Update from touching them.
     /// </summary>
     private void setup(DistanceSpeedComputer speedComputer, bool useBackground) {
         _speedComputer = speedComputer;

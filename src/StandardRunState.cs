@@ -79,9 +79,17 @@ internal class StandardRunState : InGameState
 		RunContext.MarkRunEnded();
 	}
 
+	private Coroutine _showEndGame;
+
+	/// <summary>
+	/// An end item used after the game over was scheduled continues the run with this wait still
+	/// running: the next death's wait replaces it, so the run ends once.
+	/// </summary>
 	private void OnRunEnded()
 	{
-		coroutineExecutor.StartCoroutine(ShowEndGame());
+		if (_showEndGame != null)
+			coroutineExecutor.StopCoroutine(_showEndGame);
+		_showEndGame = coroutineExecutor.StartCoroutine(ShowEndGame());
 	}
 
 	/// <summary>

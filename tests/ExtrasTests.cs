@@ -236,6 +236,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AResurrectionTakenLateInTheOfferStillEndsTheRunOnce()
+        {
+            Home(level: 3, resurrect: 1);
+            Play();
+            RunnerSingleton.Instance.kill(EnemyObject.AXE);
+            // Late in the four-second offer, when the game over is already waiting for it to close.
+            Host.RunSeconds(3.5f);
+            Send(End + "m_buttonResurrect", "OnClick");
+            Until(() => In(RunnerStates.Play), 10);
+            Host.RunSeconds(3.5f);
+            RunnerSingleton.Instance.kill(EnemyObject.AXE);
+            Until(() => In(RunnerStates.RunFinished), 10);
+            Host.RunSeconds(10);
+            Assert.Single(m_events, e => e.StartsWith("GAME_ENDED"));
+        }
+
+        [Fact]
         public void AnOwnedResurrectionAndABoughtCanonBlastContinueTheRunThenTooFewCoinsEndIt()
         {
             Home(coins: 2000, level: 3, resurrect: 1);
