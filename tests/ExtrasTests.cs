@@ -16,7 +16,7 @@ namespace Tests
     /// <summary>The run's extras as the start builds them: the consumable panels, boost boxes, near misses, the dragon and the prize wheel.</summary>
     public class ExtrasTests : Launch
     {
-        const string Start = "MenuInterfaceManager/MGame/StartConsumables/", End = "MenuInterfaceManager/MGame/EndConsumables/";
+        const string StartPanel = "MenuInterfaceManager/MGame/StartConsumables/", End = "MenuInterfaceManager/MGame/EndConsumables/";
 
         readonly List<string> m_events = new List<string>();
 
@@ -25,7 +25,7 @@ namespace Tests
         /// <summary>Launches to home with the save's coins, level and items given by the game's own code; entities and the boss off.</summary>
         void Home(int coins = 0, int level = 1, int headStart = 0, int potion = 0, int resurrect = 0)
         {
-            base.Start();
+            Start();
             Host.RunSeconds(5);
             DebugParameters.Instance.gameDebugParameters.isEntityManagerEnabled = DebugParameters.Instance.gameDebugParameters.areBossEnabled = false;
             GameManager.localPlayer.wallet.AddCoins(coins);
@@ -291,9 +291,9 @@ namespace Tests
             Home(headStart: 1, potion: 2);
             Play();
             string screen = ScreenDump.Dump();
-            Assert.Contains(Start + "m_buttonHeadStart/Use/Label  label \"1\"", screen);
-            Assert.Contains(Start + "m_buttonPotionXP/Use/Label  label \"2\"", screen);
-            Send(Start + "m_buttonHeadStart", "OnClick");
+            Assert.Contains(StartPanel + "m_buttonHeadStart/Use/Label  label \"1\"", screen);
+            Assert.Contains(StartPanel + "m_buttonPotionXP/Use/Label  label \"2\"", screen);
+            Send(StartPanel + "m_buttonHeadStart", "OnClick");
             Assert.Equal(RunnerStateType.STATE_FAST_FORWARD, RunnerStateManager.CurrentState.type);
             int before = CoveredDistanceComputer.Distance;
             Host.RunSeconds(1);
@@ -302,8 +302,8 @@ namespace Tests
             Send("MGame", "onButtonPauseClicked");
             Send("MPause", "onButtonRetryClicked");
             UntilRunning();
-            Assert.DoesNotContain(Start + "m_buttonHeadStart/", ScreenDump.Dump());
-            Send(Start + "m_buttonPotionXP", "OnClick");
+            Assert.DoesNotContain(StartPanel + "m_buttonHeadStart/", ScreenDump.Dump());
+            Send(StartPanel + "m_buttonPotionXP", "OnClick");
             Assert.Equal(1, RunnerSingleton.Instance.PotionXpItem.Count);
             int xp = XpProgression.GetCurrentXP();
             RunnerSingleton.Instance.kill(EnemyObject.AXE);

@@ -15,7 +15,7 @@ namespace Tests
     /// What a launch hands the platform plug-ins (game center, analytics, notifications, rating prompt), as their
     /// stand-ins take it, and the developer tools the start adds from its settings.
     /// </summary>
-    public class PlatformTests : Launch, IDisposable
+    public class PlatformTests : Launch
     {
         readonly List<string> settings = new List<string>();
 
@@ -26,7 +26,7 @@ namespace Tests
             settings.Add(name);
         }
 
-        public new void Dispose()
+        public override void Dispose()
         {
             foreach (string name in settings) Environment.SetEnvironmentVariable(name, null);
             base.Dispose();

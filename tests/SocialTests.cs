@@ -13,7 +13,7 @@ namespace Tests
     /// The social network's jobs through the leaderboard and game-over screens: the connection reward, invitations and
     /// shares, publishing, gifts between two accounts on one back office (two devices: a prefs file each), error reports.
     /// </summary>
-    public class SocialTests : Launch, IDisposable
+    public class SocialTests : Launch
     {
         const string Ranking = "MenuInterfaceManager/MLeaderboard/interfaceRanking/m_friendTable/";
         const string Invite = "MenuInterfaceManager/MLeaderboard/interfaceInviteFriends/";
@@ -26,11 +26,11 @@ namespace Tests
             protected override double Sample() { return 0.7; }
         }
 
-        void IDisposable.Dispose()
+        public override void Dispose()
         {
             Environment.SetEnvironmentVariable("RUNNER_SOCIAL_USER", null);
             foreach (string user in new[] { "Ann", "Bea" }) File.Delete(PrefsPath + "." + user);
-            Dispose();
+            base.Dispose();
         }
 
         static int Coins() { return GameManager.localPlayer.wallet.TotalCoins; }
