@@ -155,6 +155,30 @@ namespace Tests
             Assert.Equal(MGame.runContext.CoinsCollected, MenuInterfaceManager.Instance.menuInterfaceDonjon.donjonLobby.Challenges[0].getLocalScore());
         }
 
+        /// <summary>The back office keeps what it was sent in its file: restarted on it, the next launch's lobby lists the challenge and its score.</summary>
+        [Fact]
+        public void AnAccountItsScoreAndAChallengeAreStillThereAfterTheBackOfficeRestartsOnItsFile()
+        {
+            SignIn("Ann", "Rival");
+            ChallengeARandomPlayer();
+            Play();
+            int score = MGame.runContext.CoinsCollected;
+            Click(Progress + "ButtonNext");
+            Until(() => Shown(Lobby + "1/ButtonWaiting"));
+
+            BackOfficeServer server = RestartServer();
+            try
+            {
+                Open("Rival");
+                Until(() => Shown(Lobby + "1/m_labelName  label \"Ann\""));
+                Assert.Equal(score, MenuInterfaceManager.Instance.menuInterfaceDonjon.donjonLobby.Challenges[0].getLocalScore());
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         [Fact]
         public void FriendsAndListedPlayersAreChallengedFromTheirListsAndAnOpenChallengeIsRefused()
         {

@@ -13,12 +13,16 @@ namespace Tests
     {
         protected readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 
+        /// <summary>The file the test's back office keeps its accounts in.</summary>
+        protected readonly string ServerDataPath = Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N") + ".json");
+
         /// <summary>The test's own back office and social network stand-in, on a free port.</summary>
         protected readonly BackOfficeServer Server;
 
         protected Launch()
         {
             Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", PrefsPath);
+            Environment.SetEnvironmentVariable("RUNNER_SERVER_DATA_PATH", ServerDataPath);
             int port = BackOfficeServer.FreePort();
             Environment.SetEnvironmentVariable("RUNNER_SERVER_PORT", port.ToString());
             BuildInfo.Current = BuildInfo.GetAppInfoFromVersionType(BuildInfo.VersionType.RELEASE);
@@ -26,13 +30,13 @@ namespace Tests
             NewProcess();
         }
 
-        /// <summary>The test's back office started again with a setting of its own (an environment variable); the test stops it.</summary>
-        protected BackOfficeServer RestartServer(string setting, string value)
+        /// <summary>The test's back office started again on its file, with a setting of its own (an environment variable) if given; the test stops it.</summary>
+        protected BackOfficeServer RestartServer(string setting = null, string value = null)
         {
             Server.Stop();
-            Environment.SetEnvironmentVariable(setting, value);
+            if (setting != null) Environment.SetEnvironmentVariable(setting, value);
             BackOfficeServer server = BackOfficeServer.Start(Server.Port, BuildInfo.Current.bundleIdentifier, BuildInfo.Current.versionCode);
-            Environment.SetEnvironmentVariable(setting, null);
+            if (setting != null) Environment.SetEnvironmentVariable(setting, null);
             return server;
         }
 
@@ -100,6 +104,7 @@ namespace Tests
             Host.Reset();
             Server.Stop();
             File.Delete(PrefsPath);
+            File.Delete(ServerDataPath);
         }
     }
 }

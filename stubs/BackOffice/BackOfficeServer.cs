@@ -1,6 +1,6 @@
 // Stand-in for the game's back office and the social network's Graph API (not their code): a small
 // HTTP server on this machine that answers the endpoints the game calls from what earlier requests
-// stored in memory.
+// stored, kept in a file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 
 /// <summary>
@@ -20,7 +21,9 @@ using System.Threading.Tasks;
 /// RUNNER_TOURNAMENT_SECONDS (a week when unset); when it is over, each player is ranked with the friends
 /// who have a server account: ranks 1 to 3 get a medal and a prize, every player's score goes back to 0
 /// and the next tournament starts. Each back-office request is checked for its "key" field (error 14
-/// when it does not match).
+/// when it does not match). What the server keeps (accounts, profiles, the tournament's end, challenges, app
+/// requests, posts) is read from the file named by RUNNER_SERVER_DATA_PATH (default ~/.runner-server.json) when
+/// it starts, and written there after each request that changes it.
 /// </summary>
 public class BackOfficeServer
 {
@@ -46,6 +49,20 @@ public class BackOfficeServer
 		public Challenge previous;
 	}
 
+	/// <summary>What the file keeps; a profile in several lists is written once and read back as one.</summary>
+	private class Saved
+	{
+		public Dictionary<string, Profile> users;
+		public List<Profile> profiles, nonPlayers;
+		public List<Challenge> challenges;
+		public List<AppRequest> requests;
+		public List<Dictionary<string, string>> kept;
+		public DateTime tournamentEnd;
+		public long nextId;
+	}
+
+	private static readonly JsonSerializerOptions SAVED_FORM = new JsonSerializerOptions { IncludeFields = true, ReferenceHandler = ReferenceHandler.Preserve };
+
 	private static readonly int[] PRIZES = { 1000, 750, 500 };
 
 	private readonly HttpListener m_listener = new HttpListener();
@@ -53,12 +70,14 @@ public class BackOfficeServer
 	private readonly TimeSpan m_tournamentLength;
 	// A challenge's elapsed time counts an hour every RUNNER_CHALLENGE_HOUR_SECONDS (3600 when unset).
 	private readonly double m_challengeHourSeconds;
-	private readonly Dictionary<string, Profile> m_users = new Dictionary<string, Profile>();
-	private readonly List<Profile> m_profiles = new List<Profile>();
-	private readonly List<Challenge> m_challenges = new List<Challenge>();
+	private readonly string m_dataPath;
+	private string m_written;
+	private Dictionary<string, Profile> m_users = new Dictionary<string, Profile>();
+	private List<Profile> m_profiles = new List<Profile>();
+	private List<Challenge> m_challenges = new List<Challenge>();
 	private readonly List<Profile> m_nonPlayers = new List<Profile>();
-	private readonly List<AppRequest> m_requests = new List<AppRequest>();
-	private readonly List<Dictionary<string, string>> m_kept = new List<Dictionary<string, string>>();
+	private List<AppRequest> m_requests = new List<AppRequest>();
+	private List<Dictionary<string, string>> m_kept = new List<Dictionary<string, string>>();
 	private readonly Random m_random = new Random();
 	private DateTime m_tournamentEnd;
 	private long m_nextId = 100001;
@@ -75,9 +94,43 @@ public class BackOfficeServer
 		string seconds = Environment.GetEnvironmentVariable("RUNNER_TOURNAMENT_SECONDS");
 		m_tournamentLength = TimeSpan.FromSeconds(string.IsNullOrEmpty(seconds) ? 7 * 24 * 3600 : double.Parse(seconds));
 		m_tournamentEnd = DateTime.UtcNow + m_tournamentLength;
+		string path = Environment.GetEnvironmentVariable("RUNNER_SERVER_DATA_PATH");
+		m_dataPath = string.IsNullOrEmpty(path) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".runner-server.json") : path;
+		m_written = File.Exists(m_dataPath) ? File.ReadAllText(m_dataPath) : null;
+		Saved saved = m_written == null ? null : JsonSerializer.Deserialize<Saved>(m_written, SAVED_FORM);
+		if (saved != null)
+		{
+			m_users = saved.users;
+			m_profiles = saved.profiles;
+			m_challenges = saved.challenges;
+			m_requests = saved.requests;
+			m_kept = saved.kept;
+			m_tournamentEnd = saved.tournamentEnd;
+			m_nextId = saved.nextId;
+		}
+		// The friends who don't play are this start's setting; one kept under the same name keeps their id.
 		foreach (string name in (Environment.GetEnvironmentVariable("RUNNER_SOCIAL_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 		{
-			m_nonPlayers.Add(person(name.Trim()));
+			m_nonPlayers.Add(saved?.nonPlayers.FirstOrDefault(p => (p.first_name + " " + p.last_name).Trim() == name.Trim()) ?? person(name.Trim()));
+		}
+	}
+
+	private string content()
+	{
+		return JsonSerializer.Serialize(new Saved { users = m_users, profiles = m_profiles, nonPlayers = m_nonPlayers, challenges = m_challenges,
+			requests = m_requests, kept = m_kept, tournamentEnd = m_tournamentEnd, nextId = m_nextId }, SAVED_FORM);
+	}
+
+	/// <summary>Writes what the server keeps to its file, when it changed since it was read or last written.</summary>
+	private void write()
+	{
+		string json = content();
+		if (json != m_written)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_dataPath)));
+			File.WriteAllText(m_dataPath + ".tmp", json);
+			File.Move(m_dataPath + ".tmp", m_dataPath, true);
+			m_written = json;
 		}
 	}
 
@@ -150,6 +203,7 @@ public class BackOfficeServer
 					string error = checkKey(path, fields);
 					reply = error != null ? fail(14, error) : backOffice(path, fields);
 				}
+				write();
 			}
 			byte[] body = Encoding.UTF8.GetBytes(reply as string ?? JsonSerializer.Serialize(reply));
 			context.Response.StatusCode = status;

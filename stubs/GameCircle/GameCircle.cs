@@ -17,7 +17,8 @@ public class AGSLeaderboard
 /// <summary>
 /// Every call of the AGS clients is recorded in <see cref="calls"/> and logged. Init (at each launch) makes the
 /// service ready on a later frame; before that, scores and achievement progress answer their failure events. The
-/// service keeps each leaderboard's best score and each achievement's progress; its overlays show them in their log line.
+/// service keeps each leaderboard's best score and each achievement's progress in the device's storage (PlayerPrefs
+/// "GameCircleScores", "GameCircleProgress"); its overlays show them in their log line.
 /// </summary>
 public static class AGSClient
 {
@@ -40,6 +41,8 @@ public static class AGSClient
 	{
 		record("Init " + supportsLeaderboards + " " + supportsAchievements + " " + supportsWhispersync);
 		s_ready = false;
+		PluginHost.Restore("GameCircleScores", s_bestScores);
+		PluginHost.Restore("GameCircleProgress", s_achievementProgress);
 		PluginHost.Post(() =>
 		{
 			s_ready = true;
@@ -71,6 +74,7 @@ public static class AGSLeaderboardsClient
 		if (ready)
 		{
 			AGSClient.s_bestScores[leaderboardId] = AGSClient.s_bestScores.TryGetValue(leaderboardId, out best) ? Math.Max(best, score) : score;
+			PluginHost.Keep("GameCircleScores", AGSClient.s_bestScores);
 		}
 		PluginHost.Post(() =>
 		{
@@ -105,6 +109,7 @@ public static class AGSAchievementsClient
 		if (ready)
 		{
 			AGSClient.s_achievementProgress[achievementId] = AGSClient.s_achievementProgress.TryGetValue(achievementId, out kept) ? Math.Max(kept, progress) : progress;
+			PluginHost.Keep("GameCircleProgress", AGSClient.s_achievementProgress);
 		}
 		PluginHost.Post(() =>
 		{

@@ -1,6 +1,7 @@
 // Stand-in plumbing for the native side of the plug-ins (not Prime31's code): their callbacks arrive on a later frame.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -33,6 +34,23 @@ namespace Prime31
 			{
 				s_pending.Dequeue()();
 			}
+		}
+
+		/// <summary>Reads a plug-in's values kept in the device's storage (PlayerPrefs key, "id=value id=value").</summary>
+		internal static void Restore<T>(string key, Dictionary<string, T> values)
+		{
+			values.Clear();
+			foreach (string pair in PlayerPrefs.GetString(key).Split(' ', StringSplitOptions.RemoveEmptyEntries))
+			{
+				int equals = pair.LastIndexOf('=');
+				values[pair.Substring(0, equals)] = (T)Convert.ChangeType(pair.Substring(equals + 1), typeof(T), CultureInfo.InvariantCulture);
+			}
+		}
+
+		/// <summary>Keeps a plug-in's values in the device's storage.</summary>
+		internal static void Keep<T>(string key, Dictionary<string, T> values)
+		{
+			PlayerPrefs.SetString(key, string.Join(" ", values.Select(p => p.Key + "=" + Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
 		}
 
 		/// <summary>Keeps a call of a stand-in that takes the game's output and writes it to the log, so a run shows it.</summary>

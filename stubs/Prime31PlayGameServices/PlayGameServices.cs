@@ -18,7 +18,8 @@ public class GPGScore
 /// Every call is recorded in <see cref="calls"/> and logged. A session (init, at each launch) starts signed out:
 /// score and achievement calls answer their failure events until authenticate signs in this machine's player,
 /// named by RUNNER_SOCIAL_USER ("Player" when unset). The service keeps each leaderboard's best score and each
-/// achievement's steps; its screens show them in their log line.
+/// achievement's steps in the device's storage (PlayerPrefs "PlayGameServicesScores", "PlayGameServicesSteps");
+/// its screens show them in their log line.
 /// </summary>
 public static class PlayGameServices
 {
@@ -37,6 +38,8 @@ public static class PlayGameServices
 	{
 		record("init " + clientId);
 		s_signedIn = false;
+		PluginHost.Restore("PlayGameServicesScores", s_bestScores);
+		PluginHost.Restore("PlayGameServicesSteps", s_achievementSteps);
 	}
 
 	public static void authenticate()
@@ -84,6 +87,7 @@ public static class PlayGameServices
 		{
 			long best;
 			s_bestScores[leaderboardId] = s_bestScores.TryGetValue(leaderboardId, out best) ? System.Math.Max(best, score) : score;
+			PluginHost.Keep("PlayGameServicesScores", s_bestScores);
 		}
 		GPGManager.postSubmitScore(leaderboardId, score, s_signedIn);
 	}
@@ -95,6 +99,7 @@ public static class PlayGameServices
 		{
 			int steps;
 			s_achievementSteps[achievementId] = (s_achievementSteps.TryGetValue(achievementId, out steps) ? steps : 0) + numSteps;
+			PluginHost.Keep("PlayGameServicesSteps", s_achievementSteps);
 		}
 		GPGManager.postIncrementAchievement(achievementId, s_signedIn);
 	}
