@@ -162,6 +162,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ARunOfTheArcherAlonePast333MReportsNoProgressForEachHeroNorExactly333M()
+        {
+            PlayGameServices.calls.Clear();
+            PlayerPrefsStore.SetInt("PREF_CHARACTER_SELECTED", 2);
+            LaunchGame();
+            Send("MHome", "onAchievementsButtonClicked");   // signs in to the game center
+            Send("MHome", "onPressToPlayClicked");
+            UntilRunning();
+            Send(StatisticsEventType.DISTANCE, 400);
+            RunnerSingleton.Instance.kill(EnemyObject.AXE);
+            Host.RunSeconds(10);
+
+            var reported = PlayGameServices.calls.Where(c => c.StartsWith("incrementAchievement ")).Select(c => c.Split(' ')[1]).ToArray();
+            Assert.NotEmpty(reported);
+            Assert.DoesNotContain("play_each_hero", reported);
+            Assert.DoesNotContain("exactly_333_m", reported);
+        }
+
+        [Fact]
         public void AHeroPurchaseQuestNamesTheHeroToBuyNotTheOneWithItsNumber()
         {
             var quest = new MissionDescription(MissionType.BUY_HERO, MissionBundle.BUY) { HeroTarget = HeroToBuy.ARCHER };

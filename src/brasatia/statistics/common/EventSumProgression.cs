@@ -70,7 +70,7 @@ namespace brasatia.statistics.common
 
 		public float getProgression()
 		{
-			return _sum / (float) _target;
+			return hasProgression() ? _sum / (float) _target : 0f;
 		}
 
 		public void save(BinaryWriter writer)
