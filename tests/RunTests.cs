@@ -118,6 +118,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TheWizardHeldThroughAFloorStaysInsideItAndJumpsToTheNextFloor()
+        {
+            PlayFromHome(1);
+            UntilPlaying();
+            float floor = BlocLayout.BlocY, top = floor;
+            Host.Press(new Vector2(240, 400));
+            for (int i = 0; i < 60 * 60 && RunnerStateManager.CurrentState != RunnerStates.BeforeTransition; i++)
+            {
+                Host.Frame();
+                top = Mathf.Max(top, Runner.position.y);
+            }
+            // Held under the ceiling, a floor (720) above the ground.
+            Assert.Equal(floor + 720 - 50, top, 0);
+            for (int i = 0; i < 10 * 60 && RunnerStateManager.CurrentState != RunnerStates.Play; i++) Host.Frame();
+            Host.RunSeconds(1);
+            Assert.NotEqual(floor, BlocLayout.BlocY);
+            Assert.Equal(BlocLayout.BlocY + 50, Runner.position.y, 0);
+        }
+
+        [Fact]
         public void TheArcherJumpsThenHoversOnASecondPressAndFallsWhenReleased()
         {
             PlayFromHome(2);
