@@ -8,7 +8,7 @@ namespace Start
 {
     public static partial class Scenes
     {
-        /// <summary>A dungeon run prefab: one mission (its goals drawn at 100 %), its entities laid out from the run's start.</summary>
+        /// <summary>A dungeon run prefab: one mission (its goals drawn at 100 %), its entities laid out from a little after the run's start (where play starts), so that a dash reaches the first.</summary>
         static DonjonRun DonjonRunPrefab(DonjonRun.MissionType mission, int goal, string poolType)
         {
             DonjonRun run = Make<DonjonRun>("DonjonRun" + mission);
@@ -18,7 +18,7 @@ namespace Start
             run.missionDifficultyList = new List<DonjonRun.MissionDifficulty> { new DonjonRun.MissionDifficulty { probability = 100,
                 missionList = new List<DonjonRun.Mission> { new DonjonRun.Mission { goal = goal, gain = 500, probability = 100 } } } };
             Vector2[] at = new Vector2[20];
-            for (int i = 0; i < at.Length; i++) at[i] = new Vector2(250 * i, 50);
+            for (int i = 0; i < at.Length; i++) at[i] = new Vector2(500 + 250 * i, 50);
             EntGroup("Entities", 5000, poolType, at).transform.parent = run.transform;
             Make("Distance", run.transform);
             return Host.MakePrefab(run.gameObject).GetComponent<DonjonRun>();
@@ -47,7 +47,7 @@ namespace Start
                 Set(menus.menuInterfaceGame, "m_" + kind + "Counter", counter);
             }
 
-            // The dungeon screen and its panels; what the panels only show or hide is left to the scene's defaults.
+            // The dungeon screen and its panels, each label under the panel shown with it; what is only shown or hidden besides is left to the scene's defaults.
             MDonjon donjon = menus.menuInterfaceDonjon = Make<MDonjon>("MDonjon", menus.transform);
             Transform t = donjon.transform;
             Set(donjon, "m_donjonBackButton", UiButton("ButtonBack", t, donjon, "onBackButtonPressed").transform);
@@ -93,11 +93,22 @@ namespace Start
             Set(create, "m_createGameRandom", random);
             Transform found = Make("FoundPlayer", random.transform).transform;
             Set(random, "m_foundPlayer", found);
+            Set(random, "m_labelPlayerFound", UiLabel("m_labelPlayerFound", found, ""));
             UiButton("ButtonPlay", found, random, "onPlayButtonClicked");
+            Transform randomError = Make("ErrorLoading", random.transform).transform;
+            Set(random, "m_errorLoading", randomError);
+            Set(random, "m_labelErrorLoading", UiLabel("m_labelErrorLoading", randomError, ""));
 
             MDonjonSummary summary = donjon.donjonSummary = Make<MDonjonSummary>("MDonjonSummary", t);
             Transform info = Make("SummaryInfo", summary.transform).transform;
             Set(summary, "m_summaryInfo", info);
+            MDonjonSummary.SummaryUI summaryUI = new MDonjonSummary.SummaryUI();
+            foreach (string label in new[] { "labelPlayerName", "labelPlayerStatus", "labelFriendName", "labelFriendStatus", "labelGoal", "labelGain", "labelDifficulty" })
+                Set(summaryUI, label, UiLabel(label, info, ""));
+            Set(summary, "m_summaryUI", summaryUI);
+            Transform summaryError = Make("SummaryErrorLoading", summary.transform).transform;
+            Set(summary, "m_summaryErrorLoading", summaryError);
+            Set(summary, "m_labelErrorLoading", UiLabel("m_labelErrorLoading", summaryError, ""));
             UiButton("ButtonPlay", info, summary, "onPlayButtonClicked");
             Set(summary, "m_summaryBackButton", UiButton("ButtonBack", summary.transform, summary, "onBackButtonPressed").transform);
 

@@ -286,6 +286,10 @@ namespace Start
             Set(gameOver, "menuInterfaceGameOverQuestOver", questOver);
             MGameOverScore score = UiGameOverStep<MGameOverScore>(t);
             score.gameObject.AddComponent<BoxCollider>();   // a tap skips the count-up
+            // Next, hidden until the run is committed (after the count-up or its skip), then slides in with its tween.
+            TweenPosition next = score.transform.Find("ButtonNext").gameObject.AddComponent<TweenPosition>();
+            next.enabled = false;
+            Set(score, "m_tweenPositionNextButton", next);
             // Publish (a wall post), shown to a player signed in to the social network; it slides in with its tween.
             TweenPosition publish = UiButton("ButtonPublish", score.transform, score, "onPublishButtonClicked").AddComponent<TweenPosition>();
             publish.enabled = false;

@@ -103,12 +103,12 @@ namespace Tests
             Until(() => Shown(Progress + "ButtonNext"));
         }
 
-        /// <summary>From home, a challenge the back office does not know, on the coin run given the mission, until it runs.</summary>
-        DonjonChallenge PlayTheCoinRun(DonjonRun.MissionType mission)
+        /// <summary>From home, a challenge the back office does not know, on the run of the given objective (by default the coin run) given the mission, until it runs.</summary>
+        DonjonChallenge PlayTheRun(DonjonRun.MissionType mission, DonjonRun.MissionType of = DonjonRun.MissionType.COLLECT_COINS)
         {
             Start();
             Host.RunSeconds(5);
-            DonjonRun run = Array.Find(DonjonManager.Instance.runArray, r => r.missionType == DonjonRun.MissionType.COLLECT_COINS);
+            DonjonRun run = Array.Find(DonjonManager.Instance.runArray, r => r.missionType == of);
             run.missionType = mission;
             DonjonChallenge.RunInfo info = new DonjonChallenge.RunInfo { runID = Array.IndexOf(DonjonManager.Instance.runArray, run), missionType = mission };
             DonjonChallenge challenge = new DonjonChallenge("c1", new BrasaTiaPlayer(), info, true);
@@ -165,20 +165,21 @@ namespace Tests
             Until(() => Shown(Lists + "m_facebookFriends/FriendGameList/m_tableFriendsList/Friend 02/m_labelName  label \"Cid\""));
             Click(Lists + "m_facebookFriends/FriendGameList/m_tableFriendsList/Friend 01/ButtonPlay");
             Until(() => Shown("SummaryInfo/ButtonPlay"));
-            Assert.True(Shown("MDonjonSummary/labelFriendName  label \"Bea\""));
+            Assert.True(Shown("SummaryInfo/labelFriendName  label \"Bea\""));
 
             // The back office's players: Bea's challenge is still open, so a second one is refused.
             Open("Ann");
             Until(() => Shown(Lobby + "1/m_labelName  label \"Bea\""));
             Click("MDonjonLobby/ButtonCreateGame");
             ChallengeAListedPlayer("1");
-            Until(() => Shown("MDonjonSummary/m_labelErrorLoading  label \"This challenge already exists.\""));
+            Until(() => Shown("SummaryErrorLoading/m_labelErrorLoading  label \"This challenge already exists.\""));
             Click("MDonjonSummary/ButtonBack");
             Until(() => Shown(Lobby + "1/m_labelName  label \"Bea\""));
             Click("MDonjonLobby/ButtonCreateGame");
             ChallengeAListedPlayer("2");
             Until(() => Shown("SummaryInfo/ButtonPlay"));
-            Assert.True(Shown("MDonjonSummary/labelFriendName  label \"Cid\""));
+            Assert.True(Shown("SummaryInfo/labelFriendName  label \"Cid\""));
+            Assert.False(Shown("This challenge already exists."));
         }
 
         [Fact]
@@ -261,7 +262,7 @@ namespace Tests
         {
             SignIn("Bea", "Cid", "Ann");
             ChallengeAListedPlayer("1");
-            Until(() => Shown("MDonjonSummary/labelFriendName  label \"Bea\""));
+            Until(() => Shown("SummaryInfo/labelFriendName  label \"Bea\""));
             Open("Ann");
             Until(() => Shown(Lobby + "1/m_labelName"));
             Click("MDonjonLobby/ButtonCreateGame");
@@ -289,7 +290,7 @@ namespace Tests
         [Fact]
         public void TheObjectiveCountsOnlyItsEventAndScoresWhatTheCounterShows()
         {
-            DonjonChallenge challenge = PlayTheCoinRun(DonjonRun.MissionType.COLLECT_COINS);
+            DonjonChallenge challenge = PlayTheRun(DonjonRun.MissionType.COLLECT_COINS);
             StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.KILL_ENEMY, 3);
             StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.SHIELD_COLLECTED, 2);
 
@@ -307,10 +308,21 @@ namespace Tests
         [Fact]
         public void AResistTimeRunScoresTheSecondsTheRunnerLasted()
         {
-            DonjonChallenge challenge = PlayTheCoinRun(DonjonRun.MissionType.RESIST_TIME);
+            DonjonChallenge challenge = PlayTheRun(DonjonRun.MissionType.RESIST_TIME);
             Until(() => challenge.ownerScore > 0);
             // The run started after five seconds at home.
             Assert.InRange(challenge.ownerScore, 1, Time.time - 5);
+        }
+
+        [Fact]
+        public void AGuardRunScoresTheGuardTheKnightDashesInto()
+        {
+            DonjonChallenge challenge = PlayTheRun(DonjonRun.MissionType.KILL_GUARDS, DonjonRun.MissionType.KILL_GUARDS);
+            // At GO: jump, let go in the air, press again: the dash.
+            Host.Tap(new Vector2(240, 400));
+            Host.RunSeconds(0.5f);
+            Host.Press(new Vector2(240, 400));
+            Until(() => challenge.ownerScore > 0);
         }
     }
 }

@@ -318,11 +318,21 @@ namespace Tests
             {
                 string step = order.First(s => !seen.Contains(s) && Host.Find("MenuInterfaceManager/MGameOver/" + s).activeInHierarchy);
                 seen.Add(step);
-                Send("MenuInterfaceManager/MGameOver/" + step + "/ButtonNext", "OnClick");
+                string next = "MenuInterfaceManager/MGameOver/" + step + "/ButtonNext";
+                if (step == "MGameOverScore")
+                {
+                    // Next tapped during the count-up does nothing: the button shows once the run is committed.
+                    Send(next, "OnClick");
+                    Assert.Equal(MGameOver.GameOverState.SCORE, Private(MenuInterfaceManager.Instance.menuInterfaceGameOver, "gameOverState"));
+                }
+                // As a player does: Next once it shows.
+                for (int i = 0; i < 900 && !Host.Find(next).activeInHierarchy; i++) Host.Frame();
+                Send(next, "OnClick");
                 Host.RunSeconds(3);
             }
             Assert.Equal(seen.OrderBy(s => Array.IndexOf(order, s)), seen);
             Assert.Contains("MGameOverScore", seen);
+            Assert.Equal(340, GameManager.localPlayer.playerStat.Score);
             Assert.Equal("MENU", StateId());
             Assert.Empty(Shown("MenuInterfaceManager/MGameOver/"));
             Assert.True(Host.Find("MenuInterfaceManager/MLeaderboard").activeInHierarchy);
