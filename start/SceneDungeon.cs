@@ -94,6 +94,8 @@ namespace Start
             Transform found = Make("FoundPlayer", random.transform).transform;
             Set(random, "m_foundPlayer", found);
             Set(random, "m_labelPlayerFound", UiLabel("m_labelPlayerFound", found, ""));
+            Set(random, "m_texturePlayerFound", Make<UITexture>("m_texturePlayerFound", found));
+            Set(random, "m_spriteSpinnerAvatar", Make<UISprite>("m_spriteSpinnerAvatar", found));
             UiButton("ButtonPlay", found, random, "onPlayButtonClicked");
             Transform randomError = Make("ErrorLoading", random.transform).transform;
             Set(random, "m_errorLoading", randomError);
@@ -103,8 +105,9 @@ namespace Start
             Transform info = Make("SummaryInfo", summary.transform).transform;
             Set(summary, "m_summaryInfo", info);
             MDonjonSummary.SummaryUI summaryUI = new MDonjonSummary.SummaryUI();
-            foreach (string label in new[] { "labelPlayerName", "labelPlayerStatus", "labelFriendName", "labelFriendStatus", "labelGoal", "labelGain", "labelDifficulty" })
-                Set(summaryUI, label, UiLabel(label, info, ""));
+            foreach (System.Reflection.FieldInfo part in typeof(MDonjonSummary.SummaryUI).GetFields())
+                if (typeof(Component).IsAssignableFrom(part.FieldType))
+                    part.SetValue(summaryUI, part.FieldType == typeof(UILabel) ? UiLabel(part.Name, info, "") : Make(part.Name, info).AddComponent(part.FieldType));
             Set(summary, "m_summaryUI", summaryUI);
             Transform summaryError = Make("SummaryErrorLoading", summary.transform).transform;
             Set(summary, "m_summaryErrorLoading", summaryError);
