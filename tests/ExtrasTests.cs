@@ -63,12 +63,14 @@ namespace Tests
         {
             Home();
             GameManager.localPlayer.boostLevels.Upgrade(BoostItem.BoostType.FEVER_MODE);
-            // Boost boxes only, one as soon as the last is gone: the scene's delay between boxes cut to nothing.
+            // Boost boxes only: the scene's delay between boxes cut to nothing, and a screen and more between two, so that
+            // one box at a time is in sight (the manager tracks one).
             DebugParameters.Instance.gameDebugParameters.isEntityManagerEnabled = true;
             foreach (EntityIntervalSystem system in Host.Find("EntityIntervalSystems").GetComponentsInChildren<EntityIntervalSystem>(true))
             {
                 Set(system, "_minBoostDelay", 0f);
                 Set(system, "_maxBoostDelay", 0f);
+                foreach (string interval in new[] { "m_minIntervalArray", "m_maxIntervalArray" }) Set(system, interval, new float[] { 1500, 1500, 1500 });
             }
             // A box's boost is rolled, and its duration starts, when the box appears (the last box rolled is the one granted).
             float rolledAt = 0;
