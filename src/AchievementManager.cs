@@ -104,6 +104,7 @@ public partial class AchievementManager : SingletonMonoBehaviour<AchievementMana
         if (_missionEventDispatcher != null) {
             _missionEventDispatcher.removeStatisticsEventListeners();
         }
+        SingletonMonoBehaviour<ApplicationManager>.Instance.onStateChanged -= onApplicationStateChanged;
     }
 
     private void save()
