@@ -124,11 +124,20 @@ internal class GoogleStoreProxy : InAppProxy
 	private StoreProductInfo toProductInfo(GoogleSkuInfo googleSkuInfo)
 	{
 		StringBuilder priceBuilder = new StringBuilder(googleSkuInfo.price);
+		bool seenSeparator = false;
 		for (int i = priceBuilder.Length - 1; i >= 0; i--)
 		{
-			if (priceBuilder[i] == ',')
+			if (priceBuilder[i] == ',' || priceBuilder[i] == '.')
 			{
-				priceBuilder[i] = '.';
+				if (seenSeparator)
+				{
+					priceBuilder.Remove(i, 1);
+				}
+				else
+				{
+					priceBuilder[i] = '.';
+					seenSeparator = true;
+				}
 			}
 			else if (!char.IsDigit(priceBuilder[i]) && priceBuilder[i] != '.')
 			{
