@@ -43,6 +43,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         public AudioSource audioSource;
         public AudioClipMode audioClipMode;
         public AudioClipType audioClipType;
+        public bool paused;
 		#endregion
 
 		#region constructors
@@ -124,7 +125,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 		// Remove the GameAudioSources with an audioClip already played
 		for (int i = 0; i < m_gameAudioSourceList.Count; i++) {
 			// LOOP sources never count as finished here; they stay until a Stop call removes them.
-			if (!m_gameAudioSourceList[i].audioSource.isPlaying && m_gameAudioSourceList[i].audioClipMode != AudioClipMode.LOOP) {
+			if (!m_gameAudioSourceList[i].audioSource.isPlaying && m_gameAudioSourceList[i].audioClipMode != AudioClipMode.LOOP && !m_gameAudioSourceList[i].paused) {
 				RemoveGameAudioSource(i);
 				// Only one finished source is removed per frame, which also keeps the loop from
 				// skipping the entry that shifts into index i after RemoveAt.
@@ -229,10 +230,10 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 			}
 			break;
 			case AudioClipMode.ONCE_A_FRAME:
-			int wIndex_oaf = Find(iAudioClip);
+			int wIndex_oaf = m_gameAudioSourceList.FindLastIndex(s => s.audioSource.clip == iAudioClip);
 			if( wIndex_oaf != -1 ) {
 				float diffTime = Time.time - m_gameAudioSourceList[wIndex_oaf].creationTime;
-				// A second source is created only if the first one was started more than one frame
+				// A new source is created only if the latest one was started more than one frame
 				// ago; otherwise the call is dropped.
 				if( diffTime > Time.deltaTime ) {
 					CreateNewGameAudioSource(iAudioClip, iMode, iType, iVolume);     
@@ -332,6 +333,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         if (wGameAudioSource != null)
         {
             wGameAudioSource.audioSource.Pause();
+            wGameAudioSource.paused = true;
         }
     }
 
@@ -340,7 +342,15 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         GameAudioSource wGameAudioSource = Find(iClipName);
         if (wGameAudioSource != null)
         {
-            wGameAudioSource.play();
+            if (wGameAudioSource.paused)
+            {
+                wGameAudioSource.paused = false;
+                wGameAudioSource.audioSource.UnPause();
+            }
+            else
+            {
+                wGameAudioSource.play();
+            }
         }
         else
         {

@@ -14,15 +14,17 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        bool playing; float startedAt;
-        // Playing from Play until Stop or Pause, or until a non-looping clip has run its length (real time).
+        bool playing; float startedAt, pausedAt;
+        // Playing from Play or UnPause until Stop or Pause, or until a non-looping clip has run its length (real time).
         public bool isPlaying => playing && (loop || (clip != null && Time.realtimeSinceStartup - startedAt < clip.length));
         public void Play()
         {
             playing = true; startedAt = Time.realtimeSinceStartup;
             Debug.Log("Audio: " + (clip == null ? "(no clip)" : clip.name) + (loop ? " (loop)" : ""));
         }
-        public void Pause() => playing = false;
+        public void Pause() { if (playing) pausedAt = Time.realtimeSinceStartup; playing = false; }
+        // Goes on from where Pause stopped the clip.
+        public void UnPause() { startedAt += Time.realtimeSinceStartup - pausedAt; playing = true; }
         public void Stop() => playing = false;
     }
 
