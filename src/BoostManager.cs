@@ -107,6 +107,12 @@ public class BoostManager : SingletonMonoBehaviour<BoostManager>
 		
 				if (boostScript != null)
 				{
+						if (hasBoostTriggerVisible())
+						{
+								boostScript.disable();
+								return;
+						}
+				
 						// Rolled when the pickup spawns, not when it is hit, so the sprite matches
 						// the effect granted.
 						currentBoostEffect = getRandomBoost();
@@ -119,8 +125,8 @@ public class BoostManager : SingletonMonoBehaviour<BoostManager>
 								return;
 						}
 				
-						// Only one visible pickup is tracked; a newer one replaces the older
-						// reference without unsubscribing its events.
+						// Only one visible pickup is tracked; a newer one is hidden while the
+						// older one is still visible.
 						currentBoostScript = boostScript;
 				
 						boostScript.setBoostType(currentBoostEffect);

@@ -131,6 +131,35 @@ namespace Tests
         }
 
         [Fact]
+        public void ABoostBoxThatAppearsWhileAnotherIsInSightStaysHiddenAndTheMagnetTakenEnds()
+        {
+            Home();
+            // Boost boxes only, close together: several would be in sight at once.
+            DebugParameters.Instance.gameDebugParameters.isEntityManagerEnabled = true;
+            foreach (EntityIntervalSystem system in Host.Find("EntityIntervalSystems").GetComponentsInChildren<EntityIntervalSystem>(true))
+            {
+                Set(system, "_minBoostDelay", 0f);
+                Set(system, "_maxBoostDelay", 0f);
+                foreach (string interval in new[] { "m_minIntervalArray", "m_maxIntervalArray" }) Set(system, interval, new float[] { 100, 100, 100 });
+            }
+            foreach (string use in new[] { "_useFeverMode", "_useShield", "_useFastForward" }) Set(BoostManager.Instance, use, false);
+            Play();
+            Send("MGame", "onButtonPauseClicked");
+            Send("MPause", "onButtonRetryClicked");
+            UntilRunning();
+
+            int mostShown = 0;
+            Func<bool> shownAtMostOne = () =>
+            {
+                mostShown = Math.Max(mostShown, UnityEngine.Object.FindObjectsOfType(typeof(BoostScript)).Count(b => ((BoostScript)b).renderer.enabled));
+                return mostShown <= 1;
+            };
+            Until(() => !shownAtMostOne() || Boosting("CoinMagnetEffect"), 20);
+            Until(() => !shownAtMostOne() || !Boosting("CoinMagnetEffect"), 30);
+            Assert.Equal(1, mostShown);
+        }
+
+        [Fact]
         public void ANearMissQuestCountsACloseDodgeWithItsHint()
         {
             Home(coins: 30000);
