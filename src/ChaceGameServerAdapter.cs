@@ -36,7 +36,14 @@ public class LocalCacheGameServerAdapter : GameServerAdapter
     {
         //add to cache
         var localProgress = _progress.Find(x => x.getChallengeId() == challenge.getChallengeId());
-        localProgress.SetScore(challenge.getLocalPlayerScore());
+        if (localProgress == null)
+        {
+            _progress.Add(new LocalRunScore(challenge.getChallengeId(), challenge.getLocalPlayerScore()));
+        }
+        else
+        {
+            localProgress.SetScore(challenge.getLocalPlayerScore());
+        }
         saveOnPreferences();
         sendScoreToDelegate(challenge, listener);
     }
