@@ -82,8 +82,8 @@ public class EntityGroupParameters : MonoBehaviour
     private IEnumerator instanciateEntityGroup(SpawnDataReader iterator, Vector3 iParentPosition, int maxInstanciationPerFrame)
     {
         yield return null;  //first frame usually have frame rate problems, so we wait
-        // stopInstanciation ends the loop between frames. The callback is only cleared on the
-        // inner exhausted path, so a stopped run keeps its listeners.
+        // stopInstanciation ends the loop between frames. The callback is only cleared once the
+        // entries are exhausted, so a stopped run keeps its listeners.
         while (iterator.HasMoreEntries() && m_StopInstanciation == false)
         {
             for (int i = 0; i < maxInstanciationPerFrame; i++) //to avoid frame rate drops
@@ -100,6 +100,10 @@ public class EntityGroupParameters : MonoBehaviour
                 }
             }
             yield return null;
+        }
+        if (!iterator.HasMoreEntries())
+        {
+            _onObjectInstanciated = null;   //this is done because we only want that callback to last for one generation
         }
     }
 
