@@ -359,9 +359,12 @@ public class EntityIntervalSystem : MonoBehaviour
             // Restarts placement half a screen ahead of the runner, at the right screen edge if
             // the camera is centred on the runner.
             m_NextInstantiateEntityPosition = SingletonMonoBehaviour<RunnerSingleton>.Instance.transform.position.x + UIManager.VirtualScreenSize.x / 2f;
-            // m_CurrentGroup is only set after a group spawns, so this throws if fever starts
+            // m_CurrentGroup is only set after a group spawns, so it is skipped if fever starts
             // before any group.
-            m_CurrentGroup.stopInstanciation();
+            if (m_CurrentGroup != null)
+            {
+                m_CurrentGroup.stopInstanciation();
+            }
 
             // Spawns the first bonus block at once instead of waiting for Update.
             addNewBlock();
