@@ -67,7 +67,8 @@ public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
 		StartCoroutine("waitToRestartRequestInBackgroundCoroutine");
 		
 		// Restart WaitForEndOfTournament coroutine
-		resetWaitForEndOfTournament();
+		if(iLeaderboard.TimeLeft >= 0)
+			resetWaitForEndOfTournament();
 	}
 	
 	public void stopWaitForEndOfTournament()
