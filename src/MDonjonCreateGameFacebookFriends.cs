@@ -212,6 +212,7 @@ public class MDonjonCreateGameFacebookFriends : MInterface
 		if (m_friends != null && m_friends.Count > 0)
 		{
 			ObjectHelper.SetActive(m_friendGameList.gameObject, true);
+			ObjectHelper.SetActive(m_tableFriendsList.gameObject, true);
 
 			for (int i = min; i < max; ++i)
 			{
