@@ -66,6 +66,7 @@ public class MShopHeroesArmory : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(this.m_armoryTable.children[i].gameObject);
 		}
+		this.armoryDictionary.Clear();
 	}
 
 	private void OnEnable()
