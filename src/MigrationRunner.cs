@@ -259,7 +259,7 @@ public class MigrationRunner
 		// than that, so they do not run on a fresh install.
 		string tmpPreviousVersion = PlayerPrefs.GetString(LATEST_VERSION_OF_PLAYERPREFERENCES_MIGRATION_PROCESS_KEY, "0.4.4");
 
-		if (string.CompareOrdinal(curVersion, tmpPreviousVersion) > 0)
+		if (compareVersions(curVersion, tmpPreviousVersion) > 0)
 		{
 			applySomeMigrationProcesses(tmpPreviousVersion);
 		}
@@ -272,18 +272,36 @@ public class MigrationRunner
 	{
 		var migrationProcesses = fetchMigrationProcesses();
 		// Sorted by introduction version so older steps run first.
-		migrationProcesses.Sort((x, y) => string.CompareOrdinal(x.getIntroductionVersion(), y.getIntroductionVersion()));
+		migrationProcesses.Sort((x, y) => compareVersions(x.getIntroductionVersion(), y.getIntroductionVersion()));
 
 		foreach (var eachProcess in migrationProcesses)
 		{
 			string versionOfIntroduction = eachProcess.getIntroductionVersion();
 			// Only steps introduced after the previous version run.
-			if (string.CompareOrdinal(versionOfIntroduction, previousAppVersion) > 0)
+			if (compareVersions(versionOfIntroduction, previousAppVersion) > 0)
 			{
 				// We always apply the process, it's up to the migration itself to check if it should really be executed or not (it might have been already done)
 				eachProcess.migrate();
 			}
 		}
+	}
+
+	private static int compareVersions(string a, string b)
+	{
+		var aParts = a.Split('.');
+		var bParts = b.Split('.');
+		for (int i = 0; i < Math.Max(aParts.Length, bParts.Length); i++)
+		{
+			string aPart = i < aParts.Length ? aParts[i] : "0";
+			string bPart = i < bParts.Length ? bParts[i] : "0";
+			int aNum, bNum;
+			int cmp = int.TryParse(aPart, out aNum) && int.TryParse(bPart, out bNum) ? aNum.CompareTo(bNum) : string.CompareOrdinal(aPart, bPart);
+			if (cmp != 0)
+			{
+				return cmp;
+			}
+		}
+		return 0;
 	}
 
 	private static List<MigrationStep> fetchMigrationProcesses()
