@@ -76,6 +76,13 @@ public class NearMissEnemyProgression : StatisticsEventListener, MissionProgress
             return;
         }
 
+        if (type == StatisticsEventType.HERO_DYING)
+        {
+            _nearMissDetected = false;
+            _heroHasBeenHitOrDied = true;
+            return;
+        }
+
         // The parameter must be an EnemyObject for every event type that reaches this point, since
         // it is cast before the type is checked.
         if ((EnemyObject) parameter != _enemyObject)
