@@ -347,7 +347,7 @@ public class Player
 	private void setVanityBestScore(string iVanityBestScore)
 	{
 		// Skip if equal
-		if (playerStat.Vanity.Equals(iVanityBestScore))
+		if (string.Equals(playerStat.Vanity, iVanityBestScore))
 			return;
 
 		playerStat.Vanity = iVanityBestScore;
