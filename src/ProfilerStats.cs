@@ -49,7 +49,16 @@ public class ProfilerStats : MonoBehaviour
 			IPEndPoint remoteEP = new IPEndPoint(ips[0], BuildInfo.Current.profilerPort);
 			
 			_connection = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			_connection.Connect(remoteEP);
+			try
+			{
+				_connection.Connect(remoteEP);
+			}
+			catch (SocketException)
+			{
+				_connection.Close();
+				_connection = null;
+				_remoteLogsActive = false;
+			}
 		}
 		
 		if (_label == null)
