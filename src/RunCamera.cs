@@ -48,13 +48,16 @@ public class RunCamera: MonoBehaviour
     }
 
     /// <summary>
-    /// Wraps the current module in the shaker. Calling it again while shaking makes the shaker wrap
-    /// itself.
+    /// Wraps the current module in the shaker. Calling it again while shaking keeps the existing
+    /// wrap.
     /// </summary>
     public void startCameraTrembling(float duration)
     {
-        shakeModule.cameraModule = positionComputer;
-        positionComputer = shakeModule;
+        if (positionComputer != shakeModule)
+        {
+            shakeModule.cameraModule = positionComputer;
+            positionComputer = shakeModule;
+        }
         
         StartCoroutine(stopShakingDuration(duration));
     }
