@@ -319,11 +319,9 @@ public class ShapeBlock
             float shapeRadius = shape.getRadius();
             
             // Cheap vertical reject before the full shape test.
-            if (runnerY + collidingShapeRadius < hitZoneY - shapeRadius ||
-                runnerY - collidingShapeRadius > hitZoneY + shapeRadius)
-                continue;
-
-            bool colliding = shape.collideWith(collidingShape);
+            bool colliding = !(runnerY + collidingShapeRadius < hitZoneY - shapeRadius ||
+                runnerY - collidingShapeRadius > hitZoneY + shapeRadius) &&
+                shape.collideWith(collidingShape);
 
             if (colliding)
             {
