@@ -77,8 +77,8 @@ public class SmokeParticleJump : MonoBehaviour
     }
 
     /// <summary>
-    /// Emitters are created once and reused. The base sizes are read on every call, so they come
-    /// from the current emitter values.
+    /// Emitters are created once and reused. The base sizes are read when they are created, as each
+    /// emission shrinks the emitters' sizes.
     /// </summary>
     public void startEmitting()
     {
@@ -88,6 +88,8 @@ public class SmokeParticleJump : MonoBehaviour
             newEmitter = Instantiate(m_smokeParticleEmitter1Prefab, transform.position + 20f * Vector3.left, Quaternion.identity) as GameObject;
             newEmitter.transform.parent = transform;
             m_smokeParticleEmitter1 = newEmitter.GetComponent<ParticleEmitter>();
+            m_minSize = m_smokeParticleEmitter1.minSize;
+            m_maxSize = m_smokeParticleEmitter1.maxSize;
         }
 
         if (m_smokeParticleEmitter2 == null)
@@ -98,13 +100,13 @@ public class SmokeParticleJump : MonoBehaviour
             m_smokeParticleEmitter2 = newEmitter.GetComponent<ParticleEmitter>();
         }
 
-        m_minSize = m_smokeParticleEmitter1.minSize;
-        m_maxSize = m_smokeParticleEmitter1.maxSize;
+        m_smokeParticleEmitter1.emit = true;
+        m_smokeParticleEmitter2.emit = true;
 
         // Emission stops automatically after m_emissionTime seconds.
         StartCoroutine(waitAndStopEmittingSmoke(m_emissionTime));
         m_time = Time.time;
-        m_emitting = false;
+        m_emitting = true;
     }
 
     private IEnumerator waitAndStopEmittingSmoke(float iTime)

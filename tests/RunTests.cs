@@ -98,6 +98,22 @@ namespace Tests
             Assert.Contains(StatisticsEventType.KNIGHT_DASH, events);
             Host.RunSeconds(1.5f);
             Assert.Equal(ground, Runner.position.y, 0);
+
+            // The next jump puffs its smoke again, from full size down.
+            ParticleEmitter smoke = RunnerSingleton.Instance.ActiveRunner.Runner.smokeParticleJump.GetComponentInChildren<ParticleEmitter>();
+            bool puffed = false;
+            float smallest = float.MaxValue, largest = 0;
+            Host.Press(new Vector2(240, 400));
+            for (int i = 0; i < 12; i++)
+            {
+                Host.Frame();
+                puffed |= smoke.emit;
+                smallest = Mathf.Min(smallest, smoke.maxSize);
+                largest = Mathf.Max(largest, smoke.maxSize);
+            }
+            Host.Release();
+            Assert.True(puffed);
+            Assert.True(smallest < largest);
         }
 
         [Fact]
