@@ -39,7 +39,10 @@ public class TextureLoader
 	
 	private void OnTextureDownloaded(string url, Texture2D texture2D, Action<Texture2D> handler)
 	{
-		_textureCache.add(url, texture2D);
+		if (texture2D != null)
+		{
+			_textureCache.add(url, texture2D);
+		}
 		handler(texture2D);
 	}
 	
@@ -57,11 +60,12 @@ public class TextureLoader
 			yield return new WaitForEndOfFrame();
 		}
 		
-		// On failure the callback is never invoked.
+		// On failure the callback receives null.
 		if (webRequest.result == null ||
 			webRequest.errorMessage != null)
 		{
 			Debug.LogWarning("download error : " + url + " ==> " + webRequest.result + " - " + webRequest.errorMessage);
+			callback(null);
 		}
 		else
 		{
