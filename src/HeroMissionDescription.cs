@@ -20,26 +20,26 @@ public class HeroMissionDescription : MissionDescription
 
     /// <summary>
     /// Hero-restricted missions are wrapped for the chosen hero only when they are of the
-    /// DescribedMission23 kind or single-run scoped; any other hero value leaves the descriptor
+    /// SingleRunDescriptor kind or single-run scoped; any other hero value leaves the descriptor
     /// unwrapped.
     /// </summary>
     public override MissionDescriptor getMissionDescriptor()
     {
         var descriptor = getWrappedMission();
 
-        if ( descriptor is DescribedMission23 || isSingle(descriptor) )
+        if ( descriptor is SingleRunDescriptor || isSingle(descriptor) )
         {
             if ( Hero == HeroType.KNIGHT )
             {
-                return new DescribedMission21(descriptor, HeroType.KNIGHT);
+                return new HeroFilterDescriptor(descriptor, HeroType.KNIGHT);
             }
             else if ( Hero == HeroType.WIZARD )
             {
-                return new DescribedMission21(descriptor, HeroType.WIZARD);
+                return new HeroFilterDescriptor(descriptor, HeroType.WIZARD);
             }
             else if ( Hero == HeroType.ARCHER )
             {
-                return new DescribedMission21(descriptor, HeroType.ARCHER);
+                return new HeroFilterDescriptor(descriptor, HeroType.ARCHER);
 
             }
         }
@@ -48,13 +48,13 @@ public class HeroMissionDescription : MissionDescription
     }
 
     /// <summary>
-    /// True only for a DescribedMission24 whose scope is SINGLE_RUN.
+    /// True only for a MissionScopeDescriptor whose scope is SINGLE_RUN.
     /// </summary>
     private bool isSingle(MissionDescriptor missionDescriptor)
     {
-        if ( !(missionDescriptor is DescribedMission24) ) { return false; }
+        if ( !(missionDescriptor is MissionScopeDescriptor) ) { return false; }
         
-        var missionScopeDescriptor = (DescribedMission24) missionDescriptor;
+        var missionScopeDescriptor = (MissionScopeDescriptor) missionDescriptor;
 
         return missionScopeDescriptor.scope == MissionScope.SINGLE_RUN;
     }
@@ -80,11 +80,11 @@ public class HeroMissionDescription : MissionDescription
             case MissionType.PLAY_WITH_EACH_HERO:
             case MissionType.PLAY_HEROS_IN_ORDER:
             case MissionType.LOSE_LOTTERY:
-                return new DescribedMission22(mission);
+                return new SeveralRunsDescriptor(mission);
             case MissionType.COLLECT_EXACT_COINS:
             case MissionType.PERFECT_WIZARD:
             case MissionType.RUN_DISTANCE_EXACT:
-                return new DescribedMission23(mission);
+                return new SingleRunDescriptor(mission);
 
         }
         return ApplyScopeWrapper(mission);

@@ -275,7 +275,7 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
         return SHIELD_ICON;
     }
 
-    public string visit(DescribedMission03 mission, object arg)
+    public string visit(RunDistanceDescriptor mission, object arg)
     {
         return DIST_ICON;
     }
@@ -283,16 +283,16 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
     {
         return CANDLE_ICON;
     }
-    public string visit(DescribedMission05 mission, object arg)
+    public string visit(TouchObjectDescriptor mission, object arg)
     {
         return ENTRAVE_CRANE_ICON;
     }
 
-    public string visit(DescribedMission06 mission, object arg)
+    public string visit(SurviveDragonDescriptor mission, object arg)
     {
         return DRAGON_ICON;
     }
-    public string visit(DescribedMission07 mission, object arg)
+    public string visit(GiftItemsDescriptor mission, object arg)
     {
         return GIFT_ICON;
     }
@@ -301,16 +301,16 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
     {
         return KNIGHT_ICON;
     }
-    public string visit(DescribedMission09 mission, object arg)
+    public string visit(HoverWithArcherDescriptor mission, object arg)
     {
         return ARCHER_ICON;
     }
-    public string visit(DescribedMission10 mission, object arg)
+    public string visit(FlyWithWizardDescriptor mission, object arg)
     {
         return WIZARD_ICON;
     }
 
-    public string visit(DescribedMission11 mission, object arg)
+    public string visit(EnterCastleDescriptor mission, object arg)
     {
         return DRAGON_CASTLE_ICON;
     }
@@ -320,11 +320,11 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
         return CASH_SHIELD_ICON;
     }
 
-    public string visit(DescribedMission13 mission, object arg)
+    public string visit(PlayLotteryDescriptor mission, object arg)
     {
         return LOTTERY_ICON;
     }
-    public string visit(DescribedMission14 mission, object arg)
+    public string visit(KillEnemiesDescriptor mission, object arg)
     {
         return KILL_WITCH_ICON;
     }
@@ -332,7 +332,7 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
     {
         return AVOID_MONEY_ICON;
     }
-    public string visit(DescribedMission16 mission, object arg)
+    public string visit(BrushPastObstacleDescriptor mission, object arg)
     {
         switch (mission.objectToDodge)
         {
@@ -354,7 +354,7 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
         // Any EnemyObject value not listed here throws rather than showing a wrong icon.
         throw new System.Exception("Unknown : " + mission.objectToDodge);
     }
-    public string visit(DescribedMission17 mission, object arg)
+    public string visit(CompleteDungeonGameDescriptor mission, object arg)
     {
         return DUNGEON_CHALLENGE_ICON;
     }
@@ -381,7 +381,7 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
         return ARCHER_ICON;
     }
 
-    public string visit(DescribedMission21 mission, object arg)
+    public string visit(HeroFilterDescriptor mission, object arg)
     {
         switch (mission.heroType)
         {
@@ -399,18 +399,18 @@ public class MissionIconVisitor : MissionDescriptorVisitorBase<string, object>, 
     /// <summary>
     /// Wrapper descriptors take the icon of the mission they wrap.
     /// </summary>
-    public string visit(DescribedMission22 missionDescription, object arg)
+    public string visit(SeveralRunsDescriptor missionDescription, object arg)
     {
         return missionDescription.missionDescriptor.accept(this, null);
     }
 
-    public string visit(DescribedMission23 missionDescription, object arg)
+    public string visit(SingleRunDescriptor missionDescription, object arg)
     {
         return missionDescription.missionDescriptor.accept(this, null);
     }
 
 
-    public string visit(DescribedMission24 missionDescription, object arg)
+    public string visit(MissionScopeDescriptor missionDescription, object arg)
     {
         return missionDescription.missionDescriptor.accept(this, null);
     }

@@ -62,11 +62,11 @@ public class MissionDescription
         switch (Bundle)
         {
             case MissionBundle.KNIGHT:
-                return new DescribedMission21(mission, HeroType.KNIGHT);
+                return new HeroFilterDescriptor(mission, HeroType.KNIGHT);
             case MissionBundle.WIZARD:
-                return new DescribedMission21(mission, HeroType.WIZARD);
+                return new HeroFilterDescriptor(mission, HeroType.WIZARD);
             case MissionBundle.ARCHER:
-                return new DescribedMission21(mission, HeroType.ARCHER);
+                return new HeroFilterDescriptor(mission, HeroType.ARCHER);
 
         }
 
@@ -83,7 +83,7 @@ public class MissionDescription
 	}
 
     /// <summary>
-    /// Chooses the wrapper from the type. DescribedMission24 is the only one that also takes Scope.
+    /// Chooses the wrapper from the type. MissionScopeDescriptor is the only one that also takes Scope.
     /// Unlisted types throw.
     /// </summary>
     protected MissionDescriptor ApplyScopeWrapper( MissionDescriptor coreMission )
@@ -98,10 +98,10 @@ public class MissionDescription
 			case MissionType.PLAY_LOTTERY:
 			case MissionType.CASH_SHIELD:
 			case MissionType.ENTER_CASTLE:
-				return new DescribedMission22(coreMission);
+				return new SeveralRunsDescriptor(coreMission);
 			case MissionType.CONTROLLED_DEATH:
 			case MissionType.AVOID_COINS:
-				return new DescribedMission23(coreMission);
+				return new SingleRunDescriptor(coreMission);
 			case MissionType.RUN_DISTANCE:
 			case MissionType.COLLECT_COINS:
 			case MissionType.COLLECT_SHIELDS:
@@ -112,7 +112,7 @@ public class MissionDescription
 			case MissionType.FLY_WITH_WIZARD:
 			case MissionType.HOVER_WITH_ARCHER:
 			case MissionType.DASH_WITH_KNIGHT:
-				return new DescribedMission24(coreMission, Scope);
+				return new MissionScopeDescriptor(coreMission, Scope);
 			default:
 		        throw new Exception();
 		}
@@ -127,17 +127,17 @@ public class MissionDescription
         switch (Type)
 		{
 			case MissionType.DUMMY:
-                return new DescribedMission01();
+                return new DummyDescriptor();
             case MissionType.RUN_DISTANCE:
-                return new DescribedMission03(Count);
+                return new RunDistanceDescriptor(Count);
 			case MissionType.COLLECT_COINS:
                 return new CollectCoinDescriptor(Count);
 			case MissionType.COLLECT_SHIELDS:
                 return new CollectShieldDescriptor(Count);
 			case MissionType.SURVIVE_DRAGON:
-                return new DescribedMission06(Count);
+                return new SurviveDragonDescriptor(Count);
 			case MissionType.GIFT_ITEMS:
-                return new DescribedMission07(Count);
+                return new GiftItemsDescriptor(Count);
 			case MissionType.BUY_HERO:
                 return new BuyHeroDescriptor(HeroTarget);
 			case MissionType.BUY_ITEM:
@@ -145,25 +145,25 @@ public class MissionDescription
 			case MissionType.CONTROLLED_DEATH:
                 return new ControlledDeathDescriptor( Count, SecondaryCount );
 			case MissionType.COMPLETE_DUNGEON_GAME:
-                return new DescribedMission17(Count);
+                return new CompleteDungeonGameDescriptor(Count);
 			case MissionType.BRUSH_PAST_OBSTACLE:
-                return new DescribedMission16(Count, Enemy);
+                return new BrushPastObstacleDescriptor(Count, Enemy);
 			case MissionType.AVOID_COINS:
                 return new AvoidCoinsDescriptor(Count);
 			case MissionType.KILL_ENEMIES:
-                return new DescribedMission14(Count);
+                return new KillEnemiesDescriptor(Count);
 			case MissionType.PLAY_LOTTERY:
-                return new DescribedMission13(Count);
+                return new PlayLotteryDescriptor(Count);
 			case MissionType.CASH_SHIELD:
                 return new CashShieldDescriptor(Count);
 			case MissionType.ENTER_CASTLE:
-                return new DescribedMission11(Count);
+                return new EnterCastleDescriptor(Count);
 			case MissionType.TOUCH_OBJECT:
-                return new DescribedMission05(Count, Decor);
+                return new TouchObjectDescriptor(Count, Decor);
 			case MissionType.FLY_WITH_WIZARD:
-                return new DescribedMission10(Count);
+                return new FlyWithWizardDescriptor(Count);
 			case MissionType.HOVER_WITH_ARCHER:
-                return new DescribedMission09(Count);
+                return new HoverWithArcherDescriptor(Count);
 			case MissionType.DASH_WITH_KNIGHT:
                 return new DashDescriptor(Count);
                 default: throw new Exception("Unknown mission type : " + Type);

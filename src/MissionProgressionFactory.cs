@@ -34,32 +34,32 @@ public class MissionProgressionFactory : MissionDescriptorVisitor<MissionProgres
 		return heroes.All(hero => HeroRegistry.Instance.HeroDataByType[hero].Vanities.All(costume => costume.IsBought));
 	}
 
-	public MissionProgression visit(DescribedMission01 mission, object arg) { return new EventSumProgression(1, null); }
+	public MissionProgression visit(DummyDescriptor mission, object arg) { return new EventSumProgression(1, null); }
 	public MissionProgression visit(CollectShieldDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.SHIELD_COLLECTED); }
-	public MissionProgression visit(DescribedMission03 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.DISTANCE); }
+	public MissionProgression visit(RunDistanceDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.DISTANCE); }
 	public MissionProgression visit(CollectCoinDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.COIN); }
-	public MissionProgression visit(DescribedMission05 mission, object arg) { return sumOf(mission.targetValue, StatisticsEventType.DECOR_COLLISION, mission.objectToDoge); }
-	public MissionProgression visit(DescribedMission06 mission, object arg) { return new DragonArrivalProgression(mission.targetValue); }
-	public MissionProgression visit(DescribedMission07 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.ITEM_GIFTED); }
+	public MissionProgression visit(TouchObjectDescriptor mission, object arg) { return sumOf(mission.targetValue, StatisticsEventType.DECOR_COLLISION, mission.objectToDoge); }
+	public MissionProgression visit(SurviveDragonDescriptor mission, object arg) { return new DragonArrivalProgression(mission.targetValue); }
+	public MissionProgression visit(GiftItemsDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.ITEM_GIFTED); }
 	public MissionProgression visit(DashDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.KNIGHT_DASH); }
-	public MissionProgression visit(DescribedMission09 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.ARCHER_DELTA_DISTANCE_GLIDED); }
-	public MissionProgression visit(DescribedMission10 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.WIZARD_DELTA_DISTANCE_FLOWN); }
+	public MissionProgression visit(HoverWithArcherDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.ARCHER_DELTA_DISTANCE_GLIDED); }
+	public MissionProgression visit(FlyWithWizardDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.WIZARD_DELTA_DISTANCE_FLOWN); }
 	// Entering the castle is passing the start gate of any stage but the courtyard, which lies outside.
-	public MissionProgression visit(DescribedMission11 mission, object arg) { return new EventSumProgression(mission.targetValue, x => !Stage.COURTYARD.Equals(x), StatisticsEventType.STAGE_ENTERED); }
+	public MissionProgression visit(EnterCastleDescriptor mission, object arg) { return new EventSumProgression(mission.targetValue, x => !Stage.COURTYARD.Equals(x), StatisticsEventType.STAGE_ENTERED); }
 	public MissionProgression visit(CashShieldDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.CASH_SHIELD); }
-	public MissionProgression visit(DescribedMission13 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.PLAY_LOTTERY); }
-	public MissionProgression visit(DescribedMission14 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.KILL_ENEMY); }
+	public MissionProgression visit(PlayLotteryDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.PLAY_LOTTERY); }
+	public MissionProgression visit(KillEnemiesDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.KILL_ENEMY); }
 	public MissionProgression visit(AvoidCoinsDescriptor mission, object arg) { return new AvoidCoinsProgression(mission.Distance); }
-	public MissionProgression visit(DescribedMission16 mission, object arg) { return new NearMissEnemyProgression(mission.targetValue, mission.objectToDodge); }
-	public MissionProgression visit(DescribedMission17 mission, object arg) { return sum(mission.targetValue, StatisticsEventType.DONJON_CHALLENGE_COMPLETE); }
+	public MissionProgression visit(BrushPastObstacleDescriptor mission, object arg) { return new NearMissEnemyProgression(mission.targetValue, mission.objectToDodge); }
+	public MissionProgression visit(CompleteDungeonGameDescriptor mission, object arg) { return sum(mission.targetValue, StatisticsEventType.DONJON_CHALLENGE_COMPLETE); }
 	public MissionProgression visit(ControlledDeathDescriptor mission, object arg) { return new ValueAtDeathProgression(StatisticsEventType.DISTANCE, mission.MinDistance, mission.MaxDistance); }
 	public MissionProgression visit(BuyItemDescriptor mission, object arg) { return sumOf(1, StatisticsEventType.ITEM_BOUGHT, mission.itemToBuy); }
 	// No event tells of a hero bought; buying one selects it, which sends HERO_CHANGED.
 	public MissionProgression visit(BuyHeroDescriptor mission, object arg) { return new ConditionProgression(() => HeroRegistry.Instance.HeroDataByType[mission.heroType].IsBought, StatisticsEventType.HERO_CHANGED); }
-	public MissionProgression visit(DescribedMission21 mission, object arg) { return new HeroFilterProgression(mission.heroType, mission.missionDescriptor.accept(this, arg)); }
-	public MissionProgression visit(DescribedMission22 mission, object arg) { return new ForwardingMissionProgression(mission.missionDescriptor.accept(this, arg)); }
-	public MissionProgression visit(DescribedMission23 mission, object arg) { return new PassThroughMissionProgression(mission.missionDescriptor.accept(this, arg)); }
-	public MissionProgression visit(DescribedMission24 mission, object arg)
+	public MissionProgression visit(HeroFilterDescriptor mission, object arg) { return new HeroFilterProgression(mission.heroType, mission.missionDescriptor.accept(this, arg)); }
+	public MissionProgression visit(SeveralRunsDescriptor mission, object arg) { return new ForwardingMissionProgression(mission.missionDescriptor.accept(this, arg)); }
+	public MissionProgression visit(SingleRunDescriptor mission, object arg) { return new PassThroughMissionProgression(mission.missionDescriptor.accept(this, arg)); }
+	public MissionProgression visit(MissionScopeDescriptor mission, object arg)
 	{
 		MissionProgression inner = mission.missionDescriptor.accept(this, arg);
 		return mission.scope == MissionScope.SINGLE_RUN ? (MissionProgression) new PassThroughMissionProgression(inner) : new ForwardingMissionProgression(inner);

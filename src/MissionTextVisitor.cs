@@ -164,7 +164,7 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return objectToDogeName;
     }
 
-    public string visit(DescribedMission01 missionDescription, object arg)
+    public string visit(DummyDescriptor missionDescription, object arg)
     {
         // This descriptor produces an empty objective text.
         return string.Empty;
@@ -175,7 +175,7 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return this.m_translationBundle.Translate("missions.objectives.collectShield", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission03 missionDescription, object arg)
+    public string visit(RunDistanceDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.distance", missionDescription.targetValue);
     }
@@ -185,18 +185,18 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return this.m_translationBundle.Translate("missions.objectives.collectCoin", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission05 missionDescription, object arg)
+    public string visit(TouchObjectDescriptor missionDescription, object arg)
     {
         String objectToDodgeName = this.getObjectToDoge(missionDescription.objectToDoge);
         return this.m_translationBundle.Translate("missions.objectives.touchObject", objectToDodgeName, missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission06 missionDescription, object arg)
+    public string visit(SurviveDragonDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.surviveDragon", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission07 missionDescription, object arg)
+    public string visit(GiftItemsDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.giftItem", missionDescription.targetValue);
     }
@@ -206,17 +206,17 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return this.m_translationBundle.Translate("missions.objectives.dash", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission09 missionDescription, object arg)
+    public string visit(HoverWithArcherDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.glide", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission10 missionDescription, object arg)
+    public string visit(FlyWithWizardDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.fly", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission11 missionDescription, object arg)
+    public string visit(EnterCastleDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.enterCastle", missionDescription.targetValue);
     }
@@ -226,12 +226,12 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return this.m_translationBundle.Translate("missions.objectives.cashShield", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission13 missionDescription, object arg)
+    public string visit(PlayLotteryDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.playLottery", missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission14 missionDescription, object arg)
+    public string visit(KillEnemiesDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.killEnemy", missionDescription.targetValue);
     }
@@ -241,13 +241,13 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
         return this.m_translationBundle.Translate("missions.objectives.avoidCoins", missionDescription.Distance);
     }
 
-    public string visit(DescribedMission16 missionDescription, object arg)
+    public string visit(BrushPastObstacleDescriptor missionDescription, object arg)
     {
         string objectToDodgeName = this.getEnemyObjectToDoge(missionDescription.objectToDodge);
         return this.m_translationBundle.Translate("missions.objectives.nearMiss", objectToDodgeName, missionDescription.targetValue);
     }
 
-    public string visit(DescribedMission17 missionDescription, object arg)
+    public string visit(CompleteDungeonGameDescriptor missionDescription, object arg)
     {
         return this.m_translationBundle.Translate("missions.objectives.dungeonChallenge", missionDescription.targetValue);
     }
@@ -287,29 +287,29 @@ public class MissionTextVisitor : MissionDescriptorVisitorBase<string, object>, 
     /// The inner text is wrapped by a per-hero key built from the lower-cased enum name. KNIGHT
     /// gives "missions.specificHero.knight".
     /// </summary>
-    public string visit(DescribedMission21 missionDescription, object arg)
+    public string visit(HeroFilterDescriptor missionDescription, object arg)
     {
         var description = missionDescription.missionDescriptor.accept(this, null);
         var key = "missions.specificHero." + missionDescription.heroType.ToString().ToLower();
         return this.m_translationBundle.Translate(key, description);
     }
 
-    public string visit(DescribedMission22 missionDescription, object arg)
+    public string visit(SeveralRunsDescriptor missionDescription, object arg)
     {
         return missionDescription.missionDescriptor.accept(this, null);
     }
 
-    public string visit(DescribedMission23 missionDescription, object arg)
+    public string visit(SingleRunDescriptor missionDescription, object arg)
     {
         return missionDescription.missionDescriptor.accept(this, null);
     }
 
-    public string visit(DescribedMission24 missionDescription, object arg)
+    public string visit(MissionScopeDescriptor missionDescription, object arg)
     {
         var description = missionDescription.missionDescriptor.accept(this, null);
         // Only ONE_RUN limitations add wrapping text. Every other limitation returns the inner
         // text unchanged.
-        if (missionDescription.limitation == DescribedMission24.Limitation.ONLY_ONE_RUN)
+        if (missionDescription.limitation == MissionScopeDescriptor.Limitation.ONLY_ONE_RUN)
         {
             return this.m_translationBundle.Translate("missions.oneRun", description);
         }

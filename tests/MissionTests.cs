@@ -185,7 +185,7 @@ namespace Tests
         {
             var quest = new MissionDescription(MissionType.BUY_HERO, MissionBundle.BUY) { HeroTarget = HeroToBuy.ARCHER };
 
-            Assert.Equal(HeroType.ARCHER, ((BuyHeroDescriptor)((DescribedMission22)quest.getMissionDescriptor()).missionDescriptor).heroType);
+            Assert.Equal(HeroType.ARCHER, ((BuyHeroDescriptor)((SeveralRunsDescriptor)quest.getMissionDescriptor()).missionDescriptor).heroType);
         }
     }
 }

@@ -8,30 +8,30 @@ namespace brasatia.statistics.mission.missions.description
 	/// </summary>
 	public abstract class MissionDescriptorVisitorBase<R, A> : MissionDescriptorVisitor<R, A>
 	{
-		public R visit(DescribedMission01 mission, A arg) { return default(R); }
+		public R visit(DummyDescriptor mission, A arg) { return default(R); }
 		public R visit(CollectShieldDescriptor mission, A arg) { return default(R); }
-		public R visit(DescribedMission03 mission, A arg) { return default(R); }
+		public R visit(RunDistanceDescriptor mission, A arg) { return default(R); }
 		public R visit(CollectCoinDescriptor mission, A arg) { return default(R); }
-		public R visit(DescribedMission05 mission, A arg) { return default(R); }
-		public R visit(DescribedMission06 mission, A arg) { return default(R); }
-		public R visit(DescribedMission07 mission, A arg) { return default(R); }
+		public R visit(TouchObjectDescriptor mission, A arg) { return default(R); }
+		public R visit(SurviveDragonDescriptor mission, A arg) { return default(R); }
+		public R visit(GiftItemsDescriptor mission, A arg) { return default(R); }
 		public R visit(DashDescriptor mission, A arg) { return default(R); }
-		public R visit(DescribedMission09 mission, A arg) { return default(R); }
-		public R visit(DescribedMission10 mission, A arg) { return default(R); }
-		public R visit(DescribedMission11 mission, A arg) { return default(R); }
+		public R visit(HoverWithArcherDescriptor mission, A arg) { return default(R); }
+		public R visit(FlyWithWizardDescriptor mission, A arg) { return default(R); }
+		public R visit(EnterCastleDescriptor mission, A arg) { return default(R); }
 		public R visit(CashShieldDescriptor mission, A arg) { return default(R); }
-		public R visit(DescribedMission13 mission, A arg) { return default(R); }
-		public R visit(DescribedMission14 mission, A arg) { return default(R); }
+		public R visit(PlayLotteryDescriptor mission, A arg) { return default(R); }
+		public R visit(KillEnemiesDescriptor mission, A arg) { return default(R); }
 		public R visit(AvoidCoinsDescriptor mission, A arg) { return default(R); }
-		public R visit(DescribedMission16 mission, A arg) { return default(R); }
-		public R visit(DescribedMission17 mission, A arg) { return default(R); }
+		public R visit(BrushPastObstacleDescriptor mission, A arg) { return default(R); }
+		public R visit(CompleteDungeonGameDescriptor mission, A arg) { return default(R); }
 		public R visit(ControlledDeathDescriptor mission, A arg) { return default(R); }
 		public R visit(BuyItemDescriptor mission, A arg) { return default(R); }
 		public R visit(BuyHeroDescriptor mission, A arg) { return default(R); }
-		public R visit(DescribedMission21 mission, A arg) { return default(R); }
-		public R visit(DescribedMission22 mission, A arg) { return default(R); }
-		public R visit(DescribedMission23 mission, A arg) { return default(R); }
-		public R visit(DescribedMission24 mission, A arg) { return default(R); }
+		public R visit(HeroFilterDescriptor mission, A arg) { return default(R); }
+		public R visit(SeveralRunsDescriptor mission, A arg) { return default(R); }
+		public R visit(SingleRunDescriptor mission, A arg) { return default(R); }
+		public R visit(MissionScopeDescriptor mission, A arg) { return default(R); }
 		public R visit(SeeAllSettingsDescriptor mission, A arg) { return default(R); }
 		public R visit(DieFromEnemyInARowDescriptor mission, A arg) { return default(R); }
 		public R visit(FirstPlaceInRankingsDescriptor mission, A arg) { return default(R); }

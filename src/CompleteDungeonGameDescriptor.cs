@@ -1,15 +1,15 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Wrapper: the inner goal builds up over any number of runs.
+/// Goal: complete this many dungeon challenges (COMPLETE_DUNGEON_GAME).
 /// </summary>
-public class DescribedMission22 : MissionDescriptor
+public class CompleteDungeonGameDescriptor : MissionDescriptor
 {
-	public readonly MissionDescriptor missionDescriptor;
+	public readonly int targetValue;
 
-	public DescribedMission22(MissionDescriptor missionDescriptor)
+	public CompleteDungeonGameDescriptor(int targetValue)
 	{
-		this.missionDescriptor = missionDescriptor;
+		this.targetValue = targetValue;
 	}
 
 	public void accept(MissionDescriptorVisitor visitor)

@@ -1,13 +1,13 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: play the prize wheel this many times (PLAY_LOTTERY).
+/// Goal: glide this distance with the archer (HOVER_WITH_ARCHER).
 /// </summary>
-public class DescribedMission13 : MissionDescriptor
+public class HoverWithArcherDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
 
-	public DescribedMission13(int targetValue)
+	public HoverWithArcherDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
 	}

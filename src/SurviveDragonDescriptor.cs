@@ -1,13 +1,13 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: gift this many items to friends (GIFT_ITEMS).
+/// Goal: survive this many dragon passages (SURVIVE_DRAGON).
 /// </summary>
-public class DescribedMission07 : MissionDescriptor
+public class SurviveDragonDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
 
-	public DescribedMission07(int targetValue)
+	public SurviveDragonDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
 	}

@@ -1,13 +1,13 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: run this distance (RUN_DISTANCE).
+/// Goal: kill this many guards (KILL_ENEMIES).
 /// </summary>
-public class DescribedMission03 : MissionDescriptor
+public class KillEnemiesDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
 
-	public DescribedMission03(int targetValue)
+	public KillEnemiesDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
 	}

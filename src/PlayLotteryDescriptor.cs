@@ -1,13 +1,13 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: fly this distance with the wizard (FLY_WITH_WIZARD).
+/// Goal: play the prize wheel this many times (PLAY_LOTTERY).
 /// </summary>
-public class DescribedMission10 : MissionDescriptor
+public class PlayLotteryDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
 
-	public DescribedMission10(int targetValue)
+	public PlayLotteryDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
 	}

@@ -1,13 +1,13 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: survive this many dragon passages (SURVIVE_DRAGON).
+/// Goal: run this distance (RUN_DISTANCE).
 /// </summary>
-public class DescribedMission06 : MissionDescriptor
+public class RunDistanceDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
 
-	public DescribedMission06(int targetValue)
+	public RunDistanceDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
 	}

@@ -4,12 +4,12 @@ using brasatia.statistics.mission.missions.description;
 /// <summary>
 /// Wrapper: the inner goal counts only in runs played with this hero.
 /// </summary>
-public class DescribedMission21 : MissionDescriptor
+public class HeroFilterDescriptor : MissionDescriptor
 {
 	public readonly MissionDescriptor missionDescriptor;
 	public readonly HeroType heroType;
 
-	public DescribedMission21(MissionDescriptor missionDescriptor, HeroType heroType)
+	public HeroFilterDescriptor(MissionDescriptor missionDescriptor, HeroType heroType)
 	{
 		this.missionDescriptor = missionDescriptor;
 		this.heroType = heroType;

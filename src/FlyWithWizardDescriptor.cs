@@ -1,13 +1,13 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: complete this many dungeon challenges (COMPLETE_DUNGEON_GAME).
+/// Goal: fly this distance with the wizard (FLY_WITH_WIZARD).
 /// </summary>
-public class DescribedMission17 : MissionDescriptor
+public class FlyWithWizardDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
 
-	public DescribedMission17(int targetValue)
+	public FlyWithWizardDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
 	}

@@ -3,11 +3,11 @@ using brasatia.statistics.mission.missions.description;
 /// <summary>
 /// Wrapper: the inner goal is met within one run by its nature (its progress starts again each run).
 /// </summary>
-public class DescribedMission23 : MissionDescriptor
+public class SingleRunDescriptor : MissionDescriptor
 {
 	public readonly MissionDescriptor missionDescriptor;
 
-	public DescribedMission23(MissionDescriptor missionDescriptor)
+	public SingleRunDescriptor(MissionDescriptor missionDescriptor)
 	{
 		this.missionDescriptor = missionDescriptor;
 	}

@@ -1,10 +1,17 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// No goal (DUMMY): never succeeds.
+/// Goal: enter the castle this many times (ENTER_CASTLE).
 /// </summary>
-public class DescribedMission01 : MissionDescriptor
+public class EnterCastleDescriptor : MissionDescriptor
 {
+	public readonly int targetValue;
+
+	public EnterCastleDescriptor(int targetValue)
+	{
+		this.targetValue = targetValue;
+	}
+
 	public void accept(MissionDescriptorVisitor visitor)
 	{
 		visitor.visit(this);

@@ -1,15 +1,17 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: kill this many guards (KILL_ENEMIES).
+/// Goal: brush past this enemy this many times without dying (BRUSH_PAST_OBSTACLE).
 /// </summary>
-public class DescribedMission14 : MissionDescriptor
+public class BrushPastObstacleDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
+	public readonly EnemyObject objectToDodge;
 
-	public DescribedMission14(int targetValue)
+	public BrushPastObstacleDescriptor(int targetValue, EnemyObject objectToDodge)
 	{
 		this.targetValue = targetValue;
+		this.objectToDodge = objectToDodge;
 	}
 
 	public void accept(MissionDescriptorVisitor visitor)

@@ -1,15 +1,15 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: enter the castle this many times (ENTER_CASTLE).
+/// Wrapper: the inner goal builds up over any number of runs.
 /// </summary>
-public class DescribedMission11 : MissionDescriptor
+public class SeveralRunsDescriptor : MissionDescriptor
 {
-	public readonly int targetValue;
+	public readonly MissionDescriptor missionDescriptor;
 
-	public DescribedMission11(int targetValue)
+	public SeveralRunsDescriptor(MissionDescriptor missionDescriptor)
 	{
-		this.targetValue = targetValue;
+		this.missionDescriptor = missionDescriptor;
 	}
 
 	public void accept(MissionDescriptorVisitor visitor)

@@ -1,17 +1,17 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: brush past this enemy this many times without dying (BRUSH_PAST_OBSTACLE).
+/// Goal: touch this decor object this many times (TOUCH_OBJECT).
 /// </summary>
-public class DescribedMission16 : MissionDescriptor
+public class TouchObjectDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
-	public readonly EnemyObject objectToDodge;
+	public readonly DecorCollidableObject objectToDoge;
 
-	public DescribedMission16(int targetValue, EnemyObject objectToDodge)
+	public TouchObjectDescriptor(int targetValue, DecorCollidableObject objectToDoge)
 	{
 		this.targetValue = targetValue;
-		this.objectToDodge = objectToDodge;
+		this.objectToDoge = objectToDoge;
 	}
 
 	public void accept(MissionDescriptorVisitor visitor)

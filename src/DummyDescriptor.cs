@@ -1,17 +1,10 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: glide this distance with the archer (HOVER_WITH_ARCHER).
+/// No goal (DUMMY): never succeeds.
 /// </summary>
-public class DescribedMission09 : MissionDescriptor
+public class DummyDescriptor : MissionDescriptor
 {
-	public readonly int targetValue;
-
-	public DescribedMission09(int targetValue)
-	{
-		this.targetValue = targetValue;
-	}
-
 	public void accept(MissionDescriptorVisitor visitor)
 	{
 		visitor.visit(this);

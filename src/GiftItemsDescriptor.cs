@@ -1,17 +1,15 @@
 using brasatia.statistics.mission.missions.description;
 
 /// <summary>
-/// Goal: touch this decor object this many times (TOUCH_OBJECT).
+/// Goal: gift this many items to friends (GIFT_ITEMS).
 /// </summary>
-public class DescribedMission05 : MissionDescriptor
+public class GiftItemsDescriptor : MissionDescriptor
 {
 	public readonly int targetValue;
-	public readonly DecorCollidableObject objectToDoge;
 
-	public DescribedMission05(int targetValue, DecorCollidableObject objectToDoge)
+	public GiftItemsDescriptor(int targetValue)
 	{
 		this.targetValue = targetValue;
-		this.objectToDoge = objectToDoge;
 	}
 
 	public void accept(MissionDescriptorVisitor visitor)

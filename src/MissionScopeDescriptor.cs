@@ -5,7 +5,7 @@ using brasatia.statistics.mission.missions.description;
 /// Wrapper: the inner goal within one run or over several runs, as the scope says; limitation is
 /// the same choice read from the scope.
 /// </summary>
-public class DescribedMission24 : MissionDescriptor
+public class MissionScopeDescriptor : MissionDescriptor
 {
 	public enum Limitation { ONLY_ONE_RUN, SEVERAL_RUNS }
 
@@ -13,7 +13,7 @@ public class DescribedMission24 : MissionDescriptor
 	public readonly MissionScope scope;
 	public readonly Limitation limitation;
 
-	public DescribedMission24(MissionDescriptor missionDescriptor, MissionScope scope)
+	public MissionScopeDescriptor(MissionDescriptor missionDescriptor, MissionScope scope)
 	{
 		this.missionDescriptor = missionDescriptor;
 		this.scope = scope;
