@@ -47,7 +47,7 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 
 	public void onGameFinished(RunResult result)
 	{
-		setState(new GameOverState2(result));
+		setState(new GameOverState(result));
 	}
 
 	public void backToHome()

@@ -96,12 +96,12 @@ public class RemoteGameServerAdapter : GameServerAdapter
 
     public void startRun(DonjonChallenge challenge)
     {
-        throw new Exception("startRun not implemented on server. RemoteGameServerAdapter must be used with LocalChaceGameServerAdapter");
+        throw new Exception("startRun not implemented on server. RemoteGameServerAdapter must be used with LocalCacheGameServerAdapter");
     }
 
     public void validateRewardApplied(DonjonChallenge challenge)
     {
-        throw new Exception("validateRewardApplied not implemented on server. RemoteGameServerAdapter must be used with LocalChaceGameServerAdapter");
+        throw new Exception("validateRewardApplied not implemented on server. RemoteGameServerAdapter must be used with LocalCacheGameServerAdapter");
     }
 
     public void deleteChallenge(DonjonChallenge challenge, BasicRequestListener listener)

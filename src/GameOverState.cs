@@ -1,8 +1,8 @@
-public class GameOverState2 : ApplicationState
+public class GameOverState : ApplicationState
 {
 	private readonly RunResult mResult;
 
-	public GameOverState2(RunResult result)
+	public GameOverState(RunResult result)
 	{
 		mResult = result;
 	}
