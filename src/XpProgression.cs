@@ -65,12 +65,12 @@ public class XpProgression
 				return distanceXP.XP;
 			}
 		}
-		return XpProgression.DistanceXpTable[(int)XpProgression.DistanceXpTable.Length - 1].XP;
+		return XpProgression.DistanceXpTable[XpProgression.DistanceXpTable.Length - 1].XP;
 	}
 
 	public static int GetXPNeededFromLevel(int iLevel)
 	{
-		for (int i = 0; i < (int)XpProgression.LevelXPTable.Length; i++)
+		for (int i = 0; i < XpProgression.LevelXPTable.Length; i++)
 		{
 			if (XpProgression.LevelXPTable[i].level == iLevel)
 			{
@@ -82,7 +82,7 @@ public class XpProgression
 
 	private static int GetLevelFromXP(int iCurrentXP)
 	{
-		for (int i = (int)XpProgression.LevelXPTable.Length - 1; i >= 0; i--)
+		for (int i = XpProgression.LevelXPTable.Length - 1; i >= 0; i--)
 		{
 			if (XpProgression.LevelXPTable[i].XP <= iCurrentXP)
 			{
@@ -94,7 +94,7 @@ public class XpProgression
 
 	public static object GetUnlockedObjectFromLevel(int iLevel)
 	{
-		for (int i = 0; i < (int)XpProgression.LevelXPTable.Length; i++)
+		for (int i = 0; i < XpProgression.LevelXPTable.Length; i++)
 		{
 			if (XpProgression.LevelXPTable[i].level == iLevel)
 			{

@@ -75,7 +75,7 @@ public class ZaltevikTextureManager : SingletonMonoBehaviour<ZaltevikTextureMana
 
 	public void loadTextureRessourceArray(ZaltevikTextureManager.TextureResource[] iTextureRessourceArray)
 	{
-		for (int i = 0; i < (int)iTextureRessourceArray.Length; i++)
+		for (int i = 0; i < iTextureRessourceArray.Length; i++)
 		{
 			iTextureRessourceArray[i].loadTexture();
 		}
@@ -83,7 +83,7 @@ public class ZaltevikTextureManager : SingletonMonoBehaviour<ZaltevikTextureMana
 
 	public void unloadTextureRessourceArray(ZaltevikTextureManager.TextureResource[] iTextureRessourceArray)
 	{
-		for (int i = 0; i < (int)iTextureRessourceArray.Length; i++)
+		for (int i = 0; i < iTextureRessourceArray.Length; i++)
 		{
 			iTextureRessourceArray[i].unloadTexture();
 		}
