@@ -116,9 +116,9 @@ public class BadgeCounter
 		int num = 0;
 		foreach (DonjonChallenge iChallenge in iChallengeList)
 		{
-			// Which state counts depends on LabelTextHelper: new challenges on one side, ones
+			// Which state counts depends on isOwner: new challenges on one side, ones
 			// waiting for the guest player on the other.
-			if (iChallenge.LabelTextHelper)
+			if (iChallenge.isOwner)
 			{
 				if (iChallenge.state == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER)
 				{

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// One challenge between an owner and a guest. Which side the local player is comes from
-/// LabelTextHelper, true meaning owner.
+/// isOwner, true meaning owner.
 /// </summary>
 public class DonjonChallenge : DonjonChallengeResult
 {
@@ -37,9 +37,9 @@ public class DonjonChallenge : DonjonChallengeResult
     /// <summary>
     /// Never read or written by any member shown here.
     /// </summary>
-    public int ActiveStateHelper;
+    public int victories;
     public TimeSpan elapsedTime;
-    public bool LabelTextHelper = false;
+    public bool isOwner = false;
     public BrasaTiaPlayer opponentInfo;
     public RunInfo runInfo;
     public PreviousChallengeSummary previousChallengeSummary = new PreviousChallengeSummary();
@@ -55,13 +55,13 @@ public class DonjonChallenge : DonjonChallengeResult
         this.runInfo = runInfo;
 
         // Owner flag: getLocalScore and getOpponentScore pick ownerScore or guestScore from it.
-        this.LabelTextHelper = isOwner;
+        this.isOwner = isOwner;
     }
 
     public override string ToString()
     {
         return string.Format("[DonjonChallenge: challengeId: {0}, state: {1}, ownerScore: {2}, guestScore: {3}, elapsedTime: {4}, isOwner:{5}]\n{6}\n{7}",
-            challengeId, state, ownerScore, guestScore, elapsedTime, LabelTextHelper, opponentInfo, runInfo);
+            challengeId, state, ownerScore, guestScore, elapsedTime, isOwner, opponentInfo, runInfo);
     }
 
     public int getGuestScore()
@@ -94,12 +94,12 @@ public class DonjonChallenge : DonjonChallengeResult
 
     public int getLocalScore()
     {
-        return (this.LabelTextHelper) ? this.ownerScore : this.guestScore;
+        return (this.isOwner) ? this.ownerScore : this.guestScore;
     }
 
     public int getOpponentScore()
     {
-        return (this.LabelTextHelper) ? this.guestScore : this.ownerScore;
+        return (this.isOwner) ? this.guestScore : this.ownerScore;
     }
 
     /// <summary>

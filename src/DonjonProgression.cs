@@ -39,12 +39,12 @@ public class DonjonProgression : DonjonChallengeResult
 
 	public int getLocalScore()
 	{
-		return _challenge.LabelTextHelper ? _summary.ownerProgression : _summary.guestProgression;
+		return _challenge.isOwner ? _summary.ownerProgression : _summary.guestProgression;
 	}
 
 	public int getOpponentScore()
 	{
-		return _challenge.LabelTextHelper ? _summary.guestProgression : _summary.ownerProgression;
+		return _challenge.isOwner ? _summary.guestProgression : _summary.ownerProgression;
 	}
 
 	public int getTotalScore()

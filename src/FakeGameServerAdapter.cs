@@ -34,7 +34,7 @@ public class FakeGameServerAdapter : GameServerAdapter
         var challenge = new DonjonChallenge("123456", opponent, runInfo, true);
         challenge.state = DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
 
-        challenge.LabelTextHelper = true;
+        challenge.isOwner = true;
         challenge.ownerScore = 0;
         challenge.guestScore = 0;
         return challenge;
@@ -47,7 +47,7 @@ public class FakeGameServerAdapter : GameServerAdapter
         var challenge = new DonjonChallenge("123456", opponent, runInfo, true);
         challenge.state = DonjonChallenge.DonjonState.STATUS_WAITING_GUEST_PLAYER;
 
-        challenge.LabelTextHelper = true;
+        challenge.isOwner = true;
         challenge.ownerScore = 80;
         challenge.guestScore = 0;
         return challenge;
@@ -61,7 +61,7 @@ public class FakeGameServerAdapter : GameServerAdapter
         var challenge = new DonjonChallenge("123456", opponent, runInfo, false);
 
         challenge.state = DonjonChallenge.DonjonState.STATUS_WAITING_GUEST_PLAYER;
-        challenge.LabelTextHelper = false;
+        challenge.isOwner = false;
 
         challenge.ownerScore = 80;
         challenge.guestScore = 0;
@@ -76,7 +76,7 @@ public class FakeGameServerAdapter : GameServerAdapter
 
         var challenge = new DonjonChallenge("123456", opponent, runInfo, false);
         challenge.state = DonjonChallenge.DonjonState.STATUS_WAITING_GUEST_PLAYER;
-        challenge.LabelTextHelper = false;
+        challenge.isOwner = false;
         challenge.runInfo.goal = 100;
         challenge.ownerScore = 200;
         challenge.guestScore = 0;
@@ -99,7 +99,7 @@ public class FakeGameServerAdapter : GameServerAdapter
         var challenge = new DonjonChallenge("123456", opponent, runInfo, true);
         challenge.state = DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
 
-        challenge.LabelTextHelper = true;
+        challenge.isOwner = true;
 
         challenge.ownerScore = 10;
         challenge.guestScore = 0;
@@ -123,7 +123,7 @@ public class FakeGameServerAdapter : GameServerAdapter
     public void createChallenge(BrasaTiaPlayer guest, DonjonChallenge.RunInfo runInfo, CreateChallengeListener listener)
     {
         var challenge = secondServerResponse();
-        challenge.LabelTextHelper = true;
+        challenge.isOwner = true;
         challenge.guestScore = 0;
         challenge.ownerScore = 0;
         challenge.state = DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;

@@ -255,12 +255,12 @@ public class MDonjonLobby : MInterface, GetChallengeListListener
 	}
 
 	/// <summary>
-	/// Priority 0 sorts first. With LabelTextHelper set, complete and not-executed challenges lead;
+	/// Priority 0 sorts first. With isOwner set, complete and not-executed challenges lead;
 	/// without it, those waiting on the guest lead.
 	/// </summary>
 	private int getChallengeDisplayPriority(DonjonChallenge challenge1)
 	{
-		if (challenge1.LabelTextHelper)
+		if (challenge1.isOwner)
 		{
 			return challenge1.state == DonjonChallenge.DonjonState.STATUS_COMPLETE || challenge1.state == DonjonChallenge.DonjonState.STATUS_NO_EXECUTION ? 0 : 1;
 		}

@@ -66,7 +66,7 @@ public class MDonjonLobbyRow : MonoBehaviour
         m_challenge = iDonjonChallenge;
         m_donjonLobby = donjonLobby;
         LabelUtility.SetText(m_labelName, PlayerInfo.Facebook.GetDisplayName(), true);
-        m_labelVictories.text = Localizer.Get("donjon.victories", new object[] { m_challenge.ActiveStateHelper });
+        m_labelVictories.text = Localizer.Get("donjon.victories", new object[] { m_challenge.victories });
         ObjectHelper.SetActive(m_labelVictories.gameObject, true);
         DonjonChallenge.DonjonState challengeState = m_challenge.state;
         ObjectHelper.SetActive(m_buttonDelete.gameObject, false);
@@ -82,7 +82,7 @@ public class MDonjonLobbyRow : MonoBehaviour
             showDeleted(false);
             TimeSpan lastActivityTime = m_challenge.elapsedTime;
             bool flag = lastActivityTime > THRESHOLD_FOR_RESEND;
-            if (m_challenge.LabelTextHelper)
+            if (m_challenge.isOwner)
             {
                 bool flag2 = challengeState != DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
                 ObjectHelper.SetActive(m_buttonPlay.gameObject, challengeState == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER);

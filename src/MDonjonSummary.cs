@@ -128,8 +128,8 @@ public class MDonjonSummary : MInterface
             LabelUtility.SetText(this.labelFriendName, friend.GetDisplayName(), true);
             bool ownerPlayed = challenge.state != DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
             bool guestPlayed = challenge.state == DonjonChallenge.DonjonState.STATUS_COMPLETE;
-            bool mePlayed = challenge.LabelTextHelper ? ownerPlayed : guestPlayed;
-            bool friendPlayed = challenge.LabelTextHelper ? guestPlayed : ownerPlayed;
+            bool mePlayed = challenge.isOwner ? ownerPlayed : guestPlayed;
+            bool friendPlayed = challenge.isOwner ? guestPlayed : ownerPlayed;
             this.labelPlayerStatus.text = mePlayed ? challenge.getLocalScore().ToString() : string.Empty;
             this.labelFriendStatus.text = friendPlayed ? challenge.getOpponentScore().ToString() : string.Empty;
             MenuInterfaceManager.avatarCache.LoadWithSpinner(me.PictureUrl, this.texturePlayer, this.spinnerPlayerAvatar);

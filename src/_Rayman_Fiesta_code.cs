@@ -141,7 +141,7 @@ public class LobbyResponse
                                 {
                                     // "owner" is true when the local player created the challenge.
                                     // IsDeletedForPlayer relies on this flag.
-                                    item.LabelTextHelper = (bool) current2.Value;
+                                    item.isOwner = (bool) current2.Value;
                                 }
                                 else if (current2.Key.Equals("victories"))
                                 {
@@ -149,7 +149,7 @@ public class LobbyResponse
                                     // numeric field is unboxed to long before narrowing to int. A
                                     // direct (int) unbox of a boxed long would throw. Values
                                     // outside the int range wrap silently.
-                                    item.ActiveStateHelper = (int) ((long) current2.Value);
+                                    item.victories = (int) ((long) current2.Value);
                                 }
                                 else if (current2.Key.Equals("state"))
                                 {
@@ -261,7 +261,7 @@ public class LobbyResponse
     /// </summary>
     private static bool IsDeletedForPlayer(DonjonChallenge challenge)
     {
-        return ((challenge.LabelTextHelper && (challenge.state == DonjonChallenge.DonjonState.STATUS_DELETE_BY_OWNER)) || (!challenge.LabelTextHelper && (challenge.state == DonjonChallenge.DonjonState.STATUS_DELETE_BY_GUEST)));
+        return ((challenge.isOwner && (challenge.state == DonjonChallenge.DonjonState.STATUS_DELETE_BY_OWNER)) || (!challenge.isOwner && (challenge.state == DonjonChallenge.DonjonState.STATUS_DELETE_BY_GUEST)));
     }
 
     public List<DonjonChallenge> Challenges
