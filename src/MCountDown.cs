@@ -57,17 +57,17 @@ public class MCountDown : MonoBehaviour
     private IEnumerator<CustomYieldInstruction> animateCountDown()
     {
         m_state = CountDownState.DIGITS;
-        base.transform.localPosition = new Vector3(0f, 28f, 0f);
+        base.transform.localPosition = new Vector3(0f, LABEL_Y, 0f);
         m_spriteGameCountdown.alpha = 0f;
         // The delay also uses real time, because the game may already be paused (timeScale 0) when
         // the countdown starts.
         yield return new WaitForRealSeconds(m_delay);
         prepareDigitAnim("game_start_3");
-        yield return new WaitForRealSeconds(1f);
+        yield return new WaitForRealSeconds(DIGIT_ANIM_DURATION);
         prepareDigitAnim("game_start_2");
-        yield return new WaitForRealSeconds(1f);
+        yield return new WaitForRealSeconds(DIGIT_ANIM_DURATION);
         prepareDigitAnim("game_start_1");
-        yield return new WaitForRealSeconds(1f);
+        yield return new WaitForRealSeconds(DIGIT_ANIM_DURATION);
         // The callback runs just before GO is shown, so play resumes when GO appears rather than
         // after it leaves.
         if (m_goCallback != null)
@@ -89,10 +89,10 @@ public class MCountDown : MonoBehaviour
         // The GO sprite starts off screen to the right, eases into the centre over 0.5 s, then
         // after a 0.5 s delay leaves to the left.
         float labelWidth = m_spriteGameCountdown.transform.localScale.x;
-        Vector3 leftPos = new Vector3((0f - UIManager.VirtualScreenSize.x) / 2f - labelWidth / 2f, 28f, 0f);
-        base.transform.localPosition = new Vector3(UIManager.VirtualScreenSize.x / 2f + labelWidth * 2f, 28f, 0f);
-        HOTween.To(base.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(0f, 28f, 0f)).Ease(EaseType.EaseOutExpo));
-        HOTween.To(base.transform, 0.5f, new TweenParms().Delay(0.5f).Prop("localPosition", leftPos).Ease(EaseType.EaseInQuint));
+        Vector3 leftPos = new Vector3((0f - UIManager.VirtualScreenSize.x) / 2f - labelWidth / 2f, LABEL_Y, 0f);
+        base.transform.localPosition = new Vector3(UIManager.VirtualScreenSize.x / 2f + labelWidth * 2f, LABEL_Y, 0f);
+        HOTween.To(base.transform, GO_ANIM_DURATION, new TweenParms().Prop("localPosition", new Vector3(0f, LABEL_Y, 0f)).Ease(EaseType.EaseOutExpo));
+        HOTween.To(base.transform, GO_ANIM_DURATION, new TweenParms().Delay(GO_ANIM_DURATION).Prop("localPosition", leftPos).Ease(EaseType.EaseInQuint));
         // This wait is 1.5 s, longer than the two 0.5 s tweens, so the object is only hidden after
         // the exit tween has finished.
         yield return new WaitForRealSeconds(1.5f);
