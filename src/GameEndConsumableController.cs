@@ -11,9 +11,6 @@ using UnityEngine;
 /// </summary>
 public class GameEndConsumableController : GameEndButtonsListener
 {
-	/// <summary>
-	/// This constant is not referenced. ShowEndScreen passes the literal 4f.
-	/// </summary>
 	private const float BUY_POPUP_TIME_IN_SECONDS = 4f;
 
 	private MonoBehaviour _coroutineExecutor;
@@ -83,7 +80,7 @@ public class GameEndConsumableController : GameEndButtonsListener
 		OnGameEnd();
 		// The new delayer replaces the previous one. IsEndConsumableDone reads whichever one was
 		// created last.
-		_delayer = Delayer.create(_coroutineExecutor.gameObject, onBuyPopupTimerDelay, 4f);
+		_delayer = Delayer.create(_coroutineExecutor.gameObject, onBuyPopupTimerDelay, BUY_POPUP_TIME_IN_SECONDS);
 	}
 
 	private void OnGameEnd()
