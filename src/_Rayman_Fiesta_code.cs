@@ -34,21 +34,21 @@ public class ChallengeInfo
         ChallengeInfo info = new ChallengeInfo();
         // The cast assumes "data" decoded to a JSON object. Any other shape throws
         // InvalidCastException.
-        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
-        if (dictionary != null)
+        Dictionary<string, object> payload = (Dictionary<string, object>) iDictionary["data"];
+        if (payload != null)
         {
-            foreach (KeyValuePair<string, object> pair in dictionary)
+            foreach (KeyValuePair<string, object> pair in payload)
             {
                 if (pair.Key.Equals("challenge"))
                 {
-                    Dictionary<string, object> dictionary2 = (Dictionary<string, object>) pair.Value;
-                    foreach (KeyValuePair<string, object> pair2 in dictionary2)
+                    Dictionary<string, object> challengeData = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> field in challengeData)
                     {
-                        if (pair2.Key.Equals("cid"))
+                        if (field.Key.Equals("cid"))
                         {
                             // ToString accepts the id whether the decoder produced a number or a
                             // string.
-                            info.ChallengeId = pair2.Value.ToString();
+                            info.ChallengeId = field.Value.ToString();
                         }
                     }
                 }
@@ -100,154 +100,154 @@ public class LobbyResponse
         {
             return response;
         }
-        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
-        if (dictionary != null)
+        Dictionary<string, object> payload = (Dictionary<string, object>) iDictionary["data"];
+        if (payload != null)
         {
-            foreach (KeyValuePair<string, object> pair in dictionary)
+            foreach (KeyValuePair<string, object> pair in payload)
             {
                 if (pair.Key.Equals("lobby"))
                 {
-                    List<DonjonChallenge> list2 = new List<DonjonChallenge>();
+                    List<DonjonChallenge> lobbyChallenges = new List<DonjonChallenge>();
                     // Each challenge is a JSON object of flat fields. Keys not listed below are
                     // ignored.
-                    List<object> list = (List<object>) pair.Value;
-                    if (list != null)
+                    List<object> challengeEntries = (List<object>) pair.Value;
+                    if (challengeEntries != null)
                     {
-                        foreach (object current in list)
+                        foreach (object entry in challengeEntries)
                         {
-                            DonjonChallenge item = new DonjonChallenge();
-                            Dictionary<string, object> dictionary2 = (Dictionary<string, object>) current;
-                            foreach (KeyValuePair<string, object> current2 in dictionary2)
+                            DonjonChallenge challenge = new DonjonChallenge();
+                            Dictionary<string, object> challengeData = (Dictionary<string, object>) entry;
+                            foreach (KeyValuePair<string, object> field in challengeData)
                             {
                                 // This is a plain "if", not part of the chain below. A "cid" key
                                 // fails every later test, so it is only assigned once.
-                                if (current2.Key.Equals("cid"))
+                                if (field.Key.Equals("cid"))
                                 {
-                                    item.challengeId = current2.Value.ToString();
+                                    challenge.challengeId = field.Value.ToString();
                                 }
-                                if (current2.Key.Equals("opponent_nid"))
+                                if (field.Key.Equals("opponent_nid"))
                                 {
-                                    item.opponentInfo.ServerId = current2.Value.ToString();
+                                    challenge.opponentInfo.ServerId = field.Value.ToString();
                                 }
-                                else if (current2.Key.Equals("first_name"))
+                                else if (field.Key.Equals("first_name"))
                                 {
-                                    item.opponentInfo.Facebook.FirstName = (string) current2.Value;
+                                    challenge.opponentInfo.Facebook.FirstName = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("last_name"))
+                                else if (field.Key.Equals("last_name"))
                                 {
-                                    item.opponentInfo.Facebook.LastName = (string) current2.Value;
+                                    challenge.opponentInfo.Facebook.LastName = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("owner"))
+                                else if (field.Key.Equals("owner"))
                                 {
                                     // "owner" is true when the local player created the challenge.
                                     // IsDeletedForPlayer relies on this flag.
-                                    item.isOwner = (bool) current2.Value;
+                                    challenge.isOwner = (bool) field.Value;
                                 }
-                                else if (current2.Key.Equals("victories"))
+                                else if (field.Key.Equals("victories"))
                                 {
                                     // The JSON decoder gives whole numbers as long, so each
                                     // numeric field is unboxed to long before narrowing to int. A
                                     // direct (int) unbox of a boxed long would throw. Values
                                     // outside the int range wrap silently.
-                                    item.victories = (int) ((long) current2.Value);
+                                    challenge.victories = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("state"))
+                                else if (field.Key.Equals("state"))
                                 {
                                     // The server's integer is cast straight to the enum. Unknown
                                     // numbers give an unnamed enum value rather than an error.
-                                    item.state = (DonjonChallenge.DonjonState) ((int) ((long) current2.Value));
+                                    challenge.state = (DonjonChallenge.DonjonState) ((int) ((long) field.Value));
                                 }
-                                else if (current2.Key.Equals("gain"))
+                                else if (field.Key.Equals("gain"))
                                 {
-                                    item.runInfo.gain = (int) ((long) current2.Value);
+                                    challenge.runInfo.gain = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("decor"))
+                                else if (field.Key.Equals("decor"))
                                 {
-                                    item.runInfo.decorID = (int) ((long) current2.Value);
+                                    challenge.runInfo.decorID = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("mission"))
+                                else if (field.Key.Equals("mission"))
                                 {
-                                    item.runInfo.missionType = (DonjonRun.MissionType) ((int) ((long) current2.Value));
+                                    challenge.runInfo.missionType = (DonjonRun.MissionType) ((int) ((long) field.Value));
                                 }
-                                else if (current2.Key.Equals("run"))
+                                else if (field.Key.Equals("run"))
                                 {
-                                    item.runInfo.runID = (int) ((long) current2.Value);
+                                    challenge.runInfo.runID = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("goal"))
+                                else if (field.Key.Equals("goal"))
                                 {
-                                    item.runInfo.goal = (int) ((long) current2.Value);
+                                    challenge.runInfo.goal = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("owner_progress"))
+                                else if (field.Key.Equals("owner_progress"))
                                 {
-                                    item.ownerScore = (int) ((long) current2.Value);
+                                    challenge.ownerScore = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("guest_progress"))
+                                else if (field.Key.Equals("guest_progress"))
                                 {
-                                    item.guestScore = (int) ((long) current2.Value);
+                                    challenge.guestScore = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("speed"))
+                                else if (field.Key.Equals("speed"))
                                 {
-                                    item.runInfo.runnerSpeed = (int) ((long) current2.Value);
+                                    challenge.runInfo.runnerSpeed = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("runner"))
+                                else if (field.Key.Equals("runner"))
                                 {
-                                    item.runInfo.runnerType = (int) ((long) current2.Value);
+                                    challenge.runInfo.runnerType = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("fid"))
+                                else if (field.Key.Equals("fid"))
                                 {
-                                    item.opponentInfo.Facebook.FacebookId = (string) current2.Value;
+                                    challenge.opponentInfo.Facebook.FacebookId = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("elapsed_time"))
+                                else if (field.Key.Equals("elapsed_time"))
                                 {
                                     // "elapsed_time" is in whole seconds. For example, 3725
                                     // becomes 1 h 2 min 5 s.
-                                    item.elapsedTime = TimeSpan.FromSeconds((double) ((int) ((long) current2.Value)));
+                                    challenge.elapsedTime = TimeSpan.FromSeconds((double) ((int) ((long) field.Value)));
                                 }
-                                else if (current2.Key.Equals("last_cid"))
+                                else if (field.Key.Equals("last_cid"))
                                 {
-                                    item.previousChallengeSummary.challengeID = current2.Value.ToString();
+                                    challenge.previousChallengeSummary.challengeID = field.Value.ToString();
                                 }
-                                else if (current2.Key.Equals("last_gain"))
+                                else if (field.Key.Equals("last_gain"))
                                 {
-                                    item.previousChallengeSummary.gain = (int) ((long) current2.Value);
+                                    challenge.previousChallengeSummary.gain = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("last_owner_progress"))
+                                else if (field.Key.Equals("last_owner_progress"))
                                 {
-                                    item.previousChallengeSummary.ownerProgression = (int) ((long) current2.Value);
+                                    challenge.previousChallengeSummary.ownerProgression = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("last_guest_progress"))
+                                else if (field.Key.Equals("last_guest_progress"))
                                 {
-                                    item.previousChallengeSummary.guestProgression = (int) ((long) current2.Value);
+                                    challenge.previousChallengeSummary.guestProgression = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("last_goal"))
+                                else if (field.Key.Equals("last_goal"))
                                 {
-                                    item.previousChallengeSummary.goal = (int) ((long) current2.Value);
+                                    challenge.previousChallengeSummary.goal = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("last_mission"))
+                                else if (field.Key.Equals("last_mission"))
                                 {
-                                    item.previousChallengeSummary.missionType = (DonjonRun.MissionType) ((int) ((long) current2.Value));
+                                    challenge.previousChallengeSummary.missionType = (DonjonRun.MissionType) ((int) ((long) field.Value));
                                 }
                             }
-                            list2.Add(item);
+                            lobbyChallenges.Add(challenge);
                         }
                     }
                     // Filtering runs after every field is read, because both "owner" and "state"
                     // are needed. This step drops challenges the local player already deleted from
                     // their own side. The other side's deletion keeps the challenge visible.
-                    list2.RemoveAll(new Predicate<DonjonChallenge>(LobbyResponse.IsDeletedForPlayer));
+                    lobbyChallenges.RemoveAll(new Predicate<DonjonChallenge>(LobbyResponse.IsDeletedForPlayer));
                     // A later "lobby" key would replace this list, and an absent one leaves the
                     // empty list from the constructor.
-                    response.Challenges = list2;
+                    response.Challenges = lobbyChallenges;
                 }
                 else if (pair.Key.Equals("profile"))
                 {
                     // The profile is created as soon as the key appears, even when "nid" is
                     // missing. In that case it exists but has no server id.
                     response.Profile = new LocalPlayer(true);
-                    Dictionary<string, object> dictionary5 = (Dictionary<string, object>) pair.Value;
-                    if ((dictionary5 != null) && dictionary5.ContainsKey("nid"))
+                    Dictionary<string, object> profileData = (Dictionary<string, object>) pair.Value;
+                    if ((profileData != null) && profileData.ContainsKey("nid"))
                     {
-                        response.Profile.Player.ServerId = dictionary5["nid"].ToString();
+                        response.Profile.Player.ServerId = profileData["nid"].ToString();
                     }
                 }
             }
@@ -317,46 +317,46 @@ public class PlayerListResponse
         {
             return response;
         }
-        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
-        if (dictionary != null)
+        Dictionary<string, object> payload = (Dictionary<string, object>) iDictionary["data"];
+        if (payload != null)
         {
-            foreach (KeyValuePair<string, object> pair in dictionary)
+            foreach (KeyValuePair<string, object> pair in payload)
             {
                 if (pair.Key.Equals("players"))
                 {
-                    List<object> list = (List<object>) pair.Value;
-                    if (list != null)
+                    List<object> playerEntries = (List<object>) pair.Value;
+                    if (playerEntries != null)
                     {
-                        IEnumerator<object> enumerator = list.GetEnumerator();
-                        while (enumerator.MoveNext())
+                        IEnumerator<object> entryEnumerator = playerEntries.GetEnumerator();
+                        while (entryEnumerator.MoveNext())
                         {
-                            object current = enumerator.Current;
-                            BrasaTiaPlayer item = new BrasaTiaPlayer();
-                            Dictionary<string, object> dictionary2 = (Dictionary<string, object>) current;
+                            object entry = entryEnumerator.Current;
+                            BrasaTiaPlayer player = new BrasaTiaPlayer();
+                            Dictionary<string, object> playerData = (Dictionary<string, object>) entry;
                             // Keys not listed below are skipped. Each array entry yields exactly
                             // one player, even if every field is missing.
-                            IEnumerator<KeyValuePair<string, object>> enumerator2 = dictionary2.GetEnumerator();
-                            while (enumerator2.MoveNext())
+                            IEnumerator<KeyValuePair<string, object>> fieldEnumerator = playerData.GetEnumerator();
+                            while (fieldEnumerator.MoveNext())
                             {
-                                KeyValuePair<string, object> current2 = enumerator2.Current;
-                                if (current2.Key.Equals("nid"))
+                                KeyValuePair<string, object> field = fieldEnumerator.Current;
+                                if (field.Key.Equals("nid"))
                                 {
-                                    item.ServerId = current2.Value.ToString();
+                                    player.ServerId = field.Value.ToString();
                                 }
-                                else if (current2.Key.Equals("first_name"))
+                                else if (field.Key.Equals("first_name"))
                                 {
-                                    item.Facebook.FirstName = (string) current2.Value;
+                                    player.Facebook.FirstName = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("last_name"))
+                                else if (field.Key.Equals("last_name"))
                                 {
-                                    item.Facebook.LastName = (string) current2.Value;
+                                    player.Facebook.LastName = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("fid"))
+                                else if (field.Key.Equals("fid"))
                                 {
-                                    item.Facebook.FacebookId = (string) current2.Value;
+                                    player.Facebook.FacebookId = (string) field.Value;
                                 }
                             }
-                            response.Players.Add(item);
+                            response.Players.Add(player);
                         }
                     }
                 }
@@ -379,33 +379,33 @@ public class PlayerListResponse
         }
         if (iDictionary.ContainsKey("data"))
         {
-            List<BrasaTiaPlayer> list = new List<BrasaTiaPlayer>();
+            List<BrasaTiaPlayer> friends = new List<BrasaTiaPlayer>();
             // This cast throws when "data" is not an array. A null array throws in the foreach
             // that follows.
-            List<object> list2 = (List<object>) iDictionary["data"];
-            foreach (object obj2 in list2)
+            List<object> friendEntries = (List<object>) iDictionary["data"];
+            foreach (object entry in friendEntries)
             {
-                BrasaTiaPlayer item = new BrasaTiaPlayer();
-                Dictionary<string, object> dictionary = (Dictionary<string, object>) obj2;
-                foreach (KeyValuePair<string, object> pair in dictionary)
+                BrasaTiaPlayer player = new BrasaTiaPlayer();
+                Dictionary<string, object> playerData = (Dictionary<string, object>) entry;
+                foreach (KeyValuePair<string, object> pair in playerData)
                 {
                     if (pair.Key.Equals("id"))
                     {
                         // ToString keeps numeric and string ids alike.
-                        item.Facebook.FacebookId = pair.Value.ToString();
+                        player.Facebook.FacebookId = pair.Value.ToString();
                     }
                     else if (pair.Key.Equals("first_name"))
                     {
-                        item.Facebook.FirstName = (string) pair.Value;
+                        player.Facebook.FirstName = (string) pair.Value;
                     }
                     else if (pair.Key.Equals("last_name"))
                     {
-                        item.Facebook.LastName = (string) pair.Value;
+                        player.Facebook.LastName = (string) pair.Value;
                     }
                 }
-                list.Add(item);
+                friends.Add(player);
             }
-            response.Players = list;
+            response.Players = friends;
         }
         return response;
     }
@@ -450,34 +450,34 @@ public class PlayerResponse
             return null;
         }
         PlayerResponse response = new PlayerResponse();
-        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
-        if (dictionary != null)
+        Dictionary<string, object> payload = (Dictionary<string, object>) iDictionary["data"];
+        if (payload != null)
         {
-            foreach (KeyValuePair<string, object> pair in dictionary)
+            foreach (KeyValuePair<string, object> pair in payload)
             {
                 if (pair.Key.Equals("player"))
                 {
                     response.Player = new BrasaTiaPlayer();
-                    Dictionary<string, object> dictionary2 = (Dictionary<string, object>) pair.Value;
-                    foreach (KeyValuePair<string, object> pair2 in dictionary2)
+                    Dictionary<string, object> playerData = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> field in playerData)
                     {
-                        if (pair2.Key.Equals("nid"))
+                        if (field.Key.Equals("nid"))
                         {
-                            response.Player.ServerId = pair2.Value.ToString();
+                            response.Player.ServerId = field.Value.ToString();
                         }
-                        else if (pair2.Key.Equals("first_name"))
+                        else if (field.Key.Equals("first_name"))
                         {
-                            response.Player.Facebook.FirstName = (string) pair2.Value;
+                            response.Player.Facebook.FirstName = (string) field.Value;
                         }
-                        else if (pair2.Key.Equals("last_name"))
+                        else if (field.Key.Equals("last_name"))
                         {
-                            response.Player.Facebook.LastName = (string) pair2.Value;
+                            response.Player.Facebook.LastName = (string) field.Value;
                         }
-                        else if (pair2.Key.Equals("fid"))
+                        else if (field.Key.Equals("fid"))
                         {
                             // Unlike the list parsers, "fid" goes through ToString here, so a
                             // numeric id is accepted too.
-                            response.Player.Facebook.FacebookId = pair2.Value.ToString();
+                            response.Player.Facebook.FacebookId = field.Value.ToString();
                         }
                     }
                 }
@@ -527,62 +527,62 @@ public class FacebookAppRequest
     /// </summary>
     public static List<FacebookAppRequest> ParseRequests(Dictionary<string, object> iDictionary, string iDataMask)
     {
-        List<FacebookAppRequest> list = new List<FacebookAppRequest>();
+        List<FacebookAppRequest> requests = new List<FacebookAppRequest>();
         if (iDictionary == null)
         {
-            return list;
+            return requests;
         }
         // The exact type check stops non-array payloads, such as an error object, from reaching
         // the cast below.
         if (iDictionary.ContainsKey("data") && (iDictionary["data"].GetType() == typeof(List<object>)))
         {
-            FacebookAppRequest item;
-            List<object> list2 = (List<object>) iDictionary["data"];
-            foreach (object obj2 in list2)
+            FacebookAppRequest request;
+            List<object> requestEntries = (List<object>) iDictionary["data"];
+            foreach (object entry in requestEntries)
             {
-                item = new FacebookAppRequest();
-                Dictionary<string, object> dictionary = (Dictionary<string, object>) obj2;
-                foreach (KeyValuePair<string, object> pair in dictionary)
+                request = new FacebookAppRequest();
+                Dictionary<string, object> requestData = (Dictionary<string, object>) entry;
+                foreach (KeyValuePair<string, object> pair in requestData)
                 {
                     if (pair.Key.Equals("id"))
                     {
                         // These string casts throw if the network sends a number.
-                        item.RequestId = (string) pair.Value;
+                        request.RequestId = (string) pair.Value;
                     }
                     else if (pair.Key.Equals("from"))
                     {
                         // Only the sender's id is read from the nested "from" object.
-                        Dictionary<string, object> dictionary2 = (Dictionary<string, object>) pair.Value;
-                        foreach (KeyValuePair<string, object> pair2 in dictionary2)
+                        Dictionary<string, object> senderData = (Dictionary<string, object>) pair.Value;
+                        foreach (KeyValuePair<string, object> field in senderData)
                         {
-                            if (pair2.Key.Equals("id"))
+                            if (field.Key.Equals("id"))
                             {
-                                item.FromFacebookId = (string) pair2.Value;
+                                request.FromFacebookId = (string) field.Value;
                             }
                         }
                     }
                     else if (pair.Key.Equals("data"))
                     {
-                        item.Data = (string) pair.Value;
+                        request.Data = (string) pair.Value;
                     }
                     else if (pair.Key.Equals("message"))
                     {
-                        item.Message = (string) pair.Value;
+                        request.Message = (string) pair.Value;
                     }
                     else if (pair.Key.Equals("created_time"))
                     {
-                        item.CreatedTime = (string) pair.Value;
+                        request.CreatedTime = (string) pair.Value;
                     }
                 }
                 // The match is exact and case-sensitive. A request without a "data" field keeps
                 // its empty string, so only an empty mask matches it.
-                if ((iDataMask == null) || item.Data.Equals(iDataMask))
+                if ((iDataMask == null) || request.Data.Equals(iDataMask))
                 {
-                    list.Add(item);
+                    requests.Add(request);
                 }
             }
         }
-        return list;
+        return requests;
     }
 
     public override string ToString()
@@ -683,8 +683,8 @@ public class FacebookError
             return null;
         }
         FacebookError error = new FacebookError();
-        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["error"];
-        foreach (KeyValuePair<string, object> pair in dictionary)
+        Dictionary<string, object> errorData = (Dictionary<string, object>) iDictionary["error"];
+        foreach (KeyValuePair<string, object> pair in errorData)
         {
             if (pair.Key.Equals("message"))
             {
@@ -710,16 +710,16 @@ public class FacebookError
     /// </summary>
     public static FacebookError FromJson(string iResult)
     {
-        object obj2 = Json.jsonDecode(iResult);
-        if (obj2 == null)
+        object decoded = Json.jsonDecode(iResult);
+        if (decoded == null)
         {
             return null;
         }
-        if (obj2.GetType() != typeof(Dictionary<string, object>))
+        if (decoded.GetType() != typeof(Dictionary<string, object>))
         {
             return null;
         }
-        return ParseError((Dictionary<string, object>) obj2);
+        return ParseError((Dictionary<string, object>) decoded);
     }
 
     public override string ToString()
@@ -810,34 +810,34 @@ public class FacebookMe
         }
         if (iDictionary.ContainsKey("birthday"))
         {
-            string s = iDictionary["birthday"].ToString();
-            DateTime time;
+            string birthdayText = iDictionary["birthday"].ToString();
+            DateTime birthDate;
             // Only "MM/dd/yyyy" is accepted. Partial forms such as "MM/dd" or a year alone fail
             // the parse and leave Age unset.
-            if (DateTime.TryParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+            if (DateTime.TryParseExact(birthdayText, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out birthDate))
             {
                 DateTime today = DateTime.Today;
                 // Starts from the difference in years and subtracts one when this year's birthday
                 // is still to come. For example, born 12/20/2000 and today 06/01/2013: 13 years,
                 // and 12/20/2000 is after 06/01/2000, so the age is 12. On 12/20/2013 itself, the
                 // test is not strictly greater, so the age is 13.
-                int num = today.Year - time.Year;
-                if (time > today.AddYears(-num))
+                int ageInYears = today.Year - birthDate.Year;
+                if (birthDate > today.AddYears(-ageInYears))
                 {
-                    num--;
+                    ageInYears--;
                 }
-                me.Age = num;
+                me.Age = ageInYears;
             }
         }
         if (iDictionary.ContainsKey("gender"))
         {
-            string input = iDictionary["gender"].ToString();
+            string genderText = iDictionary["gender"].ToString();
             // Only "male" and "female" map to "m" and "f". Any other value leaves Gender empty.
-            if (input.Equals("male"))
+            if (genderText.Equals("male"))
             {
                 me.Gender = "m";
             }
-            else if (input.Equals("female"))
+            else if (genderText.Equals("female"))
             {
                 me.Gender = "f";
             }
@@ -952,70 +952,70 @@ public class TournamentData
         {
             return null;
         }
-        Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
-        if (dictionary != null)
+        Dictionary<string, object> payload = (Dictionary<string, object>) iDictionary["data"];
+        if (payload != null)
         {
-            foreach (KeyValuePair<string, object> pair in dictionary)
+            foreach (KeyValuePair<string, object> pair in payload)
             {
                 if (pair.Key.Equals("players"))
                 {
-                    List<object> list = (List<object>) pair.Value;
-                    if (list != null)
+                    List<object> playerEntries = (List<object>) pair.Value;
+                    if (playerEntries != null)
                     {
-                        foreach (object current in list)
+                        foreach (object entry in playerEntries)
                         {
-                            LocalPlayer item = new LocalPlayer(false);
-                            Dictionary<string, object> dictionary2 = (Dictionary<string, object>) current;
-                            foreach (KeyValuePair<string, object> current2 in dictionary2)
+                            LocalPlayer competitor = new LocalPlayer(false);
+                            Dictionary<string, object> playerData = (Dictionary<string, object>) entry;
+                            foreach (KeyValuePair<string, object> field in playerData)
                             {
                                 // The short keys "g", "s" and "b" hold the gold, silver and bronze
                                 // counts.
-                                if (current2.Key.Equals("g"))
+                                if (field.Key.Equals("g"))
                                 {
-                                    item.Stats.MedalGoldCount = (int) ((long) current2.Value);
+                                    competitor.Stats.MedalGoldCount = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("s"))
+                                else if (field.Key.Equals("s"))
                                 {
-                                    item.Stats.MedalSilverCount = (int) ((long) current2.Value);
+                                    competitor.Stats.MedalSilverCount = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("b"))
+                                else if (field.Key.Equals("b"))
                                 {
-                                    item.Stats.MedalBronzeCount = (int) ((long) current2.Value);
+                                    competitor.Stats.MedalBronzeCount = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("level"))
+                                else if (field.Key.Equals("level"))
                                 {
-                                    item.Stats.Level = (int) ((long) current2.Value);
+                                    competitor.Stats.Level = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("first_name"))
+                                else if (field.Key.Equals("first_name"))
                                 {
-                                    item.Player.Facebook.FirstName = (string) current2.Value;
+                                    competitor.Player.Facebook.FirstName = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("last_name"))
+                                else if (field.Key.Equals("last_name"))
                                 {
-                                    item.Player.Facebook.LastName = (string) current2.Value;
+                                    competitor.Player.Facebook.LastName = (string) field.Value;
                                 }
-                                else if (current2.Key.Equals("score"))
+                                else if (field.Key.Equals("score"))
                                 {
-                                    item.Stats.Score = (int) ((long) current2.Value);
+                                    competitor.Stats.Score = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("high_score"))
+                                else if (field.Key.Equals("high_score"))
                                 {
-                                    item.Stats.Highscore = (int) ((long) current2.Value);
+                                    competitor.Stats.Highscore = (int) ((long) field.Value);
                                 }
-                                else if (current2.Key.Equals("vanity"))
+                                else if (field.Key.Equals("vanity"))
                                 {
-                                    item.Stats.Vanity = current2.Value.ToString();
+                                    competitor.Stats.Vanity = field.Value.ToString();
                                 }
-                                else if (current2.Key.Equals("nid"))
+                                else if (field.Key.Equals("nid"))
                                 {
-                                    item.Player.ServerId = current2.Value.ToString();
+                                    competitor.Player.ServerId = field.Value.ToString();
                                 }
-                                else if (current2.Key.Equals("fid"))
+                                else if (field.Key.Equals("fid"))
                                 {
-                                    item.Player.Facebook.FacebookId = (string) current2.Value;
+                                    competitor.Player.Facebook.FacebookId = (string) field.Value;
                                 }
                             }
-                            data.Players.Add(item);
+                            data.Players.Add(competitor);
                         }
                     }
                 }
@@ -1023,27 +1023,27 @@ public class TournamentData
                 {
                     // "back" and "front" are two separate refresh values. Either one stays
                     // int.MinValue if missing.
-                    Dictionary<string, object> dictionary3 = (Dictionary<string, object>) pair.Value;
-                    foreach (KeyValuePair<string, object> current3 in dictionary3)
+                    Dictionary<string, object> refreshTimes = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> field in refreshTimes)
                     {
-                        if (current3.Key.Equals("back"))
+                        if (field.Key.Equals("back"))
                         {
-                            data.RefreshBack = (int) ((long) current3.Value);
+                            data.RefreshBack = (int) ((long) field.Value);
                         }
-                        else if (current3.Key.Equals("front"))
+                        else if (field.Key.Equals("front"))
                         {
-                            data.RefreshFront = (int) ((long) current3.Value);
+                            data.RefreshFront = (int) ((long) field.Value);
                         }
                     }
                 }
                 else if (pair.Key.Equals("tournament"))
                 {
-                    Dictionary<string, object> dictionary4 = (Dictionary<string, object>) pair.Value;
-                    foreach (KeyValuePair<string, object> current4 in dictionary4)
+                    Dictionary<string, object> tournamentInfo = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> field in tournamentInfo)
                     {
-                        if (current4.Key.Equals("time_left"))
+                        if (field.Key.Equals("time_left"))
                         {
-                            data.TimeLeft = (int) ((long) current4.Value);
+                            data.TimeLeft = (int) ((long) field.Value);
                         }
                     }
                 }
@@ -1052,62 +1052,62 @@ public class TournamentData
                     // The local player's entry. The previous rank and the coin reward nested in it
                     // are stored on this object, not on the profile.
                     data.Profile = new LocalPlayer(true);
-                    Dictionary<string, object> dictionary5 = (Dictionary<string, object>) pair.Value;
-                    foreach (KeyValuePair<string, object> current5 in dictionary5)
+                    Dictionary<string, object> profileData = (Dictionary<string, object>) pair.Value;
+                    foreach (KeyValuePair<string, object> field in profileData)
                     {
-                        if (current5.Key.Equals("nid"))
+                        if (field.Key.Equals("nid"))
                         {
-                            data.Profile.Player.ServerId = current5.Value.ToString();
+                            data.Profile.Player.ServerId = field.Value.ToString();
                         }
-                        else if (current5.Key.Equals("g"))
+                        else if (field.Key.Equals("g"))
                         {
-                            data.Profile.Stats.MedalGoldCount = (int) ((long) current5.Value);
+                            data.Profile.Stats.MedalGoldCount = (int) ((long) field.Value);
                         }
-                        else if (current5.Key.Equals("score"))
+                        else if (field.Key.Equals("score"))
                         {
-                            data.Profile.Stats.Score = (int) ((long) current5.Value);
+                            data.Profile.Stats.Score = (int) ((long) field.Value);
                         }
-                        else if (current5.Key.Equals("high_score"))
+                        else if (field.Key.Equals("high_score"))
                         {
-                            data.Profile.Stats.Highscore = (int) ((long) current5.Value);
+                            data.Profile.Stats.Highscore = (int) ((long) field.Value);
                         }
-                        else if (current5.Key.Equals("level"))
+                        else if (field.Key.Equals("level"))
                         {
-                            data.Profile.Stats.Level = (int) ((long) current5.Value);
+                            data.Profile.Stats.Level = (int) ((long) field.Value);
                         }
-                        else if (current5.Key.Equals("b"))
+                        else if (field.Key.Equals("b"))
                         {
-                            data.Profile.Stats.MedalBronzeCount = (int) ((long) current5.Value);
+                            data.Profile.Stats.MedalBronzeCount = (int) ((long) field.Value);
                         }
-                        else if (current5.Key.Equals("s"))
+                        else if (field.Key.Equals("s"))
                         {
-                            data.Profile.Stats.MedalSilverCount = (int) ((long) current5.Value);
+                            data.Profile.Stats.MedalSilverCount = (int) ((long) field.Value);
                         }
-                        else if (current5.Key.Equals("vanity"))
+                        else if (field.Key.Equals("vanity"))
                         {
-                            data.Profile.Stats.Vanity = current5.Value.ToString();
+                            data.Profile.Stats.Vanity = field.Value.ToString();
                         }
-                        else if (current5.Key.Equals("previous_tournament_result"))
+                        else if (field.Key.Equals("previous_tournament_result"))
                         {
                             // Only "rank" is read from the previous result. PreviousRank keeps its
                             // sentinel when the player has no earlier tournament.
-                            Dictionary<string, object> dictionary6 = (Dictionary<string, object>) current5.Value;
-                            foreach (KeyValuePair<string, object> current6 in dictionary6)
+                            Dictionary<string, object> previousResult = (Dictionary<string, object>) field.Value;
+                            foreach (KeyValuePair<string, object> resultField in previousResult)
                             {
-                                if (current6.Key.Equals("rank"))
+                                if (resultField.Key.Equals("rank"))
                                 {
-                                    data.PreviousRank = (int) ((long) current6.Value);
+                                    data.PreviousRank = (int) ((long) resultField.Value);
                                 }
                             }
                         }
-                        else if (current5.Key.Equals("reward"))
+                        else if (field.Key.Equals("reward"))
                         {
-                            Dictionary<string, object> dictionary7 = (Dictionary<string, object>) current5.Value;
-                            foreach (KeyValuePair<string, object> current7 in dictionary7)
+                            Dictionary<string, object> reward = (Dictionary<string, object>) field.Value;
+                            foreach (KeyValuePair<string, object> rewardField in reward)
                             {
-                                if (current7.Key.Equals("coins"))
+                                if (rewardField.Key.Equals("coins"))
                                 {
-                                    data.RewardCoins = (int) ((long) current7.Value);
+                                    data.RewardCoins = (int) ((long) rewardField.Value);
                                 }
                             }
                         }
@@ -1229,10 +1229,10 @@ public class ScoreData
         ScoreData data = new ScoreData();
         if (iDictionary.ContainsKey("data"))
         {
-            Dictionary<string, object> dictionary = (Dictionary<string, object>) iDictionary["data"];
-            if (dictionary != null)
+            Dictionary<string, object> payload = (Dictionary<string, object>) iDictionary["data"];
+            if (payload != null)
             {
-                foreach (KeyValuePair<string, object> pair in dictionary)
+                foreach (KeyValuePair<string, object> pair in payload)
                 {
                     if (pair.Key.Equals("score"))
                     {
