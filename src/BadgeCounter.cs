@@ -113,7 +113,7 @@ public class BadgeCounter
 			ChallengeBadgeCount = 0;
 			return;
 		}
-		int num = 0;
+		int waitingCount = 0;
 		foreach (DonjonChallenge iChallenge in iChallengeList)
 		{
 			// Which state counts depends on isOwner: new challenges on one side, ones
@@ -122,15 +122,15 @@ public class BadgeCounter
 			{
 				if (iChallenge.state == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER)
 				{
-                    num++;
+                    waitingCount++;
 				}
 			}
 			else if (iChallenge.state == DonjonChallenge.DonjonState.STATUS_WAITING_GUEST_PLAYER)
 			{
-                num++;
+                waitingCount++;
 			}
 		}
-		ChallengeBadgeCount = num;
+		ChallengeBadgeCount = waitingCount;
 	}
 
 	public static void RefreshBadges()

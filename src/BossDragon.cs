@@ -247,12 +247,12 @@ public class BossDragon : MonoBehaviour {
 				else if(!m_hasLaunchedFireball 
 					&&  m_animationComponent.GetCurFrameIndex() == 5)
 				{
-					Transform clone = PoolManager.Instance.instantiate("DragonFireball");
-					clone.position = transform.position + new Vector3(-200, 20, -30);
-					Rigidbody r = clone.rigidbody;
-					r.velocity = new Vector3(-400, 0, 0);
-					clone.transform.up = r.velocity.normalized;
-					r.angularVelocity = new Vector3 (0, 0, -10);
+					Transform fireball = PoolManager.Instance.instantiate("DragonFireball");
+					fireball.position = transform.position + new Vector3(-200, 20, -30);
+					Rigidbody fireballBody = fireball.rigidbody;
+					fireballBody.velocity = new Vector3(-400, 0, 0);
+					fireball.transform.up = fireballBody.velocity.normalized;
+					fireballBody.angularVelocity = new Vector3 (0, 0, -10);
 					m_hasLaunchedFireball = true;
 					AudioManager.Instance.Play(SoundName.SOUND_FIREBALL, AudioManager.AudioClipMode.NORMAL, 
 					                           AudioManager.AudioClipType.SOUND, 1);
@@ -286,21 +286,21 @@ public class BossDragon : MonoBehaviour {
 				else if(!m_hasLaunchedFireball 
 				        &&  m_animationComponent.GetCurFrameIndex() == 5)
 				{
-					Transform clone = PoolManager.Instance.instantiate("DragonFireball");
-					clone.position = transform.position + new Vector3(-700, 20, 0);
-					Rigidbody r = clone.rigidbody;
+					Transform risingFireball = PoolManager.Instance.instantiate("DragonFireball");
+					risingFireball.position = transform.position + new Vector3(-700, 20, 0);
+					Rigidbody risingBody = risingFireball.rigidbody;
 					// Two fireballs: one aimed steeply up at speed 600, one aimed down-left at
 					// speed 400.
-					r.velocity = (600) * new Vector3(-1,15,0).normalized;
-					clone.transform.up = r.velocity.normalized;
-					r.angularVelocity = new Vector3 (0, 0, -10);
+					risingBody.velocity = (600) * new Vector3(-1,15,0).normalized;
+					risingFireball.transform.up = risingBody.velocity.normalized;
+					risingBody.angularVelocity = new Vector3 (0, 0, -10);
 					
-					Transform clone2 = PoolManager.Instance.instantiate("DragonFireball");
-					clone2.position = transform.position + new Vector3(-700, 20, 0);
-					Rigidbody r2 = clone2.rigidbody;
-					r2.velocity = (400) * new Vector3(-2,-3,0).normalized;
-					clone2.transform.up = r2.velocity.normalized;
-					r2.angularVelocity = new Vector3 (0, 0, -10);
+					Transform fallingFireball = PoolManager.Instance.instantiate("DragonFireball");
+					fallingFireball.position = transform.position + new Vector3(-700, 20, 0);
+					Rigidbody fallingBody = fallingFireball.rigidbody;
+					fallingBody.velocity = (400) * new Vector3(-2,-3,0).normalized;
+					fallingFireball.transform.up = fallingBody.velocity.normalized;
+					fallingBody.angularVelocity = new Vector3 (0, 0, -10);
 					
 					m_hasLaunchedFireball = true;
 					AudioManager.Instance.Play(SoundName.SOUND_FIREBALL, AudioManager.AudioClipMode.NORMAL, 

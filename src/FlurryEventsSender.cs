@@ -165,11 +165,11 @@ public class FlurryEventsSender : MonoBehaviour
     static void onQuestComplete( object obj )
     {
         OKQuestEntry quest = (OKQuestEntry)obj;
-        string key = QuestTextHelper.getText(quest, localizer);
+        string questText = QuestTextHelper.getText(quest, localizer);
 
         Dictionary<string, string> dict = new Dictionary<string, string>()
         {
-            { "mission", cleanupText(key) }
+            { "mission", cleanupText(questText) }
         };
 
         FlurryPluginAndroid.logEvent("Missions_completed", dict, false);
@@ -283,24 +283,24 @@ public class FlurryEventsSender : MonoBehaviour
     /// </summary>
     static string createRangeText( int step, int max, int value )
     {
-        string coinRange;
+        string range;
 
         if (value <= step)
         {
-            coinRange = "0-" + step;
+            range = "0-" + step;
         }
         else if (value < max)
         {
-            // Integer division floors to the bucket; e.g. 200 gives c = 2 and "201-300", since
+            // Integer division floors to the bucket; e.g. 200 gives bucket = 2 and "201-300", since
             // exact multiples above step start the next range.
-            int c = value / step;
-            coinRange = ((c * step) + 1) + "-" + ((c * step) + step);
+            int bucket = value / step;
+            range = ((bucket * step) + 1) + "-" + ((bucket * step) + step);
         }
         else
         {
-            coinRange = "+" + max;
+            range = "+" + max;
         }
-        return coinRange;
+        return range;
     }
 
     /// <summary>

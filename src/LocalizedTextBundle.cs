@@ -17,27 +17,27 @@ public class LocalizedTextBundle : TranslationBundle
 
     public static LocalizedTextBundle FromTextAsset(TextAsset textAsset)
     {
-        Dictionary<string, string> strs = new Dictionary<string, string>();
-        string str = textAsset.text;
+        Dictionary<string, string> translations = new Dictionary<string, string>();
+        string fileText = textAsset.text;
         // Lines are split on '\n' only. A trailing '\r' from CRLF files is removed by the Trim
         // calls below.
-        char[] chrArray = new char[] { '\n' };
-        foreach (string str1 in str.Split(chrArray))
+        char[] lineSeparators = new char[] { '\n' };
+        foreach (string line in fileText.Split(lineSeparators))
         {
-            int num = str1.IndexOf('=');
+            int separatorIndex = line.IndexOf('=');
             // Skips lines with no '=' and lines that start with '=', since those have an empty
             // key. Only the first '=' splits the line, so a value may itself contain '='.
-            if (num <= 0)
+            if (separatorIndex <= 0)
             {
                 continue;
             }
-            string str2 = str1.Substring(0, num).Trim();
-            string str3 = str1.Substring(num + 1).Trim();
+            string key = line.Substring(0, separatorIndex).Trim();
+            string value = line.Substring(separatorIndex + 1).Trim();
             // Add throws ArgumentException on a repeated key, so a duplicate line makes the whole
             // load fail.
-            strs.Add(str2, str3);
+            translations.Add(key, value);
         }
-        return new LocalizedTextBundle(strs);
+        return new LocalizedTextBundle(translations);
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ public class LocalizedTextBundle : TranslationBundle
     /// </summary>
     public string Translate(string key, params object[] parameters)
     {
-        string str = this.entries[key];
-        return string.Format(str, parameters);
+        string format = this.entries[key];
+        return string.Format(format, parameters);
     }
 }

@@ -81,22 +81,22 @@ public class MDonjonLobbyRow : MonoBehaviour
         {
             showDeleted(false);
             TimeSpan lastActivityTime = m_challenge.elapsedTime;
-            bool flag = lastActivityTime > THRESHOLD_FOR_RESEND;
+            bool resendDue = lastActivityTime > THRESHOLD_FOR_RESEND;
             if (m_challenge.isOwner)
             {
-                bool flag2 = challengeState != DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
+                bool waitingForOpponent = challengeState != DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
                 ObjectHelper.SetActive(m_buttonPlay.gameObject, challengeState == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER);
                 ObjectHelper.SetActive(m_buttonAnswer.gameObject, false);
-                ObjectHelper.SetActive(m_buttonResend.gameObject, flag2 && flag);
-                ObjectHelper.SetActive(m_buttonWaiting.gameObject, flag2 && !flag);
+                ObjectHelper.SetActive(m_buttonResend.gameObject, waitingForOpponent && resendDue);
+                ObjectHelper.SetActive(m_buttonWaiting.gameObject, waitingForOpponent && !resendDue);
             }
             else
             {
-                bool flag3 = challengeState == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
+                bool waitingForOwner = challengeState == DonjonChallenge.DonjonState.STATUS_WAITING_OWNER_PLAYER;
                 ObjectHelper.SetActive(m_buttonPlay.gameObject, false);
-                ObjectHelper.SetActive(m_buttonAnswer.gameObject, !flag3);
-                ObjectHelper.SetActive(m_buttonResend.gameObject, flag3 && flag);
-                ObjectHelper.SetActive(m_buttonWaiting.gameObject, flag3 && !flag);
+                ObjectHelper.SetActive(m_buttonAnswer.gameObject, !waitingForOwner);
+                ObjectHelper.SetActive(m_buttonResend.gameObject, waitingForOwner && resendDue);
+                ObjectHelper.SetActive(m_buttonWaiting.gameObject, waitingForOwner && !resendDue);
             }
         }
     }

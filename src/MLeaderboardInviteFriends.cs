@@ -72,44 +72,44 @@ public class MLeaderboardInviteFriends : MonoBehaviour
 			ObjectHelper.SetActive(this.m_labelEmpty.gameObject, true);
 			SingletonMonoBehaviour<MenuInterfaceManager>.Instance.hidePopup();
 		}
-		List<string> list = new List<string>();
-		int num = this.pageStart;
+		List<string> initials = new List<string>();
+		int rowStart = this.pageStart;
 		// Page end is clamped to the list size. For example, start 40 with 95 friends gives rows
 		// 40..79, and start 80 gives rows 80..94.
-		int num2 = (this.pageStart + this.pageSize <= this.friendList.Count) ? (this.pageStart + this.pageSize) : this.friendList.Count;
-		for (int i = num; i < num2; i++)
+		int rowEnd = (this.pageStart + this.pageSize <= this.friendList.Count) ? (this.pageStart + this.pageSize) : this.friendList.Count;
+		for (int i = rowStart; i < rowEnd; i++)
 		{
 			// Throws on an empty last name. Only the first letter is used, so the grouping key is
 			// a single uppercase character.
-			string text = this.friendList[i].LastName.Substring(0, 1).ToUpper();
-			GameObject gameObject = ObjectHelper.AddChild(this.m_inviteFriendTable.gameObject, this.m_inviteFriendRowPrefab.gameObject);
-			gameObject.name = "Friend " + text + " - " + this.friendList[i].FirstName;
-			if (!list.Contains(text))
+			string initial = this.friendList[i].LastName.Substring(0, 1).ToUpper();
+			GameObject rowObject = ObjectHelper.AddChild(this.m_inviteFriendTable.gameObject, this.m_inviteFriendRowPrefab.gameObject);
+			rowObject.name = "Friend " + initial + " - " + this.friendList[i].FirstName;
+			if (!initials.Contains(initial))
 			{
-				list.Add(text);
+				initials.Add(initial);
 			}
-			MLeaderboardInviteFriendRow component = gameObject.GetComponent<MLeaderboardInviteFriendRow>();
-			component.initRow(this.friendList[i]);
+			MLeaderboardInviteFriendRow friendRow = rowObject.GetComponent<MLeaderboardInviteFriendRow>();
+			friendRow.initRow(this.friendList[i]);
 			// Alternating row background, based on the absolute index rather than the position on
 			// the page.
-			component.initRowCartouche(i % 2 == 0);
+			friendRow.initRowCartouche(i % 2 == 0);
 		}
 		// One header row per distinct initial on this page. The table's sort is what places the
 		// headers among the friend rows.
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < initials.Count; j++)
 		{
-			GameObject gameObject2 = ObjectHelper.AddChild(this.m_inviteFriendTable.gameObject, this.m_inviteFriendAlphabeticalRowPrefab.gameObject);
-			gameObject2.name = "Friend " + list[j];
-			MLeaderboardInviteFriendAlphabeticalRow component2 = gameObject2.GetComponent<MLeaderboardInviteFriendAlphabeticalRow>();
-			component2.initRow(list[j]);
+			GameObject headerObject = ObjectHelper.AddChild(this.m_inviteFriendTable.gameObject, this.m_inviteFriendAlphabeticalRowPrefab.gameObject);
+			headerObject.name = "Friend " + initials[j];
+			MLeaderboardInviteFriendAlphabeticalRow header = headerObject.GetComponent<MLeaderboardInviteFriendAlphabeticalRow>();
+			header.initRow(initials[j]);
 		}
 		// Navigation is added only when the list spans more than one page.
-		if (num != 0 || num2 != this.friendList.Count)
+		if (rowStart != 0 || rowEnd != this.friendList.Count)
 		{
-			GameObject gameObject3 = ObjectHelper.AddChild(this.m_inviteFriendTable.gameObject, this.m_inviteFriendNavigationButtonPrefab.gameObject);
-			MLeaderboardNavigationButton component3 = gameObject3.GetComponent<MLeaderboardNavigationButton>();
-			ObjectHelper.SetActive(component3.buttonPrevious.gameObject, this.pageStart > 0);
-			ObjectHelper.SetActive(component3.buttonNext.gameObject, this.pageStart + this.pageSize < this.friendList.Count);
+			GameObject navigationObject = ObjectHelper.AddChild(this.m_inviteFriendTable.gameObject, this.m_inviteFriendNavigationButtonPrefab.gameObject);
+			MLeaderboardNavigationButton navigationButton = navigationObject.GetComponent<MLeaderboardNavigationButton>();
+			ObjectHelper.SetActive(navigationButton.buttonPrevious.gameObject, this.pageStart > 0);
+			ObjectHelper.SetActive(navigationButton.buttonNext.gameObject, this.pageStart + this.pageSize < this.friendList.Count);
 		}
 		base.StartCoroutine(this.waitAndResetDraggablePanel());
 		SingletonMonoBehaviour<MenuInterfaceManager>.Instance.hidePopup();
@@ -180,27 +180,27 @@ public class MLeaderboardInviteFriends : MonoBehaviour
 			SingletonMonoBehaviour<ErrorMessageManager>.Instance.ReportErrorToBackOffice("request failed", iServerResult);
 			return;
 		}
-		List<FacebookProfile> list = new List<FacebookProfile>();
-		List<FacebookProfile> list2 = FacebookProfile.ParseList(iServerResult.DecodedJson);
-		for (int i = 0; i < list2.Count; i++)
+		List<FacebookProfile> friendsToInvite = new List<FacebookProfile>();
+		List<FacebookProfile> friends = FacebookProfile.ParseList(iServerResult.DecodedJson);
+		for (int i = 0; i < friends.Count; i++)
 		{
-			bool flag = false;
+			bool isIdentifiedParticipant = false;
 			// A friend is kept unless they match a participant who IsIdentified. A matched but
 			// unidentified participant is still listed for invitation.
 			for (int j = 0; j < SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants.Count; j++)
 			{
-				if (SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[j].Player.Facebook.FacebookId.Equals(list2[i].FacebookId))
+				if (SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[j].Player.Facebook.FacebookId.Equals(friends[i].FacebookId))
 				{
-					flag = SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[j].IsIdentified();
+					isIdentifiedParticipant = SingletonMonoBehaviour<LeaderboardManager>.Instance.leaderboardParticipants[j].IsIdentified();
 					break;
 				}
 			}
-			if (!flag)
+			if (!isIdentifiedParticipant)
 			{
-				list.Add(list2[i]);
+				friendsToInvite.Add(friends[i]);
 			}
 		}
-		this.friendList = list;
+		this.friendList = friendsToInvite;
 		this.generateInviteFriendTable();
 	}
 

@@ -60,25 +60,25 @@ public class MShopInventory : MShopInterface
 		// and clearing matches on these prefixes.
 		for (int i = 0; i < iBonusItemArray.Length; i++)
 		{
-			GameObject gameObject = ObjectHelper.AddChild(m_inventoryTable.gameObject, m_inventoryBonusPrefab.gameObject);
+			GameObject bonusRowObject = ObjectHelper.AddChild(m_inventoryTable.gameObject, m_inventoryBonusPrefab.gameObject);
 			// e.g. the first boost row becomes "21-" followed by the prefab name; past nine rows,
 			// "210" sorts before "22".
-			gameObject.name = "2" + (i + 1) + "-" + gameObject.name.Replace("(Clone)", string.Empty);
+			bonusRowObject.name = "2" + (i + 1) + "-" + bonusRowObject.name.Replace("(Clone)", string.Empty);
 			// All rows share the table as radio root, so only one row is checked at a time.
-			gameObject.GetComponent<UICheckboxCustom>().radioButtonRoot = m_inventoryTable.transform;
-			MShopBonusRow component = gameObject.GetComponent<MShopBonusRow>();
-			component.initRow(iBonusItemArray[i]);
+			bonusRowObject.GetComponent<UICheckboxCustom>().radioButtonRoot = m_inventoryTable.transform;
+			MShopBonusRow bonusRow = bonusRowObject.GetComponent<MShopBonusRow>();
+			bonusRow.initRow(iBonusItemArray[i]);
 			// Alternating cartouche by index within each group.
-			component.initRowCartouche(i % 2 == 0);
+			bonusRow.initRowCartouche(i % 2 == 0);
 		}
 		for (int j = 0; j < iInventoryItemArray.Length; j++)
 		{
-			GameObject gameObject2 = ObjectHelper.AddChild(m_inventoryTable.gameObject, m_inventoryRowPrefab.gameObject);
-			gameObject2.name = "4" + (j + 1) + "-" + gameObject2.name.Replace("(Clone)", string.Empty);
-			gameObject2.GetComponent<UICheckboxCustom>().radioButtonRoot = m_inventoryTable.transform;
-			MShopInventoryRow component2 = gameObject2.GetComponent<MShopInventoryRow>();
-			component2.initRow(iInventoryItemArray[j]);
-			component2.initRowCartouche(j % 2 == 0);
+			GameObject inventoryRowObject = ObjectHelper.AddChild(m_inventoryTable.gameObject, m_inventoryRowPrefab.gameObject);
+			inventoryRowObject.name = "4" + (j + 1) + "-" + inventoryRowObject.name.Replace("(Clone)", string.Empty);
+			inventoryRowObject.GetComponent<UICheckboxCustom>().radioButtonRoot = m_inventoryTable.transform;
+			MShopInventoryRow inventoryRow = inventoryRowObject.GetComponent<MShopInventoryRow>();
+			inventoryRow.initRow(iInventoryItemArray[j]);
+			inventoryRow.initRowCartouche(j % 2 == 0);
 		}
 		m_inventoryTable.Reposition();
 	}
@@ -105,17 +105,17 @@ public class MShopInventory : MShopInterface
 		updateInventoryItemCount();
 		for (int i = 0; i < m_inventoryTable.children.Count; i++)
 		{
-			MShopBonusRow component = m_inventoryTable.children[i].GetComponent<MShopBonusRow>();
-			if ((bool)component)
+			MShopBonusRow bonusRow = m_inventoryTable.children[i].GetComponent<MShopBonusRow>();
+			if ((bool)bonusRow)
 			{
-				component.updateRow();
-				component.initRowCartouche(i % 2 == 0);
+				bonusRow.updateRow();
+				bonusRow.initRowCartouche(i % 2 == 0);
 			}
-			MShopInventoryRow component2 = m_inventoryTable.children[i].GetComponent<MShopInventoryRow>();
-			if ((bool)component2)
+			MShopInventoryRow inventoryRow = m_inventoryTable.children[i].GetComponent<MShopInventoryRow>();
+			if ((bool)inventoryRow)
 			{
-				component2.updateRow();
-				component2.initRowCartouche(i % 2 == 0);
+				inventoryRow.updateRow();
+				inventoryRow.initRowCartouche(i % 2 == 0);
 			}
 		}
 	}
@@ -152,15 +152,15 @@ public class MShopInventory : MShopInterface
 	{
 		for (int i = 0; i < m_inventoryTable.children.Count; i++)
 		{
-			MShopBonusRow component = m_inventoryTable.children[i].GetComponent<MShopBonusRow>();
-			if ((bool)component)
+			MShopBonusRow bonusRow = m_inventoryTable.children[i].GetComponent<MShopBonusRow>();
+			if ((bool)bonusRow)
 			{
-				component.updateAvailablePicto();
+				bonusRow.updateAvailablePicto();
 			}
-			MShopInventoryRow component2 = m_inventoryTable.children[i].GetComponent<MShopInventoryRow>();
-			if ((bool)component2)
+			MShopInventoryRow inventoryRow = m_inventoryTable.children[i].GetComponent<MShopInventoryRow>();
+			if ((bool)inventoryRow)
 			{
-				component2.updateAvailablePicto();
+				inventoryRow.updateAvailablePicto();
 			}
 		}
 	}

@@ -49,17 +49,17 @@ public class PizzaShieldBonusAnim : MonoBehaviour
 	public void playAnimation()
 	{
 		// Places the pop-up 300 units in from the left edge of the virtual screen.
-		float num = (0f - UIManager.VirtualScreenSize.x) * 0.5f + 300f;
-		int num2 = MGame.runContext.ShieldsCollected;
+		float positionX = (0f - UIManager.VirtualScreenSize.x) * 0.5f + 300f;
+		int shieldsCollected = MGame.runContext.ShieldsCollected;
 		// Two or more digits get 20 more units to the right.
-		if (num2 >= 10)
+		if (shieldsCollected >= 10)
 		{
-			num += 20f;
+			positionX += 20f;
 		}
 		// Anchored to the camera follow so it stays on screen while the level scrolls.
 		_cachedTransform.parent = GameManager.CameraFollow.CameraTransform;
-		_cachedTransform.localPosition = new Vector3(num, _cachedTransform.localPosition.y, _initialLocalPosition.z);
-		m_fontCount.text = num2.ToString();
+		_cachedTransform.localPosition = new Vector3(positionX, _cachedTransform.localPosition.y, _initialLocalPosition.z);
+		m_fontCount.text = shieldsCollected.ToString();
 		_textAnimationSequence = new Sequence(new SequenceParms().OnComplete(onAnimationComplete));
 		_textAnimationSequence.Append(HOTween.To(_cachedTransform, 0.3f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1.2f)).Ease(EaseType.EaseOutQuad)));
 		_textAnimationSequence.Append(HOTween.To(_cachedTransform, 0.2f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutQuad)));

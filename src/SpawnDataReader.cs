@@ -90,7 +90,7 @@ public class SpawnDataReader
 	/// </summary>
 	public Transform Spawn(Vector3 translation)
 	{
-		Transform transform = SingletonMonoBehaviour<PoolManager>.Instance.getOrCreateInstance(resourceName, usePoolObject);
+		Transform spawned = SingletonMonoBehaviour<PoolManager>.Instance.getOrCreateInstance(resourceName, usePoolObject);
 
 		Transform parent;
 		if (reproduceHeirarchy)
@@ -101,94 +101,94 @@ public class SpawnDataReader
 		{
 			parent = SingletonMonoBehaviour<PoolManager>.Instance.transform;
 		}
-		transform.parent = parent;
+		spawned.parent = parent;
 		// Only x and y come from the stored layout; z keeps the instance's own value before the
 		// translation is added.
-		transform.position = new Vector3(position.x, position.y, transform.position.z) + translation;
-		transform.localScale = readVector3();
+		spawned.position = new Vector3(position.x, position.y, spawned.position.z) + translation;
+		spawned.localScale = readVector3();
 
         // Activated before component data is applied, so the components receiving values already
         // exist on a live object.
-        ObjectHelper.SetActive(transform.gameObject, true);
-        readComponentData(transform);
+        ObjectHelper.SetActive(spawned.gameObject, true);
+        readComponentData(spawned);
         readNextObject();
 
-		return transform;
+		return spawned;
 	}
 
 	private void readComponentData(Transform instance)
 	{
 		// Each tag byte picks a component and the number of floats that follow. An unknown tag
 		// reads no floats, so the stream would lose alignment.
-		byte b = reader.ReadByte();
-		while (b != 255)
+		byte tag = reader.ReadByte();
+		while (tag != 255)
 		{
-			switch (b)
+			switch (tag)
 			{
 			case 2:
 			{
-				ObstacleBalancingScript componentInChildren6 = instance.GetComponentInChildren<ObstacleBalancingScript>();
-				componentInChildren6.rotationAngle = reader.ReadSingle();
-				componentInChildren6.rotationSpeed = reader.ReadSingle();
+				ObstacleBalancingScript balancing = instance.GetComponentInChildren<ObstacleBalancingScript>();
+				balancing.rotationAngle = reader.ReadSingle();
+				balancing.rotationSpeed = reader.ReadSingle();
 				break;
 			}
 			case 3:
 			{
-				ObstacleMovingVerticalScript component2 = instance.GetComponent<ObstacleMovingVerticalScript>();
-				component2.delay = reader.ReadSingle();
-				component2.duration = reader.ReadSingle();
-				component2.deltaMoveY = reader.ReadSingle();
+				ObstacleMovingVerticalScript movingVertical = instance.GetComponent<ObstacleMovingVerticalScript>();
+				movingVertical.delay = reader.ReadSingle();
+				movingVertical.duration = reader.ReadSingle();
+				movingVertical.deltaMoveY = reader.ReadSingle();
 				break;
 			}
 			case 4:
 			{
 				float rotationSpeed = reader.ReadSingle();
-				SpinnerRotation componentInChildren3 = instance.GetComponentInChildren<SpinnerRotation>();
-				componentInChildren3.m_rotationSpeed = rotationSpeed;
-				componentInChildren3.updateRotationSpeed();
+				SpinnerRotation spinner = instance.GetComponentInChildren<SpinnerRotation>();
+				spinner.m_rotationSpeed = rotationSpeed;
+				spinner.updateRotationSpeed();
 				break;
 			}
 			case 5:
 			{
-				MoveObjectAlongSinusoid component = instance.GetComponent<MoveObjectAlongSinusoid>();
-				component.m_amplitude = reader.ReadSingle();
-				component.m_period = reader.ReadSingle();
-				component.m_runnerSpeedAttenuation = reader.ReadSingle();
+				MoveObjectAlongSinusoid sinusoid = instance.GetComponent<MoveObjectAlongSinusoid>();
+				sinusoid.m_amplitude = reader.ReadSingle();
+				sinusoid.m_period = reader.ReadSingle();
+				sinusoid.m_runnerSpeedAttenuation = reader.ReadSingle();
 				break;
 			}
 			case 6:
 			{
-				WitchScript component3 = instance.GetComponent<WitchScript>();
-				component3.m_Up = reader.ReadSingle();
-				component3.m_Left = reader.ReadSingle();
-				component3.m_WarningDuration = reader.ReadSingle();
-				component3.m_DownDuration = reader.ReadSingle();
-				component3.m_RelativeUpPosition = reader.ReadSingle();
-				component3.m_DistanceForBroom = reader.ReadSingle();
-				component3.m_maxMoveSpeed = reader.ReadSingle();
+				WitchScript witch = instance.GetComponent<WitchScript>();
+				witch.m_Up = reader.ReadSingle();
+				witch.m_Left = reader.ReadSingle();
+				witch.m_WarningDuration = reader.ReadSingle();
+				witch.m_DownDuration = reader.ReadSingle();
+				witch.m_RelativeUpPosition = reader.ReadSingle();
+				witch.m_DistanceForBroom = reader.ReadSingle();
+				witch.m_maxMoveSpeed = reader.ReadSingle();
 				break;
 			}
 			case 7:
 			{
-				DonjonDragon component4 = instance.GetComponent<DonjonDragon>();
-				Transform transform = component4.transform.Find("StartTrigger");
+				DonjonDragon dragon = instance.GetComponent<DonjonDragon>();
+				Transform trigger = dragon.transform.Find("StartTrigger");
 				// Only the trigger's x is stored; y and z stay as placed in the prefab.
-				transform.position = new Vector3(reader.ReadSingle(), transform.position.y, transform.position.z);
-				transform = component4.transform.Find("EndTrigger");
-				transform.position = new Vector3(reader.ReadSingle(), transform.position.y, transform.position.z);
+				trigger.position = new Vector3(reader.ReadSingle(), trigger.position.y, trigger.position.z);
+				trigger = dragon.transform.Find("EndTrigger");
+				trigger.position = new Vector3(reader.ReadSingle(), trigger.position.y, trigger.position.z);
 				break;
 			}
 			case 8:
 			{
-				DonjonWitch component2 = instance.GetComponent<DonjonWitch>();
-				component2.followingSpeed = reader.ReadSingle();
-				component2.speed = reader.ReadSingle();
-				component2.alertApparitionFactor = reader.ReadSingle();
-                component2.warningApparitionFactor = reader.ReadSingle();
+				DonjonWitch donjonWitch = instance.GetComponent<DonjonWitch>();
+				donjonWitch.followingSpeed = reader.ReadSingle();
+				donjonWitch.speed = reader.ReadSingle();
+				donjonWitch.alertApparitionFactor = reader.ReadSingle();
+                donjonWitch.warningApparitionFactor = reader.ReadSingle();
 				break;
 			}
 			}
-			b = reader.ReadByte();
+			tag = reader.ReadByte();
 		}
 		// Rerun after the values are set so scripts that set themselves up in OnEnable see the
 		// stored parameters.
@@ -199,14 +199,14 @@ public class SpawnDataReader
 	{
 		// Empty segments, such as those from a leading, trailing or doubled '/', are skipped by
 		// findOrCreateToken, so an empty path yields parentTransform itself.
-		string[] array = path.Split('/');
-		Transform transform = parentTransform;
-		string[] array2 = array;
-		foreach (string token in array2)
+		string[] segments = path.Split('/');
+		Transform node = parentTransform;
+		string[] segmentsToWalk = segments;
+		foreach (string token in segmentsToWalk)
 		{
-			transform = findOrCreateToken(transform, token);
+			node = findOrCreateToken(node, token);
 		}
-		return transform;
+		return node;
 	}
 
 	private Transform findOrCreateToken(Transform localParent, string token)
@@ -215,13 +215,13 @@ public class SpawnDataReader
 		{
 			return localParent;
 		}
-		Transform transform = localParent.Find(token);
-		if (transform == null)
+		Transform child = localParent.Find(token);
+		if (child == null)
 		{
-			transform = new GameObject(token).transform;
-			transform.parent = localParent;
+			child = new GameObject(token).transform;
+			child.parent = localParent;
 		}
-		return transform;
+		return child;
 	}
 
 	public static SpawnDataReader CreateWithHierarchy(BinaryReader reader, Transform transform)

@@ -22,19 +22,19 @@ internal class StringHelpers
     {
         // A null or empty format falls back to a pattern with a trailing space, which differs from
         // the default used by the shorter overload.
-        string str = (string.IsNullOrEmpty(format) ? "{0}='{1}' " : format);
+        string pattern = (string.IsNullOrEmpty(format) ? "{0}='{1}' " : format);
         StringBuilder stringBuilder = new StringBuilder(prefix);
-        bool flag = true;
-        foreach (KeyValuePair<T, V> key in items)
+        bool isFirst = true;
+        foreach (KeyValuePair<T, V> pair in items)
         {
-            if (!flag)
+            if (!isFirst)
             {
                 stringBuilder.Append(separator);
             }
-            flag = false;
+            isFirst = false;
             // Here {0} is the key and {1} is the value. Any other placeholder index in format
             // throws FormatException.
-            stringBuilder.AppendFormat(str, key.Key, key.Value);
+            stringBuilder.AppendFormat(pattern, pair.Key, pair.Value);
         }
         return string.Concat(stringBuilder.ToString(), suffix);
     }

@@ -169,11 +169,11 @@ namespace brasatia.analytics
 		{
 			// Enum parameters arrive boxed as int, so they are unboxed to int first and then cast
 			// to the enum.
-			HeroType isFirst = (HeroType)(int)obj;
+			HeroType heroType = (HeroType)(int)obj;
 			
 			int level = GameManager.localPlayer.playerStat.Level;
 			
-			m_analyticsEventsSender.onHeroBought(isFirst, 
+			m_analyticsEventsSender.onHeroBought(heroType, 
 				level);
 		}
 
@@ -363,14 +363,14 @@ namespace brasatia.analytics
 			// The first character keeps its case and the rest is lowercased. Empty input throws
 			// here.
 			text = text[0]+text.Substring(1).ToLower();
-			string[] strings = text.Split(new char[]{'[',']'});
+			string[] pieces = text.Split(new char[]{'[',']'});
 			System.Text.StringBuilder cleanerText = new System.Text.StringBuilder();
 			
 			// Splitting on brackets puts the text inside brackets at the odd indices. Keeping only
 			// the even ones drops the bracketed tags.
-			for(int i=0; i<strings.Length; i+=2){
+			for(int i=0; i<pieces.Length; i+=2){
 				
-				cleanerText.Append(strings[i]);
+				cleanerText.Append(pieces[i]);
 			}
 			return cleanerText.ToString();
 		}
