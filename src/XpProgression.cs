@@ -38,22 +38,22 @@ public class XpProgression
 
 	public static XpProgression.LevelAndProgression GetProgress(int iCurrentXP)
 	{
-		int num = XpProgression.GetLevelFromXP(iCurrentXP);
-		if (num == XpProgression.LevelXPTable[XpProgression.LevelXPTable.Length - 1].level) return new XpProgression.LevelAndProgression(1f, num);
-		int xPNeededFromLevel = XpProgression.GetXPNeededFromLevel(num);
-		int xPNeededFromLevel1 = XpProgression.GetXPNeededFromLevel(num + 1);
-		float single = (float)(iCurrentXP - xPNeededFromLevel) / (float)(xPNeededFromLevel1 - xPNeededFromLevel);
-		return new XpProgression.LevelAndProgression(single, num);
+		int level = XpProgression.GetLevelFromXP(iCurrentXP);
+		if (level == XpProgression.LevelXPTable[XpProgression.LevelXPTable.Length - 1].level) return new XpProgression.LevelAndProgression(1f, level);
+		int levelXP = XpProgression.GetXPNeededFromLevel(level);
+		int nextLevelXP = XpProgression.GetXPNeededFromLevel(level + 1);
+		float progression = (float)(iCurrentXP - levelXP) / (float)(nextLevelXP - levelXP);
+		return new XpProgression.LevelAndProgression(progression, level);
 	}
 
 	public static float GetPourcentageOfXpWon(int iCurrentXP, int iXpWon)
 	{
-		int num = XpProgression.GetLevelFromXP(iCurrentXP);
-		if (num == XpProgression.LevelXPTable[XpProgression.LevelXPTable.Length - 1].level) return 0f;
-		int xPNeededFromLevel = XpProgression.GetXPNeededFromLevel(num);
-		int xPNeededFromLevel1 = XpProgression.GetXPNeededFromLevel(num + 1);
-		float single = (float)xPNeededFromLevel1 - (float)xPNeededFromLevel;
-		return (float)iXpWon / single;
+		int level = XpProgression.GetLevelFromXP(iCurrentXP);
+		if (level == XpProgression.LevelXPTable[XpProgression.LevelXPTable.Length - 1].level) return 0f;
+		int levelXP = XpProgression.GetXPNeededFromLevel(level);
+		int nextLevelXP = XpProgression.GetXPNeededFromLevel(level + 1);
+		float levelSpan = (float)nextLevelXP - (float)levelXP;
+		return (float)iXpWon / levelSpan;
 	}
 
 	public static int GetXPWonFromDistance(int iDistance)
