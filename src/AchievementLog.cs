@@ -24,10 +24,10 @@ public class AchievementLog
 	public void init(SaveSession saveSession, AchievementCatalog catalog)
 	{
 		Dictionary<MissionDescription, ProgressTrackedMission> inProgress = new Dictionary<MissionDescription, ProgressTrackedMission>();
-		string str = saveSession.getString(KEY_ACHIEVEMENTS);
-		if (!string.IsNullOrEmpty(str))
+		string saved = saveSession.getString(KEY_ACHIEVEMENTS);
+		if (!string.IsNullOrEmpty(saved))
 		{
-			using (BinaryReader reader = new BinaryReader(new MemoryStream(Convert.FromBase64String(str))))
+			using (BinaryReader reader = new BinaryReader(new MemoryStream(Convert.FromBase64String(saved))))
 			{
 				int finishedCount = reader.ReadInt32();
 				for (int i = 0; i < finishedCount; i++)

@@ -16,11 +16,11 @@ internal class ArcherDistanceTracker
 	{
 		if (state == ArcherManager.ArcherState.STATE_HOVER)
 		{
-			int num = CoveredDistanceComputer.Distance - currentDistanceGlided;
+			int glidedSinceLast = CoveredDistanceComputer.Distance - currentDistanceGlided;
 			// Only positive gains are sent; a reset or unchanged distance sends nothing.
-			if (num > 0)
+			if (glidedSinceLast > 0)
 			{
-				StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.ARCHER_DELTA_DISTANCE_GLIDED, num);
+				StatisticsEventHookBehaviour.Instance.dispatchEvent(StatisticsEventType.ARCHER_DELTA_DISTANCE_GLIDED, glidedSinceLast);
 			}
 		}
 		currentDistanceGlided = CoveredDistanceComputer.Distance;

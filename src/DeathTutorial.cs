@@ -122,8 +122,8 @@ public class DeathTutorial : MonoBehaviour
 
     public float getScreenBorder()
     {
-        float num = (float)Screen.width * m_camera.orthographicSize / (float)Screen.height;
-        return num + 100f;
+        float halfScreenWidth = (float)Screen.width * m_camera.orthographicSize / (float)Screen.height;
+        return halfScreenWidth + 100f;
     }
 
     public void hideInterface()

@@ -62,7 +62,7 @@ public class DonjonRun : MonoBehaviour {
         if (this.speed4_3 == 0) {
             return this.speed;
         }
-        float num = (float)Screen.width / (float)Screen.height;
-        return (!(num < 1.4f)) ? this.speed : this.speed4_3;
+        float aspectRatio = (float)Screen.width / (float)Screen.height;
+        return (!(aspectRatio < 1.4f)) ? this.speed : this.speed4_3;
     }
 }

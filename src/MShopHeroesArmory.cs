@@ -41,12 +41,12 @@ public class MShopHeroesArmory : MonoBehaviour
 				MShopArmoryRow[] value = keyValuePair.Value;
 				// Keys match without regard to case; rows of other heroes are hidden and reset but
 				// not updated.
-				bool flag = key.ToLower().Equals(iHeroName.ToLower());
+				bool isSelectedHero = key.ToLower().Equals(iHeroName.ToLower());
 				for (int i = 0; i < value.Length; i++)
 				{
-					ObjectHelper.SetActive(value[i].gameObject, flag);
+					ObjectHelper.SetActive(value[i].gameObject, isSelectedHero);
 					value[i].reset();
-					if (flag)
+					if (isSelectedHero)
 					{
 						value[i].updateRow();
 						value[i].initRowCartouche(i % 2 == 0);

@@ -46,11 +46,11 @@ public class ObjectPool
     private void Grow()
     {
         // With an empty allObjects, this gives 0, and the loop below adds nothing.
-        int num = Mathf.CeilToInt((float) (this.allObjects.Count * 1.1f));
-        Debug.LogWarning("Not enought object available in the pool of " + this.Prefab + " -- Increasing from " + this.allObjects.Count + " to " + num);
+        int newCount = Mathf.CeilToInt((float) (this.allObjects.Count * 1.1f));
+        Debug.LogWarning("Not enought object available in the pool of " + this.Prefab + " -- Increasing from " + this.allObjects.Count + " to " + newCount);
         // Each CreateInstance call adds one item to allObjects, so this loop always ends once the
-        // count reaches num.
-        while (this.allObjects.Count < num)
+        // count reaches newCount.
+        while (this.allObjects.Count < newCount)
         {
             // The current count is passed as the index, which matches the slot the new instance
             // will take in allObjects.

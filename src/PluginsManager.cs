@@ -27,14 +27,13 @@ public class PluginsManager : MonoBehaviour
 		FacebookDialogs.Init();
 		LocalNotifications.Init();
 		PluginsManager.RegistrationId = string.Empty;
-		string empty = string.Empty;
+		string reviewTitle = string.Empty;
 		var additionalPlugins = PlatformModulesProvider.Current;
-		Action<string> action = new Action<string>(this.onNotificationIdChanged);
-		additionalPlugins.initAdditionalPlugins(action);
+		additionalPlugins.initAdditionalPlugins(this.onNotificationIdChanged);
 		LifecycleHooks.Initialize();
-		empty = Localizer.Get("popup.ask.review.title.android", new object[0]);
-		string str = string.Empty;
-		DialogUtility.ShowFromStoreReview(20, 24f, empty, str, Localizer.Get("popup.ask.review.yesButton", new object[0]), Localizer.Get("popup.ask.review.noButton", new object[0]), Localizer.Get("popup.ask.review.reviewButton", new object[0]));
+		reviewTitle = Localizer.Get("popup.ask.review.title.android", new object[0]);
+		string reviewMessage = string.Empty;
+		DialogUtility.ShowFromStoreReview(20, 24f, reviewTitle, reviewMessage, Localizer.Get("popup.ask.review.yesButton", new object[0]), Localizer.Get("popup.ask.review.noButton", new object[0]), Localizer.Get("popup.ask.review.reviewButton", new object[0]));
 	}
 
 	private void onNotificationIdChanged(string registrationId)
