@@ -134,15 +134,15 @@ public class MShopHeroesCharacter : MonoBehaviour
 	{
 		HeroData characterRunner = HeroRegistry.Instance.HeroDataByType[Selection.Hero];
 		// Selected means this hero data equals the hero setup currently in play.
-		bool isSelected = characterRunner.Equals(SingletonMonoBehaviour<RunnerSingleton>.Instance.CurrentHeroSetup);
-		bool isLevelLocked = GameManager.localPlayer.playerStat.Level < characterRunner.RequiredLevel;
-		bool isOwned = characterRunner.IsBought;
+		bool flag = characterRunner.Equals(SingletonMonoBehaviour<RunnerSingleton>.Instance.CurrentHeroSetup);
+		bool flag2 = GameManager.localPlayer.playerStat.Level < characterRunner.RequiredLevel;
+		bool flag3 = characterRunner.IsBought;
 		if (SingletonMonoBehaviour<DebugParameters>.Instance.gameDebugParameters.areHeroesUnlocked)
 		{
-			isOwned = true;
+			flag3 = true;
 		}
 		bool iShouldDisplayChainLocked;
-		if (isSelected)
+		if (flag)
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, false);
 			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.selected"), true);
@@ -157,7 +157,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 			m_shopInterfaceHeroes.showInterfaceHeroesSubTabs();
 			iShouldDisplayChainLocked = false;
 		}
-		else if (isOwned)
+		else if (flag3)
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, true);
 			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.choose"), true);
@@ -167,7 +167,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 			m_shopInterfaceHeroes.showInterfaceHeroesSubTabs();
 			iShouldDisplayChainLocked = false;
 		}
-		else if (isLevelLocked)
+		else if (flag2)
 		{
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, false);
 			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.locked"), true);
