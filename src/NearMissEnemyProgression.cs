@@ -100,11 +100,6 @@ public class NearMissEnemyProgression : StatisticsEventListener, MissionProgress
             // count until the hero dies or a game starts.
             missionSucceeded();
         }
-        else if (type == StatisticsEventType.HERO_DYING)
-        {
-            _nearMissDetected = false;
-            _heroHasBeenHitOrDied = true;
-        }
     }
 
     private void missionSucceeded()
