@@ -268,7 +268,14 @@ internal class GooglePlayGameCenter : GameCenterWrapper
 	{
 		if (achievementId != String.Empty)
 		{
-			PlayGameServices.incrementAchievement(achievementId, (int)progressionPercent);
+			// Play games adds the steps it is given, so only the part of the progression not yet
+			// reported is sent, and the reported part is kept.
+			int reportedPercent = PlayerPrefsStore.GetInt("GPGReportedPercent_" + achievementId, 0);
+			if ((int)progressionPercent > reportedPercent)
+			{
+				PlayGameServices.incrementAchievement(achievementId, (int)progressionPercent - reportedPercent);
+				PlayerPrefsStore.SetInt("GPGReportedPercent_" + achievementId, (int)progressionPercent);
+			}
 		}
 	}
 	

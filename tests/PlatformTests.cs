@@ -38,12 +38,12 @@ namespace Tests
             Host.RunSeconds(5);
         }
 
-        /// <summary>From home, a run whose runner dies at once; the game over's steps follow.</summary>
+        /// <summary>From home, a run whose runner a ball kills at once; the game over's steps follow.</summary>
         static void RunAndDie()
         {
             Send("MHome", "onPressToPlayClicked");
             UntilRunning();
-            Assert.True(RunnerSingleton.Instance.kill(EnemyObject.AXE));
+            Assert.True(RunnerSingleton.Instance.kill(EnemyObject.SPIKE_BALL));
             Host.RunSeconds(10);
         }
 
@@ -52,6 +52,9 @@ namespace Tests
         {
             PlayGameServices.calls.Clear();
             Home();
+            var held = new Dictionary<string, int>();   // each achievement's percentage as the game holds it
+            AchievementManager.Instance.onAchievementProgress += a => held[((HeroMissionDescription)a.Description).BundleId] = (int)(a.GetLastProgress() * 100f);
+            AchievementManager.Instance.onAchievementSuccess += a => held[((HeroMissionDescription)a.Description).BundleId] = 100;
             Send("MHome", "onAchievementsButtonClicked");   // not signed in yet: signs in only
             Send("MHome", "onAchievementsButtonClicked");
             RunAndDie();
@@ -72,6 +75,14 @@ namespace Tests
             int[] steps = calls.Where(c => c.StartsWith("incrementAchievement ")).Select(c => int.Parse(c.Split(' ')[2])).ToArray();
             Assert.NotEmpty(steps);
             Assert.All(steps, s => Assert.InRange(s, 0, 100));
+
+            // A second run: what each achievement was sent adds up to what the game holds, not more.
+            Send("MLeaderboardCommon", "onPlayButtonClicked");
+            UntilRunning();
+            Assert.True(RunnerSingleton.Instance.kill(EnemyObject.SPIKE_BALL));
+            Host.RunSeconds(10);
+            foreach (KeyValuePair<string, int> achievement in held)
+                Assert.Equal(achievement.Value, calls.Where(c => c.StartsWith("incrementAchievement " + achievement.Key + " ")).Sum(c => int.Parse(c.Split(' ')[2])));
         }
 
         [Fact]
