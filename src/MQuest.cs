@@ -136,8 +136,8 @@ public class MQuest : MInterface
             parms.OnComplete(() => this.onReplacementComplete(line, newMission));
             HOTween.To(m_newQuest.transform, 0.5f, parms);
 
-            // Skip buttons stay disabled until the slide finishes, so a second skip cannot start
-            // while the spare line is in use.
+            // Skip buttons, the spare line's too, stay disabled until the slide finishes, so a
+            // second skip cannot start while the spare line is in use.
             this.enableSkipButtons(false);
         }
     }
@@ -147,6 +147,7 @@ public class MQuest : MInterface
         m_quest1.enableSkipButtonInteraction(enable);
         m_quest2.enableSkipButtonInteraction(enable);
         m_quest3.enableSkipButtonInteraction(enable);
+        m_newQuest.enableSkipButtonInteraction(enable);
     }
 
     /// <summary>

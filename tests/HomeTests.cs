@@ -88,6 +88,13 @@ namespace Tests
             // Level 12 offers the hero purchase quests; the heroes' own quests come once they are bought.
             PlayerPrefsStore.SetInt("PREF_PLAYER_LEVEL", 12);
             StartToHome();
+            // A paid skip slides the next quest in on the spare line, whose skip button stays off until it lands.
+            GameManager.localPlayer.wallet.AddCoins(5000);
+            Send("MHome", "onMissionsButtonClicked");
+            Host.RunSeconds(1.5f);
+            Send("MenuInterfaceManager/MQuest/m_quest1/m_skipButton", "OnClick");
+            Host.RunSeconds(0.3f);
+            Assert.False(Host.Find("MenuInterfaceManager/MQuest/m_newQuest/m_skipButton").GetComponent<BoxCollider>().enabled);
             SkipEveryOfferedQuest();
             HeroRegistry.Instance.KnightData.IsBought = HeroRegistry.Instance.ArcherData.IsBought = true;
             Relaunch();
