@@ -162,6 +162,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, true);
 			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.choose"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(false);
+			m_spriteButtonChooseCharacter.alpha = 1f;
 			m_shopInterfaceHeroes.updateHeroesSubTabsArmory(characterRunner);
 			m_shopInterfaceHeroes.updateHeroesSubTabsSkill(characterRunner);
 			m_shopInterfaceHeroes.showInterfaceHeroesSubTabs();
@@ -172,7 +173,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, false);
 			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.locked"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(true);
-			// Dimmed to 0.6 while level-locked; the selected state sets it back to 1.
+			// Dimmed to 0.6 while level-locked; the other states set it back to 1.
 			m_spriteButtonChooseCharacter.alpha = 0.6f;
 			m_shopInterfaceHeroes.updateHeroesDescription(characterRunner);
 			m_shopInterfaceHeroes.showInterfaceHeroesDescription();
@@ -183,6 +184,7 @@ public class MShopHeroesCharacter : MonoBehaviour
 			ObjectHelper.SetActive(m_imageButtonChooseCharacter.gameObject, true);
 			m_labelChooseButton.SetText(Localizer.Get("shop.hero.selectButton.buy"), true);
 			m_labelChooseButton.transform.parent.GetComponent<InstantPosition>().Play(false);
+			m_spriteButtonChooseCharacter.alpha = 1f;
 			m_shopInterfaceHeroes.updateHeroesDescription(characterRunner);
 			m_shopInterfaceHeroes.showInterfaceHeroesDescription();
 			iShouldDisplayChainLocked = true;

@@ -76,6 +76,9 @@ namespace Tests
             OpenShop(30000);
             Click(Armory + "ArmoryRowwizard02/ButtonBuy");   // 12 500, worn
             Click("interfaceHeroes/menuShopHeroesCharacter/ButtonNext");
+            Click("interfaceHeroes/menuShopHeroesCharacter/ButtonNext");   // the archer, locked below level 12: dimmed
+            Click("interfaceHeroes/menuShopHeroesCharacter/ButtonPrevious");
+            Assert.Equal(1f, Host.Find(Shop + "interfaceHeroes/menuShopHeroesCharacter/ChooseButton").GetComponent<UISprite>().alpha);
             Click("interfaceHeroes/menuShopHeroesCharacter/ChooseButton/Button");   // the knight, 10 000, chosen
             Click("Tabs/TabInventory");
             Click("interfaceInventory/Table/21-BonusRow/ButtonBuy");   // coin magnet level 1, 2 500
