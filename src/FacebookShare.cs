@@ -185,8 +185,8 @@ public static class FacebookShare
 		}
 		imageName += ".jpg";
 		
-		// Title and description are put into the URL without URL encoding.
-		string url = BuildInfo.Current.backOfficePrefix + "facebook/object?title=" + iTitle + "&description=" + iDescription + "&image=" + imageName + "&type=" + iObject;
+		// Title and description are URL encoded, as they may hold spaces, '&', '#' or '='.
+		string url = BuildInfo.Current.backOfficePrefix + "facebook/object?title=" + Uri.EscapeDataString(iTitle) + "&description=" + Uri.EscapeDataString(iDescription) + "&image=" + imageName + "&type=" + iObject;
 		
 		Hashtable hash = new Hashtable ();
 		hash.Add (iObject, url);

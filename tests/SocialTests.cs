@@ -140,6 +140,12 @@ namespace Tests
             Send("MenuInterfaceManager/MGameOver/MGameOverScore/ButtonPublish", "OnClick");
             Host.RunSeconds(0.5f);
             Shows(Popup + "\"Score published!\"");
+
+            // The run's Open Graph object, as the back office keeps it: a well-formed address whose title reads back whole.
+            string objectUrl = System.Text.Json.JsonDocument.Parse(File.ReadAllText(ServerDataPath)).RootElement.GetProperty("kept").GetProperty("$values")
+                .EnumerateArray().Single(f => f.TryGetProperty("distance", out _)).GetProperty("distance").GetString();
+            Assert.True(Uri.IsWellFormedUriString(objectUrl, UriKind.Absolute), objectUrl);
+            Assert.Equal("My score: 120 meters", System.Web.HttpUtility.ParseQueryString(new Uri(objectUrl).Query)["title"]);
         }
 
         /// <summary>
