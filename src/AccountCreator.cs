@@ -76,7 +76,7 @@ public class AccountCreator
 
 	private void SetPlayerBrasaTiaUIDFromResult(JsonServerResult iServerResult)
 	{
-		// Parse returns null when the reply has no "data", and then reading ProfileId throws.
+		// A reply without "data" gives no id, and the player's id is left as it was.
 		ProfileResponse profile = ProfileResponse.Parse(iServerResult.RawJson);
 		GameManager.localPlayer.setLocalPlayerServerIDFromResult(profile.ProfileId);
 	}

@@ -12,8 +12,7 @@ public class ProfileResponse
 	}
 
 	/// <summary>
-	/// A null dictionary gives an empty profile, while a dictionary without "data" gives null, so
-	/// callers must handle both.
+	/// A null dictionary or one without "data" gives an empty profile, whose ProfileId is null.
 	/// </summary>
 	public static ProfileResponse Parse(Dictionary<string, object> iDictionary)
 	{
@@ -31,7 +30,7 @@ public class ProfileResponse
 			}
 			return profile;
 		}
-		return null;
+		return profile;
 	}
 
 	private static void SetDataData(ProfileResponse profile, Dictionary<string, object> dataDictionary)
