@@ -247,8 +247,8 @@ public class KnightManager : BaseRunnerManager
                 break;
 
             // Below the minimal height ratio the upward force keeps going regardless of input.
-            // Above it, releasing before full height tops the jump off with a computed velocity,
-            // while holding to full height ends the boost.
+            // Above it, holding to full height tops the jump off with a computed velocity up to
+            // m_jumpMaxHeight, while releasing before full height ends the boost.
             case KnightState.STATE_JUMPING:
                 {
                     if (lastSpeedSample < m_minimalHeightRatio)
@@ -259,8 +259,8 @@ public class KnightManager : BaseRunnerManager
                     {
                         if (isTouching)
                         {
-                            // Still below full height while released: keep pushing up this frame
-                            // and stay in JUMPING.
+                            // Still below full height while held: keep pushing up this frame and
+                            // stay in JUMPING.
                             if (lastSpeedSample < 1f)
                             {
                                 isDeathHandled = true;

@@ -4,7 +4,7 @@
 /// </summary>
 public class RunContext
 {
-	private bool _isRunEnded;
+	private bool _isXpPotionUsed;
 	private int _shieldsCollected;
     private int _coinsCollected;
 	private int _killCount;
@@ -18,15 +18,15 @@ public class RunContext
 		_resurectUses = new ConsumableUses(remainingAllowedResurrect);
 	}
 
-	public bool IsRunEnded
+	public bool IsXpPotionUsed
 	{
 		get
 		{
-			return _isRunEnded;
+			return _isXpPotionUsed;
 		}
 		private set
 		{
-			_isRunEnded = value;
+			_isXpPotionUsed = value;
 		}
 	}
 
@@ -90,14 +90,14 @@ public class RunContext
 		}
 	}
 
-	public void MarkRunEnded()
+	public void MarkXpPotionUsed()
 	{
-		IsRunEnded = true;
+		IsXpPotionUsed = true;
 	}
 
 	public RunResult BuildResult()
 	{
-		return new RunResult(IsRunEnded, CoinsCollected, KillCount, CoveredDistanceComputer.Distance);
+		return new RunResult(IsXpPotionUsed, CoinsCollected, KillCount, CoveredDistanceComputer.Distance);
 	}
 
 	public void RegisterStatistics()

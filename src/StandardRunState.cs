@@ -76,7 +76,7 @@ internal class StandardRunState : InGameState
 
 	private void OnXpPotionUsed()
 	{
-		RunContext.MarkRunEnded();
+		RunContext.MarkXpPotionUsed();
 	}
 
 	private Coroutine _showEndGame;
