@@ -270,11 +270,13 @@ internal class GooglePlayGameCenter : GameCenterWrapper
 		{
 			// Play games adds the steps it is given, so only the part of the progression not yet
 			// reported is sent, and the reported part is kept.
-			int reportedPercent = PlayerPrefsStore.GetInt("GPGReportedPercent_" + achievementId, 0);
-			if ((int)progressionPercent > reportedPercent)
+			string reportedKey = "GPGReportedPercent_" + achievementId;
+			int percent = (int)progressionPercent;
+			int reportedPercent = PlayerPrefsStore.GetInt(reportedKey, 0);
+			if (percent > reportedPercent)
 			{
-				PlayGameServices.incrementAchievement(achievementId, (int)progressionPercent - reportedPercent);
-				PlayerPrefsStore.SetInt("GPGReportedPercent_" + achievementId, (int)progressionPercent);
+				PlayGameServices.incrementAchievement(achievementId, percent - reportedPercent);
+				PlayerPrefsStore.SetInt(reportedKey, percent);
 			}
 		}
 	}

@@ -28,7 +28,6 @@ public class ProfileResponse
 			{
 				SetDataData(profile, dataDictionary);
 			}
-			return profile;
 		}
 		return profile;
 	}
